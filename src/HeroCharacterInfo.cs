@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 英雄性格
+/// </summary>
+public class HeroCharacterInfo : System.Object
+{
+}
