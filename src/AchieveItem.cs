@@ -1,4 +1,3 @@
-using GameData;
 using GameLogic;
 using GameLogic.Load;
 using UnityEngine;

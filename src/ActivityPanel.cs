@@ -408,7 +408,7 @@ public class ActivityPanel : MonoBehaviour {
                 // hero's info.
                 if (HeroData.GetLocalHeroInfo(res.Key) != null)
                 {
-                    BattleData.AwardItemFun(ResType.Hero, res.Value, res.Key);
+                    BattleData.AwardItemFun(ResType.HERO, res.Value, res.Key);
                     m_bIsActivityHero = true;
                     CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_HERO_INFO, new ArrayList { RoleData.m_iRoleId, (byte)5, res.Key });
                 }
@@ -423,7 +423,7 @@ public class ActivityPanel : MonoBehaviour {
         // shown, and the method returns; with no hero the general award panel opens.
         for (int i = 0; i < BattleData.m_AwardInfo.AwardCountArr.Count; i++)
         {
-            if ((ResType)BattleData.m_AwardInfo.AwardItemArr[i] != ResType.Hero)
+            if ((ResType)BattleData.m_AwardInfo.AwardItemArr[i] != ResType.HERO)
             {
                 continue;
             }

@@ -1,8 +1,5 @@
 using Assets.Code.Army;
-using Assets.Code.Data.Character;
-using Assets.Code.Network;
 using Assets.Code.Sound;
-using Assets.Code.SourceData;
 using Assets.Code.UI.Common;
 using Assets.Code.UI.Main;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using Assets.Code.Army;
 using Assets.Code.Attack;
 using Assets.Code.Data;
-using Assets.Code.Player;
 using Assets.Code.Sound;
-using CnControls;
 using PathologicalGames;
 using System.Collections;
 using System.Collections.Generic;

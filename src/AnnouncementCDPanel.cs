@@ -232,7 +232,7 @@ public class AnnouncementCDPanel : MonoBehaviour {
     /// entirely.
     /// </summary>
     public void ShowPanel() {
-        if (Lock.CheckLockState((int)LockDef.Announcement) == false) {
+        if (Lock.CheckLockState((int)LockDef.Announcement) == 0) {
             return;
         }
         // After the first close, later calls go straight to daily sign-in.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Net;
 
 /// <summary>
 /// 适龄提醒接口

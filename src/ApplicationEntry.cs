@@ -5,10 +5,8 @@ using System.IO;
 using Assets.Code.SaveData;
 using System;
 using Assets.Code.Sound;
-using Message;
 using Assets.Code.Framework;
 using GameLogic.Load;
-using Assets.Data;
 
 /// <summary>
 /// 平台选项
@@ -191,7 +189,7 @@ public class ApplicationEntry : MonoBehaviour
                 MsgBoxPanel.GetInst().ShowInfo("请保持网络通畅后重试", () =>
                 {
                     DownloadVersionFile();
-                }, okText: "重试");
+                }, confirmBtnName: "重试");
             }
         }
         www.Dispose();
@@ -217,7 +215,7 @@ public class ApplicationEntry : MonoBehaviour
             MsgBoxPanel.GetInst().ShowInfo(strNewVerion.Substring(1), () =>
             {
                 DownloadVersionFile();
-            }, okText: "确定");
+            }, confirmBtnName: "确定");
 
             return;
         }
@@ -259,14 +257,14 @@ public class ApplicationEntry : MonoBehaviour
            {
                Application.OpenURL(downloadUrl);
                HandleExit();
-           }, okText: "前往下载", cancelText: "关闭游戏");
+           }, confirmBtnName: "前往下载", cancelBtnName: "关闭游戏");
         }
         else
         {
             MsgBoxPanel.GetInst().ShowInfo("服务器维护中", () =>
             {
                 DownloadVersionFile();
-            }, okText: "确定");
+            }, confirmBtnName: "确定");
         }
     }
 
@@ -422,7 +420,7 @@ public class ApplicationEntry : MonoBehaviour
                 MsgBoxPanel.GetInst().ShowInfo("请检查网络后点击确定继续更新", () =>
                 {
                     StartCoroutine(DownloadIpAndCfg(dirtyFiles, resPath));
-                }, okText: "重试");
+                }, confirmBtnName: "重试");
 
                 _iTryTime = 5;
             }

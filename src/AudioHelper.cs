@@ -12,6 +12,26 @@ public class AudioHelper : MonoBehaviour
     public static bool isVoiceOn = true;
     public delegate void AudioCallBack();
 
+    /// <summary>
+    /// 音效 id (Audio_Client) of the hero choice panel, passed as int
+    /// </summary>
+    public static class EffectType
+    {
+        public const int BattleStart = 6;
+        public const int PopupDown = 9;
+        public const int Dressup = 18;
+        public const int SelectOn = 19;
+    }
+
+    /// <summary>
+    /// 界面音效 id (Audio_Client)
+    /// </summary>
+    public enum ESFX
+    {
+        SE_UI_YES = 18,
+        SE_UI_CLICK = 19,
+    }
+
     public AudioHelper.AudioCallBack audioCallBack = null;
 
     public static int m_nCurMusicId;  //当前播放的音乐ID

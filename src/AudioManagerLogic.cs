@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Code.Game;
 using Assets.Code.Sound;
 
 /// <summary>

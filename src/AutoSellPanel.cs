@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using GameLogic;
+using Load = GameLogic.Load;
 
 /// <summary>
 /// Auto-sell dialog: lists every item of the AutoSell type, totals their sale value and asks the

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameLogic;
+using Load = GameLogic.Load;
 
 /// <summary>
 /// Reward slot that shows either an item (icon, quality frame, fragment mark, count) or a hero

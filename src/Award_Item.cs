@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameLogic;
+using Load = GameLogic.Load;
 
 /// <summary>
 /// Simple reward cell: icon, background and count.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ghost.Utils;
 using GameLogic;
+using Load = GameLogic.Load;
 
 /// <summary>
 /// Bag cell for one item. The fallback getters below let the cell work on prefabs without some

@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ghost.Utils;
-using Ghost.Localization;
 using GameLogic;
+using Load = GameLogic.Load;
 
 using Assets.Code.UI.Common;
-using Assets.Code.Skill.Common;
 
 /// <summary>
 /// Bag screen holding the item list and its side panels; one instance reachable through GetInst.

@@ -4,6 +4,22 @@ using System.Collections;
 
 public class BaseData : MonoBehaviour
 {
+    /// <summary>
+    /// 红点模块 (ChangeRedState nModelIndex): 0 the main screen's left menu
+    /// </summary>
+    public enum RedType
+    {
+        LEFT_MENU = 0,
+    }
+
+    /// <summary>
+    /// 左下菜单的红点按钮 (ChangeRedState nBtnIndex)
+    /// </summary>
+    public enum LeftMenuState
+    {
+        ACT_CHECK = 1,      // 活动查看
+    }
+
 	// 标记
 	public static float fCamSize = 1.0f;
 	// 关卡总数

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using GameLogic;
-using DataCenter;
 using Assets.Code.SaveData;
 using System.Collections.Generic;
 using System.Text;

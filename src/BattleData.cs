@@ -146,7 +146,7 @@ public class BattleData : MonoBehaviour
 	/// 获取最新的章节
 	/// </summary>
 	/// <param name="type">Type.</param>
-	public static int GetNewestChapter(int type)
+	public static int GetNewestChapter(int type = 0)
 	{
 		// The 1000 floor means that with an empty list, or with all ids below 1000, the result is
 		// 1000.

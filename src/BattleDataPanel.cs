@@ -1,5 +1,4 @@
 using Assets.Code.Army;
-using com.game.module.core;
 using GameLogic.Load;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Assets.Code.UI.Panels;
 
 /// <summary>
 /// Handles battle-module replies using its own local operation codes. Every case reads the buffer

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SkillEnum;
+using static SkillEnum;
 
 /// <summary>
 /// Forwards aura buffs to a fighter's buff info; fighters without one are ignored.
@@ -8,7 +8,7 @@ public static class BufferManager {
     /// <summary>
     /// 光环寄生
     /// </summary>
-    public static void AddBuffer(FightBase fightHero, ChangeProperty buffType) {
+    public static void AddBuffer(FightBase fightHero, SkillEnum.ChangeProperty buffType) {
         if (fightHero.m_BuffInfo != null) {
             fightHero.m_BuffInfo.AddBuffer(buffType);
         }
@@ -17,7 +17,7 @@ public static class BufferManager {
     /// <summary>
     /// 光环寄生移除
     /// </summary>
-    public static void DelBuffer(FightBase fightHero, ChangeProperty buffType) {
+    public static void DelBuffer(FightBase fightHero, SkillEnum.ChangeProperty buffType) {
         if (fightHero.m_BuffInfo != null) {
             fightHero.m_BuffInfo.DelBuffer(buffType);
         }

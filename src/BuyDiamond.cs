@@ -4,9 +4,7 @@ using LitJson;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using PlatformHelper.ToJava.Chargeback;
 using Assets.Code.UI.Common;
-using Assets.Code.Skill.Common;
 using System;
 
 public class BuyDiamond : MonoBehaviour
@@ -267,7 +265,7 @@ public class BuyDiamond : MonoBehaviour
     private  void _DoBuyXiaoMi(int id, string IAPID = "", float iPrice = 0f, string sName = "", int iCount = 1)
     {
         string extInfo = string.Format("{0}------{1}------{2}", Guid.NewGuid(), ApplicationEntry.sServerId, id);
-        PlatformHelper.ToJava.Chargeback.CommunicateWithJava.GetInst().onBuyDiamond(RoleData.m_iRoleId, IAPID, extInfo);
+        CommunicateWithJava.GetInst().onBuyDiamond(RoleData.m_iRoleId, IAPID, extInfo);
     }
     private  void _DoBuyAndroidJQ(int id, string IAPID = "", float iPrice = 0f, string sName = "", int iCount = 1)
     {

@@ -1,13 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Assets.Code.Army;
-using Assets.Code.SourceData;
 using Assets.Code.Sound;
-using Assets.Code.Data.Character;
-using Assets.Code.Data.Character.Skill;
-using Assets.Code.SuperSkill;
-using Assets.Code.MapMgr;
-using Assets.Code.UI.Common.BloodShow;
 using Assets.Code.Sound;
 using Assets.Code.Framework;
 /// <summary>

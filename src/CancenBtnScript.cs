@@ -1,9 +1,6 @@
 using UnityEngine;
 using Assets.Code;
-using Assets.MainInterface.Common.Panel;
 using UnityEngine.UI;
-using Assets.Code.Skill.Common;
-using Assets.stRank;
 
 
 public class CancenBtnScript : MonoBehaviour

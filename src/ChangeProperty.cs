@@ -75,7 +75,7 @@ public class ChangeProperty : MonoBehaviour {
 				SkillInfo skill = skillInfos [i];
 				// Skipped here are follow-up skills, non-property skills, and debuffs on a unit
 				// that forbids them. Only the first tick per property is kept for comparison.
-				if (skill.iMainID > 0 || skill.SkillType != SkillEnum.SkillType.Property ||
+				if (skill.iMainID > 0 || skill.SkillType != SkillEnum.SkillType.ChangeProperty ||
 				    (skill.GoodOrNot == -1 && (objAim.m_CharData.m_SkillParam.m_iDebuffEffectForbid == 1 || objAim.m_CharData.m_SkillParam.m_iHurtForbid == 1)
 				    || objAim == null)) {
 					continue;
@@ -217,7 +217,7 @@ public class ChangeProperty : MonoBehaviour {
 	private void HandleBreakAbsorb(TickInfo tickInfo) {
 		for (int i = 0; i < tickInfo.skillInfos.Count; i++) {
 			SkillInfo skill = tickInfo.skillInfos [i];
-			if (skill.SkillType == SkillEnum.SkillType.Property && 
+			if (skill.SkillType == SkillEnum.SkillType.ChangeProperty && 
 			    skill.PropertyName == SkillEnum.ChangeProperty.Absorb && skill.Effect11 > 0) {
 				tickInfo.objAim.m_SkillEffect.AddSkillEffect (skill, null, skill.fEffectTime, skill.Effect11, false);
 			}
@@ -380,7 +380,7 @@ public class ChangeProperty : MonoBehaviour {
 					tick.objAim.m_SkillEffect.AddSkillEffect (skillInfo, null, 0, 0, false);
 					
 				}
-				if (skillInfo.SkillType == SkillEnum.SkillType.Property) {
+				if (skillInfo.SkillType == SkillEnum.SkillType.ChangeProperty) {
 					SkillEffectCalc.PropertyInfo retInfo = SkillEffectCalc.GetInst ().ChangeProperty (tick.bMain, skillInfo, tick.objActivity, tick.objAim);
 					if (retInfo.eName == SkillEnum.Property.None) 
 						continue;
@@ -388,7 +388,7 @@ public class ChangeProperty : MonoBehaviour {
 				}
 				else if (skillInfo.SkillType == SkillEnum.SkillType.Special) {
 					FightBase refTmpFight = objSelf;
-					if (skillInfo.AimType == SkillEnum.AimType.Friend)
+					if (skillInfo.AimType == SkillEnum.AIM.Friend)
 						refTmpFight = tick.objActivity;
 					else
 						refTmpFight = objSelf;
@@ -414,9 +414,9 @@ public class ChangeProperty : MonoBehaviour {
 		float fVal = tickInfo.fDeliverVal;
 		for (int i = 0; i < skillInfos.Count ; i ++) {
 			SkillInfo skillInfo = skillInfos[i];
-			bool bIsCure = tickInfo.mainSkill.SkillType == SkillEnum.SkillType.Buff && skillInfo.PropertyName == SkillEnum.ChangeProperty.HP && 
+			bool bIsCure = tickInfo.mainSkill.SkillType == SkillEnum.SkillType.Buff && skillInfo.PropertyName == SkillEnum.ChangeProperty.AddHP && 
 					objAim.m_CharData.m_SkillParam.m_sCureMultiple.Length > 0;
-			if (skillInfo.iMainID > 0 || skillInfo.SkillType != SkillEnum.SkillType.Property ||
+			if (skillInfo.iMainID > 0 || skillInfo.SkillType != SkillEnum.SkillType.ChangeProperty ||
 			    (skillInfo.GoodOrNot == -1 && (objAim.m_CharData.m_SkillParam.m_iDebuffEffectForbid == 1 || 
 			                         objAim.m_CharData.m_SkillParam.m_iHurtForbid == 1) 
 			     || objAim == null)) {

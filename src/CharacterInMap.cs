@@ -6,7 +6,6 @@ using Assets.Code.MapWidthLimit;
 using Assets.Code.Restraint;
 using Assets.Code.Skill.Data;
 using Assets.Code.Tool.Collider;
-using Assets.Code.Trigger;
 using UnityEngine;
 
 public class CharacterInMap
@@ -314,9 +313,9 @@ public class CharacterInMap
     public static void RemoveCharacter(FightBase fight)
     {
         CharData charData = fight.m_CharData;
-        // Only PLAYER-type units are removed. Any subtype that is not General is taken from the
+        // Only Hero-type units (not camps) are removed. Any subtype that is not General is taken from the
         // official list.
-        if (charData.m_enumType == Enum_EntityType.PLAYER)
+        if (charData.m_enumType == Enum_EntityType.Hero)
         {
             if (charData.m_enumSide == Enum_EntitySide.Mine)
             {

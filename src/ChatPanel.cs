@@ -9,6 +9,16 @@ using Assets.Code.UI.Common;
 
 public class ChatPanel : MonoBehaviour
 {
+    /// <summary>
+    /// 频道页签 (m_BtnIndex)
+    /// </summary>
+    public enum enumBtn
+    {
+        World = 0,
+        Family = 1,
+        Private = 2,
+    }
+
     public struct MessageInfo
     {
         public int iPlayerID;//Player ID

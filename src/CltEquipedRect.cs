@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using GameFramework;
-using GameFramework.GameStructure;
 
 public class CltEquipedRect : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using GameCmd;
 
 /// <summary>
 /// Paged collection of strategy items, with filters by type and by sort key. Pages hold 18 items.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Code.Character.Data;
 using Assets.Code.Load;
-using Assets.Code.Mission;
 using Assets.Code.Restraint;
 using Assets.Code.Sound;
 using Assets.Code.Tool.Collider;
@@ -660,7 +659,7 @@ public class CommonBullet : MonoBehaviour
 				this.m_sBeHitEffect = this.m_sTankBeHitEffect;
 				this.m_bBeHitEffectBinding = this.m_bTankBeHitEffectBinding;
 			}
-			else if (this._objTargetFight.m_CharData.m_enumSufferEffectType != Enum_KindType.Hero)
+			else if (this._objTargetFight.m_CharData.m_enumSufferEffectType != Enum_SufferEffectType.Iron)
 			{
 				text = this.m_sHeroEffect;
 				this.m_sBeHitEffect = this.m_sHeroBeHitEffect;
@@ -804,7 +803,7 @@ public class CommonBullet : MonoBehaviour
 				CharData charData = this._objTargetFight.m_CharData;
 				if (charData.m_enumState != Enum_CharState.Dead && charData.m_enumState != Enum_CharState.Corpse)
 				{
-					bool flag = this._objActivityFight.m_CharData.m_enumType == Enum_CharacterType.Character && this._objActivityFight.m_StateHandler.IsControl;
+					bool flag = this._objActivityFight.m_CharData.m_enumType == Enum_EntityType.Hero && this._objActivityFight.m_StateHandler.IsControl;
 					this._objTargetFight.CreateBeHitEffect(this._objActivityFight);
 					FightBase fightBase = this._objTargetFight;
 					if (fightBase != fightBase.m_army.m_center)
@@ -828,7 +827,7 @@ public class CommonBullet : MonoBehaviour
 		CharacterInMap.GetCharacterInSector(this._objActivityFight.m_CharData.m_enumSide, this._objActivityFight, this._transform, 360f, this.m_fBombRange, ref inSector, this.m_uCanAttackNum);
 		for (int i = 0; i < inSector.Count; i++)
 		{
-			bool flag = this._objActivityFight.m_CharData.m_enumType == Enum_CharacterType.Character && this._objActivityFight.m_StateHandler.IsControl;
+			bool flag = this._objActivityFight.m_CharData.m_enumType == Enum_EntityType.Hero && this._objActivityFight.m_StateHandler.IsControl;
 			inSector[i].CreateBeHitEffect(this._objActivityFight);
 			if (inSector[i].m_CharData.m_enumKindType == Enum_KindType.Hero)
 			{

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameLogic;
-using LZ4s;
-using Assets.Scripts.GameLogic;
 using System.Linq;
-using Assets.Scripts.GameLogic.Load;
 
 /// <summary>
 /// One bond slot on the bond screen. It shows the partner hero or item, its bond level and whether

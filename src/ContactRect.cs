@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using GameLogic;
-using Assets.Scripts.GameLogic;
 using System.Collections.Generic;
 
 /// <summary>

@@ -43,7 +43,7 @@ public class CreateChests : MonoBehaviour
     public void CreateBox(Enum_EntitySide side,Vector3 InitPoint)
     {      
         // Only enemy deaths drop chests.
-        if (side== Enum_EntitySide.Self)
+        if (side== Enum_EntitySide.Mine)
         {
 
             return;

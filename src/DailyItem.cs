@@ -369,7 +369,7 @@ public class DailyItem : MonoBehaviour
             System.Collections.ArrayList arr = new System.Collections.ArrayList();
             arr.Add(RoleData.m_iRoleId);
             arr.Add(m_GiftID);
-            CommonCommand.ExecuteShort(GameLogic.Client2ServerList.GetInst().C2S_DAILY_ADDSIGNGIFT, arr, true, false);
+            CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_DAILY_ADDSIGNGIFT, arr, true, false);
         }
         else
         {

@@ -6,7 +6,6 @@ using System;
 using Assets.Code.UI.Common;
 using System.Threading;
 using GameLogic.Load;
-using Assets.Script.UI.HeroListView;
 using DG.Tweening;
 
 public class DailySignPanel : MonoBehaviour

@@ -1,5 +1,3 @@
-using Assets.Code.Skill.Common;
-using Assets.Scripts.Common.Service.SContract;
 using GameLogic.Load;
 using System.Collections;
 using System.Collections.Generic;
@@ -429,8 +427,8 @@ public class DiamondToRes : MonoBehaviour
             QuestPanel.UpdateAllQuests(data);
             QuestActivity.UpdateAllActivities(data);
             //数据服务类
-            Assets.Scripts.Common.Service.SContract.ActivityData.SetActivityState(data);
-            Assets.Scripts.Common.Service.SContract.ActivityData.SetActiMainActionCount(data);
+            ActivityData.SetActivityState(data);
+            ActivityData.SetActiMainActionCount(data);
             if (PassInfoPanel.GetInst().gameObject.activeSelf)
                 PassInfoPanel.GetInst().SetStrength();
         }

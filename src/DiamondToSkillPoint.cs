@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Service.SContract;
 using System.Collections;
 using UnityEngine;
 

@@ -124,7 +124,7 @@ public class EffectData : MonoBehaviour
 		}
 	}
 
-	public void PauseInScale(bool bPause)
+	public void PauseInScale(bool bPause = true)
 	{
 		if (_skillParticle == null)
 		{

@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using GameLogic.Load;
 using Assets.Code.UI.Common;
-using Assets.Code.UI.Hero.Panel;
-using Assets.Code.UI.Challenge;
-using Assets.Code.UI.Arena;
 
 public class EightFigurePanel : MonoBehaviour
 {
@@ -169,7 +166,7 @@ public class EightFigurePanel : MonoBehaviour
 		{
 			/// 重置信息
 			ArrayList list = new ArrayList() { RoleData.m_iRoleId };
-			CommonCommand.ExecuteShort((int)Client2ServerList.GetInst().C2S_RESET_FIGURE_BEGIN, list);
+			CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_RESET_FIGURE_BEGIN, list);
 
 			return;
 		}
@@ -607,7 +604,7 @@ public class EightFigurePanel : MonoBehaviour
 		}
 		
 		ArrayList list = new ArrayList() { RoleData.m_iRoleId, this.m_FigureInfo.iCpId };
-		CommonCommand.ExecuteShort((int)Client2ServerList.GetInst().C2S_RESET_FIGURE_NEXT, list, true);
+		CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_RESET_FIGURE_NEXT, list, true);
 	}
 
 	//延时取消状态
@@ -704,7 +701,7 @@ public class EightFigurePanel : MonoBehaviour
 	void ResetMessage()
 	{
 		ArrayList list = new ArrayList() { RoleData.m_iRoleId };
-		CommonCommand.ExecuteShort((int)Client2ServerList.GetInst().C2S_RESET_FIGURE, list);
+		CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_RESET_FIGURE, list);
 	}
 
 	/// 点击宝箱
@@ -717,7 +714,7 @@ public class EightFigurePanel : MonoBehaviour
 			AudioHelper.GetInst().PlayEffect(14, 0f, null, -1, 1f, 0f, 1f, false);
 
             ArrayList list = new ArrayList() { RoleData.m_iRoleId, this.m_FigureInfo.iCpId };
-			CommonCommand.ExecuteShort((int)Client2ServerList.GetInst().C2S_EIGHT_FIGURE_AWARD, list, true);
+			CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_EIGHT_FIGURE_AWARD, list, true);
             this.m_bClickState = false;
 		}
 		// This check is separate from the claim above. It tells the player the final chest has

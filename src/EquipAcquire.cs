@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Code.Data;
-using Assets.Scripts.Act;
-using Assets.Scripts.Common;
-using Assets.Scripts.GameSystem;
 using GameLogic.Load;
 using UnityEngine;
 using UnityEngine.UI;

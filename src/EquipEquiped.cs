@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Assets.Code.Data;
-using Assets.Scripts.Common;
 using GameLogic.Load;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using GameLogic;
 using GameLogic.Load;
-using Assets.Code.Configuration;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
-using Config;
-using DesignMode;
 
 /// <summary>
 /// Star-upgrade panel for an equipped item. It shows the five stats at the current star and the

@@ -70,7 +70,7 @@ public class FamilyAffinityPanel : MonoBehaviour
             m_FormationHeros[2][i] = int.Parse(tempStr[i]);
         }
 
-        Dictionary<int, ConfigRow> awardConfig = ConfigData.GetValue("FamilyPowerVisit_Common").m_Data;
+        Dictionary<string, ConfigRow> awardConfig = ConfigData.GetValue("FamilyPowerVisit_Common").m_Data;
         foreach (ConfigRow row in awardConfig.Values)
         {
             // Type and MatchCount are 1-based: Type must be 1 to 3 and MatchCount 1 to 5. A

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Code.Utils;
 using Assets.Code.UI.Common;
 
 /// <summary>

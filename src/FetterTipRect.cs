@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Code.UI.Common;
-using Assets.Scripts.UI.Control;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

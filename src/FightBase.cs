@@ -13,14 +13,12 @@ using Assets.Code.Tool.Tick;
 using Assets.Code.Load;
 using Assets.Code.UI.Common;
 using Assets.Code.UI.Instance;
-using Assets.Code.Trigger;
 using Assets.Code.Character;
 using Assets.Code.Skill;
 using Assets.Code.Attack;
 using Assets.Code.Restraint;
 using Assets.Code.MapWidthLimit;
 using Assets.Code.Data;
-using Assets.Code.PublicData;
 
 /// <summary>
 /// 战斗对象：逻辑+表现
@@ -491,7 +489,7 @@ public class FightBase : MonoBehaviour
         }
 
         // 英雄闪躲
-        if (m_CharData.m_enumKindType == Enum_EntityKindType.Hero )
+        if (m_CharData.m_enumKindType == Enum_KindType.Hero )
         {
             m_StateHandler.HeroAvoid(fight, vecBombPos);
         }
@@ -2275,7 +2273,7 @@ public class FightBase : MonoBehaviour
     /// <param name="skillType">技能类型</param>
     /// <param name="iCode">伤害数字显示代码</param>
     /// <returns>是否死亡或战斗结束</returns>
-    public bool ChangeHp(FightBase attackFight, float value, bool beAttack = true, bool bSkillF = false, SkillEnum.SkillType skillType = Assets.Code.Skill.SkillEnum.SkillType.Scene, int iCode = -1,bool bChanged=false,bool bCritical=false,SkillInfo skillInfo = null)
+    public bool ChangeHp(FightBase attackFight, float value, bool beAttack = true, bool bSkillF = false, SkillEnum.SkillType skillType = SkillEnum.SkillType.Scene, int iCode = -1,bool bChanged=false,bool bCritical=false,SkillInfo skillInfo = null)
     {
         if (attackFight != null)
         {
@@ -2286,23 +2284,23 @@ public class FightBase : MonoBehaviour
         {
             if (MainController.bShowAllHeadUIText)
             {
-                m_PropertyNote.ChangePropertyNote(Assets.Code.Skill.SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
+                m_PropertyNote.ChangePropertyNote(SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
             }
             else
             {
-                if (beAttack && attackFight != null && attackFight.m_CharData.m_enumType == Enum_EntityType.Character && attackFight.m_StateHandler.IsControl)
+                if (beAttack && attackFight != null && attackFight.m_CharData.m_enumType == Enum_EntityType.Hero && attackFight.m_StateHandler.IsControl)
                 {
-                    m_PropertyNote.ChangePropertyNote(Assets.Code.Skill.SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
+                    m_PropertyNote.ChangePropertyNote(SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
                 }
                 else if (!beAttack || bSkillF)
                 {
-                    m_PropertyNote.ChangePropertyNote(Assets.Code.Skill.SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
+                    m_PropertyNote.ChangePropertyNote(SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
                 }
                 else
                 {
                     if (PlayerPrefs.GetInt("ShowHurtNum") == 1)
                     {
-                        m_PropertyNote.ChangePropertyNote(Assets.Code.Skill.SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
+                        m_PropertyNote.ChangePropertyNote(SkillEnum.Property.HP, value, bSkillF, iCode, false, bCritical);
                     }
                 }
             }
@@ -2329,7 +2327,7 @@ public class FightBase : MonoBehaviour
                 }
             }
         }
-        if (m_CharData.m_enumType == Enum_EntityType.Character)
+        if (m_CharData.m_enumType == Enum_EntityType.Hero)
         {
             CharacterInMap.SetTempVal(m_CharData.m_enumSide, m_CharData.m_iCharID, m_CharData.m_fCurHp);
 
@@ -2372,7 +2370,7 @@ public class FightBase : MonoBehaviour
             }
             else
             {
-                if (bSkillF && skillType == Assets.Code.Skill.SkillEnum.SkillType.Hurt && m_CharData.m_enumState != Enum_CharState.Born && SceneInit.GetInst().BSkillHitToRepulse())
+                if (bSkillF && skillType == SkillEnum.SkillType.Hurt && m_CharData.m_enumState != Enum_CharState.Born && SceneInit.GetInst().BSkillHitToRepulse())
                 {
                     BeHitFlash();
                 }
@@ -2503,7 +2501,7 @@ public class FightBase : MonoBehaviour
     public void OnDeadEnded()
     {
         //延迟5秒变为尸体
-        if (m_CharData.m_enumKindType == Enum_EntityKindType.Hero)
+        if (m_CharData.m_enumKindType == Enum_KindType.Hero)
            Invoke("SetCorpse", 5.0f);
         else
             m_CharData.m_enumState = Enum_CharState.Corpse;

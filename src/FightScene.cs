@@ -488,7 +488,7 @@ public class FightScene
             charInfo.m_SkillParam.m_iSkillEffectForbid = (int)fProperty;
 
         // Only heroes handle a cast ban.
-        if (eName == SkillEnum.Property.CastSkillForbid && objAim.m_CharData.m_enumType == Enum_CharType.Hero)
+        if (eName == SkillEnum.Property.CastSkillForbid && objAim.m_CharData.m_enumType == Enum_EntityType.Hero)
             HandleCastSkillForbid(objAim, (int)fProperty);
 
         if (eName == SkillEnum.Property.MoveForbid)
@@ -559,7 +559,7 @@ public class FightScene
             }
         }
         HeroBattleData hero = null;
-        if (charInfo.m_enumType == Enum_CharType.Hero)
+        if (charInfo.m_enumType == Enum_EntityType.Hero)
             hero = objAim.m_HeroFightData;
 
         Dictionary<int, SkillInfo> listSkill = SkillDataManager.GetInst().GetInstByID(iSkillID);
@@ -718,7 +718,7 @@ public class FightScene
         if (iVal == -1)
         {
             FightBase hero = null;
-            if (charInfo.m_enumType == Enum_CharType.Hero)
+            if (charInfo.m_enumType == Enum_EntityType.Hero)
                 hero = objAim;
 
             if (objAim.m_CharData.m_enumSubType == Enum_EntitySubType.Official && objAim.gameObject.activeSelf)
@@ -748,7 +748,7 @@ public class FightScene
     public void UpdateMorale(FightBase obj, float fVal)//士气
     {
         // Morale applies to heroes only.
-        if (obj.m_CharData.m_enumType != Enum_CharType.Hero)
+        if (obj.m_CharData.m_enumType != Enum_EntityType.Hero)
             return;
 
         if (!bBattleSkillNote && obj.m_PropertyNote != null)
@@ -1542,7 +1542,7 @@ public class FightScene
                 HeroBattleData hero = null;
                 CharData charInfo = null;
                 SkillParam param = listRst[i].m_CharData.m_SkillParam;
-                if (listRst[i].m_CharData.m_enumType == Enum_CharType.Hero)
+                if (listRst[i].m_CharData.m_enumType == Enum_EntityType.Hero)
                 {
                     hero = listRst[i].m_HeroFightData;
                     charInfo = listRst[i].m_CharData;
@@ -1683,6 +1683,21 @@ public class FightScene
                 lstRes.Add(list[i]);
         }
         return lstRes;
+    }
+
+    /// <summary>
+    /// 按距离选取: the point lies fDistance ahead of the caster along its facing; every target
+    /// within fRadius of it is caught, and the point is handed back so later ticks reuse it.
+    /// </summary>
+    public List<FightBase> CatchByDistance(FightBase objActivity, Enum_EntitySide eSide, SkillEnum.AIM eAim, float fDistance, float fRadius, out Vector3 targetPoint)
+    {
+        targetPoint = Vector3.zero;
+        CharData charInfo = objActivity.m_CharData;
+        if (charInfo == null || charInfo.m_enumState == Enum_CharState.Dead || charInfo.m_enumState == Enum_CharState.Corpse)
+            return null;
+
+        targetPoint = objActivity.m_Transform.position + objActivity.m_Transform.forward * fDistance;
+        return CatchByPoint(targetPoint, objActivity, eSide, eAim, fRadius);
     }
 
     public List<FightBase> CatchByPoint(Vector3 targetPoint, FightBase objActivity, Enum_EntitySide eSide, SkillEnum.AIM eAim, float fRadius)

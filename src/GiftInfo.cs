@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.Code.UI.Common;
 using UnityEngine.UI;
 using Assets.Code.Load;
+using Assets.Code.Framework;
 
 /// <summary>
 /// Detail panel for a single gift pack with price, contents, countdown and buy button.

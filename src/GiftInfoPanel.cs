@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Code.UI.Common;
 using UnityEngine.UI;
-using Assets.Code.Skill.Common;
 
 /// <summary>
 /// First-purchase panel listing the rewards of the award whose id equals the gift id.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Code.UI.Common;
 using UnityEngine.UI;
-using Assets.Code.Bag.Repository;
 
 /// <summary>
 /// Two pooled items alternate as current so one can slide in while the other leaves.

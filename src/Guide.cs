@@ -10,6 +10,14 @@ using System;
 /// </summary>
 public class Guide : MonoBehaviour
 {
+    /// <summary>
+    /// C2S_PLAYER_GUIDE 的记录类型: 1 first-login step, 2 guide, 3 unlock
+    /// </summary>
+    public enum EType
+    {
+        SetTactics = 3,     // 任命战法的解锁
+    }
+
     public Text m_Text1;
     public Text m_Text2;
     public Image m_TextBg1;
@@ -134,7 +142,7 @@ public class Guide : MonoBehaviour
     }
 
     //点击发生之前判断是否开启新的引导
-    public bool CheckGuideByID(int id, GameObject obj, Vector3 pos, bool isSave = false, int z = 0)
+    public bool CheckGuideByID(int id, GameObject obj, Vector3 pos = default(Vector3), bool isSave = false, int z = 0)
     {
         // m_LastID is 0 when no guide is waiting for a click.
         if (m_GuideSkip || m_LastID == 0)
@@ -383,7 +391,7 @@ public class Guide : MonoBehaviour
     /// <summary>
     /// 第一次登录强制引导
     /// </summary>
-	public bool ShowForceGuide(int type)
+	public bool ShowForceGuide(int type = 0)
 	{
         if (RoleData.m_FirstLoginStep == 5)
         {

@@ -1,14 +1,9 @@
-using Assets.Scripts.GameLogic;
-using Assets.Scripts.GameLogic.Load;
-using Assets.Scripts.UI.Control;
-using Assets.Scripts.UI.Data;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using Assets.Scripts.GameLogic.Data;
-using Assets.Scripts.GameLogic.Core;
+using GameLogic.Load;
 using System;
 /// <summary>
 /// Star-up screen: spends the collected items of the next star tier, shows the stat and skill

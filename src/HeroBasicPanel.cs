@@ -276,7 +276,7 @@ public class HeroBasicPanel : MonoBehaviour
 			MainUIManager.f_instance.m_bMainScene = true;
 			ZoneData.m_RecruitArr.Clear();
 			ShowHeroSceneLoader.f_instance.m_Mask.SetActive(value: false);
-			HeroListPanel.GetInst().DesAllModel(isSelf: false);
+			HeroListPanel.GetInst().DesAllModel(false);
 		}
 	}
 
@@ -654,7 +654,7 @@ public class HeroBasicPanel : MonoBehaviour
 		HeroMsgPanel.fromType = HeroMsgPanel.FromType.NotGet;
 		ClickedOne = item;
 		EquipAcquire.HeroId = ClickedOne.info.iListID;
-		BasicAcquirePanel.GetInst().Open(showClose: true);
+		BasicAcquirePanel.GetInst().Open(true);
 	}
 
 	public void NotGetLinkClick(HeroItem item)

@@ -5,7 +5,6 @@ using Assets.Code.UI.Common;
 using Assets.Code.UI.Main;
 using DG.Tweening;
 using GameLogic.Load;
-using Stage.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,6 +21,7 @@ public class HeroChoice : MonoBehaviour {
         PVP_Defend,
         EBFPanel,
         TagMatch,
+        HierarchyPanel,
     }
 
     public enum HeroType
@@ -454,7 +454,7 @@ public class HeroChoice : MonoBehaviour {
         }
         else
         {
-            MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("80026"), icontype: 2);
+            MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("80026"), iType: 2);
         }
     }
 

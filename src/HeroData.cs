@@ -1376,9 +1376,9 @@ public class HeroData : MonoBehaviour
     /// <summary>
     /// 获取排序后的本地英雄数据
     /// </summary>
-    public static System.Collections.ArrayList SortLocalData(bool isCanGet = false)
+    public static System.Collections.ArrayList SortLocalData(bool b_canGet = false)
     {
-        System.Collections.ArrayList temp = new System.Collections.ArrayList(GetLocalAnother(isCanGet));
+        System.Collections.ArrayList temp = new System.Collections.ArrayList(GetLocalAnother(b_canGet));
         temp.Sort(new HeroFixSort());
         return temp;
     }

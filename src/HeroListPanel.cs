@@ -655,7 +655,7 @@ public class HeroListPanel : MonoBehaviour
     /// of Vector3.zero means the default point (-125, -40, 0), and a null parent means the
     /// HeroListPanel2nd object.
     /// </summary>
-    public static float ShowChangeMsg(HeroValues OldValues, HeroValues newValues, Vector3 Pos,
+    public static float ShowChangeMsg(HeroValues OldValues, HeroValues newValues, Vector3 Pos = default(Vector3),
         GameObject parent = null)
     {
         StringBuilder stringBuilder = new StringBuilder();
@@ -893,7 +893,7 @@ public class HeroListPanel : MonoBehaviour
                 Invoke("CloseWeaponPanel", 0.45f);
             }
         }
-        else if (HeroBasicPanel.ClickedOne.heroType == HeroBasicPanel.HeroType.Normal)
+        else if (HeroBasicPanel.ClickedOne.heroType == HeroItem.HeroType.Normal)
         {
             if (panelType != PanelType.Weapon && typePanelStr != PanelType.Weapon.ToString())
             {

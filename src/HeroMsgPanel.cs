@@ -20,7 +20,16 @@ public class HeroMsgPanel : MonoBehaviour
     private string NormaiLb;//普通
     public static FromType fromType = FromType.Normal;
     private bool isCanClick = true;
-    public enum FromType {Normal,NotGet,Quest}
+    public enum FromType {Normal,NotGet,Quest,Basic = Normal,InHero = Normal}
+
+    /// <summary>
+    /// 页签序号 (type): 0 武将, 1 成就
+    /// </summary>
+    public static class MsgType
+    {
+        public const int Main = 0;
+        public const int Achieve = 1;
+    }
     private GameObject m_goMask;
 
     public int type = -1;//0英雄，1成就，2技能
@@ -48,7 +57,7 @@ public class HeroMsgPanel : MonoBehaviour
                     string battleID = ConfigData.GetValue("EnterLock_Common", "36", "BattleID");
                     string passName = string.Format(ConfigData.GetValue("EliteBattle_Common", battleID, "PassName"));
                     string msgInfo = string.Format(ConfigData.GetStaticText("30107"), passName);
-                    MsgBoxPanel.GetInst().ShowInfo(msgInfo, null, (int)MsgType.OK, 100, null, string.Empty, string.Empty, true, "white", 30);
+                    MsgBoxPanel.GetInst().ShowInfo(msgInfo, null, (int)global::MsgType.OK, 100, null, string.Empty, string.Empty, true, "white", 30);
                     return;
                 }
                 // Tab 4 needs lock 49 open, checked the same way as tab 2.
@@ -63,7 +72,7 @@ public class HeroMsgPanel : MonoBehaviour
                 if (fromType == FromType.Normal && value == 3 && HeroBasicPanel.ClickedOne.info.iQuality < 5)
                 {
                     // add new check for teach you someting.
-                    MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("70029"), null, (int)MsgType.OK, 100, null, string.Empty, string.Empty, true, "white", 30);
+                    MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("70029"), null, (int)global::MsgType.OK, 100, null, string.Empty, string.Empty, true, "white", 30);
                     return;
                 }
 

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Assets.Script_CShap.Hero;
-using DataAnalysis;
-using Assets.Scripts.OutGame.Talent;
 using Assets.Code.UI.Common;
 using GameLogic.Load;
-using Assets.Code.UI.Bag;
 using UnityEngine.UI;
 
 public class HeroPostToolPanel : MonoBehaviour

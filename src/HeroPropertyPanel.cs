@@ -1,5 +1,4 @@
 using GameLogic.Load;
-using Newbie;
 using System.Collections;
 using System.Diagnostics;
 using UnityEngine;

@@ -2,16 +2,11 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Assets.Code.Skill.Instance;
 using GameLogic;
 using GameLogic.Load;
 using Assets.Code.Skill.Data;
-using Logic;
-using GameLogic.Skill.Data;
 using Assets.Code.Army;
-using Assets.Code.Team;
 using Assets.Code.Load;
-using Logic.Data;
 
   //技能槽
 public class SkillBar : MonoBehaviour
@@ -197,7 +192,7 @@ public class SkillBar : MonoBehaviour
     {
         if (num == -1)
         {
-            if (side == Enum_EntitySide.Enum_EntitySide_Mine)
+            if (side == Enum_EntitySide.Mine)
             {
                 for (int i = 0, imax = MineSkillButton.Length; i < imax; ++i)
                 {
@@ -225,7 +220,7 @@ public class SkillBar : MonoBehaviour
             // filtered here.
             if (num <= 4)
             {
-                if (side == Enum_EntitySide.Enum_EntitySide_Mine)
+                if (side == Enum_EntitySide.Mine)
                 {
                     MineSkillButton[num].InitCallBack();
                 }

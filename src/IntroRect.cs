@@ -57,7 +57,7 @@ public class IntroRect : MonoBehaviour
     {
       IntroRect.efUseRes = value;
       if (!IntroRect.efUseRes)
-        MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("40129"), (MsgBoxPanel.MsgCallback) null, 0, 100, (object) null, string.Empty, string.Empty, true, "white", 30);
+        MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("40129"), (MsgBoxPanel.MsgCallback) null, 0, 100, (MsgBoxPanel.MsgCallback) null, string.Empty, string.Empty, true, "white", 30);
       else
         BagPanel.GetInst().introRect.EffectPlay();
     }
@@ -78,10 +78,10 @@ public class IntroRect : MonoBehaviour
       if (value)
       {
         if ((Object) GameAwardPanel.GetInst() != (Object) null)
-          GameAwardPanel.GetInst().ShowInfo((object) null);
+          GameAwardPanel.GetInst().ShowInfo(null);
       }
       else
-        MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("40129"), (MsgBoxPanel.MsgCallback) null, 0, 100, (object) null, string.Empty, string.Empty, true, "white", 30);
+        MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("40129"), (MsgBoxPanel.MsgCallback) null, 0, 100, (MsgBoxPanel.MsgCallback) null, string.Empty, string.Empty, true, "white", 30);
     }
   }
 
@@ -95,13 +95,13 @@ public class IntroRect : MonoBehaviour
     {
       IntroRect.synResult = value;
       if (value)
-        AudioHelper.GetInst().PlayEffect(25, 0.0f, (AudioHelper.EventDelegate) null);
+        AudioHelper.GetInst().PlayEffect(25, 0.0f, (AudioHelper.AudioCallBack) null);
       // Closes the synthesize view once the clicked item runs out. SetData is still called on it
       // afterwards.
       if (BagRect.clickInfo.iHaveNum == 0)
         BagPanel.GetInst().synRect.Close();
       BagPanel.GetInst().synRect.SetData();
-      MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText(!value ? "40131" : "40130"), (MsgBoxPanel.MsgCallback) null, 2, 100, (object) null, string.Empty, string.Empty, true, "white", 30);
+      MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText(!value ? "40131" : "40130"), (MsgBoxPanel.MsgCallback) null, 2, 100, (MsgBoxPanel.MsgCallback) null, string.Empty, string.Empty, true, "white", 30);
     }
   }
 
@@ -114,7 +114,7 @@ public class IntroRect : MonoBehaviour
     set
     {
       IntroRect.composeResult = value;
-      MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText(!value ? "80333" : "80332"), (MsgBoxPanel.MsgCallback) null, 2, 100, (object) null, string.Empty, string.Empty, true, "white", 30);
+      MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText(!value ? "80333" : "80332"), (MsgBoxPanel.MsgCallback) null, 2, 100, (MsgBoxPanel.MsgCallback) null, string.Empty, string.Empty, true, "white", 30);
     }
   }
 
@@ -337,7 +337,7 @@ public class IntroRect : MonoBehaviour
     string str = EventTriggerListener.Get(go).parameter.ToString();
     if (str == this.StrSell)
     {
-      AudioHelper.GetInst().PlayEffect(90, 0.0f, (AudioHelper.EventDelegate) null);
+      AudioHelper.GetInst().PlayEffect(90, 0.0f, (AudioHelper.AudioCallBack) null);
       // Saves the UI state before opening the sell dialog. Its close and its emptied-stock path
       // return here with ToLastUIState.
       Assets.Code.UI.Common.CSUISkipMgr.f_instance.BeginSaveUIState();
@@ -345,12 +345,12 @@ public class IntroRect : MonoBehaviour
     }
     else if (str == this.StrDetail)
     {
-      AudioHelper.GetInst().PlayEffect(18, 0.0f, (AudioHelper.EventDelegate) null);
+      AudioHelper.GetInst().PlayEffect(18, 0.0f, (AudioHelper.AudioCallBack) null);
       BagPanel.GetInst().detailRect.Open();
     }
     else if (str == this.StrUse || str == this.StrUseAll)
     {
-      AudioHelper.GetInst().PlayEffect(14, 0.0f, (AudioHelper.EventDelegate) null);
+      AudioHelper.GetInst().PlayEffect(14, 0.0f, (AudioHelper.AudioCallBack) null);
       // Type 4 sends a box award request. Type 2 sends a use request with a flag that is true for
       // use-all. Type 10 sends an effect request only while no effect instance exists.
       if (this.bagItem.info.iType == 4)
@@ -375,7 +375,7 @@ public class IntroRect : MonoBehaviour
     }
     else if (str == this.StrOpenAll)
     {
-      AudioHelper.GetInst().PlayEffect(18, 0.0f, (AudioHelper.EventDelegate) null);
+      AudioHelper.GetInst().PlayEffect(18, 0.0f, (AudioHelper.AudioCallBack) null);
       CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_ITEM_BOX_AWARD_ALL, new ArrayList()
       {
         (object) RoleData.m_iRoleId,
@@ -387,7 +387,7 @@ public class IntroRect : MonoBehaviour
       // Labels that match no action are ignored.
       if (!(str == this.StrSyn))
         return;
-      AudioHelper.GetInst().PlayEffect(90, 0.0f, (AudioHelper.EventDelegate) null);
+      AudioHelper.GetInst().PlayEffect(90, 0.0f, (AudioHelper.AudioCallBack) null);
       BagPanel.GetInst().synRect.Open();
     }
   }

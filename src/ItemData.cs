@@ -12,6 +12,7 @@ public class ItemData : MonoBehaviour
 	{
 		All = 0,
 		Post = 1,		// 职位道具
+		Equip = Post,	// 装备 (职位道具)
 		Funtion = 2,	// 功能道具
 		Exp = 3,		// 武将经验道具
 		BoxAward = 4,	// 宝箱

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Code.Framework;
 using System.Collections.Generic;
-using Assets.Code.Hotfix;
 /// <summary>
 /// Item record shared by bag, mail and shop code; the fields marked as copied from config are
 /// filled from the item table.

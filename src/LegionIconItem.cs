@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Code.ResourcesImages;
 
 /// <summary>
 /// One emblem choice. m_bIsFound routes the click to the no-guild creation panel (true) or to the

@@ -1,11 +1,8 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLogic.Event;
 using GameLogic;
-using GameLogic.Logger;
 using GameLogic.Load;
-using Assets.Code.ResourcesImages;
 
 public class LegionInfoItem : MonoBehaviour
 {

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
-using Assets.Code.UI.Base;
-using Assets.Code.UI.Logic;
-using Assets.Code.ResourcesImages;
 using Assets.Code.Load;
 
 /// <summary>

@@ -11,6 +11,57 @@ public class Lock : MonoBehaviour
     public static List<int> m_UnLockList = new List<int>();                     //已解锁列表
     public static bool m_LockSkip = true;                                       //是否跳过解锁
 
+    /// <summary>
+    /// 精英关的功能锁 id
+    /// </summary>
+    public const int ELITE = 9;
+
+    /// <summary>
+    /// 主界面按钮与引导的功能锁 id (EnterLock_Common)
+    /// </summary>
+    public enum Mark
+    {
+        Guide_ID_1 = 1,         // 出征
+        Guide_ID_3 = 3,         // 研发
+        ID_5 = 5,               // 任务
+        ID_6 = 6,               // 仓库
+        ID_7 = 7,               // 商店
+        ID_8 = 8,               // 邮件
+        ID_24 = 24,             // 签到
+        System37001 = 37,       // 活动
+        Guide_ID_39 = 39,
+        System50001 = 40,       // 部队
+        System50005 = 42,       // 限时礼包
+        System50004 = 51,       // 研习
+        ID_59 = 59,
+        ID_60 = 60,             // 外交
+        Skill3062 = 77,         // 研发
+        ID_79 = 79,
+        System50008 = 100,      // 羁绊
+        ID_101 = 101,
+        Skill3016 = 3016,
+        Skill3021 = 3021,
+        Skill3051 = 3051,
+        Skill3059 = 3059,
+        Skill3063 = 3063,
+        Skill3064 = 3064,
+        Skill3066 = 3066,
+        Skill3080 = 3080,
+        Skill3102 = 3102,
+        Skill3105 = 3105,
+        Skill3108 = 3108,
+        Skill3110 = 3110,
+        Skill3111 = 3111,
+    }
+
+    /// <summary>
+    /// 武将界面的功能锁 id
+    /// </summary>
+    public enum eLockType
+    {
+        HeroExpItem = 48,       // 经验道具
+    }
+
     //添加解锁ID到列表
     public static void AddUnLockList(int id)
     {
@@ -51,7 +102,7 @@ public class Lock : MonoBehaviour
     /// <summary>
     /// Same states as CheckLockState; for state 2 it also shows the pointer when IsSign is "1".
     /// </summary>
-    public static int CheckLock(int id, GameObject obj, Vector3 pos, int z = 0, GameObject parent = null, GameObject endParent = null)        //检查功能是否解锁
+    public static int CheckLock(int id, GameObject obj, Vector3 pos = default(Vector3), int z = 0, GameObject parent = null, GameObject endParent = null)        //检查功能是否解锁
     {
         if (m_LockSkip || id == 0)
             return 1;

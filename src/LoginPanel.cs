@@ -1,5 +1,3 @@
-using atlas;
-using Battle;
 using DG.Tweening;
 using System;
 using System.Collections;
@@ -8,11 +6,9 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
-using sdata;
 using Assets.Code.Framework;
 using GameLogic.Load;
 using Assets.Code.UI.Common;
-using Share;
 using Assets.Code;
 using Assets.Code.SaveData;
 public class LoginPanel : MonoBehaviour
@@ -831,7 +827,7 @@ public class LoginPanel : MonoBehaviour
 		this.SetServerNumList(this.iTotalServer);
 		this.OnTypeCtrl(this.listServerNum[0]);
 	}
-	public void ShowServerList(GameObject go)
+	public void ShowServerList(GameObject go = null)
 	{
 		this.m_ServerSelect.SetActive(!this.m_ServerSelect.activeSelf);
 		AudioHelper.GetInst().PlayEffect(91, 0f, null, -1, 1f, 0f, 1f, false);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Code.UI.MenuUI;
 
 //登陆界面的场景 
 public class LoginSceneLoader : SceneLoaderBase

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Assets.Code.Data.Character;
-using Assets.Code.Data.Character.Skill;
-using Assets.Code.SuperSkill;
 using Assets.Code.Sound;
 using Assets.Code.Scene;
-using Assets.Code.UI.Common.BloodShow;
 using Assets.Code.Framework;
 
 /// <summary>
@@ -87,12 +83,12 @@ public class MainController : MonoBehaviour
     public static void ClearSceneData()
     {
         CharacterInMap.ClearData();
-        Assets.Code.Scene.MainSceneLoader.IsShowMap = m_EnumSceneKind == EnumSceneKind.PVE;
-        Assets.Code.Scene.MainSceneLoader.IsShowRecruit = false;
-        Assets.Code.Scene.MainSceneLoader.IsShowPVP = m_EnumSceneKind == EnumSceneKind.PVP;
-        Assets.Code.Scene.MainSceneLoader.IsShowEBI = m_EnumSceneKind == EnumSceneKind.EBF;//EBI
-        Assets.Code.Scene.MainSceneLoader.IsShowTower = m_EnumSceneKind == EnumSceneKind.FTG;//FTG
-        Assets.Code.Scene.MainSceneLoader.IsLinkFrom = EquipAcquire.ToAcqure;
+        MainSceneLoader.IsShowMap = m_EnumSceneKind == EnumSceneKind.PVE;
+        MainSceneLoader.IsShowRecruit = false;
+        MainSceneLoader.IsShowPVP = m_EnumSceneKind == EnumSceneKind.PVP;
+        MainSceneLoader.IsShowEBI = m_EnumSceneKind == EnumSceneKind.EBF;//EBI
+        MainSceneLoader.IsShowTower = m_EnumSceneKind == EnumSceneKind.FTG;//FTG
+        MainSceneLoader.IsLinkFrom = EquipAcquire.ToAcqure;
         m_EnumSceneKind = EnumSceneKind.PVE;
     }
 
@@ -102,11 +98,11 @@ public class MainController : MonoBehaviour
         // A battle whose end was never shown goes back to login rather than the main interface.
         if (!SceneBase.m_bBattleShowEnd)
         {
-            Assets.Code.Scene.LoadingScene.LoadScene("LoginScene");
+            LoadingScene.LoadScene("LoginScene");
         }
         else
         {
-            Assets.Code.Scene.LoadingScene.LoadScene("MainInterface");
+            LoadingScene.LoadScene("MainInterface");
         }
     }
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using Assets.Code.UI.Common;
-using Assets.Code.Skill.Common;
 using Assets.Code.Load;
 using UnityEngine.UI;
 using LitJson;
-using GameLogic.Remote;
 
 /// <summary>
 /// Main-screen shortcut to the gift panel, switching its art between first purchase and limited

@@ -173,7 +173,7 @@ public class MainHeroListScene : MonoBehaviour
         UICamera.depth = 0.5f;
     }
 
-    public void isOpenScrollHeroList(bool open)
+    public void isOpenScrollHeroList(bool isOpenScroll)
     {
     }
 

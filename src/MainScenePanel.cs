@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using Assets.Code.Data;
 using Assets.Code.Framework;
 using Assets.Code.Load;
-using Assets.Code.Models;
-using Assets.Code.Plot;
-using Assets.Code.Skill.Common;
 using Assets.Code.UI.Common;
 using GameLogic.Load;
 using UnityEngine;
@@ -16,6 +13,14 @@ using GameLogic;
 
 public class MainScenePanel : MonoBehaviour
 {
+    /// <summary>
+    /// 资源栏层级 (SetResouceDepth) of the panels that raise the resource bar
+    /// </summary>
+    public static class SortType
+    {
+        public const int goodsDepth4 = 57;     // 获取途径
+    }
+
     public Text _playerName;
     public Text _playerTitleName;
     public Image _roleIcon;
@@ -181,7 +186,7 @@ public class MainScenePanel : MonoBehaviour
     /// Shows nShowValue on top of the depth stack and removes nCloseValue, both in one call. Zero
     /// for either argument means "nothing to do" for that side.
     /// </summary>
-    public void SetResouceDepth(int nShowValue = 0, bool bState = false, int nCloseValue = 0)
+    public void SetResouceDepth(int nShowValue = 0, bool isMask = false, int nCloseValue = 0)
     {
         DealDepthFun(nShowValue, nCloseValue);
         int dd = m_DepthArr[m_DepthArr.Count - 1];
@@ -284,7 +289,7 @@ public class MainScenePanel : MonoBehaviour
         EventTriggerListener.Get(_HolidayBtn.gameObject).onClick = OnHolidayFun; 
 
         // Any language other than Chinese loads the holiday sprite from the English atlas.
-        if (SCR_GameMain.f_eLanguage != ELANGUAGE.CHINESE)
+        if (SCR_GameMain.f_eLanguage != Language.zh_CN)
         {
             _HolidayBtn.GetComponent<Image>().sprite = CSLoadAtlas.f_instance.LoadSprite("Atlas_En/holidays");
         }

@@ -1,4 +1,3 @@
-using Melsarel.GameLogic;
 
 using UnityEngine;
 

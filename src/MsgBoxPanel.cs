@@ -6,6 +6,36 @@ using UnityEngine.UI;
 
 public class MsgBoxPanel : MonoBehaviour
 {
+    // The names below are the iType values of ShowInfo: 0 confirm and cancel, 1 confirm only,
+    // 2 the self-closing tip.
+    public static class MsgBoxStyle
+    {
+        public const int MsgBoxStyle_OKCancel = 0;
+        public const int MsgBoxStyle_OK = 1;
+    }
+    public static class MODE
+    {
+        public const int MODE_OK = 1;
+    }
+    public static class MsgType
+    {
+        public const int OK = 1;
+        public const int SHOW = 2;
+    }
+    public static class eBtnType
+    {
+        public const int Single = 1;
+        public const int Single2 = 2;
+    }
+    public static class eButtons
+    {
+        public const int OKCancel = 0;
+    }
+    public static class MsgBoxType
+    {
+        public const int MBT_OK = 1;
+    }
+
     private Dictionary<string, string> StaticText = new Dictionary<string, string>();
     /// <summary>
     /// Signature for the actions run on Confirm or Cancel; either may be null.

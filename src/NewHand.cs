@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Data;
 
 public class NewHand : MonoBehaviour
 {

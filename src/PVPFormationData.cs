@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Code.Framework;
 using Assets.Code.Sound;
-using Assets.Scripts.App.GameSystem;
-using Assets.Code.Hotfix;
 public class PVPFormationData
 {
 	

@@ -1,6 +1,4 @@
-using Assets.Code.Skill.Common;
 using Assets.Code.UI.Common;
-using GameLogic.Enit;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,12 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameLogic;
 using GameLogic.Load;
-using Dxx.Guide;
 using DG.Tweening;
-using Dxx.Util;
-using GameCmd;
 using Assets.Code.UI.Common;
 using UnityEngine.UI;
+using Assets.Code.UI.Panels;
 
 /// <summary>
 /// Map screen for one zone's stages in normal or elite mode, used as a singleton through inst.

@@ -19,7 +19,7 @@ public class PointHand
         return m_Inst;
     }
 
-    public void ShowAni(GameObject obj, bool bFlag, GuideType eGuideType = GuideType.eGT_Normal, GameObject parent = null, GameObject endParent = null)
+    public void ShowAni(GameObject obj, bool bFlag = true, GuideType eGuideType = GuideType.eGT_Normal, GameObject parent = null, GameObject endParent = null)
     {
         SCR_GuideUIEffect.ShowGuide(obj, bFlag, true, eGuideType, parent: parent, endParent: endParent);
     }

@@ -666,7 +666,7 @@ public class PoolHandler : MonoBehaviour
 	{
 		if (sKindDamageScale.Equals(string.Empty))
 		{
-			charData.m_dicKindDamageScale[Enum_KindType.Soldier] = 1f;
+			charData.m_dicKindDamageScale[Enum_KindType.Hero] = 1f;
 			charData.m_dicKindDamageScale[Enum_KindType.Artillery] = 1f;
 			charData.m_dicKindDamageScale[Enum_KindType.Tank] = 1f;
 			charData.m_dicKindDamageScale[Enum_KindType.Camp] = 1f;
@@ -674,7 +674,7 @@ public class PoolHandler : MonoBehaviour
 		}
 
 		string[] arrKindDamageScale = sKindDamageScale.Split(new char[] { ',' });
-		charData.m_dicKindDamageScale[Enum_KindType.Soldier] = float.Parse(arrKindDamageScale[0]);
+		charData.m_dicKindDamageScale[Enum_KindType.Hero] = float.Parse(arrKindDamageScale[0]);
 		charData.m_dicKindDamageScale[Enum_KindType.Artillery] = float.Parse(arrKindDamageScale[1]);
 		charData.m_dicKindDamageScale[Enum_KindType.Tank] = float.Parse(arrKindDamageScale[2]);
 		charData.m_dicKindDamageScale[Enum_KindType.Camp] = float.Parse(arrKindDamageScale[3]);

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using GameLogic.Load;
 using Assets.Code.Load;
 using Assets.Code.Framework;
-using Res.MVC.Data;
-using Temp;
 
 /// <summary>
 /// One official-post slot on the hero screen. It shows the post's icon, its quality frame and its
@@ -31,6 +29,7 @@ public class PostItem : MonoBehaviour
         Active_HaveNotEquip,
         Active_CanEquip,
         Active,
+        UnActive,
     }
 
     public Image Icon;//这个是装备图标。

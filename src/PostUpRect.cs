@@ -1,10 +1,8 @@
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine;
-using Temp;
 using GameLogic.Load;
 using Assets.Code.Framework;
-using Google2u;
 
 /// <summary>
 /// Pop-up comparing a hero's five attributes before and after a rank-up. The old values come from

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using Temp;
 using Assets.Code.UI.Common;
 using GameLogic.Load;
 

@@ -2,12 +2,21 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SkillEnum;
+using static SkillEnum;
 using DG.Tweening;
 using Assets.Code.UI.Common;
 
 public class PropertyNote : MonoBehaviour
 {
+    /// <summary>
+    /// Codes for ChangePropertyNote(int): indexes into listCodeName (1 rebound, 2 block, 5 cleanse).
+    /// </summary>
+    public enum ePropertyNoteType
+    {
+        AvoidHurt = 3,      //闪避
+        MissBlocked = 4,    //免疫伤害
+    }
+
     GameObject propertyBar;
 
     Dictionary<SkillEnum.Property, string> dicPropertyName = new Dictionary<SkillEnum.Property, string>();

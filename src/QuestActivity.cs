@@ -205,7 +205,7 @@ public class QuestActivity : MonoBehaviour {
         }
     }
 
-    public void ShowPanel(bool isShow) {
+    public void ShowPanel(bool isShow = true) {
         gameObject.SetActive(isShow);
         if (!isShow) {
             return;

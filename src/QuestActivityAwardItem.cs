@@ -17,7 +17,7 @@ public class QuestActivityAwardItem : MonoBehaviour {
     /// <summary>
     /// State 0 is claimed, 1 is claimable (the only one with the guide effect), 2 is locked.
     /// </summary>
-    public void SetInfo(int state, int point) {
+    public void SetInfo(int state, int point = 0) {
         m_PointLb.text = point.ToString();
 
         if (state == 0) {       // Get

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Code.UI.Common;
 using UnityEngine;
-using Assets.Code.Skill.Common;
 
 /// <summary>
 /// Maps quest link ids to handlers that open the matching screen, checking lock states or level

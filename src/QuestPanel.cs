@@ -1,14 +1,10 @@
-using CaldeRexDateTime;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using GameData.Configs.Item;
-using LW.Data;
 using GameLogic.Load;
-using LW.UI;
 
 /// <summary>
 /// Quest screen with three tabs: one-time quests (type 1), daily activity (type 2) and guild bounty

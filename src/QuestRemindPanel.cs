@@ -1,9 +1,6 @@
-using CaldeRexDateTime;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using GameData.Configs.Item;
-using LW.Data;
 using GameLogic.Load;
 using System.Text.RegularExpressions;
 

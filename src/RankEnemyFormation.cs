@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using LW.UI;
 
 /// <summary>
 /// Shows a ranked opponent: portrait, stats and up to 5 heroes.

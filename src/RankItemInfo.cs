@@ -1,6 +1,5 @@
 using Assets.Code.UI.Common;
 using GameLogic.Load;
-using GameLogic.Logic2.Models;
 using UnityEngine;
 using UnityEngine.UI;
 

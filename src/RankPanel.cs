@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
 using GameLogic.Load;
-using GameLogic.Models.Item;
-using GameLogic.Logic2.Models;
 using System.Collections;
 /// <summary>
 /// RankPanel.cs

@@ -1,5 +1,3 @@
-using Assets.Scripts.Common.Service.SContract;
-using Assets.Scripts.GameSystem;
 using GameLogic;
 using GameLogic.Load;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Data;
 
 /// <summary>
 /// Any click that does not land on this object shows the hint note.

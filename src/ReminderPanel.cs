@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Code.Scene;
-using CSProtocol;
-using Assets.Code.Network;
 using Assets.Code.UI.Common;
 using Assets.Code.UI.Main;
 

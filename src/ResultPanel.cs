@@ -3,7 +3,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Code.UI.Common;
-using Assets.Main.Scripts.Function.Base;
 using UnityEngine;
 using UnityEngine.UI;
 

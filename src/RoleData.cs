@@ -7,6 +7,14 @@ using System.Collections.Generic;
 /// panel exists, so values set earlier show up once the panel itself reads them.
 /// </summary>
 public class RoleData : MonoBehaviour {
+    /// <summary>
+    /// C2S_HERO_INFO 的原因 (the failed hero command)
+    /// </summary>
+    public enum HeroInfoType
+    {
+        Tactis = 6,     // 任命战法
+    }
+
 	public static string m_sAccount;
 	public static int m_iRoleId;
 	public static string m_sRoleName;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtocolCode;
 
 /// <summary>
 /// Static lookup and update helpers keyed by ResType. Each method handles its own subset of types,

@@ -73,7 +73,7 @@ internal class SCR_GuideTextBubbles:MonoBehaviour
         Obj.CloseTextBubbles();
 
         //重叠特效
-        if (Side == Enum_EntitySide.MySide)
+        if (Side == Enum_EntitySide.Mine)
         {
             // These values must parse as integers, or int.Parse throws.
             if (int.Parse(ms_GuideTextBubblesCfg.GetValue(iTaldId.ToString(), "IsShowBtnEffect")) == 1)

@@ -29,7 +29,7 @@ internal class SCR_GuideUIEffect : MonoBehaviour
     /// <param name="obj">调用该界面的该gameobject</param>
     /// <param name="bflag">效果是开还是关</param>
     /// <param name="bIsShowShouzhi">是否有手指</param>
-    public static void ShowGuide(GameObject obj, bool bflag, bool bIsShowShouzhi = true,GuideType eGuideType = GuideType.eGT_Normal,GameObject parent=null , GameObject endParent=null)
+    public static void ShowGuide(GameObject obj, bool bflag = false, bool bIsShowShouzhi = true,GuideType eGuideType = GuideType.eGT_Normal,GameObject parent=null , GameObject endParent=null)
     {
         // A null target is ignored. Repeated calls reuse the one component on the object.
         if (obj == null)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Games.UI;
 
 //战法界面主脚本
 public class SCR_TacticsPanel : MonoBehaviour {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using GameLogic.Load;
-using GameLogic.Item;
 using Assets.Code.UI.Common;
 
 /// <summary>

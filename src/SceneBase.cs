@@ -16,7 +16,6 @@ using System;
 using Assets.Code.MapWidthLimit;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using LuaInterface;
 
 public class SceneBase : MonoBehaviour
 {

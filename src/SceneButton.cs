@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using GameLogic.Data;
 using UnityEngine.EventSystems;
 using Assets.Code.Sound;
 using Assets.Code.Tool.Tick;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel;
+using Assets.Code.UI.Common;
 
 public class SceneHeroSelect
 {

@@ -275,7 +275,7 @@ public class SceneInit : MonoBehaviour
     /// <summary>
     /// 首王战斗的英雄
     /// </summary>
-    public List<int> GetEnemyHerosIds(int uIndex)
+    public List<int> GetEnemyHerosIds(int uIndex = 0)
     {
         // With no enemy lineup this returns five empty slots of 0 instead of indexing into the
         // list.

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SkillEnum;
+using static SkillEnum;
 
 /// <summary>
 /// Scene skills per side: they raise main-skill rage growth until their time ends or, for

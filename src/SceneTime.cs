@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLogic.Data;
-using SpriteEffectGenerator;
 
 public class SceneTime : MonoBehaviour {
 

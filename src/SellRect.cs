@@ -46,14 +46,14 @@ public class SellRect : MonoBehaviour
       SellRect.result = value;
       SellRect Rect = BagPanel.GetInst().sellRect;
       if (SellRect.result)
-        AudioHelper.GetInst().PlayEffect(24, 0.0f, (AudioHelper.EventDelegate) null);
+        AudioHelper.GetInst().PlayEffect(24, 0.0f, (AudioHelper.AudioCallBack) null);
       MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText(!value ? "40019" : "40018"), !value ? (MsgBoxPanel.MsgCallback) null : (MsgBoxPanel.MsgCallback) (() =>
       {
         Rect.SetData();
         if (Rect.HaveCount == 0)
           CSUISkipMgr.f_instance.ToLastUIState();
         BagPanel.ItemRefresh();
-      }), 1, 100, (object) null, string.Empty, string.Empty, true, "white", 30);
+      }), 1, 100, (MsgBoxPanel.MsgCallback) null, string.Empty, string.Empty, true, "white", 30);
     }
   }
 
@@ -117,7 +117,7 @@ public class SellRect : MonoBehaviour
 
   private void OnCountClick(GameObject go)
   {
-    AudioHelper.GetInst().PlayEffect(10, 0.0f, (AudioHelper.EventDelegate) null);
+    AudioHelper.GetInst().PlayEffect(10, 0.0f, (AudioHelper.AudioCallBack) null);
     int step = (int) EventTriggerListener.Get(go).parameter;
     this.SellCount += step;
     // The lower bound is checked first. With 5 held, a quantity of 5 plus 1 gives 6 and clamps
@@ -140,20 +140,20 @@ public class SellRect : MonoBehaviour
 
   private void OnMaxClick(GameObject go)
   {
-    AudioHelper.GetInst().PlayEffect(19, 0.0f, (AudioHelper.EventDelegate) null);
+    AudioHelper.GetInst().PlayEffect(19, 0.0f, (AudioHelper.AudioCallBack) null);
     this.SellCount = this.HaveCount;
     this.SetSellCount();
   }
 
   private void OnCloseClick(GameObject go)
   {
-    AudioHelper.GetInst().PlayEffect(9, 0.0f, (AudioHelper.EventDelegate) null);
+    AudioHelper.GetInst().PlayEffect(9, 0.0f, (AudioHelper.AudioCallBack) null);
     CSUISkipMgr.f_instance.ToLastUIState();
   }
 
   private void OnSellClick(GameObject go)
   {
-    AudioHelper.GetInst().PlayEffect(19, 0.0f, (AudioHelper.EventDelegate) null);
+    AudioHelper.GetInst().PlayEffect(19, 0.0f, (AudioHelper.AudioCallBack) null);
     CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_ITEM_SELL, new ArrayList()
     {
       (object) RoleData.m_iRoleId,

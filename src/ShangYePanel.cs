@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Com.Game.Module;
-using Com.Game.Data;
-using com.game;
 //商业
 public class ShangYePanel : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using ProtocolCode;
 
 /// <summary>
 /// Shop config cache built from config tables. InitShopsCfgData must run before any getter, because

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using Assets.Code.UI.Battle.Core;
 
 /// <summary>
 /// Plain data for one shop entry. m_Discount below 10 means on sale, and m_ResType is mapped to a

@@ -166,7 +166,7 @@ public class SkillEffect : MonoBehaviour {
         for (int i = 0; i < lst.Count; i++)
         {
             int _iEffectID = 0;
-            if (lst[i].BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != KindType.IdentityType_Player)
+            if (lst[i].BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != Enum_KindType.Hero)
             {
                 _iEffectID = lst[i].BeAttackEffect2;
             }
@@ -204,7 +204,7 @@ public class SkillEffect : MonoBehaviour {
     }
 
 	//AddEffect
-	public void AddSkillEffect(SkillInfo mainSkill, SkillInfo sonSkill, float fLong,int iEffectID=0,bool bBindBody=false)
+	public void AddSkillEffect(SkillInfo mainSkill, SkillInfo sonSkill = null, float fLong = 0,int iEffectID=0,bool bBindBody=false)
 	{
         string sName = string.Empty;
         SkillInfo effectSkill = null;
@@ -235,7 +235,7 @@ public class SkillEffect : MonoBehaviour {
 		int iNewEffectID = iEffectID;
         if (iEffectID == 0)
         {
-            if (mainSkill.BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != KindType.IdentityType_Player)
+            if (mainSkill.BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != Enum_KindType.Hero)
             {
                 iNewEffectID = mainSkill.BeAttackEffect2;
             }
@@ -349,7 +349,7 @@ public class SkillEffect : MonoBehaviour {
         Transform traEffect = null;
 
         int iNewEffectID = 0;
-        if (skillInfo.BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != KindType.IdentityType_Player)
+        if (skillInfo.BeAttackEffect2 > 0 && _objSelf.m_CharData.m_enumKindType != Enum_KindType.Hero)
         {
             iNewEffectID = skillInfo.BeAttackEffect2;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Code.Model;
-using Assets.Code.Manager;
 using Assets.Code.Skill;
 using Assets.Code.Army;
 using Assets.Code.Tool;
@@ -357,7 +355,7 @@ public class SkillEffectCalc
         bool bAvoid = fShield >= fAvoid;
         if (bAvoid)
         {
-            objAim.m_PropertyNote.ChangePropertyNote(SkillEnum.Property.AvoidHurt);
+            objAim.m_PropertyNote.ChangePropertyNote((int)PropertyNote.ePropertyNoteType.AvoidHurt);
 
         }
         return bAvoid;
@@ -632,7 +630,7 @@ public class SkillEffectCalc
             if ((skillInfoBuff.GoodOrNot == -1 && (objActivity.m_CharData.m_SkillParam.m_iDebuffEffectForbid == 1 || objActivity.m_CharData.m_SkillParam.m_iHurtForbid == 1)))//免疫技能负效果
                 continue;
 
-            if (skillInfoBuff.AimType == SkillEnum.Aim.Self)
+            if (skillInfoBuff.AimType == SkillEnum.AIM.Self)
             {
                 SkillEffectCalc.PropertyInfo info = ChangeProperty(bMain, skillInfoBuff, objActivity, objActivity, 0, 0, fHurtVal, iSoldierDie, iHeroDie);
                 // None means the buff value was negative or its property is not handled, so
@@ -731,7 +729,7 @@ public class SkillEffectCalc
                 fParam += fightScene.GetParamByLevel(chara.m_CharData.m_iLevel);
             }
         }
-        else if (Side == Enum_EntitySide.Enemy && MainController.m_EnumSceneKind == SceneKind.Continuous)
+        else if (Side == Enum_EntitySide.Enemy && MainController.m_EnumSceneKind == EnumSceneKind.Continuous)
         {
             List<int> lstHeroIds = SceneInit.GetInst().GetEnemyHerosIds(SceneBase.ms_uEnemyHeroIndex);
             int iEnemyLv = SceneInit.GetInst().GetEnemyLevel();//怪物等级
@@ -964,7 +962,7 @@ public class SkillEffectCalc
                 fVal = fMax;
         }
         bool bOneTarget = objAim == objActivity ? true : false;//自己给自己加debuff的时候
-        if (info.PropertyName == SkillEnum.ChangeProperty.HP)
+        if (info.PropertyName == SkillEnum.ChangeProperty.AddHP)
         {
             info1.SetProperty(SkillEnum.Property.HP, fVal);
         }

@@ -31,6 +31,7 @@ public class SkillEnum
 	{
 		Property,
 		Deliver,
+		none,//改变属性
 	}
 
 	public enum CalcType
@@ -204,6 +205,7 @@ public class SkillEnum
     {
         Property,
         Deliver,
+        none,//改变属性
     }
 
     public enum EBuffEffectType
@@ -218,6 +220,7 @@ public class SkillEnum
         NormalHurt,
         Deliver,
 		Kill,
+        Ignore,//无视防御
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class SkillFunction : MonoBehaviour {
 
         // The camera callback runs only for a left-side unit whose skill is in the Show phase
         // while camera animation is enabled.
-        if (Fight.m_CharData.m_enumSide == Enum_EntitySide.LEFT
+        if (Fight.m_CharData.m_enumSide == Enum_EntitySide.Mine
             && Fight.GetSkillStatus() == FightEnum.ESkillPlayStatus.ESkillPlayStatus_Show
             && SceneInit.GetInst().BPlayCameraAni())
         {
@@ -121,7 +121,7 @@ public class SkillFunction : MonoBehaviour {
                 }
 
                 // Tips and the camera callback are skipped once the game is flagged over.
-                if (!MainController.bGameOver && Fight.m_CharData.m_enumSide == Enum_EntitySide.LEFT
+                if (!MainController.bGameOver && Fight.m_CharData.m_enumSide == Enum_EntitySide.Mine
                     && Fight.GetSkillStatus() == FightEnum.ESkillPlayStatus.ESkillPlayStatus_Show
                     && SkillUITips.GetInst() != null)
                 {
@@ -187,7 +187,7 @@ public class SkillFunction : MonoBehaviour {
     public void MoveToScreen(FightBase fight)
     {
         // Parks the unit at x = -50 for the left side and x = +50 for the right.
-        fight.m_Transform.position = fight.m_CharData.m_enumSide == Enum_EntitySide.LEFT ? new Vector3(-50, 0, 0) : new Vector3(50, 0, 0);
+        fight.m_Transform.position = fight.m_CharData.m_enumSide == Enum_EntitySide.Mine ? new Vector3(-50, 0, 0) : new Vector3(50, 0, 0);
         fight.m_StateHandler.ToIdle();
     }
 
@@ -242,7 +242,7 @@ public class SkillFunction : MonoBehaviour {
 
         // The left side sits 15 units left of the camera position; the right side uses the camera
         // position unchanged.
-        if (fight.m_CharData.m_enumSide == Enum_EntitySide.LEFT)
+        if (fight.m_CharData.m_enumSide == Enum_EntitySide.Mine)
         {
             staticOffest = new Vector3(-15, 0, 0);
         }

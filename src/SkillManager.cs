@@ -374,7 +374,7 @@ public class SkillManager : MonoBehaviour
         int iArmy_Range = int.Parse(ConfigBase.GetValue("ArmyRadius"));
 
         //计算召唤产生位置
-        float pos_X = (objActivity.m_CharData.m_enumSide == Enum_FightType.MyFight) ? objActivity.m_Transform.position.x - 30 : objActivity.m_Transform.position.x + 30;
+        float pos_X = (objActivity.m_CharData.m_enumSide == Enum_EntitySide.Mine) ? objActivity.m_Transform.position.x - 30 : objActivity.m_Transform.position.x + 30;
         float pos_Z = UnityEngine.Random.Range(SCR_MapWidthLimit.ms_instance._fDownLinePosZ + 1, SCR_MapWidthLimit.ms_instance._fUpLinePosZ - 1);
         Vector3 tempPoint = new Vector3(pos_X, 0, pos_Z);
 
@@ -476,7 +476,7 @@ public class SkillManager : MonoBehaviour
             fight.m_StateHandler.m_bCanNotMove = true;
             CSArmyMgr.SkillSpawnCannotMoveAddSoldier(fight);
         }
-        else if (fight.m_CharData.m_enumKindType == Enum_KindType.Infantry)
+        else if (fight.m_CharData.m_enumKindType == Enum_KindType.Hero)
         {
             //增加小兵时,在有武将的情况下CheckArmyAIState内GetMoveTarget()有对小兵增加一个初始化的位置，
             CSArmyMgr.SkillSpawnCanMoveAddSoldier(fight);
@@ -650,7 +650,7 @@ public class SkillManager : MonoBehaviour
 
     private void CreateDeliver(bool bMain, SkillInfo skillInfo, FightBase obj, List<FightBase> listObj)
     {
-        var spawnPool = (obj.m_CharData.m_enumSide == Enum_FightType.MyFight) ? PoolHandler.GetInst().herosMinePool : PoolHandler.GetInst().herosEnemyPool;
+        var spawnPool = (obj.m_CharData.m_enumSide == Enum_EntitySide.Mine) ? PoolHandler.GetInst().herosMinePool : PoolHandler.GetInst().herosEnemyPool;
         // 取出子弹名字
         var bulletName = ConfigData.GetValue("Bullet_Client", skillInfo.m_sSkillBulletName, "BulletPrefab");
         //子弹名字取出，在池格里找
@@ -847,7 +847,7 @@ public class SkillManager : MonoBehaviour
         {
             if (fightAim != null && fightAim.m_PropertyNote != null)
             {
-                fightAim.m_PropertyNote.ChangePropertyNote(PropertyNote.ePropertyNoteType.MissBlocked);
+                fightAim.m_PropertyNote.ChangePropertyNote((int)PropertyNote.ePropertyNoteType.MissBlocked);
             }
             return hurt;
         }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.GameControl;
-using Framework.Scripts;
 
 /// <summary>
 /// Shows skill popups during battle: a one-shot effect for a side's first skill and a stack of up

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.Scripts;
 
 /// <summary>
 /// Hero skill tooltip. It starts hidden in Awake and is reached through GetInst.

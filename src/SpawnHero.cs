@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Code.RefreshSoldier;
-using Assets.Code.UIScripts;
 using Assets.Code.SaveData;
 using Assets.Code.Army;
 
@@ -33,9 +32,9 @@ public class SpawnHero : MonoBehaviour {
         int iSoldierNum = int.Parse(info.GetValue("SoldierNum")), createNum = int.Parse(info.GetValue("ArmyNum"));
         int radius = int.Parse(info.GetValue("ArmyRadius"));
         FightBase fb = null;
-        // Every unit marches toward a point 999 units left of the spawn for the heros side and 999
+        // Every unit marches toward a point 999 units left of the spawn for the Mine side and 999
         // units right for any other side.
-        Vector3 targetPos = m_eSide == Enum_EntitySide.heros ? _transform.position + Vector3.left * 999 : _transform.position + Vector3.right * 999;
+        Vector3 targetPos = m_eSide == Enum_EntitySide.Mine ? _transform.position + Vector3.left * 999 : _transform.position + Vector3.right * 999;
         for (int i = 0; i < createNum; i++) {
             // Integer division gives soldiers per squad: SoldierNum 10 with ArmyNum 2 gives 5,
             // SoldierNum 3 with ArmyNum 2 gives 1. With ArmyNum 0 the loop never runs, so nothing
@@ -110,7 +109,7 @@ public class SpawnHero : MonoBehaviour {
     void OnDrawGizmosSelected() {
         if (!enabled) return;
         Vector3 center = transform.position;
-        Gizmos.color = m_eSide == Enum_EntitySide.heros ? Color.red : Color.blue;
+        Gizmos.color = m_eSide == Enum_EntitySide.Mine ? Color.red : Color.blue;
         Gizmos.DrawWireSphere(center, 0.2f);
         Gizmos.DrawLine(center + transform.forward * 0.2f, center + transform.forward * 0.5f);
         Gizmos.DrawLine(center + transform.forward * 0.5f, center + transform.forward * 0.5f + transform.rotation * new Vector3(0.1f, 0, -0.1f));

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SkillEnum;
+using static SkillEnum;
 
 /// <summary>
 /// Per-fighter holder of duel and link effects: which fighter each effect is tied to, its skill

@@ -72,7 +72,7 @@ public class SpecialSkillManage : MonoBehaviour
         }
         // Both lists are only ever matched against units on the Mine side, so these are enemy hero
         // IDs that can now fight on the player's side.
-        List<int> m_enemyHeroList = SceneInit.GetInst().GetEnemyHerosIds();
+        List<int> m_enemyHeroList = new List<int>(SceneInit.GetInst().GetEnemyHerosIds());
         if (SceneInit.GetInst()._sceneBase.m_enemyHerosIds.Count > 1)
         {
             m_enemyHeroList.AddRange(SceneInit.GetInst().GetEnemyHerosIds(1));
@@ -200,7 +200,7 @@ public class SpecialSkillManage : MonoBehaviour
             if (!objAim.m_ChangeProperty.ExistByType(SkillEnum.SkillType.Debuff))
                 continue;
             FightBase ab = null;
-            if (daAim.m_enumType == Enum_CharType.Hero)
+            if (daAim.m_enumType == Enum_EntityType.Hero)
             {
                 iHero++;
                 List<FightBase> listenemyOrHero = FightScene.GetInst().GetGameObjectBySide(oppositeSide, SkillEnum.AIM.Hero);

@@ -4,7 +4,6 @@ using UnityEngine;
 using PathologicalGames;
 using Assets.Code.Character.Move;
 using Assets.Code.Character.Data;
-using Assets.Code.Character.Data.ChangeProperty;
 using Assets.Code.Army;
 using Assets.Code.Array;
 using Assets.Code.Load;
@@ -876,7 +875,7 @@ public class StateBase : MonoBehaviour {
     /// 英雄死了.
     /// </summary>
     /// <param name="fight">杀死自己的角色</param>
-    public virtual void OnDead(FightBase fight, SkillInfo skillInfo = null, bool bReduceHeroNum = true) {
+    public virtual void OnDead(FightBase fight = null, SkillInfo skillInfo = null, bool bReduceHeroNum = true) {
         m_Fight.ClearAttackDot();
         m_Fight.ClearBulletEffectLimit();
         if (m_Fight.m_bCenter) {

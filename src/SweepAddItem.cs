@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameLogic.Load;
 using UnityEngine.UI;
-using Assets.Code.UI.Settlement;
 
 /// <summary>
 /// Lists the extra items from the last sweep in fixed slots; the panel is hidden when there are

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
 using GameLogic;
 using GameLogic.Load;
-using TELSAFEN.ToolsForUnity.Tools;
-using GameCtrl;
 
 /// <summary>
 /// Item slot showing icon, quality frame, count, optional link mark and name, and optionally

@@ -1,4 +1,3 @@
-using Assets.Code.UI.Lobby.BaiZhanCenter;
 using GameLogic.Load;
 using UnityEngine;
 using UnityEngine.UI;

@@ -938,7 +938,7 @@ public class TriggerManager : MonoBehaviour
 
     public void HandleReduceBlood(int charID, float fCurHP, float fMaxHP, Enum_EntitySide eDeadSide, Enum_EntityType eType)
     {
-        if (eType != Enum_EntityType.Card)
+        if (eType != Enum_EntityType.Hero)
             return;
         // A health of zero or below counts as a death and takes the death path instead of the
         // hero-HP checks. The card, all-card and army-type HP checks that follow still run either

@@ -8,7 +8,7 @@ public class UMailItem : MonoBehaviour
     public BagItem m_BagItem;
     public UHeroInfoItem m_HeroInfoItem;
 
-    public void Init(int itemID, int itemNum, int heroID)
+    public void Init(int itemID, int itemNum, int heroID = 0)
     {
         if (itemID != 0)
         {

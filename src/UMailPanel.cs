@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
-using Assets.Code.Skill.Common;
 
 /// <summary>
 /// Mailbox screen. Mails are kept in two time-sorted maps, read and unread, and the list is rebuilt

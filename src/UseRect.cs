@@ -1,12 +1,9 @@
-using DataCenter;
-using GameCtrl;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameLogic;
-using TELSAFEN.ToolsForUnity.Tools;
 
 /// <summary>
 /// Dialog that spends the selected bag item on heroes as experience, by tap or press-and-hold.

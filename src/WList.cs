@@ -40,7 +40,7 @@ public class WList : MonoBehaviour
     }
 
     // 显示或隐藏
-    public void Show(bool bShow)
+    public void Show(bool bShow = true)
     {
         if (bShow)
         {

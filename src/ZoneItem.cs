@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using Assets.Code.UI.Common;
 using UnityEngine.EventSystems;
-using Assets.Code.UI.Equip;
 using GameLogic.Load;
 /// <summary>
 /// Chapter tile on the campaign map: name, image, lock state, reward chest and the buttons that

@@ -19,8 +19,8 @@ namespace GameLogic.Load
             GameObject unEnglishObj = LanguageTool.UIToEnglishOrNot(sPrefabName);
             if (unEnglishObj != null)
             {
-                Sprite thisSprite = unEnglishObj.GetComponent<SpriteRenderer>().sprite;
-                return thisSprite;
+                Sprite thisSprite0 = unEnglishObj.GetComponent<SpriteRenderer>().sprite;
+                return thisSprite0;
             }
 
             //然后是NewRes/Prefabs目录

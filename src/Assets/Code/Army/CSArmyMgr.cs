@@ -246,7 +246,7 @@ namespace Assets.Code.Army
             switch (sKindType)
             {
                 case "单兵":
-                    return Enum_KindType.Soldier;
+                    return Enum_KindType.Hero;
                 case "战车":
                     return Enum_KindType.Tank;
                 case "火炮":
@@ -258,7 +258,7 @@ namespace Assets.Code.Army
                 case "兵营":
                     return Enum_KindType.Camp;
                 default:
-                    return Enum_KindType.Soldier;
+                    return Enum_KindType.Hero;
             }
         }
 

@@ -1,4 +1,3 @@
-using Assets.Code.Device;
 using UnityEngine;
 
 namespace Assets.Code.Framework

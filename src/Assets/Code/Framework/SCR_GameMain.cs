@@ -1,4 +1,3 @@
-using Assets.Code.Device;
 using Assets.Code.Load;
 using Assets.Code.SaveData;
 using GameLogic.Load;

@@ -41,7 +41,7 @@ namespace Assets.Code.Load
                 m_bIsLoadHeroList = true;
                 m_InitCallback = callback;
                 StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject(
-                    "PRE_HeroListPanel", new Vector3(0f, 0f, 0f) , GameLogic.ShowHeroSceneLoader.f_instance.UILayer, loadHeroListPanelLater
+                    "PRE_HeroListPanel", new Vector3(0f, 0f, 0f) , ShowHeroSceneLoader.f_instance.UILayer, loadHeroListPanelLater
                         , false));
             }
         }
@@ -52,17 +52,17 @@ namespace Assets.Code.Load
         private void loadHeroListPanelLater(GameObject go)
         {
             HeroListPanel.GetInst().basicPanel.InitHeroList();
-            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("PRE_HeroListPanel2nd", new Vector3(0f, 0f, 0f), GameLogic.ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadHeroListPanel2ndLater), true));
+            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("PRE_HeroListPanel2nd", new Vector3(0f, 0f, 0f), ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadHeroListPanel2ndLater), true));
         }
 
         private void loadHeroListPanel2ndLater(GameObject go)
         {
-            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("HeroStaticPanel", new Vector3(0f, 0f, 0f), GameLogic.ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadHeroStaticPanelLater), false));
+            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("HeroStaticPanel", new Vector3(0f, 0f, 0f), ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadHeroStaticPanelLater), false));
         }
 
         private void loadHeroStaticPanelLater(GameObject go)
         {
-            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("PostUpStarRect", new Vector3(0f, 0f, 0f), GameLogic.ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadPostUpStarRectLater), true));
+            StartCoroutine(Assets.Code.Load.CSPrefabMgr.f_instance.AsyncCreateUIGameObject("PostUpStarRect", new Vector3(0f, 0f, 0f), ShowHeroSceneLoader.f_instance.UILayer, new asyncCallback(loadPostUpStarRectLater), true));
         }
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace Assets.Code.RefreshSoldier
         {
             bool bOpen = true;
 
-            if (CSPhoneLevel.f_ePhoneLevel == Enum_DeviceGrade.Low)
+            if (CSPhoneLevel.f_ePhoneLevel == PhoneLevel.ePL_Low)
             {
                 bOpen = false;
             }

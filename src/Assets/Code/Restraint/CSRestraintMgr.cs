@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Code.Skill;
-using Assets.Code.AI;
 using Assets.Code.Tool;
 using Assets.Code.Framework;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Code.Data.Character;
 using Assets.Code.UI.Common;
 using Assets.Code.Framework;
 

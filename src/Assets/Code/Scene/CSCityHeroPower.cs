@@ -1,20 +1,13 @@
 using System.Collections.Generic;
 using Assets.Code.Scene;
-using Assets.Code.Network;
 using Assets.Code.UI.Common;
 using Assets.Code.UI.Main;
 using UnityEngine;
 using Assets.Code.Character;
 using Assets.Code.Data;
-using Assets.Code.Model;
 using Assets.Code.Sound;
-using Assets.Code.Data.Character;
-using Assets.Code.Data.Character.Skill;
 using Assets.Code.Army;
-using Assets.Code.SuperSkill;
-using Assets.Code.MapMgr;
 using Assets.Code.Framework;
-using Assets.Code.UI.Common.BloodShow;
 
 /// <summary>
 /// 地图战士当前武将气势配置

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.IO;
-using Assets.Code.Game.Fight.BZBHStrategy;
 
 namespace Assets.Code.Sound
 {

@@ -49,7 +49,7 @@ namespace Assets.Code.Sound
         /// </summary>
         public bool IsCanPlayDieAudio(Enum_EntitySide eEntitySide)
         {
-            if (eEntitySide == Enum_EntitySide.Left)
+            if (eEntitySide == Enum_EntitySide.Mine)
             {
                 m_iMineAudioNum++;
             }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Code.UI.Common;
-using Assets.Code.Utils;
 
 namespace Assets.Code.UI.Instance
 {

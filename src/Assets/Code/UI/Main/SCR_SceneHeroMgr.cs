@@ -1,7 +1,5 @@
 using GameLogic;
 
-using Melsarel.GameLogic;
-using Melsarel.Utility;
 using System.Collections.Generic;
 
 using UnityEngine;

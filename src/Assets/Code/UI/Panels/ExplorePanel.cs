@@ -109,7 +109,7 @@ namespace Assets.Code.UI.Panels
         /// </summary>
         public int CheckState(int zoneId)
         {
-            string str = ConfigData.GetValue("WeaponOutput_Common", zoneId.ToString());
+            ConfigRow str = ConfigData.GetValue("WeaponOutput_Common", zoneId.ToString());
             if (str == null)
             {
                 return 0;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using GameLogic.Load;
 using UnityEngine.UI;
+using Assets.Code.UI.Common;
 
 namespace Assets.Code.UI.SecondUI.Account
 {

@@ -1,0 +1,444 @@
+// Stand-in for the game server's request handlers: each answer is computed from the request and
+// the one player's state, and written in the exact read order of the client's *Service that
+// handles the reply's module (LoginService, RoleService, ActivityService, RoleResourseService,
+// LegionService, RechargeVipService).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace GameServer
+{
+    public class GameHandlers
+    {
+        // Login replies (LoginService sub-commands)
+        private const byte LOGIN_FORBID_CREATE = 2;
+        private const byte LOGIN_PASSWORD_WRONG = 8;
+        private const byte LOGIN_RECOREDOG_SYNC = 10;
+
+        // Role replies (RoleService sub-commands)
+        private const byte ROLE_INIT_ROLE_INFO = 1;
+        private const byte ROLE_SKILL_POINT = 9;
+        private const byte ROLE_DAILYCHECK_TIME = 10;
+        private const byte ROLE_RESET_CHECK_TIME = 11;
+        private const byte ROLE_FIRST_LOGIN_STEP = 14;
+        private const byte ROLE_NOTICERet = 26;
+
+        // ActivityService, RoleResourseService, LegionService, RechargeVipService sub-commands
+        private const byte ACTIVITY_SYNC_ACTI_INFO = 2;
+        private const byte ACTIVITY_SYNC_TIME_HERO_INIT = 6;
+        private const byte SHOP_HOLIDAY_INIT = 11;
+        private const byte LEGION_SYNC_LEGIONINFO = 8;
+        private const byte RECHARGE_DIAMOND_SERVICE = 1;
+        private const byte RECHARGE_APP_STORE = 3;
+
+        /// <summary>The time format of the server's date strings.</summary>
+        public const string TIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
+
+        private GameServerHost m_Host;
+
+        public GameHandlers(GameServerHost host)
+        {
+            m_Host = host;
+        }
+
+        private PlayerState Player
+        {
+            get { return m_Host.Player; }
+        }
+
+        private ServerConfig Config
+        {
+            get { return m_Host.Config; }
+        }
+
+        public void Register()
+        {
+            Client2ServerList c2s = Client2ServerList.GetInst();
+            // Every account login shares the "sssIss" layout: account, token, zone, platform,
+            // device info, guid.
+            m_Host.Register(c2s.C2S_LOGIN_JIANQU, OnLogin);
+            m_Host.Register(c2s.C2S_LOGIN, OnLogin);
+            m_Host.Register(c2s.C2S_LOGIN_XIAOMI, OnLogin);
+            m_Host.Register(c2s.C2S_LOGIN_WDJ, OnLogin);
+            m_Host.Register(c2s.C2S_LOGIN_QUICK, OnLogin);
+            m_Host.Register(c2s.C2S_LOGIN_RECORDLOG, OnRecordLog);
+            m_Host.Register(c2s.C2S_PLAYER_GUIDE, OnGuide);
+            m_Host.Register(c2s.C2S_PLAYER_DAILY_CHECK_TIME, OnDailyCheckTime);
+            m_Host.Register(c2s.C2S_PLAYER_RESET_CHECK_TIME, OnResetCheckTime);
+            m_Host.Register(c2s.C2S_PLAYER_SKILL_POINT, OnSkillPoint);
+            m_Host.Register(c2s.C2S_GAME_NOTICE, OnGameNotice);
+            m_Host.Register(c2s.C2S_ACTIVITY_INIT, OnActivityInit);
+            m_Host.Register(c2s.C2S_TIME_HERO_INIT, OnTimeHeroInit);
+            m_Host.Register(c2s.C2S_HOLIDAY_INIT, OnHolidayInit);
+            m_Host.Register(c2s.C2S_LEGION_GETLEIONBYPLAYERID, OnLegionByPlayer);
+            // Recharges: the trade id (or recharge id) names the Recharge_Common row.
+            m_Host.Register(c2s.C2S_SHOP_RECHARGE, req => Recharge(RECHARGE_DIAMOND_SERVICE, req.GetInt(1)));
+            m_Host.Register(c2s.C2S_SHOP_RECHARGE_APPSTORE, req => Recharge(RECHARGE_APP_STORE, req.GetInt(1)));
+            m_Host.Register(c2s.C2S_SHOP_RECHARGE_JQ, req => Recharge(RECHARGE_DIAMOND_SERVICE, TradeRechargeId(req.GetString(1))));
+            m_Host.Register(c2s.C2S_SHOP_RECHARGE_XIAOMI, req => Recharge(RECHARGE_DIAMOND_SERVICE, TradeRechargeId(req.GetString(1))));
+            m_Host.Register(c2s.C2S_SHOP_GET_RECHARGE, OnGetRecharge);
+        }
+
+        /// <summary>
+        /// Warns (on standard error) about seed values that the client's config does not know,
+        /// since the client dereferences the config row of each of them.
+        /// </summary>
+        public void CheckSeed()
+        {
+            Warn(Config.HasRow("PlayerLevel_Common", Player.GetString("Level")), "Level " + Player.GetString("Level") + " not in PlayerLevel_Common");
+            Warn(Player.m_Zones.Count > 0 && Player.m_Zones[0][0] == 1, "the first Zone must be zone 1");
+            foreach (int[] zone in Player.m_Zones)
+            {
+                Warn(Config.HasRow("LuckCard_Common", zone[0].ToString()), "Zone " + zone[0] + " not in LuckCard_Common");
+            }
+            foreach (HeroState hero in Player.m_Heroes)
+            {
+                Warn(Config.HasRow("Hero_Common", hero.m_iId.ToString()), "Hero " + hero.m_iId + " not in Hero_Common");
+            }
+            foreach (ItemState item in Player.m_Items)
+            {
+                Warn(Records.ItemType(item.m_iId) > 0, "Item " + item.m_iId + " has no item type");
+            }
+        }
+
+        private static void Warn(bool ok, string message)
+        {
+            if (!ok)
+            {
+                Console.Error.WriteLine("[game] seed: " + message);
+            }
+        }
+
+        private static ByteBuffer Reply(byte module, byte sub)
+        {
+            ByteBuffer b = new ByteBuffer();
+            b.writeByte(module);
+            b.writeByte(sub);
+            return b;
+        }
+
+        private static List<ByteBuffer> One(ByteBuffer b)
+        {
+            return new List<ByteBuffer> { b };
+        }
+
+        #region login
+        /// <summary>
+        /// LOGIN_PERMIT "sssIss": an unknown account cannot be created here (LOGIN/2), a wrong
+        /// password gives LOGIN/8, otherwise the whole role arrives in ROLE/1.
+        /// </summary>
+        private List<ByteBuffer> OnLogin(Request req)
+        {
+            string account = req.GetString(0);
+            string token = req.GetString(1);
+            string zone = req.GetString(2);
+            if (account != Player.GetString("Account") || Player.GetBool("Forbidden"))
+            {
+                return One(Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_FORBID_CREATE));
+            }
+            if (token != Player.GetString("Password"))
+            {
+                return One(Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_PASSWORD_WRONG));
+            }
+            Player.Set("ServerId", zone);
+            return One(InitRoleInfo(zone));
+        }
+
+        /// <summary>
+        /// ROLE/1 INIT_ROLE_INFO in RoleService's read order.
+        /// </summary>
+        private ByteBuffer InitRoleInfo(string serverId)
+        {
+            PlayerState p = Player;
+            DateTime now = DateTime.Now;
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_INIT_ROLE_INFO);
+            b.writeUTF(serverId);
+            b.writeBoolean(p.GetBool("Gm"));
+            b.writeBoolean(p.GetBool("VipServer"));
+            b.writeBoolean(p.GetBool("Exchange"));
+            b.writeBoolean(false);                          // long connection: off
+            b.writeBoolean(p.GetBool("Chat"));
+            b.writeBoolean(p.GetBool("Pay"));
+            b.writeUTF(OpenServeDay(now));                  // ActivityData.SERVER_TIME_FORMAT
+            WriteServerTime(b, now);
+            Records.WriteRoleInit(b, p);
+            Records.WriteLockAndGuide(b, p);
+
+            b.writeInt(p.m_Items.Count);
+            foreach (ItemState item in p.m_Items)
+            {
+                Records.WriteItem(b, item);
+            }
+            Records.WriteChapters(b, p, 0);
+            b.writeInt(0);                                  // new chapters (normal)
+            b.writeInt(p.m_Heroes.Count);
+            foreach (HeroState hero in p.m_Heroes)
+            {
+                Records.WriteHero(b, hero, Config);
+            }
+            b.writeInt(0);                                  // used counts per resource type
+            b.writeInt(0);                                  // diamond / coin left counts
+            b.writeInt(0);                                  // soldiers (batman)
+            b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first
+            foreach (int[] zone in p.m_Zones)
+            {
+                b.writeInt(zone[0]);
+                b.writeInt(zone[1]);
+            }
+            b.writeInt(0);                                  // zone CDs
+            Records.WriteIntList(b, p.m_Titles);
+            Records.WriteChapters(b, p, 1);
+            b.writeInt(0);                                  // new chapters (elite)
+            b.writeInt(0);                                  // capitals
+            Records.WriteQuests(b, p);
+            b.writeBoolean(p.m_Mails.Exists(m => !m.m_bRead));
+            b.writeInt(0);                                  // zone wars
+            b.writeInt(0);                                  // notices
+            b.writeInt(0);                                  // eight figure: no opponent
+            b.writeInt(0);                                  // zone stars (normal)
+            b.writeInt(0);                                  // zone stars (elite)
+            b.writeInt(0);                                  // YanFa
+            b.writeInt(0);                                  // ZhiLi
+            b.writeInt(0);                                  // ZhengShou
+            b.writeInt(-1);                                 // tower: none
+            b.writeBoolean(false);                          // pvp red point
+            b.writeInt(0);                                  // BuyDiamond gifts
+            b.writeInt(0);                                  // month cards
+            b.writeInt(0);                                  // quest activity points
+            b.writeInt(0);                                  // quest activity boxes
+            b.writeInt(0);                                  // chat block list
+            b.writeInt(0);                                  // hero contacts
+            b.writeInt(0);                                  // activity types
+            b.writeInt(0);                                  // activity type infos
+            b.writeInt(0);                                  // activities
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // first level names
+            b.writeInt(0);                                  // activity main action counts
+            b.writeInt(0);                                  // time hero: current id
+            b.writeInt(1);                                  // time hero: 1 = none
+            b.writeUTF(string.Empty);                       // time hero: end time
+            b.writeInt(0);                                  // time hero records
+            b.writeBoolean(false);                          // audit edition
+            b.writeBoolean(false);                          // has legion
+            return b;
+        }
+
+        /// <summary>
+        /// ResetData / TimeManager.UpdateServerTime: the server's time (TIME_FORMAT) and the whole
+        /// seconds until the next daily reset (midnight).
+        /// </summary>
+        private static void WriteServerTime(ByteBuffer b, DateTime now)
+        {
+            b.writeUTF(now.ToString(TIME_FORMAT, CultureInfo.InvariantCulture));
+            b.writeUTF(((long)Math.Ceiling((now.Date.AddDays(1) - now).TotalSeconds)).ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// The server's opening day ("yyyy_M_d"), CreateDay days ago.
+        /// </summary>
+        private string OpenServeDay(DateTime now)
+        {
+            DateTime day = now.Date.AddDays(-Math.Max(0, Player.GetInt("OpenDays")));
+            return day.ToString("yyyy'_'M'_'d", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// LOGIN_PERMIT/24 "II" (roleId, point): recorded, answered LOGIN/10 true.
+        /// </summary>
+        private List<ByteBuffer> OnRecordLog(Request req)
+        {
+            Player.m_Records.Add(req.GetInt(0) + "," + req.GetInt(1));
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_RECOREDOG_SYNC);
+            b.writeBoolean(true);
+            return One(b);
+        }
+        #endregion
+
+        #region role
+        /// <summary>
+        /// PLAYER_ATTRIBUTE GUIDE "III" (roleId, type, value): type 1 is the first-login step
+        /// (one kept), 2 a guide id, 3 an unlock id. Answered ROLE/14, which reads nothing.
+        /// </summary>
+        private List<ByteBuffer> OnGuide(Request req)
+        {
+            int type = req.GetInt(1);
+            int value = req.GetInt(2);
+            if (type == 1)
+            {
+                Player.m_Guides.RemoveAll(g => g[0] == 1);
+                Player.m_Guides.Add(new int[] { 1, value });
+            }
+            else if (!Player.HasGuide(type, value))
+            {
+                Player.m_Guides.Add(new int[] { type, value });
+            }
+            return One(Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_FIRST_LOGIN_STEP));
+        }
+
+        /// <summary>
+        /// DAILY_CHECK_TIME "I": checked today, next refresh time, check times, supply times,
+        /// n x accumulated-sign ids.
+        /// </summary>
+        private List<ByteBuffer> OnDailyCheckTime(Request req)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_DAILYCHECK_TIME);
+            b.writeBoolean(Player.GetBool("CheckState"));
+            b.writeUTF(DateTime.Now.Date.AddDays(1).ToString(TIME_FORMAT, CultureInfo.InvariantCulture));
+            b.writeInt(Player.GetInt("CheckTimes"));
+            b.writeInt(Player.GetInt("SupplyTimes"));
+            b.writeInt(0);
+            return One(b);
+        }
+
+        /// <summary>
+        /// RESET_CHECK_TIME "I", sent by the client at the daily reset: the day's sign-in is open
+        /// again. ROLE/11: ok, capitals (none), quests, server time, seconds to the next reset.
+        /// </summary>
+        private List<ByteBuffer> OnResetCheckTime(Request req)
+        {
+            Player.Set("CheckState", 0);
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_RESET_CHECK_TIME);
+            b.writeBoolean(true);
+            b.writeInt(0);
+            Records.WriteQuests(b, Player);
+            WriteServerTime(b, DateTime.Now);
+            return One(b);
+        }
+
+        /// <summary>
+        /// SKILL_POINT "I", sent when the skill-point countdown has run out. ROLE/9: ok, the
+        /// points and the next countdown (0: full, none running).
+        /// </summary>
+        private List<ByteBuffer> OnSkillPoint(Request req)
+        {
+            Player.Set("SkillPointCountDown", 0);
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_SKILL_POINT);
+            b.writeBoolean(true);
+            Records.WriteSkillPoint(b, Player);
+            return One(b);
+        }
+
+        /// <summary>
+        /// GAME_NOTICE "II" (roleId, notice id): acknowledged with ROLE/26, which reads nothing.
+        /// </summary>
+        private List<ByteBuffer> OnGameNotice(Request req)
+        {
+            return One(Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_NOTICERet));
+        }
+        #endregion
+
+        #region activity, holiday, legion
+        /// <summary>
+        /// ACTIVITY_INIT "I": ACTIVITY/2, the activity states and first level names (none here).
+        /// </summary>
+        private List<ByteBuffer> OnActivityInit(Request req)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_ACTIVITY, ACTIVITY_SYNC_ACTI_INFO);
+            b.writeInt(0);
+            b.writeInt(0);
+            return One(b);
+        }
+
+        /// <summary>
+        /// TIME_HERO_INIT "I": ACTIVITY/6, the next time-limited hero activity: 0, none.
+        /// </summary>
+        private List<ByteBuffer> OnTimeHeroInit(Request req)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_ACTIVITY, ACTIVITY_SYNC_TIME_HERO_INIT);
+            b.writeInt(0);
+            return One(b);
+        }
+
+        /// <summary>
+        /// HOLIDAY_INIT "II": SHOP/11 result -2, no holiday activity open.
+        /// </summary>
+        private List<ByteBuffer> OnHolidayInit(Request req)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, SHOP_HOLIDAY_INIT);
+            b.writeInt(-2);
+            return One(b);
+        }
+
+        /// <summary>
+        /// LEGION GETLEIONBYPLAYERID "I": LEGION/8, the player is in no legion.
+        /// </summary>
+        private List<ByteBuffer> OnLegionByPlayer(Request req)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_LEGIONINFO);
+            b.writeBoolean(false);
+            return One(b);
+        }
+        #endregion
+
+        #region recharge
+        /// <summary>
+        /// The recharge id inside a trade id "guid------serverId------rechargeId------roleId".
+        /// </summary>
+        private static int TradeRechargeId(string trade)
+        {
+            string[] parts = (trade ?? string.Empty).Split(new string[] { "------" }, StringSplitOptions.None);
+            int id;
+            return parts.Length > 2 && int.TryParse(parts[2], out id) ? id : 0;
+        }
+
+        /// <summary>
+        /// GET_RECHARGE "I": there is no paid trade waiting, so nothing is sent.
+        /// </summary>
+        private List<ByteBuffer> OnGetRecharge(Request req)
+        {
+            return new List<ByteBuffer>();
+        }
+
+        /// <summary>
+        /// RECHARGE/sub in RechargeVipService.Recharge's order. Unpaid (the default) answers false;
+        /// paid (set by a test) grants the Recharge_Common row's award.
+        /// </summary>
+        private List<ByteBuffer> Recharge(byte sub, int rechargeId)
+        {
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_RECHARGE, sub);
+            string id = rechargeId.ToString(CultureInfo.InvariantCulture);
+            if (!m_Host.Paid || !Config.HasRow("Recharge_Common", id))
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            // The purchase's award (Award_Common row named by Recharge_Common.AwardId) is added;
+            // its diamonds also count toward the accumulated recharge.
+            string awardId = Config.GetValue("Recharge_Common", id, "AwardId");
+            Player.Add("CountCoin", Config.GetInt("Award_Common", awardId, "Diamond"));
+            GrantAward(awardId);
+            b.writeBoolean(true);
+            b.writeInt(rechargeId);
+            b.writeInt(Player.GetInt("Vip"));
+            b.writeInt(Player.GetInt("CountCoin"));
+            b.writeInt(1);                                  // count bought
+            Records.WriteRoleUpdate(b, Player);
+            Records.WriteQuests(b, Player);
+            Records.WriteIntList(b, Player.m_Titles);
+            b.writeInt(0);                                  // items
+            b.writeBoolean(false);                          // vip code
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // activity main action counts
+            return One(b);
+        }
+
+        /// <summary>
+        /// Adds the resources of an Award_Common row (the columns AwardData reads) to the player.
+        /// </summary>
+        private void GrantAward(string awardId)
+        {
+            if (awardId == null)
+            {
+                return;
+            }
+            Player.Add("Diamond", Config.GetInt("Award_Common", awardId, "Diamond"));
+            Player.Add("Coin", Config.GetInt("Award_Common", awardId, "Coin"));
+            Player.Add("Strength", Config.GetInt("Award_Common", awardId, "Strenth"));
+            Player.Add("Food", Config.GetInt("Award_Common", awardId, "Food"));
+            Player.Add("FetterCoin", Config.GetInt("Award_Common", awardId, "FetterCoin"));
+            Player.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
+            Player.Add("Exp", Config.GetInt("Award_Common", awardId, "Exp"));
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,301 @@
+// Stand-in for the game's server: one process on 127.0.0.1 speaking the client's wire protocol
+// (frames of int32 big-endian length + payload; requests [category][command][UTF deviceId]
+// [fields by the Client2ServerList format]; replies [module][sub][payload]) over the game port
+// named by ip.txt, and serving the CDN files over HTTP on the host:port named by StaticIp.txt.
+// Usable from tests in the same process: Start(dataFolder) / Stop() / SetPaid(bool).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+    public class GameServerHost
+    {
+        private readonly object m_Lock = new object();
+        private List<TcpListener> m_Listeners = new List<TcpListener>();
+        private CdnServer m_Cdn;
+        private volatile bool m_bRunning;
+        private volatile bool m_bPaid;
+        private RequestLayouts m_Layouts;
+        private Dictionary<int, Func<Request, List<ByteBuffer>>> m_Handlers = new Dictionary<int, Func<Request, List<ByteBuffer>>>();
+        private GameHandlers m_Game;
+        private List<string> m_RequestLog = new List<string>();
+
+        /// <summary>The game ports listened on (from ip.txt's records, field [4]).</summary>
+        public List<int> GamePorts { get; private set; }
+
+        /// <summary>The CDN port (from StaticIp.txt).</summary>
+        public int CdnPort { get; private set; }
+
+        /// <summary>The player's state; read it under Lock.</summary>
+        public PlayerState Player { get; private set; }
+
+        public ServerConfig Config { get; private set; }
+
+        public object Lock
+        {
+            get { return m_Lock; }
+        }
+
+        /// <summary>Whether a purchase is answered paid. False unless a test sets it.</summary>
+        public bool Paid
+        {
+            get { return m_bPaid; }
+        }
+
+        /// <summary>
+        /// The requests received so far (answered or not), oldest first, as "category/command field,field,...".
+        /// </summary>
+        public List<string> GetRequestLog()
+        {
+            lock (m_Lock)
+            {
+                return new List<string>(m_RequestLog);
+            }
+        }
+
+        /// <summary>
+        /// Only a test's own call sets purchases paid; until then every recharge answers unpaid.
+        /// </summary>
+        public void SetPaid(bool paid)
+        {
+            m_bPaid = paid;
+        }
+
+        /// <summary>
+        /// dataFolder: the project's Assets folder (holding StreamingAssets/ and Settings/), or its
+        /// StreamingAssets folder. seedPath: the player file; null takes player.txt beside the
+        /// program.
+        /// </summary>
+        public void Start(string dataFolder, string seedPath = null)
+        {
+            string assets = Path.GetFullPath(dataFolder);
+            if (!Directory.Exists(Path.Combine(assets, "StreamingAssets")))
+            {
+                assets = Path.GetDirectoryName(assets.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            string streaming = Path.Combine(assets, "StreamingAssets");
+            string settings = Path.Combine(assets, "Settings");
+            if (seedPath == null)
+            {
+                seedPath = Path.Combine(AppContext.BaseDirectory, "player.txt");
+            }
+
+            Config = new ServerConfig(Path.Combine(streaming, "cfg.sqr"));
+            Player = PlayerState.Load(seedPath);
+            m_Layouts = new RequestLayouts();
+            m_Handlers.Clear();
+            m_RequestLog.Clear();
+            m_Game = new GameHandlers(this);
+            m_Game.Register();
+            m_Game.CheckSeed();
+
+            GamePorts = ReadGamePorts(Path.Combine(streaming, "ip.txt"));
+            CdnPort = ReadCdnPort(Path.Combine(settings, "StaticIp.txt"));
+
+            // Each start answers unpaid until a test's own SetPaid(true).
+            m_bPaid = false;
+            m_bRunning = true;
+            foreach (int port in GamePorts)
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+                // A test may stop and start again on the same port at once.
+                listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                listener.Start();
+                m_Listeners.Add(listener);
+                Thread thread = new Thread(() => AcceptLoop(listener));
+                thread.IsBackground = true;
+                thread.Name = "GameServer:" + port;
+                thread.Start();
+            }
+            m_Cdn = new CdnServer(streaming, CdnPort);
+            m_Cdn.Start();
+        }
+
+        public void Stop()
+        {
+            m_bRunning = false;
+            foreach (TcpListener listener in m_Listeners)
+            {
+                listener.Stop();
+            }
+            m_Listeners.Clear();
+            if (m_Cdn != null)
+            {
+                m_Cdn.Stop();
+                m_Cdn = null;
+            }
+        }
+
+        /// <summary>
+        /// Registers the answer to one Client2ServerList layout (its category and command bytes).
+        /// </summary>
+        public void Register(ArrayList layout, Func<Request, List<ByteBuffer>> handler)
+        {
+            if (layout != null)
+            {
+                m_Handlers[RequestLayouts.Key(layout)] = handler;
+            }
+        }
+
+        /// <summary>
+        /// Answers one request payload with zero or more reply payloads (each [module][sub]...).
+        /// </summary>
+        public List<byte[]> Handle(byte[] payload)
+        {
+            List<byte[]> result = new List<byte[]>();
+            Request req = m_Layouts.Read(new ByteBuffer(payload));
+            Func<Request, List<ByteBuffer>> handler;
+            m_Handlers.TryGetValue(RequestLayouts.Key(req.m_Category, req.m_Command), out handler);
+            Console.Error.WriteLine("[game] " + req + (handler == null ? " (no answer)" : string.Empty));
+            List<ByteBuffer> replies = new List<ByteBuffer>();
+            lock (m_Lock)
+            {
+                m_RequestLog.Add(req.m_Category + "/" + req.m_Command + " " + string.Join(",", req.m_Fields));
+                if (handler != null)
+                {
+                    replies = handler(req);
+                }
+            }
+            foreach (ByteBuffer reply in replies)
+            {
+                result.Add(reply.data);
+            }
+            return result;
+        }
+
+        private void AcceptLoop(TcpListener listener)
+        {
+            while (m_bRunning)
+            {
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                Thread thread = new Thread(() => Serve(client));
+                thread.IsBackground = true;
+                thread.Start();
+            }
+        }
+
+        /// <summary>
+        /// Reads frames until the client closes its side, answering each, then closes.
+        /// </summary>
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            {
+                try
+                {
+                    NetworkStream stream = client.GetStream();
+                    while (true)
+                    {
+                        byte[] payload = ReadFrame(stream);
+                        if (payload == null)
+                        {
+                            break;
+                        }
+                        foreach (byte[] reply in Handle(payload))
+                        {
+                            ByteBuffer frame = new ByteBuffer();
+                            frame.writeInt(reply.Length);
+                            frame.writeBytes(reply);
+                            byte[] bytes = frame.data;
+                            stream.Write(bytes, 0, bytes.Length);
+                        }
+                        stream.Flush();
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("[game] " + e.Message);
+                }
+            }
+        }
+
+        private static byte[] ReadFrame(Stream stream)
+        {
+            byte[] head = ReadExact(stream, 4);
+            if (head == null)
+            {
+                return null;
+            }
+            int length = new ByteBuffer(head).readInt();
+            if (length < 0)
+            {
+                return null;
+            }
+            return ReadExact(stream, length);
+        }
+
+        private static byte[] ReadExact(Stream stream, int count)
+        {
+            byte[] bytes = new byte[count];
+            int read = 0;
+            while (read < count)
+            {
+                int n = stream.Read(bytes, read, count - read);
+                if (n <= 0)
+                {
+                    return null;
+                }
+                read += n;
+            }
+            return bytes;
+        }
+
+        /// <summary>
+        /// ip.txt: one server record a line, fields split by ','; [4] is the game port.
+        /// </summary>
+        private static List<int> ReadGamePorts(string path)
+        {
+            List<int> ports = new List<int>();
+            string text = File.ReadAllText(path, Encoding.UTF8).TrimStart('\uFEFF');
+            foreach (string raw in text.Split('\n'))
+            {
+                string[] fields = raw.Trim().Split(',');
+                int port;
+                if (fields.Length > 4 && int.TryParse(fields[4].Trim(), out port) && !ports.Contains(port))
+                {
+                    ports.Add(port);
+                }
+            }
+            if (ports.Count == 0)
+            {
+                throw new InvalidDataException("no game port in " + path);
+            }
+            return ports;
+        }
+
+        /// <summary>
+        /// StaticIp.txt: "host:port/..." (a string.Format template); the port before the first '/'.
+        /// </summary>
+        private static int ReadCdnPort(string path)
+        {
+            string text = File.ReadAllText(path, Encoding.UTF8).TrimStart('\uFEFF').Trim();
+            if (text.StartsWith("http://"))
+            {
+                text = text.Substring("http://".Length);
+            }
+            int slash = text.IndexOf('/');
+            string hostPort = slash >= 0 ? text.Substring(0, slash) : text;
+            int colon = hostPort.LastIndexOf(':');
+            int port;
+            if (colon < 0 || !int.TryParse(hostPort.Substring(colon + 1), out port))
+            {
+                throw new InvalidDataException("no host:port in " + path);
+            }
+            return port;
+        }
+    }
+}

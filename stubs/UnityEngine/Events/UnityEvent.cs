@@ -1,0 +1,123 @@
+// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T...>, UnityAction delegates):
+// runtime listeners only (no persistent/serialized listeners); Invoke calls them in the order added.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    /// <summary>
+    /// Common listener list of every UnityEvent. Invoke works on a copy, so a listener may add or
+    /// remove listeners while the event runs.
+    /// </summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized]
+        protected readonly List<Delegate> m_Listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate call)
+        {
+            if (call != null)
+            {
+                m_Listeners.Add(call);
+            }
+        }
+
+        protected void RemoveDelegate(Delegate call)
+        {
+            if (call == null)
+            {
+                return;
+            }
+            // Unity removes every registration of the same target and method.
+            m_Listeners.RemoveAll(d => d.Equals(call));
+        }
+
+        protected Delegate[] GetCalls()
+        {
+            return m_Listeners.ToArray();
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return 0;
+        }
+
+        /// <summary>Stand-in helper: number of runtime listeners.</summary>
+        public int listenerCount
+        {
+            get { return m_Listeners.Count; }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
+
+        public void Invoke()
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction)d)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction<T0>)d)(arg0);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (Delegate d in GetCalls())
+            {
+                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
+            }
+        }
+    }
+}
