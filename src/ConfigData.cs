@@ -49,10 +49,18 @@ public class ConfigData : MonoBehaviour
     /// </summary>
     public void ParseConfig(byte[] data)
     {
-        m_Tables = new Dictionary<string, ConfigTable>();
+        m_Tables = ReadTables(data);
+    }
+
+    /// <summary>
+    /// 读出 cfg.sqr 的全部表 (the format at the top of this file)
+    /// </summary>
+    public static Dictionary<string, ConfigTable> ReadTables(byte[] data)
+    {
+        Dictionary<string, ConfigTable> tables = new Dictionary<string, ConfigTable>();
         if (data == null)
         {
-            return;
+            return tables;
         }
 
         string text = Encoding.UTF8.GetString(data);
@@ -75,7 +83,7 @@ public class ConfigData : MonoBehaviour
             {
                 // 新表, the next line is its header
                 table = new ConfigTable(line.Substring(1, line.Length - 2));
-                m_Tables[table.m_Name] = table;
+                tables[table.m_Name] = table;
                 continue;
             }
 
@@ -94,6 +102,7 @@ public class ConfigData : MonoBehaviour
                 table.AddRow(cells);
             }
         }
+        return tables;
     }
 
     /// <summary>

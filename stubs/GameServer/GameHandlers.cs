@@ -126,22 +126,61 @@ namespace GameServer
         /// <summary>
         /// LOGIN_PERMIT "sssIss": an unknown account cannot be created here (LOGIN/2), a wrong
         /// password gives LOGIN/8, otherwise the whole role arrives in ROLE/1.
+        /// The build logs in through the channel SDK only: account = the SDK's uid, token = its
+        /// session, which the real server checks with the SDK's backend (not here), so any session
+        /// is taken. A blank Account in the seed gives the one player to the first account that
+        /// signs in; a blank Password takes any token.
         /// </summary>
         private List<ByteBuffer> OnLogin(Request req)
         {
             string account = req.GetString(0);
             string token = req.GetString(1);
             string zone = req.GetString(2);
-            if (account != Player.GetString("Account") || Player.GetBool("Forbidden"))
+            string owner = Player.GetString("Account");
+            if ((owner.Length > 0 && account != owner) || Player.GetBool("Forbidden"))
             {
                 return One(Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_FORBID_CREATE));
             }
-            if (token != Player.GetString("Password"))
+            string password = Player.GetString("Password");
+            if (password.Length > 0 && token != password)
             {
                 return One(Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_PASSWORD_WRONG));
             }
+            Player.Set("Account", account);
             Player.Set("ServerId", zone);
             return One(InitRoleInfo(zone));
+        }
+
+        /// <summary>
+        /// BuyDiamond.InitData: each gift of GiftList_Common's lists (id, bought count, next time,
+        /// hot), none bought yet.
+        /// </summary>
+        private void WriteGifts(ByteBuffer b)
+        {
+            List<string> ids = new List<string>();
+            ConfigTable lists = Config.GetTable("GiftList_Common");
+            if (lists != null)
+            {
+                foreach (KeyValuePair<string, ConfigRow> row in lists.m_Data)
+                {
+                    foreach (string cell in (row.Value.GetValue("GiftList") ?? string.Empty).Split(','))
+                    {
+                        string id = cell.Trim();
+                        if (id.Length > 0 && !ids.Contains(id))
+                        {
+                            ids.Add(id);
+                        }
+                    }
+                }
+            }
+            b.writeInt(ids.Count);
+            foreach (string id in ids)
+            {
+                b.writeUTF(id);
+                b.writeInt(0);
+                b.writeUTF(string.Empty);
+                b.writeInt(0);
+            }
         }
 
         /// <summary>
@@ -202,7 +241,7 @@ namespace GameServer
             b.writeInt(0);                                  // ZhengShou
             b.writeInt(-1);                                 // tower: none
             b.writeBoolean(false);                          // pvp red point
-            b.writeInt(0);                                  // BuyDiamond gifts
+            WriteGifts(b);                                  // BuyDiamond gifts
             b.writeInt(0);                                  // month cards
             b.writeInt(0);                                  // quest activity points
             b.writeInt(0);                                  // quest activity boxes

@@ -1,10 +1,8 @@
 // Stand-in for the game server's copy of the config tables: the same cfg.sqr that the CDN
-// serves to the client, read in the client's format (ConfigData.ParseConfig: "[Table]" line,
-// header line, tab-separated rows, first cell the key) into the client's ConfigTable rows.
+// serves to the client, read by the client's own parser (ConfigData.ReadTables) into ConfigTable rows.
 // The server keeps its own tables, so a client in the same process keeps its ConfigData alone.
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace GameServer
 {
@@ -14,43 +12,9 @@ namespace GameServer
 
         public ServerConfig(string cfgPath)
         {
-            if (!File.Exists(cfgPath))
+            if (File.Exists(cfgPath))
             {
-                return;
-            }
-            string text = Encoding.UTF8.GetString(File.ReadAllBytes(cfgPath));
-            if (text.Length > 0 && text[0] == '\uFEFF')
-            {
-                text = text.Substring(1);
-            }
-
-            ConfigTable table = null;
-            foreach (string raw in text.Split('\n'))
-            {
-                string line = raw.TrimEnd('\r');
-                if (line.Length == 0 || line[0] == '#')
-                {
-                    continue;
-                }
-                if (line[0] == '[' && line[line.Length - 1] == ']')
-                {
-                    table = new ConfigTable(line.Substring(1, line.Length - 2));
-                    m_Tables[table.m_Name] = table;
-                    continue;
-                }
-                if (table == null)
-                {
-                    continue;
-                }
-                string[] cells = line.Split('\t');
-                if (table.m_Columns == null)
-                {
-                    table.SetColumns(cells);
-                }
-                else
-                {
-                    table.AddRow(cells);
-                }
+                m_Tables = ConfigData.ReadTables(File.ReadAllBytes(cfgPath));
             }
         }
 

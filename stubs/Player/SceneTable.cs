@@ -25,9 +25,10 @@ namespace Player
             {
                 "LoginScene", new[]
                 {
-                    new[] { "ApplicationEntry", ". : ApplicationEntry" },
+                    // the login camera sits under ApplicationEntry (DontDestroyOnLoad), so the TipsManager and
+                    // MsgBoxPanel that its loader makes on the first entry only stay for every later scene
+                    new[] { "ApplicationEntry", ". : ApplicationEntry", "UICamera : Camera, LoginSceneLoader" },
                     s_gameMain,
-                    new[] { "UICamera", ". : Camera, LoginSceneLoader" },
                 }
             },
             {
@@ -45,13 +46,22 @@ namespace Player
                         "UICamera", ". : Camera, MainSceneLoader",
                         ". MainSceneLoader.Cam1 : Camera",
                         ". MainSceneLoader.Cam2 : Camera",
+                        // layer B starts hidden: the main screen's buttons show it when they open one of its panels
+                        ". MainSceneLoader._uiLayerB : RectTransform",
+                        "_uiLayerB GameObject.active = false",
                     },
                     new[] { "SCR_AsyncLoadUIMgr", ". : SCR_AsyncLoadUIMgr" },
                     new[]
                     {
                         "MainScenePanel", ". : RectTransform, MainScenePanel",
                         ". MainScenePanel.m_HeroBtns[6] : Image, Button",
-                        ". MainScenePanel.m_RedPoint[6] : Image",
+                        ". MainScenePanel.m_RedPoint[8] : Image",
+                        ". MainScenePanel._goHeroListBtn : Image",
+                        ". MainScenePanel._goShopBtn : Image",
+                        ". MainScenePanel._goCangKuBtn : Image",
+                        ". MainScenePanel._goMailBtn : Image",
+                        ". MainScenePanel._goHeroFetter : Image",
+                        ". MainScenePanel._Recharge : Image",
                     },
                     new[]
                     {
@@ -62,13 +72,16 @@ namespace Player
                         ". SelectLogoBtn.TroopBg[4] : Image",
                         ". SelectLogoBtn.DiplomacyBg[4] : Image",
                     },
-                    new[] { "MainHeroListScene", ". : MainHeroListScene" },
-                    new[] { "MainUIManager", ". : RectTransform, MainUIManager" },
                     new[]
                     {
-                        "PlayerMoneyInfo", ". : RectTransform, PlayerMoneyInfo",
-                        ". PlayerMoneyInfo.m_AddBtnArr[3] : Image, Button",
+                        "MainHeroListScene", ". : MainHeroListScene",
+                        // the hero scene's loader, with the hero list content that HeroBasicPanel fills
+                        "heroScene : ShowHeroSceneLoader",
+                        "heroScene/m_goHeroList : SCR_HeroList",
                     },
+                    // (PlayerMoneyInfo is not in the scene: MainSceneLoader._LoadUI makes it from its prefab)
+                    new[] { "MainUIManager", ". : RectTransform, MainUIManager" },
+                    new[] { "MainBackBtn", ". : RectTransform, MainBackBtn" },
                 }
             },
             {

@@ -97,9 +97,26 @@ namespace UnityEngine
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
         }
 
+        // the context (the object whose script threw) is named after the message, as Unity's console shows it
         public static void LogException(Exception exception, Object context)
         {
-            LogException(exception);
+            if (exception == null)
+            {
+                return;
+            }
+            Component c = context as Component;
+            GameObject go = c != null && !ReferenceEquals(c.gameObject, null) ? c.gameObject : context as GameObject;
+            string where = "";
+            if (!ReferenceEquals(go, null))
+            {
+                where = go.name;
+                for (Transform t = go.transform.parent; !ReferenceEquals(t, null); t = t.parent)
+                {
+                    where = t.name + "/" + where;
+                }
+                where = " (on " + where + ")";
+            }
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + where, exception.StackTrace);
         }
 
         public static void Assert(bool condition)

@@ -265,11 +265,11 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException ?? e, mb);
             }
             catch (Exception e)
             {
-                Debug.LogException(e);
+                Debug.LogException(e, mb);
             }
             return null;
         }

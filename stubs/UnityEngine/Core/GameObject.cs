@@ -360,6 +360,12 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
+            // as in Unity, the object's own component is found whatever its active state; children only when active
+            Component own = GetComponent(type);
+            if (own != null)
+            {
+                return own;
+            }
             List<Component> list = new List<Component>();
             CollectInChildren(type, includeInactive, list, true);
             return list.Count > 0 ? list[0] : null;

@@ -17,6 +17,7 @@
 //                                    field_(N-1), each carrying the element type and these components
 //   OBJECT Comp.field -> PATH        the field points at the object at PATH in this prefab ("." = the root):
 //                                    its component of the field's type, or the GameObject/Transform
+//   OBJECT Comp.field = none         the reference field stays empty (the code sets it; not filled below)
 //
 // Component types are named by class name (the game's classes first, then the engine's, e.g. Text, Button,
 // RectTransform) or full name. After the lines are applied, every serialized field (public or [SerializeField],
@@ -24,7 +25,8 @@
 //   - a GameObject / Transform / RectTransform field: the child with the field's name if there is one, else a
 //     blank child named after the field;
 //   - another component type: that component on the object itself or an ancestor if one has it, else a blank
-//     child named after the field carrying that type (filled the same way);
+//     child named after the field carrying that type (filled the same way; a blank Button also gets an Image
+//     and a child "Text" with a Text, as Unity's UI menu makes a button);
 //   - Sprite, Texture, Material, AudioClip, Font ...: a blank placeholder named after the field;
 //   - string: ""; array: empty; List: empty; a [Serializable] class: a new one, filled the same way.
 // TextAsset fields and ScriptableObject fields stay empty.
@@ -42,6 +44,8 @@ namespace UnityEngine
     {
         private const int MaxDepth = 4;
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        // the fields written "= none" in the prefab being built: left empty by the fill
+        private static List<KeyValuePair<object, string>> s_keepEmpty = new List<KeyValuePair<object, string>>();
 
         internal static void Reset()
         {
@@ -110,6 +114,7 @@ namespace UnityEngine
                 MakeRect(root);
             }
             Fill(root, 0, new HashSet<object>());
+            s_keepEmpty.Clear();
             return root;
         }
 
@@ -303,7 +308,12 @@ namespace UnityEngine
             object value;
             try
             {
-                if (op == "=")
+                if (op == "=" && right.Trim() == "none" && ft != typeof(string) && !ft.IsValueType)
+                {
+                    s_keepEmpty.Add(new KeyValuePair<object, string>(comp, fieldName));
+                    value = null;
+                }
+                else if (op == "=")
                 {
                     value = ParseValue(ft, right);
                 }
@@ -565,6 +575,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                if (s_keepEmpty.Exists(k => ReferenceEquals(k.Key, target) && k.Value == f.Name))
+                {
+                    continue;
+                }
                 object filled = FillValue(ft, f.Name, go, depth, done);
                 if (filled != null)
                 {
@@ -650,6 +664,13 @@ namespace UnityEngine
                 return null;
             }
             GameObject child = NewChild(go.transform, fieldName, go.transform is RectTransform || ft == typeof(RectTransform));
+            if (ft == typeof(UI.Button))
+            {
+                // a button is made as Unity's UI menu makes one: its Image (the target graphic), and a child
+                // "Text" for its label
+                child.AddComponent(typeof(UI.Image));
+                NewChild(child.transform, "Text", true).AddComponent(typeof(UI.Text));
+            }
             object result = ReferenceTo(child, ft);
             Fill(child, depth + 1, done);
             return result;

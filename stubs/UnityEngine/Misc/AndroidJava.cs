@@ -14,8 +14,12 @@
 // what kind of access it is, the member name (null for a constructor) and the arguments; it returns the
 // result (null for a void call). A result is converted to the type the caller asks for: null gives default,
 // numbers convert. A call to a class that has no stand-in logs a warning and returns default.
+// Stand-ins in other assemblies (stubs/Plugins) register themselves: a static method with the handler's
+// signature marked [AndroidJavaStandIn("java.class.Name")] is found the first time that class is called
+// (in the loaded assemblies and those they reference); Register overrides it.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -32,9 +36,22 @@ namespace UnityEngine
 
     public delegate object AndroidJavaHandler(AndroidJavaObject target, AndroidJavaCallKind kind, string member, object[] args);
 
+    /// Marks a static AndroidJavaHandler-shaped method as the Java-side stand-in of a Java class.
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class AndroidJavaStandInAttribute : Attribute
+    {
+        public readonly string className;
+
+        public AndroidJavaStandInAttribute(string className)
+        {
+            this.className = className;
+        }
+    }
+
     public static class AndroidJavaRegistry
     {
         private static readonly Dictionary<string, AndroidJavaHandler> ms_Handlers = new Dictionary<string, AndroidJavaHandler>();
+        private static Dictionary<string, AndroidJavaHandler> ms_Found;
 
         public static void Register(string className, AndroidJavaHandler handler)
         {
@@ -65,7 +82,10 @@ namespace UnityEngine
             AndroidJavaHandler handler;
             lock (ms_Handlers)
             {
-                ms_Handlers.TryGetValue(target.className ?? "", out handler);
+                if (!ms_Handlers.TryGetValue(target.className ?? "", out handler))
+                {
+                    FindStandIns().TryGetValue(target.className ?? "", out handler);
+                }
             }
             if (handler == null)
             {
@@ -73,6 +93,64 @@ namespace UnityEngine
                 return null;
             }
             return handler(target, kind, member, args ?? new object[0]);
+        }
+
+        // The marked stand-in methods of every loaded assembly and of the assemblies they reference.
+        private static Dictionary<string, AndroidJavaHandler> FindStandIns()
+        {
+            if (ms_Found != null)
+            {
+                return ms_Found;
+            }
+            ms_Found = new Dictionary<string, AndroidJavaHandler>();
+            HashSet<string> seen = new HashSet<string>();
+            Queue<Assembly> todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            while (todo.Count > 0)
+            {
+                Assembly asm = todo.Dequeue();
+                string name = asm.GetName().Name;
+                if (!seen.Add(name) || name.StartsWith("System", StringComparison.Ordinal) || name.StartsWith("Microsoft", StringComparison.Ordinal) || name == "mscorlib" || name == "netstandard")
+                {
+                    continue;
+                }
+                foreach (AssemblyName reference in asm.GetReferencedAssemblies())
+                {
+                    if (!seen.Contains(reference.Name))
+                    {
+                        try
+                        {
+                            todo.Enqueue(Assembly.Load(reference));
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                }
+                Type[] types;
+                try
+                {
+                    types = asm.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t == null)
+                    {
+                        continue;
+                    }
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        foreach (AndroidJavaStandInAttribute a in m.GetCustomAttributes(typeof(AndroidJavaStandInAttribute), false))
+                        {
+                            ms_Found[a.className] = (AndroidJavaHandler)Delegate.CreateDelegate(typeof(AndroidJavaHandler), m);
+                        }
+                    }
+                }
+            }
+            return ms_Found;
         }
 
         internal static T Convert<T>(object value)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SystemInfo: facts about the device the player runs on.
 // deviceUniqueIdentifier is the setting GAME_DEVICE_ID (env var) when given, else a 40-hex-digit hash of the
-// machine and user names: stable on one machine, like Unity's on a desktop. The rest describes this machine.
+// machine and user names: stable on one machine. The engine stand-in plays an Android phone (Application.platform),
+// so the device type is Handheld; the names and sizes are this machine's.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -31,7 +32,7 @@ namespace UnityEngine
 
         public static string deviceModel { get { return "PC"; } }
         public static string deviceName { get { return Environment.MachineName; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get { return Environment.OSVersion.VersionString; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
 

@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using GameServer;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The first job, from the program's start: the login screen with the server list, a guest login through the
+    /// SDK stand-in, the login reply, and the main screen with the role from the game server stand-in.
+    /// </summary>
+    [Collection("Engine")]
+    public class StartJobTests
+    {
+        // a save in which the first-run prologue battle has been played, as a second start has
+        private const string PlayedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow></Msg>";
+
+        private static string NewSaveFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "ClientData.xml"), PlayedSave);
+            return folder;
+        }
+
+        [Fact]
+        public void GuestLoginReachesTheMainScreenWithTheRoleFromTheServer()
+        {
+            GamePlayer player = new GamePlayer();
+            player.PersistentPath = NewSaveFolder();
+            GameServerHost server = new GameServerHost();
+            server.Start(player.AssetsPath);
+            try
+            {
+                player.Start();
+                player.Command("wait 3");
+                string login = player.Command("screen");
+                Assert.Contains("m_CurServerItem/m_NameTxt \"Server 1\"", login);
+
+                player.Command("tap m_LoginBtn");
+                player.Command("wait 6");
+                string main = player.Command("screen");
+
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", main);
+                Assert.Contains("MainScenePanel/_playerLevel \"2\"", main);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"5000\"", main);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"100\"", main);
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("2/25 "));
+            }
+            finally
+            {
+                player.Quit();
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ServerUnderMaintenanceRefusesTheLoginWithItsMessage()
+        {
+            // the same data, with the one server's status set to maintenance (3)
+            string assets = new GamePlayer().AssetsPath;
+            string copy = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
+            foreach (string dir in new[] { "Settings", "StreamingAssets", "Resources" })
+            {
+                CopyFolder(Path.Combine(assets, dir), Path.Combine(copy, dir));
+            }
+            string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
+            string[] fields = File.ReadAllText(ipPath).Trim().Split(',');
+            fields[1] = "3";
+            File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
+
+            GameServerHost server = new GameServerHost();
+            server.Start(copy);
+            try
+            {
+                string screen = RunPlayer(copy, NewSaveFolder(), "wait 3\ntap m_LoginBtn\nwait 3\nscreen\nquit\n");
+                Assert.Contains("m_MsgTxt \"This server is under maintenance.\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("2/25 "));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        // the player as the README starts it, in a process of its own
+        private static string RunPlayer(string assets, string save, string input)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            info.Environment["GAME_ASSETS_PATH"] = assets;
+            info.Environment["GAME_PERSISTENT_PATH"] = save;
+            using (Process p = Process.Start(info))
+            {
+                p.ErrorDataReceived += (s, e) => { };
+                p.BeginErrorReadLine();
+                p.StandardInput.Write(input);
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                return output;
+            }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+    }
+}
