@@ -17,11 +17,15 @@ namespace Game.Tests
         // a save in which the first-run prologue battle has been played, as a second start has
         private const string PlayedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow></Msg>";
 
-        private static string NewSaveFolder()
+        // the same, after a login on server 1
+        private const string LoginedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow>"
+            + "<LoginedServerIds><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"1\" /></LoginedServerIds></Msg>";
+
+        private static string NewSaveFolder(string save = PlayedSave)
         {
             string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "ClientData.xml"), PlayedSave);
+            File.WriteAllText(Path.Combine(folder, "ClientData.xml"), save);
             return folder;
         }
 
@@ -56,10 +60,13 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void ServerUnderMaintenanceRefusesTheLoginWithItsMessage()
+        [Theory]
+        [InlineData("3", false, "This server is under maintenance.")]
+        [InlineData("2", false, "This server is full and takes no new players.")]
+        [InlineData("2", true, null)]
+        public void ServerStatusDecidesWhetherTheLoginIsSent(string status, bool loginedBefore, string refusal)
         {
-            // the same data, with the one server's status set to maintenance (3)
+            // the same data, with the one server's status changed
             string assets = new GamePlayer().AssetsPath;
             string copy = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
             foreach (string dir in new[] { "Settings", "StreamingAssets", "Resources" })
@@ -67,17 +74,25 @@ namespace Game.Tests
                 CopyFolder(Path.Combine(assets, dir), Path.Combine(copy, dir));
             }
             string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
-            string[] fields = File.ReadAllText(ipPath).Trim().Split(',');
-            fields[1] = "3";
+            string[] fields = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
+            fields[1] = status;
             File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
 
             GameServerHost server = new GameServerHost();
             server.Start(copy);
             try
             {
-                string screen = RunPlayer(copy, NewSaveFolder(), "wait 3\ntap m_LoginBtn\nwait 3\nscreen\nquit\n");
-                Assert.Contains("m_MsgTxt \"This server is under maintenance.\"", screen);
-                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("2/25 "));
+                string screen = RunPlayer(copy, NewSaveFolder(loginedBefore ? LoginedSave : PlayedSave), "wait 3\ntap m_LoginBtn\nwait 3\nscreen\nquit\n");
+                bool sent = server.GetRequestLog().Exists(r => r.StartsWith("2/25 "));
+                if (refusal != null)
+                {
+                    Assert.Contains("m_MsgTxt \"" + refusal + "\"", screen);
+                    Assert.False(sent);
+                }
+                else
+                {
+                    Assert.True(sent);
+                }
             }
             finally
             {
