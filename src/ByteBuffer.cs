@@ -41,17 +41,9 @@ public class ByteBuffer
         get { return m_Stream.ToArray(); }
     }
 
-    /// <summary>
-    /// 尚未读取的字节数
-    /// </summary>
-    public int Remaining
-    {
-        get { return (int)m_Stream.Length - m_ReadPos; }
-    }
-
     private byte[] ReadRaw(int count)
     {
-        if (count < 0 || count > Remaining)
+        if (count < 0 || count > m_Stream.Length - m_ReadPos)
         {
             throw new EndOfStreamException("ByteBuffer: read past end");
         }
@@ -98,11 +90,6 @@ public class ByteBuffer
     {
         int len = (ushort)readShort();
         return Encoding.UTF8.GetString(ReadRaw(len));
-    }
-
-    public byte[] readBytes(int count)
-    {
-        return ReadRaw(count);
     }
 
     public void writeByte(byte v)

@@ -45,10 +45,14 @@ public abstract class ConnectBase
     }
 
     /// <summary>
-    /// 从收到的字节中取出完整的帧 (取出的部分从 byteList 中移除)
+    /// 把新收到的 count 个字节接到 byteList 后, 取出其中完整的帧 (取出的部分从 byteList 中移除)
     /// </summary>
-    public static List<byte[]> TakeFrames(List<byte> byteList)
+    public static List<byte[]> TakeFrames(List<byte> byteList, byte[] received, int count)
     {
+        for (int i = 0; i < count; i++)
+        {
+            byteList.Add(received[i]);
+        }
         List<byte[]> frames = new List<byte[]>();
         while (byteList.Count >= 4)
         {

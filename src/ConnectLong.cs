@@ -51,20 +51,6 @@ public class ConnectLong : ConnectBase
     { }
 
     /// <summary>
-    /// 是否已连上 (已发出长连接登陆)
-    /// </summary>
-    public bool IsConnected
-    {
-        get
-        {
-            lock (m_Lock)
-            {
-                return m_Socket != null && m_bRunning;
-            }
-        }
-    }
-
-    /// <summary>
     /// 连接 host:port, 每次连上后先发 loginData; 已有连接时先关闭
     /// </summary>
     public void Connect(string host, int port, ByteBuffer loginData)
@@ -204,11 +190,7 @@ public class ConnectLong : ConnectBase
                     {
                         break;
                     }
-                    for (int i = 0; i < bytesRead; i++)
-                    {
-                        state.byteList.Add(state.buffer[i]);
-                    }
-                    foreach (byte[] frame in TakeFrames(state.byteList))
+                    foreach (byte[] frame in TakeFrames(state.byteList, state.buffer, bytesRead))
                     {
                         if (IsCurrent(session))
                         {

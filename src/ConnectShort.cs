@@ -104,11 +104,7 @@ public class ConnectShort : ConnectBase
             int bytesRead = m_Connect.EndReceive(ar);
             if (bytesRead > 0)
             {
-                for (int i = 0; i < bytesRead; i++)
-                {
-                    state.byteList.Add(state.buffer[i]);
-                }
-                foreach (byte[] frame in TakeFrames(state.byteList))
+                foreach (byte[] frame in TakeFrames(state.byteList, state.buffer, bytesRead))
                 {
                     lock (m_Lock)
                     {

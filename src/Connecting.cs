@@ -36,14 +36,6 @@ public class Connecting : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// 是否正在显示
-    /// </summary>
-    public bool IsShowing
-    {
-        get { return m_iCount > 0; }
-    }
-
     public void Show()
     {
         m_iCount++;

@@ -158,7 +158,7 @@ public class FirstLoginMainPanel : MonoBehaviour
         
         do
         {
-            if (SCR_GameMain.f_eLanguage == Language.ZH)
+            if (SCR_GameMain.f_eLanguage == Language.zh_CN)
             {
                 int data = UnityEngine.Random.Range(1, m_XingDic.Count + 1);
                 name = m_XingDic[data];
@@ -277,7 +277,7 @@ public class FirstLoginMainPanel : MonoBehaviour
                 MsgBoxPanel.GetInst().ShowInfo(str, null, MsgBoxType.MbTips);
                 return;
             }
-            else if (SCR_GameMain.f_eLanguage == Language.ZH)
+            else if (SCR_GameMain.f_eLanguage == Language.zh_CN)
             {
                 // Length is weighted by GetNameLength, so a ZH name must weigh 2 to 10. That means
                 // at least two ASCII characters or one wide character.

@@ -37,7 +37,6 @@ public enum Language
 {
     EN = 0,
     zh_CN = 1,
-    ZH = zh_CN,
 }
 
 /// <summary>

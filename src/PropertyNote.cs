@@ -11,10 +11,10 @@ public class PropertyNote : MonoBehaviour
     /// <summary>
     /// Codes for ChangePropertyNote(int): indexes into listCodeName (1 rebound, 2 block, 5 cleanse).
     /// </summary>
-    public enum ePropertyNoteType
+    public static class ePropertyNoteType
     {
-        AvoidHurt = 3,      //闪避
-        MissBlocked = 4,    //免疫伤害
+        public const int AvoidHurt = 3;      //闪避
+        public const int MissBlocked = 4;    //免疫伤害
     }
 
     GameObject propertyBar;

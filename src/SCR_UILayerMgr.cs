@@ -19,18 +19,11 @@ public class SCR_UILayerMgr
         }
     }
 
-    private string m_sCurLayer = "UILayerA";
-    public string f_sCurLayer
-    {
-        get { return m_sCurLayer; }
-    }
-
     /// <summary>
     /// Does nothing outside the main screen, where there is no MainSceneLoader.
     /// </summary>
     public void SetUILayer(string sLayerName)
     {
-        m_sCurLayer = sLayerName;
         Transform layer = GetLayer(sLayerName);
         if (layer == null)
         {

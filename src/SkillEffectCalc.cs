@@ -355,7 +355,7 @@ public class SkillEffectCalc
         bool bAvoid = fShield >= fAvoid;
         if (bAvoid)
         {
-            objAim.m_PropertyNote.ChangePropertyNote((int)PropertyNote.ePropertyNoteType.AvoidHurt);
+            objAim.m_PropertyNote.ChangePropertyNote(PropertyNote.ePropertyNoteType.AvoidHurt);
 
         }
         return bAvoid;

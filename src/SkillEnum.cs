@@ -31,7 +31,7 @@ public class SkillEnum
 	{
 		Property,
 		Deliver,
-		none,//改变属性
+		none = Property,//改变属性
 	}
 
 	public enum CalcType
@@ -205,7 +205,7 @@ public class SkillEnum
     {
         Property,
         Deliver,
-        none,//改变属性
+        none = Property,//改变属性
     }
 
     public enum EBuffEffectType

@@ -847,7 +847,7 @@ public class SkillManager : MonoBehaviour
         {
             if (fightAim != null && fightAim.m_PropertyNote != null)
             {
-                fightAim.m_PropertyNote.ChangePropertyNote((int)PropertyNote.ePropertyNoteType.MissBlocked);
+                fightAim.m_PropertyNote.ChangePropertyNote(PropertyNote.ePropertyNoteType.MissBlocked);
             }
             return hurt;
         }

@@ -90,7 +90,7 @@ public class TacticsBagPanel : MonoBehaviour
                 // The baseline is what TacticsInfoPanel.ChangeValues last stored, so the float
                 // below is only right if ChangeValues ran before the equip request.
                 int OldValue = TacticsInfoPanel.OldFightValue;
-                AudioHelper.GetInst().PlayEffect((int)EFFECT.EF_UISqurePop);
+                AudioHelper.GetInst().PlayEffect(EFFECT.EF_UISqurePop);
                 
                 HeroListPanel father = HeroListPanel.GetInst();
                 
@@ -142,7 +142,7 @@ public class TacticsBagPanel : MonoBehaviour
     /// </summary>
     private void InsOrUnInsTactics(GameObject go)
     {
-        AudioHelper.GetInst().PlayEffect((int)EFFECT.EF_ButtonClick);
+        AudioHelper.GetInst().PlayEffect(EFFECT.EF_ButtonClick);
 
         if(TacticsItem.f_uItemId != 0 && TacticsItem.f_uItemId == SCR_TacticsPanel.GetInst().f_tacticsItem.Info.iListID)
         {
@@ -374,7 +374,7 @@ public class TacticsBagPanel : MonoBehaviour
 
     private void OnPageClick(GameObject go)
     {
-        AudioHelper.GetInst().PlayEffect((int)EFFECT.EF_PageFlip1);
+        AudioHelper.GetInst().PlayEffect(EFFECT.EF_PageFlip1);
 
         int v = (int)EventTriggerListener.Get(go).parameter;                            // 获取参数
         // v is +1 or -1 from the button's parameter. Paging past the last or before the first page
@@ -386,7 +386,7 @@ public class TacticsBagPanel : MonoBehaviour
 
     private void OpenRisingStar(GameObject go)
     {
-        AudioHelper.GetInst().PlayEffect((int)EFFECT.EF_ButtonClick);
+        AudioHelper.GetInst().PlayEffect(EFFECT.EF_ButtonClick);
         HeroListPanel2nd.GetInst().m_tacticsRisingStarPanel.Open();
     }
     #endregion

@@ -4,64 +4,34 @@
 // ignored.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace GameServer
 {
     public class CdnServer
     {
         private string m_sFolder;
-        private TcpListener m_Listener;
-        private Thread m_Thread;
-        private volatile bool m_bRunning;
-
-        public int Port { get; private set; }
+        private int m_iPort;
+        private LoopbackListener m_Listener;
 
         public CdnServer(string folder, int port)
         {
             m_sFolder = folder;
-            Port = port;
+            m_iPort = port;
         }
 
         public void Start()
         {
-            m_Listener = new TcpListener(IPAddress.Loopback, Port);
-            m_Listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            m_Listener.Start();
-            m_bRunning = true;
-            m_Thread = new Thread(AcceptLoop);
-            m_Thread.IsBackground = true;
-            m_Thread.Name = "CdnServer";
-            m_Thread.Start();
+            m_Listener = new LoopbackListener(m_iPort, "CdnServer", Serve);
         }
 
         public void Stop()
         {
-            m_bRunning = false;
             if (m_Listener != null)
             {
                 m_Listener.Stop();
                 m_Listener = null;
-            }
-        }
-
-        private void AcceptLoop()
-        {
-            while (m_bRunning)
-            {
-                TcpClient client;
-                try
-                {
-                    client = m_Listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                ThreadPool.QueueUserWorkItem(_ => Serve(client));
             }
         }
 

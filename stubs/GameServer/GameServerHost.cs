@@ -7,19 +7,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace GameServer
 {
     public class GameServerHost
     {
         private readonly object m_Lock = new object();
-        private List<TcpListener> m_Listeners = new List<TcpListener>();
+        private List<LoopbackListener> m_Listeners = new List<LoopbackListener>();
         private CdnServer m_Cdn;
-        private volatile bool m_bRunning;
         private volatile bool m_bPaid;
         private RequestLayouts m_Layouts;
         private Dictionary<int, Func<Request, List<ByteBuffer>>> m_Handlers = new Dictionary<int, Func<Request, List<ByteBuffer>>>();
@@ -32,15 +29,10 @@ namespace GameServer
         /// <summary>The CDN port (from StaticIp.txt).</summary>
         public int CdnPort { get; private set; }
 
-        /// <summary>The player's state; read it under Lock.</summary>
+        /// <summary>The player's state.</summary>
         public PlayerState Player { get; private set; }
 
         public ServerConfig Config { get; private set; }
-
-        public object Lock
-        {
-            get { return m_Lock; }
-        }
 
         /// <summary>Whether a purchase is answered paid. False unless a test sets it.</summary>
         public bool Paid
@@ -100,18 +92,9 @@ namespace GameServer
 
             // Each start answers unpaid until a test's own SetPaid(true).
             m_bPaid = false;
-            m_bRunning = true;
             foreach (int port in GamePorts)
             {
-                TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-                // A test may stop and start again on the same port at once.
-                listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                listener.Start();
-                m_Listeners.Add(listener);
-                Thread thread = new Thread(() => AcceptLoop(listener));
-                thread.IsBackground = true;
-                thread.Name = "GameServer:" + port;
-                thread.Start();
+                m_Listeners.Add(new LoopbackListener(port, "GameServer", Serve));
             }
             m_Cdn = new CdnServer(streaming, CdnPort);
             m_Cdn.Start();
@@ -119,8 +102,7 @@ namespace GameServer
 
         public void Stop()
         {
-            m_bRunning = false;
-            foreach (TcpListener listener in m_Listeners)
+            foreach (LoopbackListener listener in m_Listeners)
             {
                 listener.Stop();
             }
@@ -146,50 +128,22 @@ namespace GameServer
         /// <summary>
         /// Answers one request payload with zero or more reply payloads (each [module][sub]...).
         /// </summary>
-        public List<byte[]> Handle(byte[] payload)
+        private List<ByteBuffer> Handle(byte[] payload)
         {
-            List<byte[]> result = new List<byte[]>();
             Request req = m_Layouts.Read(new ByteBuffer(payload));
             Func<Request, List<ByteBuffer>> handler;
             m_Handlers.TryGetValue(RequestLayouts.Key(req.m_Category, req.m_Command), out handler);
             Console.Error.WriteLine("[game] " + req + (handler == null ? " (no answer)" : string.Empty));
-            List<ByteBuffer> replies = new List<ByteBuffer>();
             lock (m_Lock)
             {
                 m_RequestLog.Add(req.m_Category + "/" + req.m_Command + " " + string.Join(",", req.m_Fields));
-                if (handler != null)
-                {
-                    replies = handler(req);
-                }
-            }
-            foreach (ByteBuffer reply in replies)
-            {
-                result.Add(reply.data);
-            }
-            return result;
-        }
-
-        private void AcceptLoop(TcpListener listener)
-        {
-            while (m_bRunning)
-            {
-                TcpClient client;
-                try
-                {
-                    client = listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                Thread thread = new Thread(() => Serve(client));
-                thread.IsBackground = true;
-                thread.Start();
+                return handler != null ? handler(req) : new List<ByteBuffer>();
             }
         }
 
         /// <summary>
-        /// Reads frames until the client closes its side, answering each, then closes.
+        /// Reads frames until the client closes its side, answering each, then closes; the frames
+        /// are the client's own (ConnectBase.Frame / TakeFrames).
         /// </summary>
         private void Serve(TcpClient client)
         {
@@ -198,22 +152,19 @@ namespace GameServer
                 try
                 {
                     NetworkStream stream = client.GetStream();
-                    while (true)
+                    byte[] buffer = new byte[StateObject.bufferSize];
+                    List<byte> received = new List<byte>();
+                    int count;
+                    while ((count = stream.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        byte[] payload = ReadFrame(stream);
-                        if (payload == null)
+                        foreach (byte[] payload in ConnectBase.TakeFrames(received, buffer, count))
                         {
-                            break;
+                            foreach (ByteBuffer reply in Handle(payload))
+                            {
+                                byte[] frame = ConnectBase.Frame(reply);
+                                stream.Write(frame, 0, frame.Length);
+                            }
                         }
-                        foreach (byte[] reply in Handle(payload))
-                        {
-                            ByteBuffer frame = new ByteBuffer();
-                            frame.writeInt(reply.Length);
-                            frame.writeBytes(reply);
-                            byte[] bytes = frame.data;
-                            stream.Write(bytes, 0, bytes.Length);
-                        }
-                        stream.Flush();
                     }
                 }
                 catch (Exception e)
@@ -221,37 +172,6 @@ namespace GameServer
                     Console.Error.WriteLine("[game] " + e.Message);
                 }
             }
-        }
-
-        private static byte[] ReadFrame(Stream stream)
-        {
-            byte[] head = ReadExact(stream, 4);
-            if (head == null)
-            {
-                return null;
-            }
-            int length = new ByteBuffer(head).readInt();
-            if (length < 0)
-            {
-                return null;
-            }
-            return ReadExact(stream, length);
-        }
-
-        private static byte[] ReadExact(Stream stream, int count)
-        {
-            byte[] bytes = new byte[count];
-            int read = 0;
-            while (read < count)
-            {
-                int n = stream.Read(bytes, read, count - read);
-                if (n <= 0)
-                {
-                    return null;
-                }
-                read += n;
-            }
-            return bytes;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using GameServer;
 using Player;
 using Xunit;
@@ -66,18 +67,7 @@ namespace Game.Tests
         [InlineData("2", true, null)]
         public void ServerStatusDecidesWhetherTheLoginIsSent(string status, bool loginedBefore, string refusal)
         {
-            // the same data, with the one server's status changed
-            string assets = new GamePlayer().AssetsPath;
-            string copy = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
-            foreach (string dir in new[] { "Settings", "StreamingAssets", "Resources" })
-            {
-                CopyFolder(Path.Combine(assets, dir), Path.Combine(copy, dir));
-            }
-            string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
-            string[] fields = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
-            fields[1] = status;
-            File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
-
+            string copy = CopyAssets(fields => fields[1] = status);
             GameServerHost server = new GameServerHost();
             server.Start(copy);
             try
@@ -100,24 +90,93 @@ namespace Game.Tests
             }
         }
 
-        // the player as the README starts it, in a process of its own
-        private static string RunPlayer(string assets, string save, string input)
+        [Theory]
+        [InlineData("Password\tsecret", "Wrong password.")]
+        [InlineData("Forbidden\t1", "This account may not log in to this server.")]
+        public void LoginRefusedByTheServerStaysOnTheLoginScreenWithItsMessage(string seedLine, string message)
+        {
+            string copy = CopyAssets(null);
+            string seed = Path.Combine(copy, "player.txt");
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt")) + seedLine + "\n");
+            GameServerHost server = new GameServerHost();
+            server.Start(copy, seed);
+            try
+            {
+                string screen = RunPlayer(copy, NewSaveFolder(), "wait 3\ntap m_LoginBtn\nwait 1\nscreen\nquit\n");
+                Assert.Contains("m_MsgTxt \"" + message + "\"", screen);
+                Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", screen);
+                Assert.DoesNotContain("MainScenePanel", screen);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void GameServerDownShowsTheNetworkErrorAndStaysOnTheLoginScreen()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            // the login screen comes up, then the server goes away before the tap
+            string screen = RunPlayer(null, NewSaveFolder(), "wait 3\nscreen\n", "m_LoginBtn", server.Stop, "tap m_LoginBtn\nwait 2\nscreen\nquit\n");
+            Assert.Contains("MsgBoxPanel/m_MsgTxt \"请保持网络通畅后重试\"", screen);
+            Assert.DoesNotContain("MainScenePanel", screen);
+        }
+
+        // a copy of the data, with the one server record of ip.txt changed
+        private static string CopyAssets(Action<string[]> changeServer)
+        {
+            string assets = new GamePlayer().AssetsPath;
+            string copy = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
+            foreach (string dir in new[] { "Settings", "StreamingAssets", "Resources" })
+            {
+                CopyFolder(Path.Combine(assets, dir), Path.Combine(copy, dir));
+            }
+            if (changeServer != null)
+            {
+                string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
+                string[] fields = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
+                changeServer(fields);
+                File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
+            }
+            return copy;
+        }
+
+        // the player as the README starts it, in a process of its own: it reads the input, and when a
+        // second part is given, that part follows once the output shows the marker and the action has run
+        private static string RunPlayer(string assets, string save, string input, string marker = null, Action between = null, string rest = null)
         {
             ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"));
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
-            info.Environment["GAME_ASSETS_PATH"] = assets;
+            if (assets != null)
+            {
+                info.Environment["GAME_ASSETS_PATH"] = assets;
+            }
             info.Environment["GAME_PERSISTENT_PATH"] = save;
             using (Process p = Process.Start(info))
             {
                 p.ErrorDataReceived += (s, e) => { };
                 p.BeginErrorReadLine();
                 p.StandardInput.Write(input);
+                StringBuilder output = new StringBuilder();
+                if (marker != null)
+                {
+                    p.StandardInput.Flush();
+                    string line;
+                    while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains(marker))
+                    {
+                        output.AppendLine(line);
+                    }
+                    between();
+                    p.StandardInput.Write(rest);
+                }
                 p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
+                output.Append(p.StandardOutput.ReadToEnd());
                 Assert.True(p.WaitForExit(60000));
-                return output;
+                return output.ToString();
             }
         }
 

@@ -2,14 +2,16 @@
 // currentActivity) and the channel SDK the activity wraps (guest / Facebook / Google login, binding, payment,
 // and the Xiaomi login and payment). It is found by the engine stand-in's Java bridge (AndroidJavaRegistry,
 // [AndroidJavaStandIn]). Like the SDK, it answers by UnitySendMessage: on the next frame it calls the
-// callback method on the object whose script made the call (SCR_SDKToAndroid for the channel SDK,
-// CommunicateWithJava for Xiaomi).
+// callback method on the game object it names, "ApplicationEntry", the first scene's root, where the game
+// puts SCR_SDKToAndroid (ApplicationEntry.PlatformSet).
 // - Guest login answers OnLoginSuccess("uid|session|false|false"). The guest uid is the setting
 //   GAME_ACCOUNT (env var) when given, else "guest" + the first 16 digits of the device id; "new guest"
 //   makes a fresh uid for the rest of the run. Each login gets a new session token.
 // - Facebook and Google are not reachable here: their logins and (un)binds answer the fail callbacks.
-// - Payment answers unpaid (OnBuyProductFail / OnFinishPayMiFail) unless a test sets PaymentSucceeds.
+// - Payment answers unpaid (OnBuyProductFail / OnFinishPayMiFail). Only a test's own code may set
+//   PaymentSucceeds; no setting reads it.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ChannelSdk
@@ -17,16 +19,24 @@ public static class ChannelSdk
     public const string UnityPlayerClass = "com.unity3d.player.UnityPlayer";
     public const string ActivityClass = "com.unity3d.player.UnityPlayerActivity";
 
-    private const string SdkReceiver = "SCR_SDKToAndroid";
-    private const string MiReceiver = "CommunicateWithJava";
+    // The game object the SDK's UnitySendMessage calls name.
+    private const string Receiver = "ApplicationEntry";
 
     private static string ms_sGuestUid;
 
+    // Facebook and Google are not reachable here: each of their calls answers its fail callback.
+    private static readonly Dictionary<string, string> ms_Unavailable = new Dictionary<string, string>
+    {
+        { "onFaceBookLogin", "OnLoginFail" },
+        { "onGoogleLogin", "OnLoginFail" },
+        { "onBindFaceBook", "OnFaceBookBindFail" },
+        { "onUnBindFaceBook", "OnUnFaceBookBindFail" },
+        { "onBindGoogle", "OnGoogleBindFail" },
+        { "onUnBindGoogle", "OnUnGoogleBindFail" },
+    };
+
     /// Set only by a test: payments then succeed. Left false, every payment answers unpaid.
     public static bool PaymentSucceeds;
-
-    /// The language the game last told the SDK.
-    public static string Language;
 
     [AndroidJavaStandIn(UnityPlayerClass)]
     private static object OnUnityPlayer(AndroidJavaObject target, AndroidJavaCallKind kind, string member, object[] args)
@@ -49,57 +59,33 @@ public static class ChannelSdk
         switch (member)
         {
             case "onSetLanguage":
-                Language = Arg(args, 0);
+                // The SDK's own screens are not shown here: nothing to translate.
                 return null;
             case "onGuestlogin":
-                Reply(SdkReceiver, "OnLoginSuccess", GuestUid() + "|" + NewSession() + "|false|false");
+                Reply("OnLoginSuccess", GuestUid() + "|" + NewSession() + "|false|false");
                 return null;
             case "onNewGuestLogin":
                 ms_sGuestUid = "guest" + Guid.NewGuid().ToString("N").Substring(0, 16);
-                Reply(SdkReceiver, "OnLoginSuccess", ms_sGuestUid + "|" + NewSession() + "|false|false");
-                return null;
-            case "onFaceBookLogin":
-            case "onGoogleLogin":
-                Reply(SdkReceiver, "OnLoginFail", "unavailable");
-                return null;
-            case "onBindFaceBook":
-                Reply(SdkReceiver, "OnFaceBookBindFail", "unavailable");
-                return null;
-            case "onUnBindFaceBook":
-                Reply(SdkReceiver, "OnUnFaceBookBindFail", "unavailable");
-                return null;
-            case "onBindGoogle":
-                Reply(SdkReceiver, "OnGoogleBindFail", "unavailable");
-                return null;
-            case "onUnBindGoogle":
-                Reply(SdkReceiver, "OnUnGoogleBindFail", "unavailable");
+                Reply("OnLoginSuccess", ms_sGuestUid + "|" + NewSession() + "|false|false");
                 return null;
             case "onPay":
                 // args: product id, CP order id, extra.
-                if (PaymentSucceeds)
-                {
-                    Reply(SdkReceiver, "OnBuyProductDidFinish", Arg(args, 1));
-                }
-                else
-                {
-                    Reply(SdkReceiver, "OnBuyProductFail", Arg(args, 1));
-                }
+                Reply(PaymentSucceeds ? "OnBuyProductDidFinish" : "OnBuyProductFail", Arg(args, 1));
                 return null;
             case "onLogin":
-                Reply(MiReceiver, "OnFinishLoginMi", GuestUid() + "@" + NewSession());
+                Reply("OnFinishLoginMi", GuestUid() + "@" + NewSession());
                 return null;
             case "onBuyDiamond":
                 // args: role id, item code, CP order id.
-                if (PaymentSucceeds)
-                {
-                    Reply(MiReceiver, "OnFinishPayMi", Arg(args, 2));
-                }
-                else
-                {
-                    Reply(MiReceiver, "OnFinishPayMiFail", Arg(args, 2));
-                }
+                Reply(PaymentSucceeds ? "OnFinishPayMi" : "OnFinishPayMiFail", Arg(args, 2));
                 return null;
             default:
+                string fail;
+                if (ms_Unavailable.TryGetValue(member, out fail))
+                {
+                    Reply(fail, "unavailable");
+                    return null;
+                }
                 Debug.LogWarning("ChannelSdk: activity." + member + " is not stood in for");
                 return null;
         }
@@ -126,19 +112,18 @@ public static class ChannelSdk
         return args != null && index < args.Length && args[index] != null ? args[index].ToString() : "";
     }
 
-    // UnitySendMessage: delivered on the main thread at the start of the next frame.
-    private static void Reply(string receiverType, string method, string message)
+    // UnitySendMessage(Receiver, method, message): delivered on the main thread at the start of the next frame.
+    private static void Reply(string method, string message)
     {
         EngineLoop.RunOnMainThread(() =>
         {
-            Type type = EngineLoop.FindType(receiverType);
-            Component receiver = type == null ? null : UnityEngine.Object.FindObjectOfType(type) as Component;
+            GameObject receiver = GameObject.Find(Receiver);
             if (receiver == null)
             {
-                Debug.LogWarning("ChannelSdk: no " + receiverType + " to receive " + method);
+                Debug.LogWarning("ChannelSdk: no game object " + Receiver + " to receive " + method);
                 return;
             }
-            receiver.gameObject.SendMessage(method, message);
+            receiver.SendMessage(method, message);
         });
     }
 }

@@ -24,24 +24,6 @@ namespace DG.Tweening
             EngineLoop.Updating += Update;
         }
 
-        /// Kills every running tween; with complete, each first jumps to its end and calls OnComplete.
-        public static int KillAll(bool complete = false)
-        {
-            Tween[] all = ms_Tweens.ToArray();
-            foreach (Tween t in all)
-            {
-                t.Kill(complete);
-            }
-            ms_Tweens.Clear();
-            return all.Length;
-        }
-
-        /// Number of tweens running.
-        public static int TotalPlayingTweens()
-        {
-            return ms_Tweens.Count;
-        }
-
         private static void Update()
         {
             float dt = Time.deltaTime;
@@ -60,43 +42,6 @@ namespace DG.Tweening
     {
         internal bool m_bActive = true;
         internal TweenCallback m_OnComplete;
-
-        public float duration { get; protected set; }
-
-        public bool IsActive()
-        {
-            return m_bActive;
-        }
-
-        public void Kill(bool complete = false)
-        {
-            if (!m_bActive)
-            {
-                return;
-            }
-            if (complete)
-            {
-                Complete();
-                return;
-            }
-            m_bActive = false;
-        }
-
-        /// Jumps to the end value and calls OnComplete.
-        public void Complete()
-        {
-            if (!m_bActive)
-            {
-                return;
-            }
-            if (!TargetAlive())
-            {
-                m_bActive = false;
-                return;
-            }
-            Apply(1f);
-            Finish();
-        }
 
         internal void Step(float dt)
         {
@@ -128,9 +73,6 @@ namespace DG.Tweening
 
         // Moves the tween on by dt seconds; true when it has arrived.
         internal abstract bool Advance(float dt);
-
-        // Sets the value at eased position t (0..1).
-        internal abstract void Apply(float t);
     }
 
     public class Tweener : Tween
@@ -140,6 +82,7 @@ namespace DG.Tweening
         private readonly Action<Vector3> m_Setter;
         private readonly Vector3 m_EndValue;
         private readonly bool m_bYOnly;
+        private readonly float m_fDuration;
         private Vector3 m_StartValue;
         private bool m_bStarted;
         private float m_fElapsed;
@@ -151,10 +94,8 @@ namespace DG.Tweening
             m_Setter = setter;
             m_EndValue = endValue;
             m_bYOnly = yOnly;
-            this.duration = duration;
+            m_fDuration = duration;
         }
-
-        public UnityEngine.Object target { get { return m_Target; } }
 
         internal override bool TargetAlive()
         {
@@ -169,22 +110,18 @@ namespace DG.Tweening
                 m_bStarted = true;
             }
             m_fElapsed += dt;
-            if (duration <= 0f || m_fElapsed >= duration)
+            if (m_fDuration <= 0f || m_fElapsed >= m_fDuration)
             {
                 Apply(1f);
                 return true;
             }
-            Apply(m_fElapsed / duration);
+            Apply(m_fElapsed / m_fDuration);
             return false;
         }
 
-        internal override void Apply(float t)
+        // Sets the value at position t (0..1) of the tween.
+        private void Apply(float t)
         {
-            if (!m_bStarted)
-            {
-                m_StartValue = m_Getter();
-                m_bStarted = true;
-            }
             // DOTween's default ease, OutQuad.
             float e = t >= 1f ? 1f : -t * (t - 2f);
             Vector3 v = Vector3.LerpUnclamped(m_StartValue, m_EndValue, e);
@@ -212,14 +149,14 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Start(new Tweener(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), endValue, duration, false));
+            return Start(new Tweener(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, false));
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Start(new Tweener(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), new Vector3(0f, endValue, 0f), duration, true));
+            return Start(new Tweener(target, () => target.localPosition, v => target.localPosition = v, new Vector3(0f, endValue, 0f), duration, true));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -227,24 +164,10 @@ namespace DG.Tweening
             return Start(new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, duration, false));
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         private static Tweener Start(Tweener t)
         {
             DOTween.Add(t);
             return t;
-        }
-
-        private static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            if (!snapping)
-            {
-                return v;
-            }
-            return new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
         }
     }
 }

@@ -1,14 +1,12 @@
-// Stand-in for the DataEye analytics SDK's Unity wrapper (DCAgent, DCAccount, DCEvent). No data goes anywhere:
-// the calls keep the state they set (app id, channel, the logged-in account) and log.
+// Stand-in for the DataEye analytics SDK: its Unity wrapper (DCAgent, DCAccount, DCEvent) and the Java side the
+// wrapper and the game's DCTracking reach through the Java bridge (com.dataeye.tracking.DCTracking, and the
+// java.util.HashMap that DCEvent.dicToMap hands it). No data goes anywhere: the calls are logged.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class DCAgent
 {
     private static DCAgent ms_Instance;
-
-    private string m_sAppId;
-    private string m_sChannelId;
 
     public static DCAgent getInstance()
     {
@@ -19,54 +17,72 @@ public class DCAgent
         return ms_Instance;
     }
 
-    public string appId { get { return m_sAppId; } }
-    public string channelId { get { return m_sChannelId; } }
-
     public void initWithAppIdAndChannelId(string appId, string channelId)
     {
-        m_sAppId = appId;
-        m_sChannelId = channelId;
         Debug.Log("DCAgent: init " + appId + " / " + channelId);
     }
 }
 
 public static class DCAccount
 {
-    private static string ms_sAccountId;
-
-    /// The account logged in, or null.
-    public static string accountId { get { return ms_sAccountId; } }
-
     public static void login(string accountId)
     {
-        ms_sAccountId = accountId;
         Debug.Log("DCAccount: login " + accountId);
     }
 
     public static void logout()
     {
-        Debug.Log("DCAccount: logout " + ms_sAccountId);
-        ms_sAccountId = null;
+        Debug.Log("DCAccount: logout");
     }
 }
 
 public static class DCEvent
 {
     /// Turns the dictionary into a Java java.util.HashMap, as the SDK does: the map is made and each pair put
-    /// through the Java bridge (see AndroidJavaRegistry); the entries are also kept in the object's handle.
+    /// through the Java bridge.
     public static AndroidJavaObject dicToMap(Dictionary<string, string> dictionary)
     {
         AndroidJavaObject map = new AndroidJavaObject("java.util.HashMap");
-        Dictionary<string, string> copy = new Dictionary<string, string>();
         if (dictionary != null)
         {
             foreach (KeyValuePair<string, string> pair in dictionary)
             {
-                copy[pair.Key] = pair.Value;
                 map.Call<string>("put", pair.Key, pair.Value);
             }
         }
-        map.handle = copy;
         return map;
+    }
+}
+
+/// The Java classes the DataEye calls reach.
+public static class DataEyeJava
+{
+    // java.util.HashMap: its entries are kept in the object's handle; put answers the value it replaces.
+    [AndroidJavaStandIn("java.util.HashMap")]
+    private static object OnHashMap(AndroidJavaObject target, AndroidJavaCallKind kind, string member, object[] args)
+    {
+        if (kind == AndroidJavaCallKind.Construct)
+        {
+            target.handle = new Dictionary<object, object>();
+            return null;
+        }
+        Dictionary<object, object> entries = (Dictionary<object, object>)target.handle;
+        if (member == "put" && args.Length == 2)
+        {
+            object old;
+            entries.TryGetValue(args[0], out old);
+            entries[args[0]] = args[1];
+            return old;
+        }
+        Debug.LogWarning("DataEye: HashMap." + member + " is not stood in for");
+        return null;
+    }
+
+    // com.dataeye.tracking.DCTracking: the tracking calls are logged.
+    [AndroidJavaStandIn("com.dataeye.tracking.DCTracking")]
+    private static object OnTracking(AndroidJavaObject target, AndroidJavaCallKind kind, string member, object[] args)
+    {
+        Debug.Log("DCTracking: " + member + " " + string.Join(", ", args));
+        return null;
     }
 }

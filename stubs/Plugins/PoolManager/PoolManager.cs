@@ -17,75 +17,12 @@ namespace PathologicalGames
 
     public class SpawnPoolsDict
     {
-        private readonly Dictionary<string, SpawnPool> m_Pools = new Dictionary<string, SpawnPool>();
-
         public SpawnPool Create(string poolName)
         {
             GameObject owner = new GameObject(poolName + "Pool");
             SpawnPool pool = owner.AddComponent<SpawnPool>();
             pool.poolName = poolName;
-            SpawnPool old;
-            if (m_Pools.TryGetValue(poolName, out old) && old != null && old != pool)
-            {
-                Debug.LogWarning("PoolManager: a pool named " + poolName + " already exists; the new one replaces it");
-            }
-            m_Pools[poolName] = pool;
             return pool;
-        }
-
-        public SpawnPool this[string key]
-        {
-            get
-            {
-                SpawnPool pool;
-                if (!m_Pools.TryGetValue(key, out pool) || pool == null)
-                {
-                    throw new KeyNotFoundException("A Pool with the name '" + key + "' not found.");
-                }
-                return pool;
-            }
-        }
-
-        public bool ContainsKey(string poolName)
-        {
-            SpawnPool pool;
-            return m_Pools.TryGetValue(poolName, out pool) && pool != null;
-        }
-
-        public bool TryGetValue(string poolName, out SpawnPool spawnPool)
-        {
-            if (m_Pools.TryGetValue(poolName, out spawnPool) && spawnPool != null)
-            {
-                return true;
-            }
-            spawnPool = null;
-            return false;
-        }
-
-        public int Count { get { return m_Pools.Count; } }
-
-        public bool Destroy(string poolName)
-        {
-            SpawnPool pool;
-            if (!m_Pools.TryGetValue(poolName, out pool))
-            {
-                return false;
-            }
-            m_Pools.Remove(poolName);
-            if (pool != null)
-            {
-                Object.Destroy(pool.gameObject);
-            }
-            return true;
-        }
-
-        internal void Remove(SpawnPool pool)
-        {
-            SpawnPool current;
-            if (pool.poolName != null && m_Pools.TryGetValue(pool.poolName, out current) && ReferenceEquals(current, pool))
-            {
-                m_Pools.Remove(pool.poolName);
-            }
         }
     }
 
@@ -112,13 +49,6 @@ namespace PathologicalGames
             return m_Prefabs.ContainsKey(prefabName);
         }
 
-        public bool TryGetValue(string prefabName, out Transform prefab)
-        {
-            return m_Prefabs.TryGetValue(prefabName, out prefab);
-        }
-
-        public int Count { get { return m_Prefabs.Count; } }
-
         internal void Add(string prefabName, Transform prefab)
         {
             m_Prefabs[prefabName] = prefab;
@@ -141,14 +71,6 @@ namespace PathologicalGames
             this.prefab = prefab;
         }
 
-        public PrefabPool()
-        {
-        }
-
-        public List<Transform> spawned { get { return new List<Transform>(m_Spawned); } }
-        public List<Transform> despawned { get { return new List<Transform>(m_Despawned); } }
-        public int totalCount { get { return m_Spawned.Count + m_Despawned.Count; } }
-
         internal void Forget()
         {
             m_Spawned.RemoveAll(t => t == null);
@@ -165,7 +87,7 @@ namespace PathologicalGames
 
         internal void Preload()
         {
-            while (totalCount < preloadAmount)
+            while (m_Spawned.Count + m_Despawned.Count < preloadAmount)
             {
                 Transform inst = MakeInstance();
                 inst.gameObject.SetActive(false);
@@ -204,20 +126,6 @@ namespace PathologicalGames
 
         public PrefabsDict prefabs { get { return m_Prefabs; } }
 
-        public int Count
-        {
-            get
-            {
-                int n = 0;
-                foreach (PrefabPool p in m_PrefabPools)
-                {
-                    p.Forget();
-                    n += p.m_Spawned.Count;
-                }
-                return n;
-            }
-        }
-
         /// Adds a pool for prefabPool.prefab and preloads its instances. A prefab already in this pool is
         /// left as it is (logged).
         public void CreatePrefabPool(PrefabPool prefabPool)
@@ -255,32 +163,9 @@ namespace PathologicalGames
             return Spawn(m_Prefabs[prefabName], pos, rot, group, true);
         }
 
-        public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot, Transform parent)
-        {
-            return Spawn(m_Prefabs[prefabName], pos, rot, parent, true);
-        }
-
-        public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
-        {
-            return Spawn(prefab, pos, rot, group, true);
-        }
-
-        public Transform Spawn(Transform prefab)
-        {
-            return Spawn(prefab, prefab.localPosition, prefab.localRotation, group, false);
-        }
-
         private Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot, Transform parent, bool world)
         {
-            PrefabPool prefabPool = FindPrefabPool(prefab);
-            if (prefabPool == null)
-            {
-                // Like PoolManager, a prefab not yet in the pool gets a pool of its own on first spawn.
-                prefabPool = new PrefabPool(prefab);
-                prefabPool.preloadAmount = 0;
-                CreatePrefabPool(prefabPool);
-            }
-            Transform inst = prefabPool.Take();
+            Transform inst = FindPrefabPool(prefab).Take();
             inst.SetParent(parent, false);
             if (world)
             {
@@ -298,7 +183,7 @@ namespace PathologicalGames
 
         public bool IsSpawned(Transform instance)
         {
-            return instance != null && FindOwner(instance, true) != null;
+            return instance != null && FindOwner(instance) != null;
         }
 
         public void Despawn(Transform instance)
@@ -307,7 +192,7 @@ namespace PathologicalGames
             {
                 return;
             }
-            PrefabPool owner = FindOwner(instance, true);
+            PrefabPool owner = FindOwner(instance);
             if (owner == null)
             {
                 Debug.LogError("SpawnPool " + poolName + " (" + name + "): " + instance.name + " wasn't spawned from this pool.");
@@ -338,18 +223,6 @@ namespace PathologicalGames
             }
         }
 
-        public void DespawnAll()
-        {
-            foreach (PrefabPool p in m_PrefabPools.ToArray())
-            {
-                p.Forget();
-                foreach (Transform t in p.m_Spawned.ToArray())
-                {
-                    Despawn(t);
-                }
-            }
-        }
-
         private PrefabPool FindPrefabPool(Transform prefab)
         {
             foreach (PrefabPool p in m_PrefabPools)
@@ -362,21 +235,16 @@ namespace PathologicalGames
             return null;
         }
 
-        private PrefabPool FindOwner(Transform instance, bool spawned)
+        private PrefabPool FindOwner(Transform instance)
         {
             foreach (PrefabPool p in m_PrefabPools)
             {
-                if ((spawned ? p.m_Spawned : p.m_Despawned).Contains(instance))
+                if (p.m_Spawned.Contains(instance))
                 {
                     return p;
                 }
             }
             return null;
-        }
-
-        void OnDestroy()
-        {
-            PoolManager.Pools.Remove(this);
         }
     }
 }

@@ -1,13 +1,10 @@
 // Stand-in for LostPolygon's Swift Shadows (LostPolygon.SwiftShadows.SwiftShadow): a cheap projected blob
-// shadow under a character. Nothing is drawn; the component is turned on and off with its object.
+// shadow under a character. Nothing is drawn; the game only finds the component and turns its object on and off.
 using UnityEngine;
 
 namespace LostPolygon.SwiftShadows
 {
     public class SwiftShadow : MonoBehaviour
     {
-        public float ShadowSize = 1f;
-        public Color ColorTint = new Color(0f, 0f, 0f, 0.5f);
-        public float ProjectionDistance = 1000f;
     }
 }

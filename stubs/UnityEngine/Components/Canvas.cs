@@ -1,6 +1,8 @@
 // Stand-in for Unity's Canvas, CanvasGroup and CanvasRenderer: they keep their settings (sorting, render
 // mode, group alpha / interactable / blocksRaycasts, the renderer's colour); nothing is drawn. The
 // CanvasGroup switches are honoured by Selectable.IsInteractable and EventSystem.Tap.
+using System;
+
 namespace UnityEngine
 {
     public enum RenderMode
@@ -138,6 +140,33 @@ namespace UnityEngine
         {
             get { return m_IgnoreParentGroups; }
             set { m_IgnoreParentGroups = value; }
+        }
+
+        // false when an enabled group on t or above it (up to one ignoring its parents) has the switch off:
+        // interactable for Selectable, blocksRaycasts for a tap
+        internal static bool Allows(Transform t, Func<CanvasGroup, bool> on)
+        {
+            for (; t != null; t = t.parent)
+            {
+                bool stop = false;
+                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
+                {
+                    if (!group.enabled)
+                    {
+                        continue;
+                    }
+                    if (!on(group))
+                    {
+                        return false;
+                    }
+                    stop |= group.ignoreParentGroups;
+                }
+                if (stop)
+                {
+                    break;
+                }
+            }
+            return true;
         }
     }
 

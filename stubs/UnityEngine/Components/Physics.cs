@@ -1,28 +1,18 @@
-// Stand-in for Unity's colliders (BoxCollider, SphereCollider, CapsuleCollider), RaycastHit and Physics
+// Stand-in for Unity's colliders (BoxCollider, CapsuleCollider), RaycastHit and Physics
 // raycasts: no simulation. A ray is tested against the world-space box around each enabled collider on
-// an active object (its local shape's corners through the transform), nearest hit first; the layer mask
-// and Ignore Raycast layer apply as in Unity.
-using System.Collections.Generic;
-
+// an active object (its local shape's corners through the transform), the nearest hit wins; the Ignore
+// Raycast layer is skipped as in Unity.
 namespace UnityEngine
 {
     public class Collider : Component
     {
         [SerializeField]
         private bool m_Enabled = true;
-        [SerializeField]
-        private bool m_IsTrigger;
 
         public bool enabled
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
         }
 
         // the collider's shape as a local box (centre, half size)
@@ -51,11 +41,6 @@ namespace UnityEngine
                 max = Vector3.Max(max, w);
             }
         }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Physics.RaycastCollider(this, ray, maxDistance, out hitInfo);
-        }
     }
 
     public class BoxCollider : Collider
@@ -81,33 +66,6 @@ namespace UnityEngine
         {
             center = m_Center;
             extents = new Vector3(Mathf.Abs(m_Size.x), Mathf.Abs(m_Size.y), Mathf.Abs(m_Size.z)) * 0.5f;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        [SerializeField]
-        private Vector3 m_Center = Vector3.zero;
-        [SerializeField]
-        private float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        internal override void GetLocalBox(out Vector3 center, out Vector3 extents)
-        {
-            center = m_Center;
-            float r = Mathf.Abs(m_Radius);
-            extents = new Vector3(r, r, r);
         }
     }
 
@@ -196,91 +154,32 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
-
-        public static bool Raycast(Ray ray)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, layerMask);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+            return Raycast(ray, out hitInfo, float.PositiveInfinity);
         }
 
+        // the nearest enabled collider on an active object, outside the Ignore Raycast layer, that the ray meets
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
-            if (hits.Length == 0)
-            {
-                hitInfo = new RaycastHit();
-                return false;
-            }
-            hitInfo = hits[0];
-            return true;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
-        {
-            return RaycastAll(ray, maxDistance, DefaultRaycastLayers);
-        }
-
-        /// <summary>Every enabled collider on an active object in the mask that the ray meets, nearest first.</summary>
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
-        {
-            List<RaycastHit> hits = new List<RaycastHit>();
+            bool found = false;
+            hitInfo = new RaycastHit();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
-                {
-                    continue;
-                }
                 RaycastHit hit;
-                if (RaycastCollider(c, ray, maxDistance, out hit))
+                if (c.enabled && (DefaultRaycastLayers & (1 << c.gameObject.layer)) != 0
+                    && RaycastCollider(c, ray, maxDistance, out hit) && (!found || hit.m_Distance < hitInfo.m_Distance))
                 {
-                    hits.Add(hit);
+                    hitInfo = hit;
+                    found = true;
                 }
             }
-            hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
-            return hits.ToArray();
+            return found;
         }
 
         // slab test of the ray against the collider's world box
-        internal static bool RaycastCollider(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
+        private static bool RaycastCollider(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = new RaycastHit();
             Vector3 min, max;

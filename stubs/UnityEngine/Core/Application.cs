@@ -1,5 +1,6 @@
 // Stand-in for Unity's Application: the paths the player sets (EngineLoop.Configure), platform Android,
-// Quit ending the frame loop, OpenURL only logged, logMessageReceived raised by every Debug message.
+// Quit ending the frame loop, OpenURL only logged, logMessageReceived raised by every Debug message of the
+// main thread (logMessageReceivedThreaded by those of every thread).
 using System;
 using System.Collections.Generic;
 
@@ -55,7 +56,8 @@ namespace UnityEngine
             s_inLogCallback = true;
             try
             {
-                LogCallback main = logMessageReceived;
+                // as in Unity, logMessageReceived hears the main thread's messages only
+                LogCallback main = EngineLoop.IsMainThread ? logMessageReceived : null;
                 if (main != null)
                 {
                     main(condition, stackTrace, type);

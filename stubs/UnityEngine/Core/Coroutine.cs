@@ -301,6 +301,15 @@ namespace UnityEngine
             if (c.m_stack.Count == 0)
             {
                 Finish(c);
+                // as in Unity, a coroutine waiting for this one goes on in the same frame
+                foreach (Coroutine w in s_running.ToArray())
+                {
+                    if (w.m_waitKind == WaitCoroutine && ReferenceEquals(w.m_waitObject, c) && !w.m_finished
+                        && !Object.IsNull(w.m_owner) && w.m_owner.gameObject.activeInHierarchy)
+                    {
+                        Step(w);
+                    }
+                }
             }
         }
 

@@ -37,6 +37,14 @@ namespace UnityEngine
 
         public static bool IsQuitting { get; internal set; }
 
+        // the thread that runs the frames (the first to configure the engine or run a frame)
+        private static int s_mainThreadId;
+
+        internal static bool IsMainThread
+        {
+            get { return s_mainThreadId == 0 || s_mainThreadId == Environment.CurrentManagedThreadId; }
+        }
+
         public static bool InEndOfFrame { get; private set; }
 
         public static event Action Updating;
@@ -44,6 +52,7 @@ namespace UnityEngine
         // ---- settings ----
         public static void Configure(string dataPath, string streamingAssetsPath, string persistentDataPath, string resourcesPath)
         {
+            s_mainThreadId = Environment.CurrentManagedThreadId;
             Application.s_dataPath = dataPath;
             Application.s_streamingAssetsPath = streamingAssetsPath;
             Application.s_persistentDataPath = persistentDataPath;
@@ -109,6 +118,7 @@ namespace UnityEngine
         // ---- the frame ----
         public static void RunFrame(float deltaTime)
         {
+            s_mainThreadId = Environment.CurrentManagedThreadId;
             Time.BeginFrame(deltaTime);
             Action[] queued;
             lock (s_mainThread)

@@ -18,26 +18,12 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public GameObject() : this("New Game Object")
         {
         }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, (Type[])null)
         {
-            m_name = name ?? "";
-            EngineLoop.BeginBuild();
-            try
-            {
-                m_transform = new Transform();
-                AttachComponent(m_transform);
-                EngineLoop.RegisterGameObject(this);
-            }
-            finally
-            {
-                EngineLoop.EndBuild();
-            }
         }
 
         public GameObject(string name, params Type[] components)
@@ -131,12 +117,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value || m_destroyed)
@@ -149,15 +129,6 @@ namespace UnityEngine
             if (before != after)
             {
                 EngineLoop.OnHierarchyActiveChanged(this, after);
-            }
-        }
-
-        public void SetActiveRecursively(bool state)
-        {
-            SetActive(state);
-            foreach (Transform c in m_transform.m_children.ToArray())
-            {
-                c.m_gameObject.SetActiveRecursively(state);
             }
         }
 
@@ -236,105 +207,14 @@ namespace UnityEngine
             return t == null ? null : AddComponent(t);
         }
 
-        private static bool Alive(Component c)
-        {
-            return !c.m_destroyed;
-        }
-
-        public Component GetComponent(Type type)
+        // the object's live components of the type, and with children, depth-first from this object (Unity's
+        // order). As Unity documents for GetComponent(s)InChildren, the object itself is always searched; its
+        // children only while active, unless includeInactive.
+        private void Collect(Type type, bool children, bool includeInactive, List<Component> result, bool firstOnly)
         {
             foreach (Component c in m_components)
             {
-                if (Alive(c) && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T GetComponent<T>()
-        {
-            object c = GetComponent(typeof(T));
-            return c == null ? default(T) : (T)c;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (Alive(c) && TypeNameMatches(c.GetType(), type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        private static bool TypeNameMatches(Type t, string name)
-        {
-            for (Type x = t; x != null; x = x.BaseType)
-            {
-                if (x.Name == name || x.FullName == name)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (Alive(c) && type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            GetComponents<T>(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            foreach (Component c in m_components)
-            {
-                if (Alive(c) && c is T)
-                {
-                    results.Add((T)(object)c);
-                }
-            }
-        }
-
-        // depth-first, this object first (Unity's order)
-        internal void CollectInChildren(Type type, bool includeInactive, List<Component> result, bool firstOnly)
-        {
-            if (!includeInactive && !activeInHierarchy && !m_isAsset)
-            {
-                return;
-            }
-            if (!includeInactive && m_isAsset && !m_activeSelf)
-            {
-                return;
-            }
-            foreach (Component c in m_components)
-            {
-                if (Alive(c) && type.IsInstanceOfType(c))
+                if (!c.m_destroyed && type.IsInstanceOfType(c))
                 {
                     result.Add(c);
                     if (firstOnly)
@@ -343,9 +223,13 @@ namespace UnityEngine
                     }
                 }
             }
+            if (!children || (!includeInactive && !(m_isAsset ? m_activeSelf : activeInHierarchy)))
+            {
+                return;
+            }
             foreach (Transform child in m_transform.m_children)
             {
-                child.m_gameObject.CollectInChildren(type, includeInactive, result, firstOnly);
+                child.m_gameObject.Collect(type, true, includeInactive, result, firstOnly);
                 if (firstOnly && result.Count > 0)
                 {
                     return;
@@ -353,76 +237,84 @@ namespace UnityEngine
             }
         }
 
-        public Component GetComponentInChildren(Type type)
+        private T[] CollectAs<T>(bool children, bool includeInactive)
         {
-            return GetComponentInChildren(type, false);
+            List<Component> list = new List<Component>();
+            Collect(typeof(T), children, includeInactive, list, false);
+            T[] result = new T[list.Count];
+            for (int i = 0; i < list.Count; i++)
+            {
+                result[i] = (T)(object)list[i];
+            }
+            return result;
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        private T FirstAs<T>(bool children, bool includeInactive)
         {
-            // as in Unity, the object's own component is found whatever its active state; children only when active
-            Component own = GetComponent(type);
-            if (own != null)
-            {
-                return own;
-            }
             List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list, true);
+            Collect(typeof(T), children, includeInactive, list, true);
+            return list.Count > 0 ? (T)(object)list[0] : default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            List<Component> list = new List<Component>();
+            Collect(type, false, false, list, true);
             return list.Count > 0 ? list[0] : null;
+        }
+
+        public T GetComponent<T>()
+        {
+            return FirstAs<T>(false, false);
+        }
+
+        // by class name (short or full, the class or a base class)
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_components)
+            {
+                if (c.m_destroyed)
+                {
+                    continue;
+                }
+                for (Type x = c.GetType(); x != null; x = x.BaseType)
+                {
+                    if (x.Name == type || x.FullName == type)
+                    {
+                        return c;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return CollectAs<T>(false, false);
         }
 
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
+            return FirstAs<T>(true, false);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            object c = GetComponentInChildren(typeof(T), includeInactive);
-            return c == null ? default(T) : (T)c;
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list, false);
-            return list.ToArray();
+            return FirstAs<T>(true, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
+            return CollectAs<T>(true, false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            List<T> list = new List<T>();
-            GetComponentsInChildren<T>(includeInactive, list);
-            return list.ToArray();
+            return CollectAs<T>(true, includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            List<Component> list = new List<Component>();
-            CollectInChildren(typeof(T), includeInactive, list, false);
-            foreach (Component c in list)
-            {
-                results.Add((T)(object)c);
-            }
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren<T>(false, results);
-        }
-
-        public Component GetComponentInParent(Type type)
+        // this object, then each parent, skipping inactive ones
+        public T GetComponentInParent<T>()
         {
             for (Transform t = m_transform; t != null; t = t.m_parent)
             {
@@ -430,53 +322,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component c = t.m_gameObject.GetComponent(type);
+                T c = t.m_gameObject.GetComponent<T>();
                 if (c != null)
                 {
                     return c;
                 }
             }
-            return null;
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            object c = GetComponentInParent(typeof(T));
-            return c == null ? default(T) : (T)c;
-        }
-
-        public Component[] GetComponentsInParent(Type type)
-        {
-            return GetComponentsInParent(type, false);
-        }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_gameObject.activeInHierarchy && !m_isAsset)
-                {
-                    continue;
-                }
-                list.AddRange(t.m_gameObject.GetComponents(type));
-            }
-            return list.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in GetComponentsInParent(typeof(T), includeInactive))
-            {
-                list.Add((T)(object)c);
-            }
-            return list.ToArray();
+            return default(T);
         }
 
         // ---- find ----
@@ -518,23 +370,6 @@ namespace UnityEngine
             return !fromRoot || t == null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.m_tag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> list = new List<GameObject>();
@@ -549,123 +384,26 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
+        // calls the method by name on every script of the active object; an error when none has it
         public void SendMessage(string methodName, object value)
         {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = SendToComponents(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            bool received = false;
+            if (activeInHierarchy)
+            {
+                foreach (Component c in m_components.ToArray())
+                {
+                    if (!c.m_destroyed && c is MonoBehaviour && MessageCache.HasMethod(c.GetType(), methodName))
+                    {
+                        received = true;
+                        Component target = c;
+                        EngineLoop.Guard(() => MessageCache.CallByName(target, methodName, value, false));
+                    }
+                }
+            }
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        private bool SendToComponents(string methodName, object value)
-        {
-            bool received = false;
-            if (!activeInHierarchy && !m_isAsset)
-            {
-                return false;
-            }
-            foreach (Component c in m_components.ToArray())
-            {
-                if (!Alive(c) || !(c is MonoBehaviour))
-                {
-                    continue;
-                }
-                if (MessageCache.HasMethod(c.GetType(), methodName))
-                {
-                    received = true;
-                    Component target = c;
-                    EngineLoop.Guard(() => MessageCache.CallByName(target, methodName, value, false));
-                }
-            }
-            return received;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                received |= t.m_gameObject.SendToComponents(methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = Broadcast(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        private bool Broadcast(string methodName, object parameter)
-        {
-            bool received = SendToComponents(methodName, parameter);
-            foreach (Transform child in m_transform.m_children.ToArray())
-            {
-                received |= child.m_gameObject.Broadcast(methodName, parameter);
-            }
-            return received;
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            return new GameObject(type.ToString());
-        }
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
     }
 }

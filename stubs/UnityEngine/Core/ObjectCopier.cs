@@ -3,7 +3,8 @@
 // public or [SerializeField] instance fields, not [NonSerialized], not readonly; values, strings, enums, structs,
 // arrays and List<T>, [Serializable] classes (copied), UnityEngine.Object references (a reference to an object or
 // component inside the copied tree points into the copy; others are kept). The stand-in's own components copy
-// all their instance fields (their state is what Unity would serialize). Awake/OnEnable of the copy run after.
+// all their instance fields but the [NonSerialized] values (their state is what Unity would serialize).
+// Awake/OnEnable of the copy run after.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -84,11 +85,14 @@ namespace UnityEngine
                 bool standIn = IsStandIn(t);
                 foreach (FieldInfo f in t.GetFields(Flags))
                 {
-                    if (f.IsStatic || f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (f.IsStatic || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
                         continue;
                     }
-                    if (standIn || IsSerializedField(f))
+                    // the stand-in marks some of Unity's serialized references (Toggle.graphic, ScrollRect's
+                    // scrollbars, ...) [NonSerialized] only to keep the prefab fill off them: they are copied
+                    bool reference = typeof(Object).IsAssignableFrom(f.FieldType);
+                    if (standIn ? (!f.IsNotSerialized || reference) : IsSerializedField(f))
                     {
                         list.Add(f);
                     }
@@ -167,7 +171,6 @@ namespace UnityEngine
             go.m_activeSelf = src.m_activeSelf;
             go.layer = src.layer;
             go.tag = src.tag;
-            go.isStatic = src.isStatic;
             go.hideFlags = src.hideFlags;
             map[src] = go;
             CopyTransform(src.transform, go.transform);

@@ -143,9 +143,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue)
         {
-            EnsureLoaded();
-            object v;
-            return s_values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+            return Get(key, defaultValue);
         }
 
         public static float GetFloat(string key)
@@ -155,9 +153,7 @@ namespace UnityEngine
 
         public static float GetFloat(string key, float defaultValue)
         {
-            EnsureLoaded();
-            object v;
-            return s_values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+            return Get(key, defaultValue);
         }
 
         public static string GetString(string key)
@@ -167,9 +163,15 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue)
         {
+            return Get(key, defaultValue);
+        }
+
+        // the value kept under the key if it has the type asked for
+        private static T Get<T>(string key, T defaultValue)
+        {
             EnsureLoaded();
             object v;
-            return s_values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+            return s_values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
         }
 
         public static bool HasKey(string key)

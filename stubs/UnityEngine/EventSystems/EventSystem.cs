@@ -6,10 +6,11 @@
 //   EventSystem.PointerDown(GameObject go)    the finger goes down on go; PointerUp() lifts it. A player that runs
 //   EventSystem.PointerUp()                   one frame between the two gives press-and-hold handlers (Update
 //                                             polling a pressed flag) the one frame of press that a real tap has.
+//   EventSystem.Drag(GameObject go, Vector2 delta)  a swipe on go by delta: down, begin drag, drag, up, end drag.
 //   EventSystem.TypeText(GameObject go, string text)   'type PATH TEXT': taps the InputField on go (or the first
 //                                             one under it), replaces its contents by typing text character by
-//                                             character (characterLimit, contentType and onValidateInput apply,
-//                                             onValueChanged per change), then ends the edit (onEndEdit).
+//                                             character (onValueChanged per change), then ends the edit
+//                                             (onEndEdit).
 // PointerDown returns false when go is missing or inactive or a CanvasGroup above it blocks raycasts (nothing
 // is pressed then); Tap and PointerUp also return false when no down or click handler took the press;
 // TypeText returns false when there is no active, interactable InputField.
@@ -245,6 +246,34 @@ namespace UnityEngine.EventSystems
             return handled;
         }
 
+        // a swipe: the finger goes down on go, moves by delta and lifts (PointerDown, BeginDrag, Drag, PointerUp,
+        // EndDrag to the drag handler found from go upwards, no click); false when nothing there takes a drag
+        public static bool Drag(GameObject go, Vector2 delta)
+        {
+            if (!PointerDown(go))
+            {
+                return false;
+            }
+            PointerEventData ev = s_Pressed;
+            GameObject dragged = ev.pointerDrag;
+            if (dragged != null)
+            {
+                ev.eligibleForClick = false;
+                ev.dragging = true;
+                ev.delta = delta;
+                ev.position = ev.pressPosition + delta;
+                ExecuteEvents.Execute(dragged, ev, ExecuteEvents.beginDragHandler);
+                ExecuteEvents.Execute(dragged, ev, ExecuteEvents.dragHandler);
+            }
+            PointerUp();
+            if (dragged != null)
+            {
+                ExecuteEvents.Execute(dragged, ev, ExecuteEvents.endDragHandler);
+                ev.dragging = false;
+            }
+            return dragged != null;
+        }
+
         public static bool TypeText(GameObject go, string text)
         {
             if (go == null || !go.activeInHierarchy)
@@ -271,34 +300,10 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        // A CanvasGroup with blocksRaycasts off, on go or above it (up to one ignoring its parents),
-        // keeps the pointer from reaching go.
+        // A CanvasGroup with blocksRaycasts off, on go or above it, keeps the pointer from reaching go.
         private static bool RaycastReaches(GameObject go)
         {
-            for (Transform t = go.transform; t != null; t = t.parent)
-            {
-                bool stop = false;
-                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-                {
-                    if (!group.enabled)
-                    {
-                        continue;
-                    }
-                    if (!group.blocksRaycasts)
-                    {
-                        return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        stop = true;
-                    }
-                }
-                if (stop)
-                {
-                    break;
-                }
-            }
-            return true;
+            return CanvasGroup.Allows(go.transform, g => g.blocksRaycasts);
         }
 
         private static Vector2 ScreenPositionOf(GameObject go)

@@ -470,6 +470,8 @@ namespace UnityEngine.SceneManagement
 
         private static void Load(LoadRequest r)
         {
+            // loaded before the old scenes go, so that the active scene passes to it (not to a new empty one)
+            r.m_scene.m_isLoaded = true;
             if (r.m_mode == LoadSceneMode.Single)
             {
                 foreach (SceneData d in s_order.ToArray())
@@ -482,7 +484,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             s_creationHandle = r.m_scene.m_handle;
-            r.m_scene.m_isLoaded = true;
             if (r.m_mode == LoadSceneMode.Single || Data(s_activeHandle) == null)
             {
                 SetActiveScene(new Scene(r.m_scene.m_handle));

@@ -124,13 +124,66 @@ namespace UnityEngine.UI
         public Scrollbar horizontalScrollbar
         {
             get { return m_HorizontalScrollbar; }
-            set { m_HorizontalScrollbar = value; UpdateScrollbars(); }
+            set { Listen(false); m_HorizontalScrollbar = value; Listen(true); UpdateScrollbars(); }
         }
 
         public Scrollbar verticalScrollbar
         {
             get { return m_VerticalScrollbar; }
-            set { m_VerticalScrollbar = value; UpdateScrollbars(); }
+            set { Listen(false); m_VerticalScrollbar = value; Listen(true); UpdateScrollbars(); }
+        }
+
+        // as in Unity, moving a scrollbar scrolls the content (while the ScrollRect is enabled)
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            Listen(true);
+        }
+
+        protected override void OnDisable()
+        {
+            Listen(false);
+            base.OnDisable();
+        }
+
+        private void Listen(bool on)
+        {
+            if (on && !isActiveAndEnabled)
+            {
+                return;
+            }
+            if (m_HorizontalScrollbar != null)
+            {
+                m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalFromScrollbar);
+                if (on)
+                {
+                    m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalFromScrollbar);
+                }
+            }
+            if (m_VerticalScrollbar != null)
+            {
+                m_VerticalScrollbar.onValueChanged.RemoveListener(SetVerticalFromScrollbar);
+                if (on)
+                {
+                    m_VerticalScrollbar.onValueChanged.AddListener(SetVerticalFromScrollbar);
+                }
+            }
+        }
+
+        private void SetHorizontalFromScrollbar(float value)
+        {
+            if (m_Content != null && SetNormalizedPosition(value, 0))
+            {
+                onValueChanged.Invoke(normalizedPosition);
+            }
+        }
+
+        private void SetVerticalFromScrollbar(float value)
+        {
+            if (m_Content != null && SetNormalizedPosition(value, 1))
+            {
+                onValueChanged.Invoke(normalizedPosition);
+            }
         }
 
         public ScrollRectEvent onValueChanged

@@ -92,34 +92,7 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and no enabled CanvasGroup above (up to one ignoring its parents) forbids it.</summary>
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                bool stop = false;
-                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-                {
-                    if (!group.enabled)
-                    {
-                        continue;
-                    }
-                    if (!group.interactable)
-                    {
-                        return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        stop = true;
-                    }
-                }
-                if (stop)
-                {
-                    break;
-                }
-            }
-            return true;
+            return m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
         }
 
         protected override void OnDisable()
