@@ -1,0 +1,99 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Runs the player as the README starts it, on a save and a copy of the data that a test gives.
+    /// </summary>
+    public static class PlayerRun
+    {
+        // the commands that sign in from the login screen and wait for the main screen
+        public const string Login = "wait 3\ntap m_LoginBtn\nwait 6\n";
+
+        // a save in which the first-run prologue battle has been played, as a second start has
+        public const string PlayedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow></Msg>";
+
+        // the same, after a login on server 1
+        public const string LoginedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow>"
+            + "<LoginedServerIds><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"1\" /></LoginedServerIds></Msg>";
+
+        public static string NewSaveFolder(string save = PlayedSave)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "ClientData.xml"), save);
+            return folder;
+        }
+
+        // a copy of the data, with the one server record of ip.txt changed
+        public static string CopyAssets(Action<string[]> changeServer)
+        {
+            string assets = new GamePlayer().AssetsPath;
+            string copy = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
+            foreach (string dir in new[] { "Settings", "StreamingAssets", "Resources" })
+            {
+                CopyFolder(Path.Combine(assets, dir), Path.Combine(copy, dir));
+            }
+            if (changeServer != null)
+            {
+                string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
+                string[] fields = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
+                changeServer(fields);
+                File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
+            }
+            return copy;
+        }
+
+        // the player as the README starts it, in a process of its own: it reads the input, and when a
+        // second part is given, that part follows once the output shows the marker and the action has run
+        public static string Run(string assets, string save, string input, string marker = null, Action between = null, string rest = null)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            if (assets != null)
+            {
+                info.Environment["GAME_ASSETS_PATH"] = assets;
+            }
+            info.Environment["GAME_PERSISTENT_PATH"] = save;
+            using (Process p = Process.Start(info))
+            {
+                p.ErrorDataReceived += (s, e) => { };
+                p.BeginErrorReadLine();
+                p.StandardInput.Write(input);
+                StringBuilder output = new StringBuilder();
+                if (marker != null)
+                {
+                    p.StandardInput.Flush();
+                    string line;
+                    while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains(marker))
+                    {
+                        output.AppendLine(line);
+                    }
+                    between();
+                    p.StandardInput.Write(rest);
+                }
+                p.StandardInput.Close();
+                output.Append(p.StandardOutput.ReadToEnd());
+                Assert.True(p.WaitForExit(60000));
+                return output.ToString();
+            }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+    }
+}
