@@ -272,8 +272,8 @@ public class DailySignPanel : MonoBehaviour
         item.ShowInfo(RoleData.CheckTimes, m_TimeStr);
 
         // While make-ups remain, the next day's slot is redrawn so it can show as able to be made
-        // up. This needs CheckTimes below 31.
-        if (m_reSignNum > 0)
+        // up. There is no next day after the last slot.
+        if (m_reSignNum > 0 && RoleData.CheckTimes < m_SignArr.Count)
         {
             DailyItem tempdailyitem = m_SignArr[RoleData.CheckTimes];
             tempdailyitem.ShowInfo(RoleData.CheckTimes + 1, m_TimeStr);

@@ -108,16 +108,17 @@ public enum Enum_EntityType
 }
 
 /// <summary>
-/// 单位子类型. Hero_Common "Type" 1 gives Heros, anything else General.
+/// 单位子类型. Hero_Common "Type" 1 gives Heros, anything else General: both are generals on the field
+/// (the state machine, the target lists and the hero counts take General), so Heros is General's other name.
 /// </summary>
 public enum Enum_EntitySubType
 {
     None,
     General,    //在场武将
     Official,   //主将
-    Heros,
-    Archers,    //弓兵
+    Archers = 4,    //弓兵
     Pikeman,    //枪兵
+    Heros = General,
 }
 
 /// <summary>

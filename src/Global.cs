@@ -67,13 +67,14 @@ public static class UIConfig
 }
 
 /// <summary>
-/// 静态文本组: the texts a resource panel shows (DiamondToRes)
+/// 静态文本组: the texts a resource panel shows (DiamondToRes). A value type: DiamondToRes fills the
+/// fields of its never-assigned field in place.
 /// </summary>
-public class CfgStatic
+public struct CfgStatic
 {
-    public string NAME = string.Empty;
-    public string RES_NAME = string.Empty;
-    public string DES = string.Empty;
+    public string NAME;
+    public string RES_NAME;
+    public string DES;
 }
 
 /// <summary>

@@ -887,7 +887,7 @@ public class HeroData : MonoBehaviour
                         for (int i = 0; i < achievementInfo.AchieveIds.Count; i++)
                         {
                             int tmpId = achievementInfo.AchieveIds[i];
-                            ItemInfo tmpInfo = ItemData.GetItemInfo(tmpId);
+                            ItemInfo tmpInfo = ItemData.GetItemInfo(tmpId, true);
                             // Star-up is hinted only below 5 stars, when owned merits reach the
                             // exp for the current star.
                             if (tmpInfo.iHaveNum >= StarLimitExp(heroInfo.iStarLevel) && heroInfo.iStarLevel < 5)
@@ -907,7 +907,7 @@ public class HeroData : MonoBehaviour
                     for (int i = 0; i < proportyIds.Length; i++)
                     {
                         int tmpId = int.Parse(proportyIds[i]);
-                        ItemInfo tmpInfo = ItemData.GetItemInfo(tmpId);
+                        ItemInfo tmpInfo = ItemData.GetItemInfo(tmpId, true);
                         if (tmpInfo.iHaveNum > 0 && heroInfo.iLevel < heroLimitLv)
                         {
                             return false;

@@ -72,7 +72,10 @@ public class SCR_MainInterfaceShade : MonoBehaviour
         m_Fade = null;
         if (bShow)
         {
+            // the loading panel waits for its target to reach 1 before it switches scenes: nothing
+            // is left to load behind the shade
             LoadingScene.loadingScene();
+            LoadingScene.m_fProgressTar = 1f;
         }
         else
         {

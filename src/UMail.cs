@@ -62,6 +62,6 @@ public class UMail : MonoBehaviour{
 
         // Saves the UI state before the info view opens.
         Assets.Code.UI.Common.CSUISkipMgr.f_instance.BeginSaveUIState();
-        MailPanel.GetInst().ShowMailInfo(m_md);
+        UMailPanel.GetInst().ShowMailInfo(m_md);
     }
 }

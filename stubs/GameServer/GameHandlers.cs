@@ -77,6 +77,14 @@ namespace GameServer
             m_Host.Register(c2s.C2S_SHOP_RECHARGE_JQ, req => Recharge(RECHARGE_DIAMOND_SERVICE, TradeRechargeId(req.GetString(1))));
             m_Host.Register(c2s.C2S_SHOP_RECHARGE_XIAOMI, req => Recharge(RECHARGE_DIAMOND_SERVICE, TradeRechargeId(req.GetString(1))));
             m_Host.Register(c2s.C2S_SHOP_GET_RECHARGE, OnGetRecharge);
+            new SocialHandlers(m_Host).Register();
+            new FirstLoginHandlers(m_Host).Register();
+            new QuestHandlers(m_Host).Register();
+            new BattleHandlers(m_Host).Register();
+            new HeroTabsHandlers(m_Host).Register();
+            new HeroHandlers(m_Host).Register();
+            new EconomyHandlers(m_Host).Register();
+            new MainScreenHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -195,7 +203,7 @@ namespace GameServer
             b.writeBoolean(p.GetBool("Gm"));
             b.writeBoolean(p.GetBool("VipServer"));
             b.writeBoolean(p.GetBool("Exchange"));
-            b.writeBoolean(false);                          // long connection: off
+            b.writeBoolean(p.GetBool("LongConn"));           // long connection (chat)
             b.writeBoolean(p.GetBool("Chat"));
             b.writeBoolean(p.GetBool("Pay"));
             b.writeUTF(OpenServeDay(now));                  // ActivityData.SERVER_TIME_FORMAT
@@ -243,14 +251,10 @@ namespace GameServer
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts
             b.writeInt(0);                                  // month cards
-            b.writeInt(0);                                  // quest activity points
-            b.writeInt(0);                                  // quest activity boxes
-            b.writeInt(0);                                  // chat block list
-            b.writeInt(0);                                  // hero contacts
-            b.writeInt(0);                                  // activity types
-            b.writeInt(0);                                  // activity type infos
-            b.writeInt(0);                                  // activities
-            b.writeInt(0);                                  // activity states
+            new QuestHandlers(m_Host).WriteActivities(b);   // quest activity points and boxes
+            SocialHandlers.WriteForbidList(b, p);           // chat block list
+            Records.WritePairs(b, p.m_Contacts);            // hero contacts: id, level
+            new QuestHandlers(m_Host).WriteActivityTypes(b); // activity types, infos, activities, states
             b.writeInt(0);                                  // first level names
             b.writeInt(0);                                  // activity main action counts
             b.writeInt(0);                                  // time hero: current id
@@ -258,7 +262,7 @@ namespace GameServer
             b.writeUTF(string.Empty);                       // time hero: end time
             b.writeInt(0);                                  // time hero records
             b.writeBoolean(false);                          // audit edition
-            b.writeBoolean(false);                          // has legion
+            b.writeBoolean(p.GetInt("LegionId") != 0);      // has legion
             return b;
         }
 

@@ -21,6 +21,7 @@ namespace GameServer
         private RequestLayouts m_Layouts;
         private Dictionary<int, Func<Request, List<ByteBuffer>>> m_Handlers = new Dictionary<int, Func<Request, List<ByteBuffer>>>();
         private GameHandlers m_Game;
+        private List<Func<List<ByteBuffer>>> m_Pushes = new List<Func<List<ByteBuffer>>>();
         private List<string> m_RequestLog = new List<string>();
 
         /// <summary>The game ports listened on (from ip.txt's records, field [4]).</summary>
@@ -82,6 +83,7 @@ namespace GameServer
             Player = PlayerState.Load(seedPath);
             m_Layouts = new RequestLayouts();
             m_Handlers.Clear();
+            m_Pushes.Clear();
             m_RequestLog.Clear();
             m_Game = new GameHandlers(this);
             m_Game.Register();
@@ -126,6 +128,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Registers a push: what the server has for the player unasked (notices, ...). The short
+        /// connection has no other way down, so pushes ride along after each reply to a signed-in
+        /// player.
+        /// </summary>
+        public void RegisterPush(Func<List<ByteBuffer>> push)
+        {
+            m_Pushes.Add(push);
+        }
+
+        /// <summary>
         /// Answers one request payload with zero or more reply payloads (each [module][sub]...).
         /// </summary>
         private List<ByteBuffer> Handle(byte[] payload)
@@ -137,7 +149,17 @@ namespace GameServer
             lock (m_Lock)
             {
                 m_RequestLog.Add(req.m_Category + "/" + req.m_Command + " " + string.Join(",", req.m_Fields));
-                return handler != null ? handler(req) : new List<ByteBuffer>();
+                List<ByteBuffer> replies = handler != null ? handler(req) : new List<ByteBuffer>();
+                // no pushes before a sign-in, nor after a login refusal (LOGIN module)
+                bool refused = replies.Count > 0 && replies[0].data.Length > 0 && replies[0].data[0] == ModuleDataFirst.MODULE_LOGIN;
+                if (Player.GetString("Account").Length > 0 && !refused)
+                {
+                    foreach (Func<List<ByteBuffer>> push in m_Pushes)
+                    {
+                        replies.AddRange(push());
+                    }
+                }
+                return replies;
             }
         }
 

@@ -20,6 +20,9 @@ namespace GameServer
         public long m_lCreateTime;
         public Dictionary<int, int> m_Equips = new Dictionary<int, int>();
         public Dictionary<int, int> m_Skills = new Dictionary<int, int>();
+        public Dictionary<int, int> m_Tactics = new Dictionary<int, int>();     // tactics slot, item id
+        public int m_iWeaponStar;
+        public int m_iWeaponExp;
     }
 
     public class ItemState
@@ -27,6 +30,8 @@ namespace GameServer
         public int m_iId;
         public int m_iCount;
         public int m_iHero;
+        public int m_iStar;         // tactics (rune) star
+        public int m_iExp;
         public long m_lCreateTime;
     }
 
@@ -73,6 +78,9 @@ namespace GameServer
         public List<int[]> m_Zones = new List<int[]>();         // zoneId, recruitCount
         public List<int[]> m_Guides = new List<int[]>();        // type (1 step, 2 guide, 3 unlock), value
         public List<string> m_Records = new List<string>();     // RECORDLOG points, "roleId,pointId"
+        public Dictionary<int, int> m_Contacts = new Dictionary<int, int>();    // hero contact id, level
+        public SocialState m_Social = new SocialState();        // other players, legions, chat (SocialHandlers.cs)
+        public MainScreenState m_MainScreen = new MainScreenState();    // gift codes, notices (MainScreenHandlers.cs)
 
         public static PlayerState Load(string path)
         {
@@ -100,6 +108,9 @@ namespace GameServer
                         hero.m_lCreateTime = now;
                         ReadPairs(Str(cells, 7), hero.m_Equips);
                         ReadPairs(Str(cells, 8), hero.m_Skills);
+                        ReadPairs(Str(cells, 9), hero.m_Tactics);
+                        hero.m_iWeaponStar = Int(cells, 10);
+                        hero.m_iWeaponExp = Int(cells, 11);
                         state.m_Heroes.Add(hero);
                         break;
                     case "Item":
@@ -107,6 +118,7 @@ namespace GameServer
                         item.m_iId = Int(cells, 1);
                         item.m_iCount = Int(cells, 2);
                         item.m_iHero = Int(cells, 3);
+                        item.m_iStar = Int(cells, 4);
                         item.m_lCreateTime = now;
                         state.m_Items.Add(item);
                         break;
@@ -144,8 +156,21 @@ namespace GameServer
                     case "Zone":
                         state.m_Zones.Add(new int[] { Int(cells, 1), Int(cells, 2) });
                         break;
+                    case "Contact":
+                        state.m_Contacts[Int(cells, 1)] = Int(cells, 2);
+                        break;
                     case "Guide":
                         state.m_Guides.Add(new int[] { Int(cells, 1), Int(cells, 2) });
+                        break;
+                    case "Other":
+                    case "Legion":
+                    case "ChatMsg":
+                    case "Blocked":
+                        state.m_Social.Read(key, cells);
+                        break;
+                    case "ExchangeCode":
+                    case "Notice":
+                        state.m_MainScreen.Read(key, cells);
                         break;
                     default:
                         state.m_Values[key] = Str(cells, 1);

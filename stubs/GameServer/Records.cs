@@ -140,10 +140,10 @@ namespace GameServer
             b.writeInt(item.m_iCount);
             b.writeLong(item.m_lCreateTime);
             b.writeInt(item.m_iHero);
-            b.writeInt(0);
-            b.writeInt(0);
-            b.writeInt(0);
-            b.writeInt(0);
+            b.writeInt(0);                  // reputation
+            b.writeInt(item.m_iStar);
+            b.writeInt(item.m_iExp);
+            b.writeInt(0);                  // synthesizable equips
         }
 
         /// <summary>
@@ -186,11 +186,11 @@ namespace GameServer
             b.writeInt(h.m_iStarExp);
             b.writeLong(h.m_lCreateTime);
             WritePairs(b, h.m_Equips);
-            WritePairs(b, new Dictionary<int, int>());     // tactics
+            WritePairs(b, h.m_Tactics);
             WritePairs(b, new Dictionary<int, int>());     // achieves
             WritePairs(b, h.m_Skills);
-            b.writeInt(0);                  // weapon star
-            b.writeInt(0);                  // weapon exp
+            b.writeInt(h.m_iWeaponStar);
+            b.writeInt(h.m_iWeaponExp);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: points the engine stand-in at src/Assets, loads the first scene ("LoginScene",
 // its roots from SceneTable), runs frames, and takes a person's commands (one a line):
-//   tap PATH          a click on the active object at that path or name (EventSystem.Tap of the UI stand-in)
+//   tap PATH          a click on the active object at that path or name (EventSystem.Tap of the UI stand-in);
+//                     PATH#N picks the N-th (from 1, in screen order) of the objects that match, for list items
 //   type PATH TEXT    TEXT typed into the InputField at PATH
 //   wait SECONDS      frames for that much game time
 //   screen            every active object's path, with its Text, InputField and Toggle contents
@@ -189,7 +190,10 @@ namespace Player
             {
                 return "tap: no active object " + path + "\n";
             }
-            bool handled = EventSystem.Tap(go);
+            // a finger's tap lasts a frame: the press is held over one frame before it is let go
+            bool handled = EventSystem.PointerDown(go);
+            RunFrames(1);
+            handled = handled && EventSystem.PointerUp();
             RunFrames(1);
             return handled ? "" : "tap: nothing took the tap on " + PathOf(go) + "\n";
         }
@@ -209,7 +213,8 @@ namespace Player
             return ok ? "" : "type: no input field at " + PathOf(go) + "\n";
         }
 
-        // the active object at the path (full, or its end) or with the name; the last one on screen wins
+        // the active object at the path (full, or its end) or with the name; the last one on screen wins,
+        // or with "#N" the N-th one (from 1)
         public GameObject FindActive(string path)
         {
             if (string.IsNullOrEmpty(path))
@@ -217,6 +222,12 @@ namespace Player
                 return null;
             }
             string p = path.TrimStart('/');
+            int nth = 0;
+            int hash = p.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(p.Substring(hash + 1), out nth) && nth > 0)
+            {
+                p = p.Substring(0, hash);
+            }
             GameObject found = null;
             foreach (GameObject go in ActiveObjects())
             {
@@ -224,9 +235,13 @@ namespace Player
                 if (full == p || full.EndsWith("/" + p, StringComparison.Ordinal))
                 {
                     found = go;
+                    if (--nth == 0)
+                    {
+                        break;
+                    }
                 }
             }
-            return found;
+            return nth > 0 ? null : found;
         }
 
         public static string PathOf(GameObject go)

@@ -25,10 +25,10 @@ namespace Player
             {
                 "LoginScene", new[]
                 {
-                    // the login camera sits under ApplicationEntry (DontDestroyOnLoad), so the TipsManager and
-                    // MsgBoxPanel that its loader makes on the first entry only stay for every later scene
-                    new[] { "ApplicationEntry", ". : ApplicationEntry", "UICamera : Camera, LoginSceneLoader" },
-                    s_gameMain,
+                    // the login camera and GameMain sit under ApplicationEntry (DontDestroyOnLoad): the TipsManager
+                    // and MsgBoxPanel that the loader makes on the first entry only, and the helper components that
+                    // SCR_GameMain adds in LoginScene only (SCR_UIPool, SCR_TextEffect, ...), stay for every later scene
+                    new[] { "ApplicationEntry", ". : ApplicationEntry", "UICamera : Camera, LoginSceneLoader", "GameMain : SCR_GameMain" },
                 }
             },
             {
@@ -46,11 +46,29 @@ namespace Player
                         "UICamera", ". : Camera, MainSceneLoader",
                         ". MainSceneLoader.Cam1 : Camera",
                         ". MainSceneLoader.Cam2 : Camera",
-                        // layer B starts hidden: the main screen's buttons show it when they open one of its panels
+                        // layer B is up on the main screen: it holds the goal reminder (QuestRemindPanel), the events
+                        // button opens its panel there without showing the layer, and its panels that hide themselves
+                        // in Start (QuestPanel) must have started before their first ShowPanel
                         ". MainSceneLoader._uiLayerB : RectTransform",
-                        "_uiLayerB GameObject.active = false",
+                        // layer A is found by name (QuestRemindPanel: GameObject.Find("UILayerA"))
+                        "UILayerA : RectTransform",
+                        ". MainSceneLoader._uiLayerA -> UILayerA",
                     },
                     new[] { "SCR_AsyncLoadUIMgr", ". : SCR_AsyncLoadUIMgr" },
+                    // the tutorial's text bubbles over the main screen (Guide hides itself until a guide shows;
+                    // it wakes before MainScenePanel, whose Awake may ask it for the next guide)
+                    new[]
+                    {
+                        "Guide", ". : RectTransform, Guide",
+                        "m_TextBg1 : Image",
+                        "m_TextBg1/m_Text1 : Text",
+                        "m_TextBg2 : Image",
+                        "m_TextBg2/m_Text2 : Text",
+                        ". Guide.m_TextBg1 -> m_TextBg1",
+                        ". Guide.m_TextBg2 -> m_TextBg2",
+                        ". Guide.m_Text1 -> m_TextBg1/m_Text1",
+                        ". Guide.m_Text2 -> m_TextBg2/m_Text2",
+                    },
                     new[]
                     {
                         "MainScenePanel", ". : RectTransform, MainScenePanel",
@@ -62,15 +80,18 @@ namespace Player
                         ". MainScenePanel._goMailBtn : Image",
                         ". MainScenePanel._goHeroFetter : Image",
                         ". MainScenePanel._Recharge : Image",
+                        // the war button plays its Born animation when the tutorial (Guide) reveals it
+                        ". MainScenePanel._WarBtn : Image, Animator",
                     },
                     new[]
                     {
                         "SelectLogoBtn", ". : RectTransform, SelectLogoBtn",
-                        ". SelectLogoBtn.BtnCons[4] : Image, Button",
+                        ". SelectLogoBtn.BtnCons[3] : Image, Button",
+                        // three buttons; m_BtnName[0] is the officer's title (SelectFunction_Client.Text entry 0)
                         ". SelectLogoBtn.m_BtnName[4] : Text",
-                        ". SelectLogoBtn.m_RedSignCon[4] : Image",
-                        ". SelectLogoBtn.TroopBg[4] : Image",
-                        ". SelectLogoBtn.DiplomacyBg[4] : Image",
+                        ". SelectLogoBtn.m_RedSignCon[3] : Image",
+                        ". SelectLogoBtn.TroopBg[3] : Image",
+                        ". SelectLogoBtn.DiplomacyBg[3] : Image",
                     },
                     new[]
                     {
@@ -78,10 +99,23 @@ namespace Player
                         // the hero scene's loader, with the hero list content that HeroBasicPanel fills
                         "heroScene : ShowHeroSceneLoader",
                         "heroScene/m_goHeroList : SCR_HeroList",
+                        "heroScene/m_goHeroList SCR_HeroList._scrollBar : Scrollbar",
                     },
                     // (PlayerMoneyInfo is not in the scene: MainSceneLoader._LoadUI makes it from its prefab)
                     new[] { "MainUIManager", ". : RectTransform, MainUIManager" },
                     new[] { "MainBackBtn", ". : RectTransform, MainBackBtn" },
+                    // the language switch that RoleInfoPanel opens: a scene object, so that it has
+                    // started (and hidden itself) before the first ShowPanel
+                    new[]
+                    {
+                        "SwitchLanPanel", ". : RectTransform, SwitchLanPanel",
+                        ". SwitchLanPanel.Toggles[2] : Text",
+                        "Toggles_0 Text.text = 中文",
+                        "Toggles_1 Text.text = English",
+                        ". SwitchLanPanel.TogGroup : ToggleGroup",
+                        "Toggles_0 Toggle.group -> TogGroup",
+                        "Toggles_1 Toggle.group -> TogGroup",
+                    },
                 }
             },
             {
@@ -92,7 +126,8 @@ namespace Player
             },
         };
 
-        // a battle scene: the camera rig first (MainController reads SceneCamera in its Awake)
+        // a battle scene: the camera rig first (MainController reads SceneCamera in its Awake); SceneInit is not
+        // in the scene: MainController's PoolHandler adds it once the pools are made
         private static readonly string[][] s_battle =
         {
             new[]
@@ -107,8 +142,47 @@ namespace Player
                 ". MainController.UI_Camera : Camera, InstanceSceneLoader",
                 ". MainController.UI_CanvasCamera : Camera",
             },
-            new[] { "SceneInit", ". : SceneInit" },
-            new[] { "SCR_InstanceScene", ". : SCR_InstanceScene" },
+            new[]
+            {
+                // the lane the units keep to (the lines are an editor aid, hidden once the scene runs)
+                "SCR_MapWidthLimit", ". : SCR_MapWidthLimit",
+                ". SCR_MapWidthLimit._fUpLinePosZ = 6", ". SCR_MapWidthLimit._fDownLinePosZ = -6",
+                ". SCR_MapWidthLimit._LineUp : LineRenderer", ". SCR_MapWidthLimit._LineDown : LineRenderer",
+            },
+            new[]
+            {
+                // the formation points a side's units close up to when they see no enemy, one set for each enemy wave
+                "SCR_ArrayTargetMgr", ". : SCR_ArrayTargetMgr",
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetOne : SCR_ArrayTarget",
+                "m_scrArrayTargetOne SCR_ArrayTarget._lstArrayTarget[3] :",
+                "m_scrArrayTargetOne/_lstArrayTarget_0 Transform.localPosition = -5,0,3",
+                "m_scrArrayTargetOne/_lstArrayTarget_1 Transform.localPosition = -5,0,0",
+                "m_scrArrayTargetOne/_lstArrayTarget_2 Transform.localPosition = -5,0,-3",
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetTwo -> m_scrArrayTargetOne",
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetThree -> m_scrArrayTargetOne",
+            },
+            new[]
+            {
+                // the battlefield: five spawn points a side (SceneDeploy sorts them by side, in this order) and
+                // the enemy's camp groups (the first one holds the camp the enemy defends)
+                "SCR_InstanceScene", ". : SCR_InstanceScene, SceneDeploy",
+                "Mine0 : SpawnHero", "Mine0 SpawnHero.m_eSide = Mine", "Mine0 Transform.localPosition = -8,0,4",
+                "Mine1 : SpawnHero", "Mine1 SpawnHero.m_eSide = Mine", "Mine1 Transform.localPosition = -8,0,2",
+                "Mine2 : SpawnHero", "Mine2 SpawnHero.m_eSide = Mine", "Mine2 Transform.localPosition = -8,0,0",
+                "Mine3 : SpawnHero", "Mine3 SpawnHero.m_eSide = Mine", "Mine3 Transform.localPosition = -8,0,-2",
+                "Mine4 : SpawnHero", "Mine4 SpawnHero.m_eSide = Mine", "Mine4 Transform.localPosition = -8,0,-4",
+                "Enemy0 : SpawnHero", "Enemy0 SpawnHero.m_eSide = Enemy", "Enemy0 Transform.localPosition = 8,0,4",
+                "Enemy1 : SpawnHero", "Enemy1 SpawnHero.m_eSide = Enemy", "Enemy1 Transform.localPosition = 8,0,2",
+                "Enemy2 : SpawnHero", "Enemy2 SpawnHero.m_eSide = Enemy", "Enemy2 Transform.localPosition = 8,0,0",
+                "Enemy3 : SpawnHero", "Enemy3 SpawnHero.m_eSide = Enemy", "Enemy3 Transform.localPosition = 8,0,-2",
+                "Enemy4 : SpawnHero", "Enemy4 SpawnHero.m_eSide = Enemy", "Enemy4 Transform.localPosition = 8,0,-4",
+                "Camp/Props08_Stand : Animator", "Camp : Camp", "Camp Transform.localPosition = 14,0,0",
+                "EnemyCamps_0/Camp/Props08_Stand : Animator", "EnemyCamps_0/Camp : Camp",
+                "EnemyCamps_0/Camp Transform.localPosition = 20,0,0",
+                "EnemyCamps_1/Camp/Props08_Stand : Animator", "EnemyCamps_1/Camp : Camp",
+                "EnemyCamps_1/Camp Transform.localPosition = 26,0,0",
+                ". SceneDeploy.EnemyCamps[2] :",
+            },
         };
 
         public static bool IsKnown(string sceneName)

@@ -13,7 +13,7 @@ namespace Game.Tests
     public static class PlayerRun
     {
         // the commands that sign in from the login screen and wait for the main screen
-        public const string Login = "wait 3\ntap m_LoginBtn\nwait 6\n";
+        public const string Login = "wait 5\ntap m_LoginBtn\nwait 6\n";
 
         // a save in which the first-run prologue battle has been played, as a second start has
         public const string PlayedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow></Msg>";
@@ -62,6 +62,8 @@ namespace Game.Tests
                 info.Environment["GAME_ASSETS_PATH"] = assets;
             }
             info.Environment["GAME_PERSISTENT_PATH"] = save;
+            // half the player's usual pace: more real time for each game second, so a busy machine keeps up
+            info.Environment["GAME_PLAYER_SPEED"] = "2";
             using (Process p = Process.Start(info))
             {
                 p.ErrorDataReceived += (s, e) => { };

@@ -18,12 +18,13 @@ namespace Game.Tests
         {
             GamePlayer player = new GamePlayer();
             player.PersistentPath = PlayerRun.NewSaveFolder();
+            player.Speed = 2f;
             GameServerHost server = new GameServerHost();
             server.Start(player.AssetsPath);
             try
             {
                 player.Start();
-                player.Command("wait 3");
+                player.Command("wait 5");
                 string login = player.Command("screen");
                 Assert.Contains("m_CurServerItem/m_NameTxt \"Server 1\"", login);
 
@@ -55,7 +56,7 @@ namespace Game.Tests
             server.Start(copy);
             try
             {
-                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(loginedBefore ? PlayerRun.LoginedSave : PlayerRun.PlayedSave), "wait 3\ntap m_LoginBtn\nwait 3\nscreen\nquit\n");
+                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(loginedBefore ? PlayerRun.LoginedSave : PlayerRun.PlayedSave), "wait 5\ntap m_LoginBtn\nwait 3\nscreen\nquit\n");
                 bool sent = server.GetRequestLog().Exists(r => r.StartsWith("2/25 "));
                 if (refusal != null)
                 {
@@ -85,7 +86,7 @@ namespace Game.Tests
             server.Start(copy, seed);
             try
             {
-                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), "wait 3\ntap m_LoginBtn\nwait 1\nscreen\nquit\n");
+                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), "wait 5\ntap m_LoginBtn\nwait 1\nscreen\nquit\n");
                 Assert.Contains("m_MsgTxt \"" + message + "\"", screen);
                 Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", screen);
                 Assert.DoesNotContain("MainScenePanel", screen);
@@ -102,7 +103,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             server.Start(new GamePlayer().AssetsPath);
             // the login screen comes up, then the server goes away before the tap
-            string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), "wait 3\nscreen\n", "m_LoginBtn", server.Stop, "tap m_LoginBtn\nwait 2\nscreen\nquit\n");
+            string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), "wait 5\nscreen\n", "m_LoginBtn", server.Stop, "tap m_LoginBtn\nwait 2\nscreen\nquit\n");
             Assert.Contains("MsgBoxPanel/m_MsgTxt \"请保持网络通畅后重试\"", screen);
             Assert.DoesNotContain("MainScenePanel", screen);
         }

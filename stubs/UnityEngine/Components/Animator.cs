@@ -1,10 +1,22 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, legacy Animation, AnimationState, AnimationClip and
 // WrapMode. There are no controllers or clips: an Animator keeps its parameters and the state last
 // started by Play/CrossFade, and that state's time runs with the game clock (scaled, or unscaled for
-// AnimatorUpdateMode.UnscaledTime) times speed; every state is 1 s long. Parameters drive no transitions
-// and no animation events are sent (the clips that would carry them are not here). A legacy Animation
-// plays named states the same way (a state is made on first use, 1 s long unless a clip with a length
-// was added), and stops a non-looping state at its end.
+// AnimatorUpdateMode.UnscaledTime) times speed; every state is 1 s long. A legacy Animation plays named
+// states the same way (a state is made on first use, 1 s long unless a clip with a length was added), and
+// stops a non-looping state at its end.
+//
+// What the controller and its clips would add comes from two serialized lists, written in the prefab of
+// the model (the format of stubs/UnityEngine/Core/PrefabLoader.cs, values separated by '|'):
+//   m_Transitions   "Param=Value:State": setting the int (or bool, 1/0) parameter Param to Value starts
+//                   State, as a controller's transition from Any State would. Setting it to a value with
+//                   no entry leaves the current state playing.
+//   m_Events        "State:Event,Event(arg),...": the animation events of State's clip. They all fire once,
+//                   in order, when the state reaches its end (1 s after it was started, or restarted by
+//                   Play/CrossFade/a transition), sent like Unity's animation events: by name to the
+//                   scripts on the Animator's object (GameObject.SendMessage), with the int, float or
+//                   string argument if one is given. The state then stays at its end until another starts.
+// The events are checked once a frame, after Update (EngineLoop.Updating), for every enabled Animator
+// that has some.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -91,6 +103,18 @@ namespace UnityEngine
         [System.NonSerialized]
         private float m_LastSample = float.NaN;
 
+        // the controller's transitions and the clips' events (see the top of this file)
+        [SerializeField]
+        private string[] m_Transitions = new string[0];
+        [SerializeField]
+        private string[] m_Events = new string[0];
+        // whether the current state's events have been sent
+        [System.NonSerialized]
+        private bool m_EventsSent;
+
+        private static readonly List<Animator> s_WithEvents = new List<Animator>();
+        private static bool s_Hooked;
+
         public static int StringToHash(string name)
         {
             // a stable hash (Unity's is CRC32-based; only equality matters to the callers)
@@ -173,11 +197,14 @@ namespace UnityEngine
             if (!float.IsNegativeInfinity(normalizedTime))
             {
                 m_StateTime = normalizedTime * kStateLength;
+                m_EventsSent = m_StateTime >= kStateLength;
             }
             else if (!same)
             {
                 m_StateTime = 0f;
+                m_EventsSent = false;
             }
+            Watch();
         }
 
         public void CrossFade(string stateName, float transitionDuration)
@@ -195,6 +222,8 @@ namespace UnityEngine
             Advance();
             m_State = stateName ?? "";
             m_StateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * kStateLength;
+            m_EventsSent = m_StateTime >= kStateLength;
+            Watch();
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -221,6 +250,106 @@ namespace UnityEngine
             m_StateTime += deltaTime * m_Speed;
         }
 
+        // ---- transitions and events ----
+
+        // a transition "Param=Value:State" of the parameter just set starts its state
+        private void Transit(string name, int value)
+        {
+            string key = name + "=" + value + ":";
+            foreach (string t in m_Transitions)
+            {
+                if (t != null && t.StartsWith(key, StringComparison.Ordinal))
+                {
+                    Play(t.Substring(key.Length).Trim(), -1, 0f);
+                    return;
+                }
+            }
+        }
+
+        // an Animator with events is checked each frame
+        private void Watch()
+        {
+            if (m_Events.Length == 0 || s_WithEvents.Contains(this))
+            {
+                return;
+            }
+            s_WithEvents.Add(this);
+            if (!s_Hooked)
+            {
+                s_Hooked = true;
+                EngineLoop.Updating += SendDueEvents;
+            }
+        }
+
+        private static void SendDueEvents()
+        {
+            foreach (Animator a in s_WithEvents.ToArray())
+            {
+                if (IsNull(a))
+                {
+                    s_WithEvents.Remove(a);
+                    continue;
+                }
+                if (!a.isActiveAndEnabled || a.m_EventsSent)
+                {
+                    continue;
+                }
+                a.Advance();
+                if (a.m_StateTime >= kStateLength)
+                {
+                    a.m_EventsSent = true;
+                    a.SendEvents(a.m_State);
+                }
+            }
+        }
+
+        // the events of the state's clip, in order; a handler that starts another state ends the list
+        private void SendEvents(string state)
+        {
+            string prefix = state + ":";
+            foreach (string e in m_Events)
+            {
+                if (e == null || !e.StartsWith(prefix, StringComparison.Ordinal))
+                {
+                    continue;
+                }
+                foreach (string one in e.Substring(prefix.Length).Split(','))
+                {
+                    string name = one.Trim();
+                    if (name.Length == 0)
+                    {
+                        continue;
+                    }
+                    object arg = null;
+                    int open = name.IndexOf('(');
+                    if (open > 0 && name.EndsWith(")", StringComparison.Ordinal))
+                    {
+                        string text = name.Substring(open + 1, name.Length - open - 2);
+                        name = name.Substring(0, open);
+                        int i;
+                        float f;
+                        if (int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out i))
+                        {
+                            arg = i;
+                        }
+                        else if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
+                        {
+                            arg = f;
+                        }
+                        else
+                        {
+                            arg = text;
+                        }
+                    }
+                    if (IsNull(this) || !gameObject.activeInHierarchy || m_State != state)
+                    {
+                        return;
+                    }
+                    gameObject.SendMessage(name, arg);
+                }
+            }
+        }
+
         // ---- parameters ----
 
         private T GetParam<T>(int id, T fallback)
@@ -229,7 +358,7 @@ namespace UnityEngine
             return m_Parameters.TryGetValue(id, out v) && v is T ? (T)v : fallback;
         }
 
-        public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; Transit(name, value); }
         public void SetInteger(int id, int value) { m_Parameters[id] = value; }
         public int GetInteger(string name) { return GetParam(StringToHash(name), 0); }
         public int GetInteger(int id) { return GetParam(id, 0); }
@@ -239,7 +368,7 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetParam(StringToHash(name), 0f); }
         public float GetFloat(int id) { return GetParam(id, 0f); }
 
-        public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; Transit(name, value ? 1 : 0); }
         public void SetBool(int id, bool value) { m_Parameters[id] = value; }
         public bool GetBool(string name) { return GetParam(StringToHash(name), false); }
         public bool GetBool(int id) { return GetParam(id, false); }

@@ -18,6 +18,10 @@
 //   OBJECT Comp.field -> PATH        the field points at the object at PATH in this prefab ("." = the root):
 //                                    its component of the field's type, or the GameObject/Transform
 //   OBJECT Comp.field = none         the reference field stays empty (the code sets it; not filled below)
+//   OBJECT Comp.event -> PATH Comp.Method [ARGPATH]
+//                                    a call made in the inspector on a UnityEvent field (Button.onClick): the
+//                                    method of the component Comp of the object at PATH, given the object at
+//                                    ARGPATH when the method takes one parameter
 //
 // Component types are named by class name (the game's classes first, then the engine's, e.g. Text, Button,
 // RectTransform) or full name. After the lines are applied, every serialized field (public or [SerializeField],
@@ -317,6 +321,11 @@ namespace UnityEngine
                 {
                     value = ParseValue(ft, right);
                 }
+                else if (op == "->" && typeof(Events.UnityEventBase).IsAssignableFrom(ft))
+                {
+                    AddPersistentCall(root, f != null ? f.GetValue(comp) : p.GetValue(comp, null), right, source, line);
+                    return;
+                }
                 else if (op == "->")
                 {
                     GameObject target = ObjectAt(root, right.Trim(), false);
@@ -345,6 +354,22 @@ namespace UnityEngine
             {
                 p.SetValue(comp, value, null);
             }
+        }
+
+        // "PATH Comp.Method [ARGPATH]" onto the event
+        private static void AddPersistentCall(GameObject root, object ev, string right, string source, int line)
+        {
+            string[] parts = right.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            int dot = parts.Length >= 2 ? parts[1].LastIndexOf('.') : -1;
+            GameObject target = parts.Length >= 2 ? ObjectAt(root, parts[0], false) : null;
+            Component c = target != null && dot > 0 ? FindComponent(target, parts[1].Substring(0, dot)) : null;
+            if (c == null || ev == null)
+            {
+                Warn(source, line, "expected 'PATH Comp.Method [ARGPATH]' naming a component of the prefab");
+                return;
+            }
+            GameObject argument = parts.Length > 2 ? ObjectAt(root, parts[2], false) : null;
+            ((Events.UnityEventBase)ev).AddPersistentListener(c, parts[1].Substring(dot + 1), argument);
         }
 
         private static FieldInfo FindField(Type type, string name)

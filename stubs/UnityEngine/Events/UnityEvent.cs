@@ -1,7 +1,10 @@
 // Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T...>, UnityAction delegates):
-// runtime listeners only (no persistent/serialized listeners); Invoke calls them in the order added.
+// runtime listeners, and on UnityEvent the inspector's persistent calls (made by a prefab line
+// "OBJECT Comp.event -> PATH Comp.Method [ARGPATH]", copied with the object); Invoke runs the
+// persistent calls first, then the runtime listeners in the order added.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -49,9 +52,53 @@ namespace UnityEngine.Events
             m_Listeners.Clear();
         }
 
+        /// <summary>
+        /// One call made in the inspector: the target component, its method, and the object given
+        /// as the argument of a one-parameter method.
+        /// </summary>
+        [Serializable]
+        internal class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+            public Object m_Argument;
+        }
+
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentListener(Object target, string methodName, Object argument)
+        {
+            PersistentCall call = new PersistentCall();
+            call.m_Target = target;
+            call.m_MethodName = methodName;
+            call.m_Argument = argument;
+            m_PersistentCalls.Add(call);
+        }
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (Object.IsNull(call.m_Target))
+                {
+                    continue;
+                }
+                foreach (MethodInfo m in call.m_Target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (m.Name == call.m_MethodName && ps.Length <= 1)
+                    {
+                        m.Invoke(call.m_Target, ps.Length == 0 ? new object[0] : new object[] { call.m_Argument });
+                        break;
+                    }
+                }
+            }
+        }
+
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls.Count;
         }
 
         /// <summary>Stand-in helper: number of runtime listeners.</summary>
@@ -69,6 +116,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate d in GetCalls())
             {
                 ((UnityAction)d)();

@@ -162,8 +162,8 @@ namespace UnityEngine.UI
         {
         }
 
-        // runtime listeners only; a copy made by Instantiate starts with none, as in Unity
-        [NonSerialized]
+        // a copy made by Instantiate keeps the persistent calls and starts with no runtime listeners, as in Unity
+        [SerializeField]
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick

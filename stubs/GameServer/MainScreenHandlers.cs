@@ -1,0 +1,290 @@
+// Stand-in for the game server's main-screen and player-info handlers: the player's title
+// (RoleService ROLE_CHANGE_TITLE), gift codes (RoleService EXCHANGE_CODE, with the level-up that
+// their experience brings) and the marquee notices (RoleService NOTICE), which ride along with the
+// replies to a signed-in player as the server's pushes. Each answer is computed from the request
+// and the player's state, written in the read order of the client's RoleService.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace GameServer
+{
+    /// <summary>
+    /// One marquee notice (seed line "Notice"): pushed once to the player while the time is between
+    /// its start and end (GameHandlers.TIME_FORMAT; an empty end: no end).
+    /// </summary>
+    public class NoticeState
+    {
+        public int m_iId;
+        public int m_iType;
+        public string m_sName = string.Empty;
+        public string m_sStart = string.Empty;
+        public string m_sEnd = string.Empty;
+        public int m_iDelay;
+        public string m_sColor = string.Empty;
+        public string m_sText = string.Empty;
+        public bool m_bSent;
+        public bool m_bPlayed;          // the client reported it played (GAME_NOTICE)
+    }
+
+    /// <summary>
+    /// The gift codes the server knows (seed line "ExchangeCode": code, Award_Common id), the codes
+    /// this player has used, and the notices.
+    /// </summary>
+    public class MainScreenState
+    {
+        public Dictionary<string, string> m_ExchangeCodes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public List<string> m_UsedCodes = new List<string>();
+        public List<NoticeState> m_Notices = new List<NoticeState>();
+
+        public void Read(string key, string[] cells)
+        {
+            switch (key)
+            {
+                case "ExchangeCode":
+                    m_ExchangeCodes[Str(cells, 1)] = Str(cells, 2);
+                    break;
+                case "Notice":
+                    NoticeState notice = new NoticeState();
+                    int.TryParse(Str(cells, 1), out notice.m_iId);
+                    int.TryParse(Str(cells, 2), out notice.m_iType);
+                    notice.m_sName = Str(cells, 3);
+                    notice.m_sStart = Str(cells, 4);
+                    notice.m_sEnd = Str(cells, 5);
+                    int.TryParse(Str(cells, 6), out notice.m_iDelay);
+                    notice.m_sColor = Str(cells, 7);
+                    notice.m_sText = Str(cells, 8);
+                    m_Notices.Add(notice);
+                    break;
+            }
+        }
+
+        private static string Str(string[] cells, int index)
+        {
+            return index < cells.Length ? cells[index].Trim() : string.Empty;
+        }
+    }
+
+    public class MainScreenHandlers
+    {
+        // RoleService sub-commands
+        private const byte ROLE_CHANGE_TITLE = 15;
+        private const byte ROLE_EXCHANGE_CODE = 21;
+        private const byte ROLE_NOTICE = 25;
+        private const byte ROLE_NOTICERet = 26;
+
+        // EXCHANGE_CODE error codes (RoleInfoPanel.HandleExchange: static texts 12003, 12004)
+        public const int EXCHANGE_NO_CODE = 1;
+        public const int EXCHANGE_USED = 2;
+
+        private GameServerHost m_Host;
+
+        public MainScreenHandlers(GameServerHost host)
+        {
+            m_Host = host;
+        }
+
+        private PlayerState Player
+        {
+            get { return m_Host.Player; }
+        }
+
+        private ServerConfig Config
+        {
+            get { return m_Host.Config; }
+        }
+
+        public void Register()
+        {
+            Client2ServerList c2s = Client2ServerList.GetInst();
+            m_Host.Register(c2s.C2S_PLAYER_SETTING_TITLE, OnSettingTitle);
+            m_Host.Register(c2s.C2S_EXCHANGE_CODE, OnExchangeCode);
+            m_Host.Register(c2s.C2S_GAME_NOTICE, OnGameNotice);
+            m_Host.RegisterPush(PushNotices);
+        }
+
+        private static ByteBuffer Reply(byte sub)
+        {
+            ByteBuffer b = new ByteBuffer();
+            b.writeByte(ModuleDataFirst.MODULE_GAME_ROLE);
+            b.writeByte(sub);
+            return b;
+        }
+
+        /// <summary>
+        /// SETTING_TITLE "II" (roleId, titleId): a PlayerTitle_Common title that the player owns
+        /// (title 1 is everyone's) becomes the shown one. ROLE/15: ok, the title.
+        /// </summary>
+        private List<ByteBuffer> OnSettingTitle(Request req)
+        {
+            int title = req.GetInt(1);
+            ByteBuffer b = Reply(ROLE_CHANGE_TITLE);
+            bool owned = title == 1 || Player.m_Titles.Contains(title);
+            if (!owned || !Config.HasRow("PlayerTitle_Common", title.ToString(CultureInfo.InvariantCulture)))
+            {
+                b.writeBoolean(false);
+                return new List<ByteBuffer> { b };
+            }
+            Player.Set("Title", title);
+            b.writeBoolean(true);
+            b.writeInt(title);
+            return new List<ByteBuffer> { b };
+        }
+
+        /// <summary>
+        /// EXCHANGE_CODE "Is" (roleId, code): a known code not yet used by this player grants its
+        /// Award_Common row once. ROLE/21: true, the items given (their new counts), the role update;
+        /// or false and the error (1 no such code, 2 already used).
+        /// </summary>
+        private List<ByteBuffer> OnExchangeCode(Request req)
+        {
+            string code = req.GetString(1).Trim();
+            MainScreenState state = Player.m_MainScreen;
+            ByteBuffer b = Reply(ROLE_EXCHANGE_CODE);
+            string awardId;
+            if (!state.m_ExchangeCodes.TryGetValue(code, out awardId))
+            {
+                b.writeBoolean(false);
+                b.writeInt(EXCHANGE_NO_CODE);
+                return new List<ByteBuffer> { b };
+            }
+            if (state.m_UsedCodes.Contains(code.ToUpperInvariant()))
+            {
+                b.writeBoolean(false);
+                b.writeInt(EXCHANGE_USED);
+                return new List<ByteBuffer> { b };
+            }
+            state.m_UsedCodes.Add(code.ToUpperInvariant());
+            List<ItemState> items = GrantAward(awardId);
+            b.writeBoolean(true);
+            b.writeInt(items.Count);
+            foreach (ItemState item in items)
+            {
+                Records.WriteItem(b, item);
+            }
+            Records.WriteRoleUpdate(b, Player);
+            return new List<ByteBuffer> { b };
+        }
+
+        /// <summary>
+        /// Adds an Award_Common row (the columns AwardData reads; items as "id:count,...") to the
+        /// player, experience with its level-ups. Returns the items changed.
+        /// </summary>
+        private List<ItemState> GrantAward(string awardId)
+        {
+            PlayerState p = Player;
+            p.Add("Diamond", Config.GetInt("Award_Common", awardId, "Diamond"));
+            p.Add("Coin", Config.GetInt("Award_Common", awardId, "Coin"));
+            p.Add("Strength", Config.GetInt("Award_Common", awardId, "Strenth"));
+            p.Add("Food", Config.GetInt("Award_Common", awardId, "Food"));
+            p.Add("FamilyToken", Config.GetInt("Award_Common", awardId, "LegionToken"));
+            p.Add("FetterCoin", Config.GetInt("Award_Common", awardId, "FetterCoin"));
+            p.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
+            AddExp(Config.GetInt("Award_Common", awardId, "Exp"));
+
+            List<ItemState> changed = new List<ItemState>();
+            string cell = (Config.GetValue("Award_Common", awardId, "Item") ?? string.Empty).Replace("\"", string.Empty).Replace("{", string.Empty).Replace("}", string.Empty);
+            foreach (string pair in cell.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] kv = pair.Split(':');
+                int id, count;
+                if (kv.Length != 2 || !int.TryParse(kv[0], out id) || !int.TryParse(kv[1], out count))
+                {
+                    continue;
+                }
+                ItemState item = p.GetItem(id);
+                if (item == null)
+                {
+                    item = new ItemState();
+                    item.m_iId = id;
+                    item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    p.m_Items.Add(item);
+                }
+                item.m_iCount += count;
+                changed.Add(item);
+            }
+            return changed;
+        }
+
+        /// <summary>
+        /// The role's experience: PlayerLevel_Common.Exp is what a level needs to reach the next;
+        /// each level gained adds the strength (AddVita) of the level left. The last level of the
+        /// table keeps the rest.
+        /// </summary>
+        private void AddExp(int exp)
+        {
+            PlayerState p = Player;
+            int level = p.GetInt("Level");
+            int total = p.GetInt("Exp") + exp;
+            while (Config.HasRow("PlayerLevel_Common", (level + 1).ToString(CultureInfo.InvariantCulture)))
+            {
+                int need = Config.GetInt("PlayerLevel_Common", level.ToString(CultureInfo.InvariantCulture), "Exp");
+                if (need <= 0 || total < need)
+                {
+                    break;
+                }
+                total -= need;
+                p.Add("Strength", Config.GetInt("PlayerLevel_Common", level.ToString(CultureInfo.InvariantCulture), "AddVita"));
+                level++;
+            }
+            p.Set("Level", level);
+            p.Set("Exp", total);
+        }
+
+        /// <summary>
+        /// GAME_NOTICE "II" (roleId, noticeId): the client has played the notice. ROLE/26.
+        /// </summary>
+        private List<ByteBuffer> OnGameNotice(Request req)
+        {
+            NoticeState notice = Player.m_MainScreen.m_Notices.Find(n => n.m_iId == req.GetInt(1));
+            if (notice != null)
+            {
+                notice.m_bPlayed = true;
+            }
+            return new List<ByteBuffer> { Reply(ROLE_NOTICERet) };
+        }
+
+        /// <summary>
+        /// ROLE/25 NOTICE, after the reply to a signed-in player: the notices whose time has come
+        /// and that the player has not been sent (ZoneData.SetNoticeInfo's order). Nothing when none.
+        /// </summary>
+        private List<ByteBuffer> PushNotices()
+        {
+            DateTime now = DateTime.Now;
+            List<NoticeState> due = Player.m_MainScreen.m_Notices.FindAll(n => !n.m_bSent && InWindow(n, now));
+            if (due.Count == 0)
+            {
+                return new List<ByteBuffer>();
+            }
+            ByteBuffer b = Reply(ROLE_NOTICE);
+            b.writeInt(due.Count);
+            foreach (NoticeState n in due)
+            {
+                n.m_bSent = true;
+                b.writeInt(n.m_iId);
+                b.writeInt(n.m_iType);
+                b.writeUTF(n.m_sName);
+                b.writeUTF(n.m_sStart);
+                b.writeUTF(n.m_sEnd);
+                b.writeInt(n.m_iDelay);
+                b.writeUTF(n.m_sColor);
+                b.writeUTF(n.m_sText);
+            }
+            return new List<ByteBuffer> { b };
+        }
+
+        private static bool InWindow(NoticeState n, DateTime now)
+        {
+            DateTime start, end;
+            if (n.m_sStart.Length > 0 && DateTime.TryParseExact(n.m_sStart, GameHandlers.TIME_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out start) && now < start)
+            {
+                return false;
+            }
+            if (n.m_sEnd.Length > 0 && DateTime.TryParseExact(n.m_sEnd, GameHandlers.TIME_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out end) && now > end)
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+}
