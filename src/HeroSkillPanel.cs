@@ -123,7 +123,7 @@ public class HeroSkillPanel : MonoBehaviour
         }
         if (RoleData.CoinNum < int.Parse(sMoney))
         {
-            MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("30075"), null, 2);
+            MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("30098"), null, 2);
             return;
         }
         if (RoleData.m_iSkillPoint < GetNeedSkillPoint())

@@ -27,7 +27,22 @@ namespace GameServer
         private const byte DIAMOND_COIN = 4;
         private const byte DIAMOND_STRENTH = 5;
         private const byte DIAMOND_FOOD = 6;
+        private const byte RECRUIT_CARD = 7;
         private const byte DIAMOND_SKILL_POINT = 8;
+
+        // RECRUIT_CARD: the draws of each LuckCard_Common card (RecruitPanel's buttons: 1 diamond
+        // once, 2 diamond ten, 4 coin once, 5 coin ten, 6 coin hundred, 7 special ten, 8 material once)
+        private static readonly Dictionary<int, int> RECRUIT_DRAWS = new Dictionary<int, int>
+        {
+            { 1, 1 }, { 2, 10 }, { 4, 1 }, { 5, 10 }, { 6, 100 }, { 7, 10 }, { 8, 1 },
+        };
+        // the price paid (RoleResourseService's useType): 1 diamonds, 2 coin, 3 / 4 a ticket item
+        // (InitValues_Common SINGLE_ / MULTI_PREMIUM_DRAW_TICKET) when the player holds one, else diamonds
+        private const int USE_DIAMOND = 1;
+        private const int USE_COIN = 2;
+        private const int USE_ZENGYUAN = 3;
+        private const int USE_YANFA = 4;
+        private const int DRAWN_HERO = 1;
 
         // the item config tables by item type (ItemData.ConfigLists: index = type - 1)
         private static readonly string[] ITEM_TABLES =
@@ -69,6 +84,10 @@ namespace GameServer
             m_Host.Register(c2s.C2S_DIAMOND_COIN, req => OnDiamondToRes(req, DIAMOND_COIN, "Coin"));
             m_Host.Register(c2s.C2S_DIAMOND_FOOD, req => OnDiamondToRes(req, DIAMOND_FOOD, "Food"));
             m_Host.Register(c2s.C2S_DIAMOND_STRENTH, OnDiamondStrength);
+            // DIAMOND_CMD 7 serves both the recruit draw and the holiday lucky cards (the same
+            // layout): the one handler hands a running holiday's card to QuestHandlers.OnLuckCard.
+            QuestHandlers holiday = new QuestHandlers(m_Host);
+            m_Host.Register(c2s.C2S_RECRUIT_COIN, req => holiday.LuckCardHoliday(req.GetInt(1)) != null ? holiday.OnLuckCard(req) : OnRecruit(req));
         }
 
         private static ByteBuffer Reply(byte module, byte sub)
@@ -595,6 +614,136 @@ namespace GameServer
             b.writeInt(0);                                  // main action counts
             return One(b);
         }
+        #endregion
+
+        #region recruit
+        /// <summary>
+        /// The recruit zones' free-draw cool-downs of the login reply (ZoneData.AddZoneCDInfo): each
+        /// zone's LuckCard_Common CDType and the time its next free draw comes ("" = free now).
+        /// </summary>
+        public static void WriteZoneCDs(ByteBuffer b, PlayerState p, ServerConfig config)
+        {
+            List<string> types = new List<string>();
+            foreach (int[] zone in p.m_Zones)
+            {
+                string type = config.GetValue("LuckCard_Common", zone[0].ToString(CultureInfo.InvariantCulture), "CDType");
+                if (!string.IsNullOrEmpty(type))
+                {
+                    types.Add(type);
+                }
+            }
+            b.writeInt(types.Count);
+            foreach (string type in types)
+            {
+                b.writeUTF(type);
+                b.writeUTF(p.GetString("RecruitCD" + type));
+            }
+        }
+
+        private static bool InCoolDown(string next)
+        {
+            DateTime time;
+            return DateTime.TryParseExact(next, TimeManager.TimeFormatStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out time) && time > DateTime.Now;
+        }
+
+        /// <summary>
+        /// RECRUIT_COIN "III" (roleId, card id, 0 free / 1 paid): RECRUIT_DRAWS draws of the card's
+        /// ChaperHero heroes at random; a hero not owned joins at its table quality and star. A free
+        /// draw needs the card's zone (ZoneData: the card id) under its FreeCount with no cool-down
+        /// running, then counts one and starts the cool-down (ZoneData.iCoinCDTime for coin,
+        /// iDiamondCDTime for diamonds); a paid draw costs the card's Number. SHOP/7: ok, card, the
+        /// zone's free draws used, left times, use type, price, cool-down id and time, the heroes
+        /// drawn, no replacements, quests, activities, activity states, main action counts, no
+        /// heroes; refused: false.
+        /// </summary>
+        private List<ByteBuffer> OnRecruit(Request req)
+        {
+            int cardId = req.GetInt(1);
+            bool free = req.GetInt(2) == 0;
+            string card = cardId.ToString(CultureInfo.InvariantCulture);
+            int draws;
+            List<int> pool = new List<int>();
+            foreach (string id in (Config.GetValue("LuckCard_Common", card, "ChaperHero") ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (Config.HasRow("Hero_Common", id.Trim()))
+                {
+                    pool.Add(int.Parse(id.Trim(), CultureInfo.InvariantCulture));
+                }
+            }
+            if (!RECRUIT_DRAWS.TryGetValue(cardId, out draws) || pool.Count == 0)
+            {
+                return Refused(ModuleDataFirst.MODULE_SHOP, RECRUIT_CARD);
+            }
+            int[] zone = Player.m_Zones.Find(z => z[0] == cardId);
+            string cdType = Config.GetValue("LuckCard_Common", card, "CDType") ?? string.Empty;
+            int useType = cardId >= 4 && cardId <= 6 ? USE_COIN : cardId == 7 ? USE_YANFA : cardId == 8 ? USE_ZENGYUAN : USE_DIAMOND;
+            int price = free ? 0 : Config.GetInt("LuckCard_Common", card, "Number");
+            if (free)
+            {
+                if (zone == null || cdType.Length == 0 || zone[1] >= Config.GetInt("LuckCard_Common", card, "FreeCount") || InCoolDown(Player.GetString("RecruitCD" + cdType)))
+                {
+                    return Refused(ModuleDataFirst.MODULE_SHOP, RECRUIT_CARD);
+                }
+                zone[1]++;
+                int seconds = useType == USE_COIN ? ZoneData.iCoinCDTime : ZoneData.iDiamondCDTime;
+                Player.Set("RecruitCD" + cdType, DateTime.Now.AddSeconds(seconds).ToString(TimeManager.TimeFormatStr, CultureInfo.InvariantCulture));
+            }
+            else
+            {
+                string ticketKey = useType == USE_YANFA ? "MULTI_PREMIUM_DRAW_TICKET" : "SINGLE_PREMIUM_DRAW_TICKET";
+                int ticket = useType == USE_YANFA || useType == USE_ZENGYUAN ? Config.GetInt("InitValues_Common", ticketKey, "Value") : 0;
+                string money = useType == USE_COIN ? "Coin" : "Diamond";
+                if (ticket != 0 && Count(ticket) > 0)
+                {
+                    ChangeItem(ticket, -1);
+                }
+                else if (Player.GetInt(money) < price)
+                {
+                    return Refused(ModuleDataFirst.MODULE_SHOP, RECRUIT_CARD);
+                }
+                else
+                {
+                    Player.Add(money, -price);
+                }
+            }
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, RECRUIT_CARD);
+            b.writeBoolean(true);
+            b.writeInt(cardId);
+            b.writeInt(zone != null ? zone[1] : 0);
+            b.writeInt(0);                                  // left times
+            b.writeInt(useType);
+            b.writeInt(price);
+            b.writeUTF(cdType);
+            b.writeUTF(cdType.Length == 0 ? string.Empty : Player.GetString("RecruitCD" + cdType));
+            b.writeInt(draws);
+            for (int i = 0; i < draws; i++)
+            {
+                int heroId = pool[s_Random.Next(pool.Count)];
+                HeroState hero = Player.GetHero(heroId);
+                if (hero == null)
+                {
+                    string id = heroId.ToString(CultureInfo.InvariantCulture);
+                    hero = new HeroState();
+                    hero.m_iId = heroId;
+                    hero.m_iQuality = Config.GetInt("Hero_Common", id, "Quality", 1);
+                    hero.m_iStar = Config.GetInt("Hero_Common", id, "StarLevel", 1);
+                    hero.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    hero.m_Skills[1] = 1;
+                    Player.m_Heroes.Add(hero);
+                }
+                b.writeInt(DRAWN_HERO);
+                Records.WriteHero(b, hero, Config);
+            }
+            b.writeInt(0);                                  // replaced entries
+            Records.WriteQuests(b, Player);
+            b.writeInt(0);                                  // activities
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // main action counts
+            b.writeInt(0);                                  // heroes
+            return One(b);
+        }
+
+        private static Random s_Random = new Random();
         #endregion
     }
 }

@@ -167,6 +167,15 @@ namespace GameServer
         {
             List<string> ids = new List<string>();
             ConfigTable lists = Config.GetTable("GiftList_Common");
+            // the diamond recharges (Recharge_Common type 0) too: BuyDiamond.JudgeIsFirst reads their bought count
+            ConfigTable recharges = Config.GetTable("Recharge_Common");
+            foreach (KeyValuePair<string, ConfigRow> row in recharges != null ? recharges.m_Data : new Dictionary<string, ConfigRow>())
+            {
+                if (row.Value.GetValue("Type") == "0")
+                {
+                    ids.Add(row.Key);
+                }
+            }
             if (lists != null)
             {
                 foreach (KeyValuePair<string, ConfigRow> row in lists.m_Data)
@@ -232,7 +241,7 @@ namespace GameServer
                 b.writeInt(zone[0]);
                 b.writeInt(zone[1]);
             }
-            b.writeInt(0);                                  // zone CDs
+            EconomyHandlers.WriteZoneCDs(b, p, Config);     // zone CDs
             Records.WriteIntList(b, p.m_Titles);
             Records.WriteChapters(b, p, 1);
             b.writeInt(0);                                  // new chapters (elite)

@@ -102,10 +102,8 @@ namespace GameServer
             m_Host.Register(c2s.C2S_ACTIVITY_GET, OnActivityGet);
             m_Host.Register(c2s.C2S_HOLIDAY_INIT, OnHolidayInit);
             m_Host.Register(c2s.C2S_HOLIDAY_BUYGIFT_CUMULATIVE, OnHolidayGift);
-            // DIAMOND_CMD 7 is shared with the recruit draw (C2S_RECRUIT_COIN, the same "III"): one
-            // handler serves both, by the card id. The recruit's own handler (EconomyHandlers)
-            // takes this layout over when it registers, and hands a holiday's card id to OnLuckCard.
-            m_Host.Register(c2s.C2S_HOLIDAY_LUCKCARD, req => LuckCardHoliday(req.GetInt(1)) != null ? OnLuckCard(req) : RecruitRefused());
+            // HOLIDAY_LUCKCARD shares DIAMOND_CMD 7 and its "III" layout with the recruit draw: the one
+            // handler, EconomyHandlers' RECRUIT_COIN, hands a holiday's card id to OnLuckCard.
         }
 
         private static ByteBuffer Reply(byte module, byte sub)
@@ -877,16 +875,6 @@ namespace GameServer
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // activity main action counts
             b.writeInt(0);                                  // heroes
-            return One(b);
-        }
-
-        /// <summary>
-        /// SHOP/7 false: a draw that is no holiday's lucky card (the recruit draw answers those).
-        /// </summary>
-        private List<ByteBuffer> RecruitRefused()
-        {
-            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, SHOP_RECRUIT_CARD);
-            b.writeBoolean(false);
             return One(b);
         }
         #endregion

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The economy jobs, from the program's start: the bag (selling, using, opening a crate), the shop (buying a
-    /// good, the diamond shortfall), buying coin with diamonds, the recharge (refused unpaid, granted paid).
+    /// good, the diamond shortfall), buying coin with diamonds, the recruit draw, the recharge list (unpaid).
     /// </summary>
     [Collection("Engine")]
     public class EconomyJobTests
@@ -144,6 +144,77 @@ namespace Game.Tests
                 Assert.Equal(3, server.GetRequestLog().FindAll(r => r.StartsWith("16/4 ")).Count);
                 Assert.Equal(30, server.Player.GetInt("Diamond"));
                 Assert.Equal(8600, server.Player.GetInt("Coin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RecruitFreeCoinDrawGivesTheCardsHeroAndStartsTheCoolDown()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the single draw shows the hero's card, which closes by itself after 9 s, then the award
+                string screen = Run(server, string.Empty, "tap _YanFaBtn\nwait 3\nscreen\ntap m_CoinOnceBtn\nwait 16\nscreen\n");
+                string panel = "UICamera/_uiLayerB/RecruitPanel(Clone)/";
+                string award = "UICamera/_uiLayerB/RecruitAwardPanel(Clone)/";
+                Assert.Contains(panel + "m_CoinOnePriceTxt \"10000\"", screen);
+                Assert.Contains(panel + "m_CoinFreeTxt \"Free\"", screen);
+                Assert.Contains(award + "m_TitleTxt \"Coin recruit\"", screen);
+                Assert.Contains(award + "m_ItemCon/m_AwardItem(Clone)/m_ItemName \"Ma Qiao\"", screen);
+                Assert.Contains(server.GetRequestLog(), r => r == "16/7 10001,4,0");
+                // free: no coin taken, one free draw counted, the hero (LuckCard_Common 4's ChaperHero) joins
+                Assert.Equal(5000, server.Player.GetInt("Coin"));
+                Assert.Equal(1, server.Player.m_Zones.Find(z => z[0] == 4)[1]);
+                Assert.NotNull(server.Player.GetHero(1005));
+                Assert.NotEqual(string.Empty, server.Player.GetString("RecruitCDCOIN_ONE"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RecruitTenDrawsBeyondTheCoinOffersToBuyCoinAndSendsNoDraw()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap _YanFaBtn\nwait 3\ntap m_CoinTenBtn\nwait 1\nscreen\n");
+                Assert.Contains(Msg + "\"Not enough coin. Buy coin now?\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("16/7 "));
+                Assert.Equal(5000, server.Player.GetInt("Coin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RechargeListShowsTheRechargesAndAnUnpaidRechargeGrantsNothing()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // with payment on, the limited gift pops up at the start; back, then the money bar's diamond "+"
+                string screen = Run(server, "Pay\t1\n", "screen\ntap _GiftInfo/BackBtn\nwait 1\ntap m_AddTicketBtn\nwait 2\nscreen\n"
+                    + "tap m_WList/_goItemParent/_goItemPrefab(Clone)\nwait 3\nscreen\n");
+                string panel = "UICamera/_uiLayerB/BuyDiamondPanel(Clone)/";
+                Assert.Contains(panel + "_GiftInfo/ResTxt \"60+10\"", screen);
+                Assert.Contains(panel + "_GiftInfo/CostTxt2 \"$4.99\"", screen);
+                // one row for each diamond recharge of Recharge_Common
+                string row = panel + "RechargePanel/m_RechargePanel/m_WList/_goItemParent/_goItemPrefab(Clone)\n";
+                Assert.Equal(2 * 2, screen.Split(row).Length - 1);
+                // the channel SDK answers unpaid: no recharge reaches the server, no diamonds
+                System.Collections.ArrayList jq = Client2ServerList.GetInst().C2S_SHOP_RECHARGE_JQ;
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith((byte)jq[1] + "/" + (byte)jq[2] + " "));
+                Assert.Equal(100, server.Player.GetInt("Diamond"));
+                Assert.Equal(0, server.Player.GetInt("CountCoin"));
             }
             finally
             {

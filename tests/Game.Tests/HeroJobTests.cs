@@ -6,8 +6,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// The hero screen, from the program's start: the list of owned and composable heroes with the first hero's
-    /// detail, composing a hero from its shards, feeding an EXP manual, star-up with merits, and the rules they
-    /// rest on (the player's hero level cap, the hero level a star asks for).
+    /// detail, composing a hero from its shards, feeding an EXP manual, star-up with merits, a skill level-up, and
+    /// the rules they rest on (the player's hero level cap, the hero level a star asks for, a skill's cap at the
+    /// hero's level); the fetters overview from the main screen (each bond's level is its heroes' lowest star).
     /// </summary>
     [Collection("Engine")]
     public class HeroJobTests
@@ -24,6 +25,56 @@ namespace Game.Tests
             server.Start(copy);
             change(server.Player);
             return PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login + "tap _goHeroListBtn\nwait 3\n" + input + "quit\n");
+        }
+
+        private const string Fetters = "UICamera/_uiLayerB/HeroFetterPanel(Clone)/";
+        private const string Fetter = Fetters + "m_FetterInfoCon/list/_goItemParent/_goItemPrefab(Clone)/";
+
+        [Fact]
+        public void FettersShowEachBondsLevelAndItsTiers()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the main screen's fetter button, then the tips of the last bond (Border Riders, 1004 and 1005 not owned)
+                string copy = PlayerRun.CopyAssets(null);
+                server.Start(copy);
+                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login
+                    + "tap _goHeroFetter\nwait 2\nscreen\ntap _goItemPrefab(Clone)/m_TipsBtn\nwait 2\nscreen\nquit\n");
+                Assert.Contains(Fetter + "Tit \"Iron Vanguard\"", screen);
+                Assert.Contains(Fetter + "m_DesTxtArr_0 \"1 Star Lv1:Attack +10, HP +100 for its heroes.\"", screen);
+                Assert.Contains(Fetter + "m_DesTxtArr_1 \"2 Star Lv2:Attack +20, HP +200 for its heroes.\"", screen);
+                Assert.Contains(Fetter + "Tit \"Border Riders\"", screen);
+                Assert.Contains(Fetters + "TipRect/Tit \"Border Riders\"", screen);
+                Assert.Contains(Fetters + "TipRect/m_List/_goItemParent/_goItemPrefab(Clone)/m_DesTxt \"Current bonus:Not reached\"", screen);
+                Assert.Contains(Fetters + "TipRect/m_List/_goItemParent/_goItemPrefab(Clone)/m_DesTxt \"3 Star Lv3:Force +15, Resourcefulness +15 for its heroes.\"", screen);
+                Assert.Equal(3, server.Player.m_Heroes.Count);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ABondsLevelIsItsLowestStar()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // Iron Vanguard's heroes at stars 3, 2 and 3: the bond is at level 2, the next row shows level 3
+                string copy = PlayerRun.CopyAssets(null);
+                server.Start(copy);
+                server.Player.GetHero(1001).m_iStar = 3;
+                server.Player.GetHero(1003).m_iStar = 3;
+                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login + "tap _goHeroFetter\nwait 2\nscreen\nquit\n");
+                Assert.Contains(Fetter + "m_DesTxtArr_0 \"2 Star Lv2:Attack +20, HP +200 for its heroes.\"", screen);
+                Assert.Contains(Fetter + "m_DesTxtArr_1 \"3 Star Lv3:Attack +30, HP +300 for its heroes.\"", screen);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]
@@ -99,6 +150,50 @@ namespace Game.Tests
                 Assert.Contains(server.GetRequestLog(), r => r == "4/3 10001,1001,501001,10");
                 Assert.Equal(2, server.Player.GetHero(1001).m_iStar);
                 Assert.Equal(5, server.Player.GetItem(501001).m_iCount);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheSkillsTabRaisesASkillForCoinsAndASkillPoint()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // 1001's main skill at level 2 (hero level 5): level 2 -> 3 costs SkillUp_Common[2].Skill1 200 coins
+                string screen = Run(server, p => { }, "tap Types_2\nwait 2\nscreen\ntap SkillItems_0/AddBtn\nwait 3\nscreen\n");
+                Assert.Contains(Panel + "skillPanel/SkillItems_0/Name \"Iron Charge\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillItems_0/Price \"200\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillItems_1/Name \"Steady Aim\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillItems_0/Level \"Lv.3\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillPointTxt \"9\"", screen);
+                Assert.Contains(server.GetRequestLog(), r => r == "4/5 10001,1001,1");
+                Assert.Equal(3, server.Player.GetHero(1001).m_Skills[1]);
+                Assert.Equal(4800, server.Player.GetInt("Coin"));
+                Assert.Equal(9, server.Player.GetInt("SkillPoint"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ASkillStopsAtTheHerosLevel()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // hero level 2: the main skill at 2 has no level-up button, the second skill at 1 still has one
+                string screen = Run(server, p => { p.GetHero(1001).m_iLevel = 2; }, "tap Types_2\nwait 2\nscreen\ntap SkillItems_0/AddBtn\nwait 2\n");
+                Assert.DoesNotContain(Panel + "skillPanel/SkillItems_0/AddBtn", screen);
+                Assert.Contains(Panel + "skillPanel/SkillItems_0/Price \"\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillItems_1/AddBtn", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("4/5 "));
+                Assert.Equal(2, server.Player.GetHero(1001).m_Skills[1]);
             }
             finally
             {

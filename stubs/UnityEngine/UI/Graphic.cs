@@ -6,6 +6,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    // as in Unity: a UI graphic lives on a RectTransform (new GameObject(name, typeof(Image)) gets one)
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         private static Material s_DefaultUI;
