@@ -7,7 +7,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class BattleHandlers
+    public class BattleHandlers : Handlers
     {
         // BattleService sub-commands
         private const byte BATTLE_RESULT = 0x01;
@@ -20,21 +20,9 @@ namespace GameServer
         private const int TEAM_SUCCESS = 0;
         private const int TEAM_HERO_LESS = 2;
 
-        private GameServerHost m_Host;
-
         public BattleHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

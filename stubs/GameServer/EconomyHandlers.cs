@@ -10,7 +10,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class EconomyHandlers
+    public class EconomyHandlers : Handlers
     {
         // ItemService sub-commands
         private const byte ITEM_SELL = 1;
@@ -52,21 +52,9 @@ namespace GameServer
             "ComposeItem_Common", "EffectItem_Common", "Weapon_Common",
         };
 
-        private GameServerHost m_Host;
-
         public EconomyHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

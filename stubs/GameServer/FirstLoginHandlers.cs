@@ -8,7 +8,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class FirstLoginHandlers
+    public class FirstLoginHandlers : Handlers
     {
         // RoleService sub-commands
         private const byte ROLE_FIRST_LOGIN_INFO = 12;
@@ -22,16 +22,9 @@ namespace GameServer
         // the longest name: FirstLoginMainPanel.GetNameLength's weight (0.5 a plain letter, 1 a wide one)
         private const float NAME_MAX_LENGTH = 10f;
 
-        private GameServerHost m_Host;
-
         public FirstLoginHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
         }
 
         public void Register()

@@ -8,7 +8,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class GameHandlers
+    public class GameHandlers : Handlers
     {
         // Login replies (LoginService sub-commands)
         private const byte LOGIN_FORBID_CREATE = 2;
@@ -34,21 +34,9 @@ namespace GameServer
         /// <summary>The time format of the server's date strings.</summary>
         public const string TIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
 
-        private GameServerHost m_Host;
-
         public GameHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

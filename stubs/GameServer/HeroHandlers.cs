@@ -10,7 +10,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class HeroHandlers
+    public class HeroHandlers : Handlers
     {
         // HeroService sub-commands
         private const byte HERO_UP_STAR = 3;
@@ -19,21 +19,9 @@ namespace GameServer
         private const byte HERO_COMPOSE_HERO = 11;
         private const byte HERO_SYNC_HERO_INFO = 12;
 
-        private GameServerHost m_Host;
-
         public HeroHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

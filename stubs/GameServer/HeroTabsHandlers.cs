@@ -10,7 +10,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class HeroTabsHandlers
+    public class HeroTabsHandlers : Handlers
     {
         // HeroService sub-commands
         private const byte HERO_UP_QUALITY = 2;
@@ -28,21 +28,9 @@ namespace GameServer
         // the number of tactics slots of a hero (SCR_TacticsPanel.Init)
         private const int TACTICS_SLOTS = 6;
 
-        private GameServerHost m_Host;
-
         public HeroTabsHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

@@ -65,7 +65,7 @@ namespace GameServer
         }
     }
 
-    public class MainScreenHandlers
+    public class MainScreenHandlers : Handlers
     {
         // RoleService sub-commands
         private const byte ROLE_CHANGE_TITLE = 15;
@@ -77,21 +77,9 @@ namespace GameServer
         public const int EXCHANGE_NO_CODE = 1;
         public const int EXCHANGE_USED = 2;
 
-        private GameServerHost m_Host;
-
         public MainScreenHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

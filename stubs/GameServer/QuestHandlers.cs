@@ -8,7 +8,7 @@ using System.Globalization;
 
 namespace GameServer
 {
-    public class QuestHandlers
+    public class QuestHandlers : Handlers
     {
         // MailService sub-commands
         private const byte MAIL_QUEST_AWARD = 3;
@@ -67,21 +67,9 @@ namespace GameServer
         private const int QUEST_AWARD_REFUSED = 1;
         private const int QUEST_AWARD_DONE = 2;
 
-        private GameServerHost m_Host;
-
         public QuestHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         /// <summary>

@@ -133,7 +133,7 @@ namespace GameServer
         }
     }
 
-    public class SocialHandlers
+    public class SocialHandlers : Handlers
     {
         // MailService sub-commands
         private const byte MAIL_GET_MAILS = 1;
@@ -175,26 +175,14 @@ namespace GameServer
         /// <summary>The Lan_Mail_Client / Mail_Common row of the daily PVP rank reward mail.</summary>
         public const int PVP_REWARD_MAIL = 2;
 
-        private GameServerHost m_Host;
-
         public SocialHandlers(GameServerHost host)
+            : base(host)
         {
-            m_Host = host;
-        }
-
-        private PlayerState Player
-        {
-            get { return m_Host.Player; }
         }
 
         private SocialState Social
         {
             get { return m_Host.Player.m_Social; }
-        }
-
-        private ServerConfig Config
-        {
-            get { return m_Host.Config; }
         }
 
         public void Register()

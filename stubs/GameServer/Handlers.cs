@@ -1,0 +1,24 @@
+// Stand-in for the game server: what every group of its answers shares, the host they register with and the
+// one player's state and the cfg.sqr tables they read.
+namespace GameServer
+{
+    public abstract class Handlers
+    {
+        protected GameServerHost m_Host;
+
+        protected Handlers(GameServerHost host)
+        {
+            m_Host = host;
+        }
+
+        protected PlayerState Player
+        {
+            get { return m_Host.Player; }
+        }
+
+        protected ServerConfig Config
+        {
+            get { return m_Host.Config; }
+        }
+    }
+}
