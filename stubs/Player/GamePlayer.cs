@@ -4,6 +4,7 @@
 //                     PATH#N picks the N-th (from 1, in screen order) of the objects that match, for list items
 //   type PATH TEXT    TEXT typed into the InputField at PATH
 //   wait SECONDS      frames for that much game time
+//   hold SECONDS      the middle mouse button held down for that much game time, then let go (Input.GetMouseButton(2))
 //   screen            every active object's path, with its Text, InputField and Toggle contents
 //   quit              Application.Quit: the game's OnApplicationQuit, then everything is destroyed
 // Usable from a test in the same process: new GamePlayer().Start(); player.Command("screen").
@@ -164,13 +165,24 @@ namespace Player
                     }
                     Wait(s);
                     return "";
+                case "hold":
+                    float h;
+                    if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out h))
+                    {
+                        return "hold: give a number of seconds\n";
+                    }
+                    Input.SetMouseButton(2, true);
+                    Wait(h);
+                    Input.SetMouseButton(2, false);
+                    RunFrames(1);
+                    return "";
                 case "screen":
                     return Screen();
                 case "quit":
                     Quit();
                     return "";
             }
-            return "unknown command: " + verb + " (tap PATH, type PATH TEXT, wait SECONDS, screen, quit)\n";
+            return "unknown command: " + verb + " (tap PATH, type PATH TEXT, wait SECONDS, hold SECONDS, screen, quit)\n";
         }
 
         public void Quit()

@@ -23,6 +23,13 @@ namespace GameLogic.TestTools
             get { return m_bIsShowTestTool; }
         }
         #endregion
+
+        void Awake()
+        {
+            // The tools layer is made once, in LoginScene (SCR_GameMain.CreateLoginUI), and kept for every later scene.
+            DontDestroyOnLoad(gameObject);
+        }
+
         // Use this for initialization
         void Start()
         {
