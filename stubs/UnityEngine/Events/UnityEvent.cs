@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T...>, UnityAction delegates):
-// runtime listeners, and on UnityEvent the inspector's persistent calls (made by a prefab line
-// "OBJECT Comp.event -> PATH Comp.Method [ARGPATH]", copied with the object); Invoke runs the
-// persistent calls first, then the runtime listeners in the order added.
+// runtime listeners, and on UnityEvent and UnityEvent<T0> the inspector's persistent calls (made by a
+// prefab line "OBJECT Comp.event -> PATH Comp.Method [ARGPATH]", copied with the object; the argument
+// object, or its component of the method's parameter type); Invoke runs the persistent calls first,
+// then the runtime listeners in the order added.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -89,7 +90,12 @@ namespace UnityEngine.Events
                     ParameterInfo[] ps = m.GetParameters();
                     if (m.Name == call.m_MethodName && ps.Length <= 1)
                     {
-                        m.Invoke(call.m_Target, ps.Length == 0 ? new object[0] : new object[] { call.m_Argument });
+                        object argument = call.m_Argument;
+                        if (ps.Length == 1 && argument is GameObject && typeof(Component).IsAssignableFrom(ps[0].ParameterType))
+                        {
+                            argument = ((GameObject)argument).GetComponent(ps[0].ParameterType);
+                        }
+                        m.Invoke(call.m_Target, ps.Length == 0 ? new object[0] : new object[] { argument });
                         break;
                     }
                 }
@@ -132,6 +138,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate d in GetCalls())
             {
                 ((UnityAction<T0>)d)(arg0);

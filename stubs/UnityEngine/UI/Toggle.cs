@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         [NonSerialized]
         private ToggleGroup m_Group;
 
-        [NonSerialized]
+        [SerializeField]
         private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         [SerializeField]
