@@ -48,7 +48,7 @@ namespace Game.Tests
             try
             {
                 string[] screens = Run(server, string.Empty, "hold 4\nscreen\n" + Split + "tap GM(Clone)\nwait 1\nscreen\n" + Split
-                    + Send("role Coin 9999", "additem 800001 5", "additems 300001 2", "addhero 1004", "addhero 1001", "delhero 1003",
+                    + Send("role Coin 9999", "additem 800001 5", "additem 800009 5", "additems 300001 2", "addhero 1004", "addhero 1001", "delhero 1003",
                         "addtitle 2", "fettercoin 50", "passall", "passelite", "mail", "checkreset", "check", "skipguide 0", "hello")
                     + "tap m_CloseBtn\nwait 1\nscreen\n" + Split
                     + "tap GacErrorBtn\nwait 1\nscreen\n" + Split + "tap LogToggle\nwait 1\nscreen\n" + Split
@@ -69,6 +69,8 @@ namespace Game.Tests
                 Assert.Equal(9999, p.GetInt("Coin"));
                 Assert.Equal(15, p.GetItem(800001).m_iCount);
                 Assert.Equal(12, p.GetItem(300001).m_iCount);
+                // an id of no item table is refused
+                Assert.Null(p.GetItem(800009));
                 // 1004 joins, 1001 is owned already (refused), 1003 leaves
                 Assert.NotNull(p.GetHero(1004));
                 Assert.Single(p.m_Heroes, h => h.m_iId == 1001);
