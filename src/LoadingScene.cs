@@ -236,6 +236,14 @@ public class LoadingScene : MonoBehaviour
             }
             _async = null;
             m_fProgress = 1.1f;
+            // the login panel hidden for the prologue comes back with its music, and the SDK sign-in
+            // that its start left out while the prologue was to play
+            LoginPanel.GetInst().gameObject.SetActive(true);
+            AudioHelper.GetInst().ChangeMusic(7, 0f, null, 1f, 0f, 1f);
+            if (ApplicationEntry.eplatform != EPlatform.Xiaomi)
+            {
+                SCR_SDKToAndroid.GetInst().OnLogin();
+            }
             SCR_MainInterfaceShade.f_instance.IsShowShade(false, 1f);
         }
         else if (SceneBase.m_bBattleShow)
