@@ -26,7 +26,11 @@ namespace Game.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "ClientData.xml"), save);
+            // no save at all: a first start
+            if (save != null)
+            {
+                File.WriteAllText(Path.Combine(folder, "ClientData.xml"), save);
+            }
             return folder;
         }
 

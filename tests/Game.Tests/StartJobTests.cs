@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using GameServer;
 using Player;
 using Xunit;
@@ -41,6 +42,54 @@ namespace Game.Tests
             finally
             {
                 player.Quit();
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AFirstStartPlaysThePrologueThenLogsInWithOneTapAndASecondStartSkipsIt()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            try
+            {
+                // no save: pass 9999 fights by itself; a screen every two seconds until it is over
+                string save = PlayerRun.NewSaveFolder(null);
+                StringBuilder input = new StringBuilder("wait 4\n");
+                for (int i = 0; i < 25; i++)
+                {
+                    input.Append("screen\nwait 2\n");
+                }
+                string screens = PlayerRun.Run(null, save, input + "screen\ntap m_LoginBtn\nwait 6\nscreen\nquit\n");
+                string first = screens.Substring(0, screens.IndexOf("\nAudioPool", StringComparison.Ordinal));
+
+                // its lineup (City_Common 9999: 1001, 1002, 1003) against its first wave (1004), with no speed,
+                // auto or system button; the ambush of BattleShowSpawnHero_Client (1005) comes when the wave is down
+                Assert.Contains("MainController/HeroPool/1001001", first);
+                Assert.Contains("MainController/HeroPool/1003001", first);
+                Assert.Contains("MainController/HeroPool/1004001", first);
+                Assert.DoesNotContain("HeroPool/1005", first);
+                Assert.DoesNotContain("BattleSpeedBtn", first);
+                Assert.DoesNotContain("AutoButton", first);
+                Assert.DoesNotContain("SystemButton", first);
+                Assert.DoesNotContain("PRE_LoginPanel", first);
+                Assert.Contains("MainController/HeroPool/1005001", screens);
+                Assert.Contains("PRE_Boss_EnterFX(Clone)", screens);
+
+                // its end: the login screen with the server list, BattleShow=False saved, and one tap logs in
+                string login = screens.Substring(screens.LastIndexOf("MainController", StringComparison.Ordinal));
+                Assert.Contains("PRE_LoginPanel(Clone)/m_CurServerItem/m_NameTxt \"Server 1\"", login);
+                Assert.Contains("<sMsg sMsg=\"False\" />", File.ReadAllText(Path.Combine(save, "ClientData.xml")));
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", login);
+                Assert.Single(server.GetRequestLog(), r => r.StartsWith("2/25 "));
+
+                // a second start on that save goes straight to the login screen
+                string again = PlayerRun.Run(null, save, "wait 5\nscreen\nquit\n");
+                Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", again);
+                Assert.DoesNotContain("MainController", again);
+            }
+            finally
+            {
                 server.Stop();
             }
         }
