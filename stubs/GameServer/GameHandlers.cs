@@ -73,6 +73,7 @@ namespace GameServer
             new HeroHandlers(m_Host).Register();
             new EconomyHandlers(m_Host).Register();
             new MainScreenHandlers(m_Host).Register();
+            new PvpHandlers(m_Host).Register();
         }
 
         /// <summary>
