@@ -31,6 +31,7 @@ namespace GameServer
     {
         public List<string> m_Ladder = new List<string>();
         public List<string> m_Enemies = new List<string>();
+        public int m_iEnemyOffset;
         public string m_sFighting;
         public List<PvpRecord> m_Records = new List<PvpRecord>();
         public Dictionary<int, Dictionary<int, int>> m_Defences = new Dictionary<int, Dictionary<int, int>>();
@@ -66,8 +67,6 @@ namespace GameServer
 
         // the opponents are drawn from the ranks this far above the player's
         private const int ENEMY_RANGE = 10;
-
-        private static Random s_Random = new Random();
 
         public PvpHandlers(GameServerHost host)
             : base(host)
@@ -193,19 +192,23 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The opponents drawn anew: three of the entrants ranked at most ENEMY_RANGE above the player (all of
-        /// them when fewer), best rank first.
+        /// The opponents on show: three of the entrants ranked at most ENEMY_RANGE above the player, the nearest
+        /// three first; each refresh moves on to the next three of them, round again after the last.
         /// </summary>
-        private void DrawEnemies()
+        private void DrawEnemies(bool next)
         {
             int rank = Pvp.m_Ladder.IndexOf("ME");
             List<string> above = Pvp.m_Ladder.GetRange(Math.Max(0, rank - ENEMY_RANGE), Math.Min(rank, ENEMY_RANGE));
+            above.Reverse();
+            Pvp.m_iEnemyOffset = next && above.Count > 0 ? (Pvp.m_iEnemyOffset + 3) % above.Count : 0;
             Pvp.m_Enemies.Clear();
-            while (above.Count > 0 && Pvp.m_Enemies.Count < 3)
+            for (int i = 0; i < above.Count && i < 3; i++)
             {
-                int pick = s_Random.Next(above.Count);
-                Pvp.m_Enemies.Add(above[pick]);
-                above.RemoveAt(pick);
+                string key = above[(Pvp.m_iEnemyOffset + i) % above.Count];
+                if (!Pvp.m_Enemies.Contains(key))
+                {
+                    Pvp.m_Enemies.Add(key);
+                }
             }
             Pvp.m_Enemies.Sort((a, b) => Pvp.m_Ladder.IndexOf(a).CompareTo(Pvp.m_Ladder.IndexOf(b)));
         }
@@ -260,6 +263,7 @@ namespace GameServer
                     HeroState h = new HeroState();
                     h.m_iId = hero.Key;
                     h.m_iLevel = hero.Value;
+                    h.m_Skills[1] = 1;              // the main skill, at its first level
                     heroes.Add(h);
                 }
             }
@@ -284,7 +288,7 @@ namespace GameServer
                 Records.WriteIntList(b, defence);
                 if (Pvp.m_Enemies.Count == 0)
                 {
-                    DrawEnemies();
+                    DrawEnemies(false);
                 }
                 WriteEnemies(b);
             }
@@ -316,11 +320,11 @@ namespace GameServer
             return One(b);
         }
 
-        /// <summary>REFRESH_ENEMY "I": three opponents drawn anew. PVP/3.</summary>
+        /// <summary>REFRESH_ENEMY "I": the next three opponents. PVP/3.</summary>
         private List<ByteBuffer> OnRefreshEnemy(Request req)
         {
             EnsureLadder();
-            DrawEnemies();
+            DrawEnemies(true);
             ByteBuffer b = Reply(PVP_REFRESH_ENEMY);
             b.writeBoolean(true);
             WriteEnemies(b);
