@@ -74,6 +74,7 @@ namespace GameServer
             new EconomyHandlers(m_Host).Register();
             new MainScreenHandlers(m_Host).Register();
             new GmHandlers(m_Host).Register();
+            new PvpHandlers(m_Host).Register();
         }
 
         /// <summary>
