@@ -3,7 +3,8 @@ using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
-/// Capital selection item. The zone id is the index times 1000, e.g. index 3 gives zone 3000.
+/// Capital selection item. The zone id is the index times 1000, e.g. index 3 gives zone 3000; its
+/// State_Common row is the zone's first chapter, the zone id plus 1 (3001).
 /// </summary>
 public class CapitalItem : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class CapitalItem : MonoBehaviour
         m_ZoneID = nIndex * 1000;
 
         CapitalInfo curCapitalInfo = ZoneData.GetCapitalInfo(m_ZoneID);
-        m_AreaInfoCfg = ConfigData.GetValue("State_Common", m_ZoneID.ToString());
+        m_AreaInfoCfg = ConfigData.GetValue("State_Common", (m_ZoneID + 1).ToString());
 
         m_CapitalName.text = m_AreaInfoCfg.GetValue("ChaperName");
         // A capital without server info gets masked and has clicking turned off.

@@ -56,7 +56,7 @@ public class CapitalPanel : MonoBehaviour
         // Battle type 2 is set before the pass panel opens, so the battle that follows is run as a
         // capital battle.
         SceneInit.m_iBattleType = 2;
-        PassBattlePanel.GetInst().ShowInfo(m_iZoneId, SceneInit.m_SourceType);
+        PassBattlePanel.GetInst().ShowInfo(m_iZoneId, SceneInit.m_SourceType, null, false);
         PlayerMoneyInfo.f_instance.IsShow(true);
     }
     public void RefreshFun()

@@ -216,7 +216,7 @@ public class CapitalWarPanel : MonoBehaviour
         CSUISkipMgr.f_instance.BeginSaveUIState();
         gameObject.SetActive(false);
         CSUISkipMgr.f_instance.RecordClosedUI(gameObject);
-        PassBattlePanel.GetInst().ShowInfo(m_iZoneId, SceneInit.m_SourceType);
+        PassBattlePanel.GetInst().ShowInfo(m_iZoneId, SceneInit.m_SourceType, null, false);
     }
 
     public void RefreshFun()

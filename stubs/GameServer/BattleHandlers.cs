@@ -1,6 +1,7 @@
-// Stand-in for the game server's main-line battle handlers (BATTLE_CMD): each answer is computed
-// from the request and the one player's state, with costs and limits from City_Common /
-// EliteBattle_Common, and written in the read order of the client's BattleService.
+// Stand-in for the game server's battle handlers (BATTLE_CMD): the main line, the capital war and the
+// gold stage. Each answer is computed from the request and the one player's state, with costs and
+// limits from City_Common / EliteBattle_Common / OutputGame_Common / CountryGame_Common, and written
+// in the read order of the client's BattleService.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +16,11 @@ namespace GameServer
         private const byte BATTLE_CHAPER_STRENGTH = 0x03;
         private const byte BATTLE_CHAPER_COUNT = 0x04;
         private const byte BATTLE_PASS_AWARD = 0x05;
+        private const byte ZHAN_CHANG_PAN_DUAN = 0x0C;
+
+        // battle types (the client's ZoneType): the capital war and the gold stage
+        private const int ZONE_CAPITAL = 2;
+        private const int ZONE_WAR = 3;
 
         // TeamSupport: the answers to a battle start
         private const int TEAM_SUCCESS = 0;
@@ -30,6 +36,7 @@ namespace GameServer
             Client2ServerList c2s = Client2ServerList.GetInst();
             m_Host.Register(c2s.C2S_BATTLE_BEGIN, OnBattleBegin);
             m_Host.Register(c2s.C2S_BATTLE_RESULT, OnBattleResult);
+            m_Host.Register(c2s.C2S_ZHAN_CHANG_PAN_DUAN, OnZhanChangPanDuan);
         }
 
         private static ByteBuffer Reply(byte sub)
@@ -45,10 +52,20 @@ namespace GameServer
             return new List<ByteBuffer> { b };
         }
 
-        /// <summary>The stage table of a battle type: 0 main line, 1 elite.</summary>
+        /// <summary>The stage table of a battle type: 0 main line, 1 elite, 2 capital war, 3 gold stage.</summary>
         private static string PassTable(int type)
         {
-            return type == 1 ? "EliteBattle_Common" : "City_Common";
+            switch (type)
+            {
+                case 1:
+                    return "EliteBattle_Common";
+                case ZONE_CAPITAL:
+                    return "OutputGame_Common";
+                case ZONE_WAR:
+                    return "CountryGame_Common";
+                default:
+                    return "City_Common";
+            }
         }
 
         private ChapterState GetChapter(int type, int pass)
@@ -76,13 +93,23 @@ namespace GameServer
             int pass = req.GetInt(2);
             int type = req.GetInt(3);
             string id = pass.ToString(CultureInfo.InvariantCulture);
-            ChapterState chapter = GetChapter(type, pass);
             int cost = StrengthCost(type, pass);
-            int limit = Config.GetInt(PassTable(type), id, "LimitCount", -1);
-            if (chapter == null || chapter.m_iZone != zone || Player.GetInt("Strength") < cost
-                || (limit >= 0 && chapter.m_iLimit >= limit))
+            if (type == ZONE_CAPITAL || type == ZONE_WAR)
             {
-                return new List<ByteBuffer>();
+                if (AttemptsLeft(type, zone, pass) <= 0 || Player.GetInt("Strength") < cost)
+                {
+                    return new List<ByteBuffer>();
+                }
+            }
+            else
+            {
+                ChapterState chapter = GetChapter(type, pass);
+                int limit = Config.GetInt(PassTable(type), id, "LimitCount", -1);
+                if (chapter == null || chapter.m_iZone != zone || Player.GetInt("Strength") < cost
+                    || (limit >= 0 && chapter.m_iLimit >= limit))
+                {
+                    return new List<ByteBuffer>();
+                }
             }
             ByteBuffer b = Reply(BATTLE_CHAPER_STRENGTH);
             if (Player.m_Heroes.Count == 0)
@@ -114,6 +141,10 @@ namespace GameServer
             int pass = req.GetInt(2);
             int stars = Math.Max(1, Math.Min(3, req.GetInt(3)));
             int type = req.GetInt(4);
+            if (type == ZONE_CAPITAL || type == ZONE_WAR)
+            {
+                return OutputResult(zone, pass, stars, type);
+            }
             ChapterState chapter = GetChapter(type, pass);
             ByteBuffer b = Reply(BATTLE_RESULT);
             if (chapter == null || Player.GetString("BattlePass") != type + ":" + pass)
@@ -159,6 +190,17 @@ namespace GameServer
                 b.writeInt(c.m_iZone);
                 b.writeInt(c.m_iChapter);
             }
+            WriteResultTail(b, new List<int[]>());
+            return One(b);
+        }
+
+        /// <summary>
+        /// What follows the stages in BATTLE/1: won items, heroes and capitals (none), quests and
+        /// activity points (unchanged), zones, the gold stage maps changed, titles, notices, the mail
+        /// red point, the zone side-games, the pvp red point and the activity states.
+        /// </summary>
+        private void WriteResultTail(ByteBuffer b, List<int[]> zoneWars)
+        {
             b.writeInt(0);                                  // items won
             b.writeInt(0);                                  // heroes won
             b.writeInt(0);                                  // heroes changed
@@ -166,7 +208,7 @@ namespace GameServer
             b.writeInt(0);                                  // quests changed
             b.writeInt(0);                                  // activity points changed
             b.writeInt(0);                                  // zones
-            b.writeInt(0);                                  // zone wars
+            Records.WriteZoneWars(b, zoneWars);             // zone wars
             b.writeInt(0);                                  // titles
             b.writeInt(0);                                  // notices
             b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
@@ -176,6 +218,133 @@ namespace GameServer
             b.writeBoolean(false);                          // pvp red point
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // activity main action counts
+        }
+
+        /// <summary>
+        /// The capital's output pass (zone, pass) the player holds: zone, pass, star, passed.
+        /// </summary>
+        private int[] GetCapital(int zone, int pass)
+        {
+            return Player.m_Capitals.Find(c => c[0] == zone && c[1] == pass);
+        }
+
+        /// <summary>
+        /// The gold stage map the player has open: map, star, attempts today; a map whose PrePassId
+        /// the player has won opens with no star.
+        /// </summary>
+        private int[] GetZoneWar(int map, bool open)
+        {
+            int[] war = Player.m_ZoneWars.Find(m => m[0] == map);
+            if (war == null && open)
+            {
+                int pre = Config.GetInt("CountryGame_Common", map.ToString(CultureInfo.InvariantCulture), "PrePassId", -1);
+                if (Player.m_ZoneWars.Exists(m => m[0] == pre && m[1] > 0))
+                {
+                    war = new int[] { map, 0, 0 };
+                    Player.m_ZoneWars.Add(war);
+                }
+            }
+            return war;
+        }
+
+        /// <summary>
+        /// The VIP level whose VIPLevel_Common row limits the day's attempts: level 0 where the
+        /// server keeps no VIP (VipLevel.GetVIPLevelLimit).
+        /// </summary>
+        private int VipRow()
+        {
+            return Player.GetBool("VipServer") ? Player.GetInt("Vip") : 0;
+        }
+
+        /// <summary>
+        /// The attempts left today at a capital war pass (InitValues_Common CAPITAL_COUNT, shared by
+        /// every capital) or a gold stage map (VIPLevel_Common PowerBattleCount, each map), 0 where the
+        /// player doesn't hold the pass or the map.
+        /// </summary>
+        private int AttemptsLeft(int type, int zone, int pass)
+        {
+            if (type == ZONE_CAPITAL)
+            {
+                if (GetCapital(zone, pass) == null)
+                {
+                    return 0;
+                }
+                return Config.GetInt("InitValues_Common", "CAPITAL_COUNT", "Value") - Player.GetInt("CapitalCount");
+            }
+            int[] war = GetZoneWar(pass, true);
+            if (war == null)
+            {
+                return 0;
+            }
+            return Config.GetInt("VIPLevel_Common", VipRow().ToString(CultureInfo.InvariantCulture), "PowerBattleCount") - war[2];
+        }
+
+        /// <summary>
+        /// BATTLE_RESULT of a capital war (2) or gold stage (3) battle, only for the one begun last:
+        /// the pass keeps its best stars and counts an attempt (a capital's pass is then passed, so
+        /// it can be swept); the role gets ExpGain. BATTLE/1 with the day's attempts used and the
+        /// stars in place of the stages, and the gold stage map changed in the zone wars.
+        /// </summary>
+        private List<ByteBuffer> OutputResult(int zone, int pass, int stars, int type)
+        {
+            ByteBuffer b = Reply(BATTLE_RESULT);
+            if (Player.GetString("BattlePass") != type + ":" + pass)
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            Player.Set("BattlePass", string.Empty);
+            List<int[]> zoneWars = new List<int[]>();
+            int used;
+            int star;
+            if (type == ZONE_CAPITAL)
+            {
+                int[] capital = GetCapital(zone, pass);
+                capital[2] = Math.Max(capital[2], stars);
+                capital[3] = 1;
+                Player.Add("CapitalCount", 1);
+                used = Player.GetInt("CapitalCount");
+                star = capital[2];
+            }
+            else
+            {
+                int[] war = GetZoneWar(pass, true);
+                war[1] = Math.Max(war[1], stars);
+                war[2]++;
+                Player.Add("ZoneWarCount", 1);
+                used = Player.GetInt("ZoneWarCount");
+                star = war[1];
+                zoneWars.Add(war);
+            }
+            Player.Add("Exp", Config.GetInt(PassTable(type), pass.ToString(CultureInfo.InvariantCulture), "ExpGain"));
+
+            b.writeBoolean(true);
+            b.writeInt(type);
+            Records.WriteRoleUpdate(b, Player);
+            b.writeInt(used);                               // the day's attempts used
+            b.writeInt(star);
+            WriteResultTail(b, zoneWars);
+            return One(b);
+        }
+
+        /// <summary>
+        /// ZHAN_CHANG_PAN_DUAN "II" (roleId, stage type): BATTLE/12, whether the gold stage of that
+        /// type (CountryGame_Common PassType) has a map open to the player.
+        /// </summary>
+        private List<ByteBuffer> OnZhanChangPanDuan(Request req)
+        {
+            string type = req.GetInt(1).ToString(CultureInfo.InvariantCulture);
+            bool open = false;
+            foreach (KeyValuePair<string, ConfigRow> row in Config.GetTable("CountryGame_Common").m_Data)
+            {
+                int map;
+                if (row.Value.GetValue("PassType") == type && int.TryParse(row.Key, out map) && GetZoneWar(map, false) != null)
+                {
+                    open = true;
+                }
+            }
+            ByteBuffer b = Reply(ZHAN_CHANG_PAN_DUAN);
+            b.writeBoolean(open);
             return One(b);
         }
     }

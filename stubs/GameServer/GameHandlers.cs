@@ -220,7 +220,11 @@ namespace GameServer
             {
                 Records.WriteHero(b, hero, Config);
             }
-            b.writeInt(0);                                  // used counts per resource type
+            b.writeInt(2);                                  // used counts per resource type
+            b.writeInt(101);                                // ResType.CapitalBattle: capital war attempts
+            b.writeInt(p.GetInt("CapitalCount"));
+            b.writeInt(100);                                // ResType.EliteBattle: the gold stage's attempts
+            b.writeInt(p.GetInt("ZoneWarCount"));
             b.writeInt(0);                                  // diamond / coin left counts
             b.writeInt(0);                                  // soldiers (batman)
             b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first
@@ -233,10 +237,10 @@ namespace GameServer
             Records.WriteIntList(b, p.m_Titles);
             Records.WriteChapters(b, p, 1);
             b.writeInt(0);                                  // new chapters (elite)
-            b.writeInt(0);                                  // capitals
+            Records.WriteCapitals(b, p);                    // capitals
             Records.WriteQuests(b, p);
             b.writeBoolean(p.m_Mails.Exists(m => !m.m_bRead));
-            b.writeInt(0);                                  // zone wars
+            Records.WriteZoneWars(b, p.m_ZoneWars);         // zone wars (the gold stage)
             b.writeInt(0);                                  // notices
             b.writeInt(0);                                  // eight figure: no opponent
             b.writeInt(0);                                  // zone stars (normal)

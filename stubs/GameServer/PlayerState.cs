@@ -79,6 +79,8 @@ namespace GameServer
         public List<int[]> m_Guides = new List<int[]>();        // type (1 step, 2 guide, 3 unlock), value
         public List<string> m_Records = new List<string>();     // RECORDLOG points, "roleId,pointId"
         public Dictionary<int, int> m_Contacts = new Dictionary<int, int>();    // hero contact id, level
+        public List<int[]> m_Capitals = new List<int[]>();      // capital zone, output pass, star, passed (0/1)
+        public List<int[]> m_ZoneWars = new List<int[]>();      // gold stage map, star, attempts today
         public SocialState m_Social = new SocialState();        // other players, legions, chat (SocialHandlers.cs)
         public MainScreenState m_MainScreen = new MainScreenState();    // gift codes, notices (MainScreenHandlers.cs)
 
@@ -161,6 +163,12 @@ namespace GameServer
                         break;
                     case "Guide":
                         state.m_Guides.Add(new int[] { Int(cells, 1), Int(cells, 2) });
+                        break;
+                    case "Capital":
+                        state.m_Capitals.Add(new int[] { Int(cells, 1), Int(cells, 2), Int(cells, 3), Int(cells, 4) });
+                        break;
+                    case "ZoneWar":
+                        state.m_ZoneWars.Add(new int[] { Int(cells, 1), Int(cells, 2), Int(cells, 3) });
                         break;
                     case "Other":
                     case "Legion":

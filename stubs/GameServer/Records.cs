@@ -251,5 +251,47 @@ namespace GameServer
                 b.writeInt(kv.Value);
             }
         }
+
+        /// <summary>
+        /// ResetCapitalData: the capitals held, n x (zone, n x (output pass, star, passed)).
+        /// </summary>
+        public static void WriteCapitals(ByteBuffer b, PlayerState p)
+        {
+            List<int> zones = new List<int>();
+            foreach (int[] c in p.m_Capitals)
+            {
+                if (!zones.Contains(c[0]))
+                {
+                    zones.Add(c[0]);
+                }
+            }
+            b.writeInt(zones.Count);
+            foreach (int zone in zones)
+            {
+                List<int[]> sources = p.m_Capitals.FindAll(c => c[0] == zone);
+                b.writeInt(zone);
+                b.writeInt(sources.Count);
+                foreach (int[] c in sources)
+                {
+                    b.writeInt(c[1]);
+                    b.writeInt(c[2]);
+                    b.writeInt(c[3]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The gold stage's maps: n x (map, star, attempts today).
+        /// </summary>
+        public static void WriteZoneWars(ByteBuffer b, List<int[]> maps)
+        {
+            b.writeInt(maps.Count);
+            foreach (int[] m in maps)
+            {
+                b.writeInt(m[0]);
+                b.writeInt(m[1]);
+                b.writeInt(m[2]);
+            }
+        }
     }
 }
