@@ -36,6 +36,7 @@ namespace GameServer
             Client2ServerList c2s = Client2ServerList.GetInst();
             m_Host.Register(c2s.C2S_BATTLE_BEGIN, OnBattleBegin);
             m_Host.Register(c2s.C2S_BATTLE_RESULT, OnBattleResult);
+            m_Host.Register(c2s.C2S_BATTLE_SWEEP, OnBattleSweep);
             m_Host.Register(c2s.C2S_ZHAN_CHANG_PAN_DUAN, OnZhanChangPanDuan);
         }
 
@@ -324,6 +325,72 @@ namespace GameServer
             b.writeInt(used);                               // the day's attempts used
             b.writeInt(star);
             WriteResultTail(b, zoneWars);
+            return One(b);
+        }
+
+        /// <summary>
+        /// BATTLE_SWEEP "IIIII" (roleId, zone, pass, count, type) of a capital war pass (2) or a
+        /// gold stage map (3): the pass must have been won, with attempts, sweep tickets
+        /// (InitValues_Common WIPE_TICKET) and stamina for each run. Each run takes a ticket, the
+        /// stamina and an attempt and gives ExpGain. BATTLE/2 in BattleService's order, the runs
+        /// without items; a sweep that can't be made answers false.
+        /// </summary>
+        private List<ByteBuffer> OnBattleSweep(Request req)
+        {
+            int zone = req.GetInt(1);
+            int pass = req.GetInt(2);
+            int count = req.GetInt(3);
+            int type = req.GetInt(4);
+            ByteBuffer b = Reply(BATTLE_SWEEPRESULT);
+            if (type != ZONE_CAPITAL && type != ZONE_WAR)
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            string id = pass.ToString(CultureInfo.InvariantCulture);
+            int cost = StrengthCost(type, pass);
+            ItemState ticket = Player.GetItem(Config.GetInt("InitValues_Common", "WIPE_TICKET", "Value"));
+            bool won = type == ZONE_CAPITAL ? GetCapital(zone, pass) != null && Player.m_Capitals.Exists(c => c[0] == zone && c[3] == 1)
+                : GetZoneWar(pass, false) != null && GetZoneWar(pass, false)[1] > 0;
+            if (count <= 0 || !won || AttemptsLeft(type, zone, pass) < count || ticket == null || ticket.m_iCount < count
+                || Player.GetInt("Strength") < count * cost)
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            ticket.m_iCount -= count;
+            Player.Add("Strength", -count * cost);
+            if (type == ZONE_CAPITAL)
+            {
+                Player.Add("CapitalCount", count);
+            }
+            else
+            {
+                GetZoneWar(pass, false)[2] += count;
+                Player.Add("ZoneWarCount", count);
+            }
+            int exp = Config.GetInt(PassTable(type), id, "ExpGain");
+            Player.Add("Exp", count * exp);
+
+            b.writeBoolean(true);
+            b.writeInt(type);
+            Records.WriteRoleUpdate(b, Player);
+            b.writeInt(0);                                  // stages changed
+            b.writeInt(count);                              // runs
+            for (int i = 0; i < count; i++)
+            {
+                b.writeInt(0);                              // coin
+                b.writeInt(exp);                            // exp
+                b.writeInt(0);                              // food
+                b.writeInt(0);                              // no items
+            }
+            b.writeInt(0);                                  // no extra items
+            b.writeInt(0);                                  // quests changed
+            b.writeInt(0);                                  // activity points changed
+            b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
+            b.writeBoolean(false);                          // pvp red point
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // activity main action counts
             return One(b);
         }
 
