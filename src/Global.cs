@@ -25,7 +25,7 @@ public static class Global
     /// </summary>
     public enum Enum_Battle_Type
     {
-        Pass = 0,
+        Pass = 3,           // 战场副本 (BattleNewPanel): the gold stage's battles
     }
 
     /// <summary>

@@ -73,6 +73,7 @@ public class MainBattleNewPanel : MonoBehaviour
             return;
         }
         type = m_iAskType;
+        SceneInit.m_iBattleType = 3;
         Assets.Code.UI.Common.CSUISkipMgr.f_instance.BeginSaveUIState();
         BattleNewPanel.GetInst().ShowInfo(type);
     }
