@@ -73,6 +73,7 @@ namespace GameServer
             new HeroHandlers(m_Host).Register();
             new EconomyHandlers(m_Host).Register();
             new MainScreenHandlers(m_Host).Register();
+            new SideGameHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -241,9 +242,10 @@ namespace GameServer
             b.writeInt(0);                                  // eight figure: no opponent
             b.writeInt(0);                                  // zone stars (normal)
             b.writeInt(0);                                  // zone stars (elite)
-            b.writeInt(0);                                  // YanFa
-            b.writeInt(0);                                  // ZhiLi
-            b.writeInt(0);                                  // ZhengShou
+            SideGameHandlers sideGames = new SideGameHandlers(m_Host);
+            sideGames.WriteYanFa(b);                        // zone side-games: research, trade, levy
+            sideGames.WriteZhiLi(b);
+            sideGames.WriteZhengShou(b);
             b.writeInt(-1);                                 // tower: none
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts

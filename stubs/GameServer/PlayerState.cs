@@ -81,6 +81,7 @@ namespace GameServer
         public Dictionary<int, int> m_Contacts = new Dictionary<int, int>();    // hero contact id, level
         public SocialState m_Social = new SocialState();        // other players, legions, chat (SocialHandlers.cs)
         public MainScreenState m_MainScreen = new MainScreenState();    // gift codes, notices (MainScreenHandlers.cs)
+        public SideGameState m_SideGames = new SideGameState();         // zone side-games (SideGameHandlers.cs)
 
         public static PlayerState Load(string path)
         {
@@ -171,6 +172,11 @@ namespace GameServer
                     case "ExchangeCode":
                     case "Notice":
                         state.m_MainScreen.Read(key, cells);
+                        break;
+                    case "YanFa":
+                    case "ZhiLi":
+                    case "ZhengShou":
+                        state.m_SideGames.Read(key, cells);
                         break;
                     default:
                         state.m_Values[key] = Str(cells, 1);

@@ -162,11 +162,14 @@ namespace GameServer
             b.writeInt(h.m_iExp);
             b.writeInt(attack);
             b.writeInt(hp);
-            // defence, force, resourcefulness, ruleWorld, polity, charm
-            for (int i = 0; i < 6; i++)
+            // defence, force, resourcefulness, ruleWorld; polity from Hero_Common (the trade's
+            // income sums it); charm
+            for (int i = 0; i < 4; i++)
             {
                 b.writeInt(0);
             }
+            b.writeInt(cfg.GetInt("Hero_Common", id, "Polity"));
+            b.writeInt(0);
             b.writeInt(cfg.GetInt("Hero_Common", id, "HitRatio"));
             b.writeInt(cfg.GetInt("Hero_Common", id, "ResumeHp"));
             // the ten add* values
