@@ -170,9 +170,7 @@ namespace GameServer
             b.writeInt(0);                                  // titles
             b.writeInt(0);                                  // notices
             b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
-            b.writeInt(0);                                  // YanFa
-            b.writeInt(0);                                  // ZhiLi
-            b.writeInt(0);                                  // ZhengShou
+            new SideGameHandlers(m_Host).WriteOpened(b, firstWin && type == 0 ? pass : 0);   // the side-games a main-line stage opens
             b.writeBoolean(false);                          // pvp red point
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // activity main action counts

@@ -170,8 +170,13 @@ namespace GameServer
         /// <summary>YanFaPanel.AddData: n x (zone, open time, state).</summary>
         public void WriteYanFa(ByteBuffer b)
         {
-            b.writeInt(Games.m_YanFa.Count);
-            foreach (YanFaState y in Games.m_YanFa)
+            WriteYanFa(b, Games.m_YanFa);
+        }
+
+        private static void WriteYanFa(ByteBuffer b, List<YanFaState> list)
+        {
+            b.writeInt(list.Count);
+            foreach (YanFaState y in list)
             {
                 b.writeInt(y.m_iZone);
                 b.writeUTF(Time(y.m_Opened));
@@ -182,8 +187,13 @@ namespace GameServer
         /// <summary>ZhiLiPanel.AddData: n x (zone, three slot heroes, slots open).</summary>
         public void WriteZhiLi(ByteBuffer b)
         {
-            b.writeInt(Games.m_ZhiLi.Count);
-            foreach (ZhiLiState z in Games.m_ZhiLi)
+            WriteZhiLi(b, Games.m_ZhiLi);
+        }
+
+        private static void WriteZhiLi(ByteBuffer b, List<ZhiLiState> list)
+        {
+            b.writeInt(list.Count);
+            foreach (ZhiLiState z in list)
             {
                 b.writeInt(z.m_iZone);
                 foreach (int hero in z.m_Heroes)
@@ -197,11 +207,85 @@ namespace GameServer
         /// <summary>ZhengShouPanel.AddData: n x (zone, refreshes, paid refreshes, levies, cooldown end, n x (award, grade)).</summary>
         public void WriteZhengShou(ByteBuffer b)
         {
-            b.writeInt(Games.m_ZhengShou.Count);
-            foreach (ZhengShouState z in Games.m_ZhengShou)
+            WriteZhengShou(b, Games.m_ZhengShou);
+        }
+
+        private void WriteZhengShou(ByteBuffer b, List<ZhengShouState> list)
+        {
+            b.writeInt(list.Count);
+            foreach (ZhengShouState z in list)
             {
                 WriteZhengShouZone(b, z);
             }
+        }
+
+        /// <summary>
+        /// BATTLE_RESULT's three add-lists: the research, trade and levy that a first win of the
+        /// stage named by their zone's BattleID (MingShi_Common, ShangYe_Common, MinXin_Common)
+        /// opens; pass 0 opens none.
+        /// </summary>
+        public void WriteOpened(ByteBuffer b, int pass)
+        {
+            DateTime now = DateTime.Now;
+            List<YanFaState> yanFa = new List<YanFaState>();
+            foreach (int zone in ZonesOpenedBy("MingShi_Common", pass))
+            {
+                if (!Games.m_YanFa.Exists(s => s.m_iZone == zone))
+                {
+                    YanFaState y = new YanFaState();
+                    y.m_iZone = zone;
+                    y.m_Opened = now;
+                    yanFa.Add(y);
+                }
+            }
+            List<ZhiLiState> zhiLi = new List<ZhiLiState>();
+            foreach (int zone in ZonesOpenedBy("ShangYe_Common", pass))
+            {
+                if (!Games.m_ZhiLi.Exists(s => s.m_iZone == zone))
+                {
+                    ZhiLiState z = new ZhiLiState();
+                    z.m_iZone = zone;
+                    z.m_Since = now;
+                    zhiLi.Add(z);
+                }
+            }
+            List<ZhengShouState> zhengShou = new List<ZhengShouState>();
+            foreach (int zone in ZonesOpenedBy("MinXin_Common", pass))
+            {
+                if (!Games.m_ZhengShou.Exists(s => s.m_iZone == zone))
+                {
+                    ZhengShouState z = new ZhengShouState();
+                    z.m_iZone = zone;
+                    z.m_CdEnd = now;
+                    zhengShou.Add(z);
+                }
+            }
+            Games.m_YanFa.AddRange(yanFa);
+            Games.m_ZhiLi.AddRange(zhiLi);
+            Games.m_ZhengShou.AddRange(zhengShou);
+            WriteYanFa(b, yanFa);
+            WriteZhiLi(b, zhiLi);
+            WriteZhengShou(b, zhengShou);
+        }
+
+        /// <summary>The zones of a side-game table whose BattleID is the stage.</summary>
+        private List<int> ZonesOpenedBy(string table, int pass)
+        {
+            List<int> zones = new List<int>();
+            ConfigTable t = Config.GetTable(table);
+            if (t == null || pass <= 0)
+            {
+                return zones;
+            }
+            foreach (KeyValuePair<string, ConfigRow> row in t.m_Data)
+            {
+                int zone;
+                if (row.Value.GetValue("BattleID") == pass.ToString(CultureInfo.InvariantCulture) && int.TryParse(row.Key, out zone))
+                {
+                    zones.Add(zone);
+                }
+            }
+            return zones;
         }
 
         private void WriteZhengShouZone(ByteBuffer b, ZhengShouState z)
