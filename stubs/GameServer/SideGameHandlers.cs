@@ -34,6 +34,7 @@ namespace GameServer
         public int m_iRefresh;
         public int m_iBuy;
         public int m_iUsed;
+        public DateTime m_UsedDay = DateTime.Today;         // the day the levies were counted on (reset at midnight, as the client's ResetUsedCount)
         public DateTime m_CdEnd;
         public int m_iDealt;        // cards dealt so far from the zone's Award pool
         public List<int[]> m_Cards = new List<int[]>();     // award id, grade
@@ -290,6 +291,7 @@ namespace GameServer
 
         private void WriteZhengShouZone(ByteBuffer b, ZhengShouState z)
         {
+            NewDay(z);
             Deal(z);
             b.writeInt(z.m_iZone);
             b.writeInt(z.m_iRefresh);
@@ -507,6 +509,16 @@ namespace GameServer
             return pool;
         }
 
+        /// <summary>A new day counts the levies from 0 again.</summary>
+        private static void NewDay(ZhengShouState z)
+        {
+            if (z.m_UsedDay != DateTime.Today)
+            {
+                z.m_UsedDay = DateTime.Today;
+                z.m_iUsed = 0;
+            }
+        }
+
         /// <summary>The next card of the pool, in turn.</summary>
         private int[] NextCard(ZhengShouState z, List<int[]> pool)
         {
@@ -591,6 +603,10 @@ namespace GameServer
             string id = zone.ToString(CultureInfo.InvariantCulture);
             int max = Config.GetInt("MinXin_Common", id, "AcceptCount")
                 + Config.GetInt("VIPLevel_Common", Player.GetInt("Vip").ToString(CultureInfo.InvariantCulture), "PeopleCount");
+            if (z != null)
+            {
+                NewDay(z);
+            }
             int index = z == null ? -1 : z.m_Cards.FindIndex(c => c[0] == award);
             if (index < 0 || z.m_iUsed >= max)
             {
