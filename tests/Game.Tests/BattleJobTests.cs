@@ -70,7 +70,7 @@ namespace Game.Tests
         }
 
         // one cell of cfg.sqr in the copy, and the version file's md5 of it
-        internal static void SetCell(string assets, string table, string key, string column, string value)
+        private static void SetCell(string assets, string table, string key, string column, string value)
         {
             string cfg = Path.Combine(assets, "StreamingAssets", "cfg.sqr");
             string[] lines = File.ReadAllText(cfg, Encoding.UTF8).Split('\n');

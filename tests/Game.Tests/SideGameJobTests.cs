@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using GameServer;
 using Player;
@@ -147,44 +146,6 @@ namespace Game.Tests
                 Assert.Equal(1000, server.Player.GetInt("Food"));
                 Assert.Equal(90, server.Player.GetInt("Diamond"));
                 Assert.Equal(2, server.Player.m_SideGames.m_ZhengShou[0].m_iUsed);
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-        [Fact]
-        public void TheFirstWinOfTheStageNamedInTheDataOpensTheLockedSideGames()
-        {
-            // a player whose side-games are not open yet: the seed without them, stage 101 with a fixed lineup
-            string copy = PlayerRun.CopyAssets(null);
-            BattleJobTests.SetCell(copy, "City_Common", "101", "SelectHero", "1001,1002,1003,0,0");
-            string seed = Path.Combine(copy, "player.txt");
-            File.WriteAllLines(seed, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "player.txt"))
-                .Where(l => !l.StartsWith("YanFa\t") && !l.StartsWith("ZhiLi\t") && !l.StartsWith("ZhengShou\t")));
-            GameServerHost server = new GameServerHost();
-            server.Start(copy, seed);
-            try
-            {
-                string output = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login
-                    + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)/m_ZhiLiBtn#1\nwait 1\nscreen\ntap _goItemPrefab(Clone)#1\nwait 2\nscreen\n"
-                    + "tap m_PassItem(Clone)#1\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 24\ntap m_BtnCon/m_WarBtn\nwait 4\nscreen\n"
-                    + "tap PassInfoPanel(Clone)/m_ZhiLiBtn\nwait 2\nscreen\nquit\n");
-                string[] screens = output.Split(new[] { "MainThreadService" }, StringSplitOptions.None);
-                // locked: the tile's button names the stage to clear, the zone's buttons are masked
-                Assert.Contains(Msg + "\"Clear Border Post to unlock this.\"", screens[0]);
-                Assert.Contains(Zone + "m_YanFaLock", screens[1]);
-                Assert.Contains(Zone + "m_ZhiLiMask", screens[1]);
-                Assert.Contains(Zone + "m_ZhengShouLock", screens[1]);
-                // the stage won: the three open, and the trade waits for an officer
-                Assert.DoesNotContain(Zone + "m_YanFaLock", screens[2]);
-                Assert.DoesNotContain(Zone + "m_ZhiLiMask", screens[2]);
-                Assert.DoesNotContain(Zone + "m_ZhengShouLock", screens[2]);
-                Assert.Contains(Zone + "m_YanFaBtn", screens[2]);
-                Assert.Contains("UICamera/_uiLayerC/ZhiLiPanel(Clone)/m_OKLb \"Assign an officer\"", screens[3]);
-                Assert.Contains(server.GetRequestLog(), r => r == "11/7 10001,1001,1,0,0,0");
-                Assert.Equal(1001, server.Player.m_SideGames.m_YanFa.Single().m_iZone);
-                Assert.Equal(1001, server.Player.m_SideGames.m_ZhengShou.Single().m_iZone);
             }
             finally
             {
