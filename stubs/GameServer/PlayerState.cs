@@ -84,6 +84,7 @@ namespace GameServer
         public SocialState m_Social = new SocialState();        // other players, legions, chat (SocialHandlers.cs)
         public MainScreenState m_MainScreen = new MainScreenState();    // gift codes, notices (MainScreenHandlers.cs)
         public PvpState m_Pvp = new PvpState();                 // the arena (PvpHandlers.cs)
+        public SideGameState m_SideGames = new SideGameState();         // zone side-games (SideGameHandlers.cs)
 
         public static PlayerState Load(string path)
         {
@@ -183,6 +184,11 @@ namespace GameServer
                         break;
                     case "PvpDefence":
                         state.m_Pvp.Read(cells);
+                        break;
+                    case "YanFa":
+                    case "ZhiLi":
+                    case "ZhengShou":
+                        state.m_SideGames.Read(key, cells);
                         break;
                     default:
                         state.m_Values[key] = Str(cells, 1);
