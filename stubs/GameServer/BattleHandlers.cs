@@ -191,16 +191,17 @@ namespace GameServer
                 b.writeInt(c.m_iZone);
                 b.writeInt(c.m_iChapter);
             }
-            WriteResultTail(b, new List<int[]>());
+            WriteResultTail(b, new List<int[]>(), firstWin && type == 0 ? pass : 0);
             return One(b);
         }
 
         /// <summary>
         /// What follows the stages in BATTLE/1: won items, heroes and capitals (none), quests and
         /// activity points (unchanged), zones, the gold stage maps changed, titles, notices, the mail
-        /// red point, the zone side-games, the pvp red point and the activity states.
+        /// red point, the zone side-games (those a first main-line win of openedBy opens), the pvp red point and the
+        /// activity states.
         /// </summary>
-        private void WriteResultTail(ByteBuffer b, List<int[]> zoneWars)
+        private void WriteResultTail(ByteBuffer b, List<int[]> zoneWars, int openedBy)
         {
             b.writeInt(0);                                  // items won
             b.writeInt(0);                                  // heroes won
@@ -213,7 +214,7 @@ namespace GameServer
             b.writeInt(0);                                  // titles
             b.writeInt(0);                                  // notices
             b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
-            new SideGameHandlers(m_Host).WriteOpened(b, firstWin && type == 0 ? pass : 0);   // the side-games a main-line stage opens
+            new SideGameHandlers(m_Host).WriteOpened(b, openedBy);    // the side-games a main-line stage opens
             b.writeBoolean(false);                          // pvp red point
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // activity main action counts
@@ -322,7 +323,7 @@ namespace GameServer
             Records.WriteRoleUpdate(b, Player);
             b.writeInt(used);                               // the day's attempts used
             b.writeInt(star);
-            WriteResultTail(b, zoneWars);
+            WriteResultTail(b, zoneWars, 0);
             return One(b);
         }
 
