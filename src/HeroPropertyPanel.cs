@@ -388,7 +388,6 @@ public class HeroPropertyPanel : MonoBehaviour
 
     public void RefreshRedPoint()
     {
-        isCanOneKeyUp = false;
         isCanUse = false;
         heroInfo = HeroBasicPanel.ClickedOne.info;
         if (ExpBar == null)

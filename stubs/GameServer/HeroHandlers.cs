@@ -1,5 +1,5 @@
 // Stand-in for the game server's handlers of the hero list and the hero's own growth: composing a
-// hero from its shards (HeroBasicPanel), feeding EXP manuals (HeroPropertyPanel), star-up with
+// hero from its shards (HeroBasicPanel), feeding EXP manuals and the one-key level-up (HeroPropertyPanel), star-up with
 // merits (HeroAchievePanel), skill level-up (HeroSkillPanel) and the hero sync (HeroAchievePanel
 // after a refused star-up). Each answer is computed from the request, the player's state and the
 // cfg.sqr tables the client reads (Hero_Common, HeroLevel_Common, PlayerLevel_Common,
@@ -16,6 +16,7 @@ namespace GameServer
         private const byte HERO_UP_STAR = 3;
         private const byte HERO_UP_SKILL_LV = 5;
         private const byte HERO_UP_EXP_SINGEL = 9;
+        private const byte HERO_UP_LEVEL = 10;
         private const byte HERO_COMPOSE_HERO = 11;
         private const byte HERO_SYNC_HERO_INFO = 12;
 
@@ -29,6 +30,7 @@ namespace GameServer
             Client2ServerList c2s = Client2ServerList.GetInst();
             m_Host.Register(c2s.C2S_HERO_COMPOSE, OnCompose);
             m_Host.Register(c2s.C2S_HERO_UP_EXP, OnUpExp);
+            m_Host.Register(c2s.C2S_HERO_UP_LEVEL, OnUpLevel);
             m_Host.Register(c2s.C2S_HERO_UP_STAR, OnUpStar);
             m_Host.Register(c2s.C2S_HERO_UP_SKILL, OnUpSkill);
             m_Host.Register(c2s.C2S_HERO_INFO, OnHeroInfo);
@@ -160,6 +162,61 @@ namespace GameServer
             }
             ByteBuffer b = Reply(HERO_UP_EXP_SINGEL, true);
             Records.WriteHero(b, hero, Config);
+            WriteNoProgress(b, true);
+            return One(b);
+        }
+
+        /// <summary>
+        /// HERO UP_LEVEL "II" (roleId, heroId): the one-key level-up (HeroPropertyPanel.OnClick) feeds the
+        /// EXP manuals of InitValues_Common HERO_UP_EXP, in that order, one at a time, until the hero gains
+        /// a level. Refused at the player's HeroLvLimit or without a manual. Reply: true, the hero, the
+        /// manuals taken (type, id, -count each), quests, activities, activity states, counts.
+        /// </summary>
+        private List<ByteBuffer> OnUpLevel(Request req)
+        {
+            HeroState hero = Player.GetHero(req.GetInt(1));
+            int limit = HeroLevelLimit();
+            if (hero == null || hero.m_iLevel >= limit)
+            {
+                return One(Reply(HERO_UP_LEVEL, false));
+            }
+            int level = hero.m_iLevel;
+            Dictionary<int, int> used = new Dictionary<int, int>();
+            string ids = (Config.GetValue("InitValues_Common", "HERO_UP_EXP", "Value") ?? string.Empty).Trim('[', ']');
+            foreach (string cell in ids.Split(','))
+            {
+                int itemId;
+                int.TryParse(cell.Trim(), out itemId);
+                int itemExp = Config.GetInt("ExpItem_Common", Str(itemId), "Exp");
+                while (hero.m_iLevel == level && itemExp > 0 && Count(itemId) > 0)
+                {
+                    Take(itemId, 1);
+                    used[itemId] = (used.ContainsKey(itemId) ? used[itemId] : 0) + 1;
+                    hero.m_iExp += itemExp;
+                    while (hero.m_iLevel < limit && LevelExp(hero.m_iLevel) > 0 && hero.m_iExp >= LevelExp(hero.m_iLevel))
+                    {
+                        hero.m_iExp -= LevelExp(hero.m_iLevel);
+                        hero.m_iLevel++;
+                    }
+                }
+            }
+            if (used.Count == 0)
+            {
+                return One(Reply(HERO_UP_LEVEL, false));
+            }
+            if (hero.m_iLevel >= limit && hero.m_iExp > LevelExp(hero.m_iLevel))
+            {
+                hero.m_iExp = LevelExp(hero.m_iLevel);
+            }
+            ByteBuffer b = Reply(HERO_UP_LEVEL, true);
+            Records.WriteHero(b, hero, Config);
+            b.writeInt(used.Count);
+            foreach (KeyValuePair<int, int> pair in used)
+            {
+                b.writeInt(Records.ItemType(pair.Key));
+                b.writeInt(pair.Key);
+                b.writeInt(-pair.Value);
+            }
             WriteNoProgress(b, true);
             return One(b);
         }

@@ -74,7 +74,7 @@ namespace Game.Tests
                     "tap postItems_0\nwait 2\ntap NeedItems_0\nwait 1\nscreen\ntap postItems_0\nwait 2\ntap activeBtn\nwait 2\nscreen\n"
                     + "tap postPanel/UpBtn\nwait 2\nscreen\ntap Types_3\nwait 1\nscreen\n");
                 // where to get the slot's material: its GovPostItem_Common.Acquire, pass 103
-                Assert.Contains(Hero + "PRE_HeroListPanel(Clone)/m_goCharacterEquipTran/CharacterEquip(Clone)/AcquirePanel/acquireItem/Name \"Stage • Old Fort\"", screen);
+                Assert.Contains(Hero + "PRE_HeroListPanel(Clone)/m_goCharacterEquipTran/CharacterEquip(Clone)/AcquirePanel/_goContent/acquireItem/Name \"Stage • Old Fort\"", screen);
                 int level = screen.IndexOf("m_MsgTxt \"The hero's level is too low for this slot.\"", StringComparison.Ordinal);
                 int closed = screen.IndexOf("m_MsgTxt \"Open every equip slot first.\"", StringComparison.Ordinal);
                 int tactics = screen.IndexOf("m_MsgTxt \"Tactics open at rank 5.\"", StringComparison.Ordinal);
