@@ -219,5 +219,70 @@ namespace Game.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void WhereToGetListsTheShardSourcesAndAStageSourceOpensIt()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // Ma Qiao (1005, the first unowned hero) has 5 of his 30 shards; PieceItem_Common 600105 names stage 101
+                // and the shop
+                string acquire = "MainHeroListScene/heroScene/UILayer/HeroStaticPanel(Clone)/BasicAcquirePanel/";
+                string screen = Run(server, p => { },
+                    "tap m_goHeroPerfab(Clone)/Mask#1\nwait 1\ntap Types_2\nwait 1\ntap RightHeroItem/NotGetClick\nwait 2\nscreen\n"
+                    + "tap BasicAcquirePanel/List/_goItemParent/_goItemPrefab(Clone)#1\nwait 3\nscreen\n");
+                int stage = screen.IndexOf("_goItemPrefab(Clone)/Name \"Stage • Border Post\"", StringComparison.Ordinal);
+                int shop = screen.IndexOf("_goItemPrefab(Clone)/Name \"Shop\"", StringComparison.Ordinal);
+                Assert.True(stage > 0 && shop > stage, screen);
+                Assert.Contains(acquire + "bagItem/nameLb \"Ma Qiao Shard\"", screen);
+                Assert.Contains(acquire + "bagItem/num \"Owned: 5\"", screen);
+                // the stage's chapter (zone 1001) opens
+                Assert.Contains("UICamera/_uiLayerB/PassInfoPanel(Clone)/m_ChapterNameTxt \"Chapter 1\"", screen);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void OneKeyLevelUpFeedsManualsUntilTheHeroGainsALevel()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // 1001 at level 5, 120/500: four Small manuals (100 each) make 520, level 6 at 20/600
+                string screen = Run(server, p => { }, "tap OneKeyBtn\nwait 3\nscreen\n");
+                Assert.Contains(server.GetRequestLog(), r => r == "4/10 10001,1001");
+                Assert.Contains(Detail + "LevelVal \"6\"", screen);
+                Assert.Contains(Detail + "ExpVal \"20/600\"", screen);
+                Assert.Equal(6, server.Player.GetHero(1001).m_iLevel);
+                Assert.Equal(6, server.Player.GetItem(300001).m_iCount);
+                Assert.Equal(3, server.Player.GetItem(300002).m_iCount);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void OneKeyLevelUpIsRefusedAtThePlayersHeroLevelCap()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // level 20 is the cap at player level 2: the client asks nothing and says so
+                string screen = Run(server, p => p.GetHero(1001).m_iLevel = 20, "tap OneKeyBtn\nwait 2\nscreen\n");
+                Assert.Contains(MsgBox + "\"This hero has reached the level limit.\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("4/10 "));
+                Assert.Equal(10, server.Player.GetItem(300001).m_iCount);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }

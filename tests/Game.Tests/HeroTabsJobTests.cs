@@ -179,5 +179,61 @@ namespace Game.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void ContactLevelsUpWithTheSeedsCoinThenRefuses()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the seed's 200 contact coin pays level 1 (100); level 2 asks 150
+                string screen = Run(server, p => { }, "tap Types_4\nwait 2\ntap RightPart/UpBtn\nwait 3\ntap RightPart/UpBtn\nwait 2\nscreen\n");
+                Assert.Contains("m_MsgTxt \"Not enough contact coin.\"", screen);
+                Assert.Single(server.GetRequestLog(), r => r.StartsWith("4/13 "));
+                Assert.Equal(1, server.Player.m_Contacts[1]);
+                Assert.Equal(100, server.Player.GetInt("FetterCoin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TacticsOnTheSeedsRankFiveHeroAreWornStarredUpAndRemoved()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // Wei Tong (1002, rank 5) is the list's third hero; Plus lists the bonus of ranks 5 to 16, the card is
+                // worn, a card chosen in Select is given up for its star, then it is taken off
+                string second = Hero + "PRE_HeroListPanel2nd(Clone)/_goTacticsParent/";
+                string slot = "PRE_TacticsPanel(Clone)/_uguiList/_goItemParent/_goItemPrefab(Clone)/_goIcon#1\nwait 2\n";
+                string screen = Run(server, p => { },
+                    "tap m_goHeroPerfab(Clone)#3\nwait 2\ntap Types_3\nwait 2\ntap m_TipsBtn\nwait 1\nscreen\ntap m_MaskImg\nwait 1\n"
+                    + "tap " + slot + "tap m_InsOrUnInsBtn\nwait 3\ntap " + slot + "tap _goRisingStar\nwait 2\ntap _goFillinBg_0\nwait 2\n"
+                    + "tap PRE_TacticsSelect(Clone)/_uguiList/_goItemParent/_goItemPrefab(Clone)#1\nwait 1\nscreen\n"
+                    + "tap PRE_TacticsSelect(Clone)/_goFillin\nwait 1\ntap PRE_TacticsRisingStar(Clone)/UpBtn\nwait 3\n"
+                    + "tap " + slot + "screen\ntap m_InsOrUnInsBtn\nwait 3\n");
+                Assert.Contains(second + "TacticsPlusPanel(Clone)/m_TitleTxt \"Tactics bonus by rank\"", screen);
+                Assert.Contains(second + "TacticsPlusPanel(Clone)/m_DesList/_goItemParent/_goItemPrefab(Clone) \"Rank 5:  Tactics bonus 150%\"", screen);
+                Assert.Contains(second + "TacticsPlusPanel(Clone)/m_DesList/_goItemParent/_goItemPrefab(Clone) \"Rank 16:  Tactics bonus 260%\"", screen);
+                Assert.Contains(second + "PRE_TacticsSelect(Clone)/_uguiList/_goItemParent/_goItemPrefab(Clone)/Name \"Feint\"", screen);
+                Assert.Contains(Bag + "m_InsOrUnInsBtnTxt \"Remove\"", screen);
+                string[] log = server.GetRequestLog().ToArray();
+                int worn = Array.IndexOf(log, "4/6 10001,1002,1,700101000");
+                int star = Array.IndexOf(log, "7/5 10001,700101000,700102000");
+                int off = Array.FindIndex(log, r => r.StartsWith("4/7 10001,1002,1"));
+                Assert.True(worn >= 0 && star > worn && off > star, string.Join("\n", log));
+                Assert.Equal(1, server.Player.GetItem(700101000).m_iStar);
+                Assert.Equal(0, server.Player.GetItem(700101000).m_iHero);
+                Assert.Null(server.Player.GetItem(700102000));
+                Assert.False(server.Player.GetHero(1002).m_Tactics.ContainsKey(1));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
