@@ -52,7 +52,9 @@ namespace Player
                         ". MainSceneLoader._uiLayerB : RectTransform",
                         // layer A is found by name (QuestRemindPanel: GameObject.Find("UILayerA"))
                         "UILayerA : RectTransform",
-                        ". MainSceneLoader._uiLayerA -> UILayerA",
+                        // the main screen's own layer is the object of MainScenePanel (HeroBasicPanel and QuestLink
+                        // read its MainScenePanel; the screens that cover it hide it), a root of its own below
+                        ". MainSceneLoader._uiLayerA -> /MainScenePanel",
                     },
                     new[] { "SCR_AsyncLoadUIMgr", ". : SCR_AsyncLoadUIMgr" },
                     // the tutorial's text bubbles over the main screen (Guide hides itself until a guide shows;
@@ -199,18 +201,75 @@ namespace Player
                 roots = s_battle;
             }
             List<GameObject> result = new List<GameObject>();
+            List<KeyValuePair<GameObject, string>> links = new List<KeyValuePair<GameObject, string>>();
             foreach (string[] root in roots)
             {
-                string[] lines = new string[root.Length - 1];
-                Array.Copy(root, 1, lines, 0, lines.Length);
-                GameObject go = EngineLoop.BuildObject(root[0], lines);
+                // "OBJECT Comp.field -> /ROOT" points at another root of the scene: left empty while the root is
+                // built, set once every root is there
+                List<string> lines = new List<string>();
+                List<string> rootLinks = new List<string>();
+                for (int i = 1; i < root.Length; i++)
+                {
+                    int arrow = root[i].IndexOf(" -> /", StringComparison.Ordinal);
+                    if (arrow > 0)
+                    {
+                        rootLinks.Add(root[i]);
+                        lines.Add(root[i].Substring(0, arrow) + " = none");
+                    }
+                    else
+                    {
+                        lines.Add(root[i]);
+                    }
+                }
+                GameObject go = EngineLoop.BuildObject(root[0], lines.ToArray());
                 if (go.name == "ApplicationEntry")
                 {
                     GiveSettings(go, settingsPath);
                 }
                 result.Add(go);
+                foreach (string link in rootLinks)
+                {
+                    links.Add(new KeyValuePair<GameObject, string>(go, link));
+                }
+            }
+            foreach (KeyValuePair<GameObject, string> link in links)
+            {
+                Link(link.Key, link.Value, result);
             }
             return result;
+        }
+
+        // "OBJECT Comp.field -> /ROOT": the field of the component on OBJECT ("." the root itself) gets the root
+        // object named ROOT (its GameObject, Transform or component of the field's type)
+        private static void Link(GameObject root, string line, List<GameObject> roots)
+        {
+            int arrow = line.IndexOf(" -> /", StringComparison.Ordinal);
+            string[] left = line.Substring(0, arrow).Split(' ');
+            string targetName = line.Substring(arrow + 5).Trim();
+            int dot = left[1].IndexOf('.');
+            GameObject owner = left[0] == "." ? root : root.transform.Find(left[0]).gameObject;
+            Component comp = owner.GetComponent(left[1].Substring(0, dot));
+            FieldInfo field = comp.GetType().GetField(left[1].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            GameObject target = roots.Find(go => go.name == targetName);
+            if (field == null || target == null)
+            {
+                Debug.LogWarning("Player: no link " + line);
+                return;
+            }
+            object value;
+            if (field.FieldType == typeof(GameObject))
+            {
+                value = target;
+            }
+            else if (typeof(Transform).IsAssignableFrom(field.FieldType) && target.GetComponent(field.FieldType) == null)
+            {
+                value = target.transform;
+            }
+            else
+            {
+                value = target.GetComponent(field.FieldType);
+            }
+            field.SetValue(comp, value);
         }
 
         // the TextAssets the scene gives ApplicationEntry, read from src/Assets/Settings/<field>.txt

@@ -284,5 +284,28 @@ namespace Game.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void ClosingTheHeroScreenReturnsToTheMainScreen()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the hero screen covers the main screen's layer (MainSceneLoader._uiLayerA); its close button brings
+                // it back, puts the hero models away, and the hero button opens the screen again
+                string[] screens = ("\n" + Run(server, p => { }, "screen\ntap msgPanel/CloseBtn\nwait 3\nscreen\ntap _goHeroListBtn\nwait 3\nscreen\n"))
+                    .Split("\nUICamera\n");
+                Assert.DoesNotContain("MainScenePanel/_playerName", screens[1]);
+                Assert.Contains("MainHeroListScene/ShowHuman/1001(Clone)", screens[1]);
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[2]);
+                Assert.DoesNotContain("MainHeroListScene/ShowHuman/1001(Clone)", screens[2]);
+                Assert.Contains(Panel + "m_bgTit \"Zhao Lin\"", screens[3]);
+                Assert.DoesNotContain("MainScenePanel/_playerName", screens[3]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
