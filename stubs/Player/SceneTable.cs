@@ -1,6 +1,7 @@
 // Stand-in for the game's scene files (not in the tree): the one short table of what each scene named in the
 // code has at its root. Each root object is written in the prefab format of the engine stand-in
 // (stubs/UnityEngine/Core/PrefabLoader.cs); the serialized fields not written here are filled the plain way.
+// A scene file's reference to another root object is written "OBJECT Comp.field -> /ROOT" (set once all roots are built).
 // A name not in the table is a battle scene (Scene_Common's SceneName column names them).
 using System;
 using System.Collections.Generic;
