@@ -45,6 +45,38 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ServerListOpensAndClosesAndTheLoginGoesToThePickedServer()
+        {
+            string copy = PlayerRun.CopyAssets(null);
+            string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
+            string[] first = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
+            int port = int.Parse(first[4]) + 1;
+            File.AppendAllText(ipPath, "2,0,1,127.0.0.1," + port + ",Server 2,2\n");
+            GameServerHost server = new GameServerHost();
+            server.Start(copy);
+            try
+            {
+                string item = "m_wListServerName/_goItemParent/_goItemPrefab(Clone)";
+                string[] screens = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), "wait 5\ntap m_ServerBtn\nwait 1\nscreen\ntap --\n"
+                    + "tap m_ServerBtn\nwait 1\nscreen\ntap --\ntap m_CurServerItem\nwait 1\ntap " + item + "#2\nwait 1\nscreen\ntap --\n"
+                    + "tap m_LoginBtn\nwait 6\nscreen\nquit\n").Split(new[] { "tap: no active object --" }, StringSplitOptions.None);
+                Assert.Equal(4, screens.Length);
+                Assert.Contains("m_ServerSelect/" + item + "/m_NameTxt \"Server 2\"", screens[0]);
+                Assert.DoesNotContain("m_ServerSelect", screens[1]);
+                // the picked server is current, the list closed
+                Assert.Contains("m_CurServerItem/m_NameTxt \"Server 2\"", screens[2]);
+                Assert.DoesNotContain("m_ServerSelect", screens[2]);
+                // the login names server 2 (ip.txt field 6) and reaches the main screen
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("2/25 ") && r.Split(',')[2] == "2");
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[3]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         [Theory]
         [InlineData("3", false, "This server is under maintenance.")]
         [InlineData("2", false, "This server is full and takes no new players.")]
