@@ -157,15 +157,14 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                // notice 8 starts in the future: not pushed
-                string[] screens = Run(server, "Notice\t7\t1\tSystem\t\t\t0\tffffff\tServer maintenance at 23:00.\n"
-                    + "Notice\t8\t1\tSystem\t2099-01-01 00:00:00\t\t0\tffffff\tNew year event.\n",
+                // the seed's notice 1; notice 8 starts in the future: not pushed
+                string[] screens = Run(server, "Notice\t8\t1\tSystem\t2099-01-01 00:00:00\t\t0\tffffff\tNew year event.\n",
                     "screen\n" + Split + "wait 12\nscreen\n");
                 Assert.Contains("UICamera/_uiLayerD/MessageSend(Clone)/m_Content \"Server maintenance at 23:00.\"", screens[0]);
                 // once it has scrolled by: the chat line keeps it, and the server hears it was played
                 Assert.DoesNotContain("MessageSend(Clone)/m_Content", screens[1]);
                 Assert.Contains("MainScenePanel/_textChat \"[System] Server maintenance at 23:00.\"", screens[1]);
-                Assert.Contains(server.GetRequestLog(), r => r == "6/17 10001,7");
+                Assert.Contains(server.GetRequestLog(), r => r == "6/17 10001,1");
                 NoticeState notice = server.Player.m_MainScreen.m_Notices[0];
                 Assert.True(notice.m_bSent && notice.m_bPlayed);
                 Assert.False(server.Player.m_MainScreen.m_Notices[1].m_bSent);
