@@ -306,6 +306,7 @@ public class SelectLogoBtn : MonoBehaviour
 
             if (m_iBtnIndex == 1001)
             {
+                OpenHeroList();
                 HeroListPanel.GetInst().panelType = HeroListPanel.PanelType.Collection;
             }
             else if (m_iBtnIndex == 1002) //羁绊

@@ -89,7 +89,11 @@ namespace Player
                         ". SelectLogoBtn.BtnCons[3] : Image, Button",
                         // three buttons; m_BtnName[0] is the officer's title (SelectFunction_Client.Text entry 0)
                         ". SelectLogoBtn.m_BtnName[4] : Text",
-                        ". SelectLogoBtn.m_RedSignCon[3] : Image",
+                        // each red marker sits on its button, hidden with it
+                        "BtnCons_0/m_RedSign : Image",
+                        "BtnCons_1/m_RedSign : Image",
+                        "BtnCons_2/m_RedSign : Image",
+                        ". SelectLogoBtn.m_RedSignCon -> BtnCons_0/m_RedSign|BtnCons_1/m_RedSign|BtnCons_2/m_RedSign",
                         ". SelectLogoBtn.TroopBg[3] : Image",
                         ". SelectLogoBtn.DiplomacyBg[3] : Image",
                     },

@@ -17,6 +17,7 @@
 //                                    field_(N-1), each carrying the element type and these components
 //   OBJECT Comp.field -> PATH        the field points at the object at PATH in this prefab ("." = the root):
 //                                    its component of the field's type, or the GameObject/Transform
+//   OBJECT Comp.field -> PATH|PATH   an array or List of references: the objects at these paths, in order
 //   OBJECT Comp.field = none         the reference field stays empty (the code sets it; not filled below)
 //   OBJECT Comp.event -> PATH Comp.Method [ARGPATH]
 //                                    a call made in the inspector on a UnityEvent field (Button.onClick): the
@@ -325,6 +326,22 @@ namespace UnityEngine
                 {
                     AddPersistentCall(root, f != null ? f.GetValue(comp) : p.GetValue(comp, null), right, source, line);
                     return;
+                }
+                else if (op == "->" && ElementType(ft) != null)
+                {
+                    string[] paths = right.Split('|');
+                    IList items = NewList(ft, paths.Length);
+                    for (int i = 0; i < paths.Length; i++)
+                    {
+                        GameObject target = ObjectAt(root, paths[i].Trim(), false);
+                        if (target == null)
+                        {
+                            Warn(source, line, "no object '" + paths[i] + "' in the prefab");
+                            return;
+                        }
+                        Set(items, ft, i, ReferenceTo(target, ElementType(ft)));
+                    }
+                    value = items;
                 }
                 else if (op == "->")
                 {
