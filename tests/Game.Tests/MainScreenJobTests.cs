@@ -62,6 +62,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OfficerMenusKeepTheirMarkersOnTheirButtonsAndCollectionOpensTheStarUpView()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string[] screens = Run(server, string.Empty, "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap m_HeroBtns_4\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap m_HeroBtns_0\nwait 1\ntap SelectLogoBtn/BtnCons_2\nwait 2\nscreen\n");
+                Assert.Equal(3, screens.Length);
+                // the quartermaster's mail button has its red marker (unread mail)
+                Assert.Contains("SelectLogoBtn/BtnCons_2/m_RedSign\n", screens[0]);
+                // the steward's third button ("Coming soon") is hidden, and its marker with it
+                Assert.Contains("SelectLogoBtn/m_BtnName_1 \"Sign in\"", screens[1]);
+                Assert.DoesNotContain("SelectLogoBtn/BtnCons_2", screens[1]);
+                Assert.DoesNotMatch(new Regex("^SelectLogoBtn/.*m_RedSign", RegexOptions.Multiline), screens[1]);
+                // the recruiter's Collection: the hero list on the star-up view of the first hero
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[2]);
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[2]);
+                Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void StewardsSignInOpensTheSignInViewAndSignsToday()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string day = "UICamera/_uiLayerB/ActivityPanel(Clone)/m_SignCon/m_UDailyList/_goItemParent/PRE_DailyItem(Clone)/";
+                string[] screens = Run(server, string.Empty, "tap m_HeroBtns_4\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 2\nscreen\n" + Split
+                    + "tap PRE_DailyItem(Clone)#1\nwait 2\nscreen\n");
+                Assert.Contains(day + "m_TitleTxt \"1\"", screens[0]);
+                Assert.DoesNotContain(day + "m_MaskSign\n", screens[0]);
+                Assert.Contains(day + "m_MaskSign\n", screens[1]);
+                Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
+                Assert.Equal(1, server.Player.GetInt("CheckTimes"));
+                Assert.True(server.Player.GetBool("CheckState"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void GiftCodeGivesItsRewardsOnceAndItsExpRaisesTheLevel()
         {
             GameServerHost server = new GameServerHost();
