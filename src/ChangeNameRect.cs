@@ -4,6 +4,11 @@ using UnityEngine.UI;
 
 public class ChangeNameRect : MonoBehaviour
 {
+    // family name, given name and courtesy name, as on the create-role screen
+    public InputField m_InputText;
+    public InputField m_InputText2;
+    public InputField m_InputText3;
+
     static ChangeNameRect m_Inst;
     int m_Cost;
 
@@ -63,10 +68,20 @@ public class ChangeNameRect : MonoBehaviour
 
     public void ResetInput()
     {
+        m_InputText.text = string.Empty;
+        m_InputText2.text = string.Empty;
+        m_InputText3.text = string.Empty;
     }
 
     public void OnConfirmBtn(GameObject go)
     {
+        // The limits are 2, 5 and 2 characters, as on the create-role screen.
+        if (CheckName(m_InputText.text, 2, 1) == false) return;
+        if (CheckName(m_InputText2.text, 5, 2) == false) return;
+        if (CheckName(m_InputText3.text, 2, 3) == false) return;
+        m_Xing = m_InputText.text;
+        m_Ming = m_InputText2.text;
+        m_Zi = m_InputText3.text;
 
         if (setNameType == 1)
         {

@@ -91,6 +91,7 @@ public class RoleInfoPanel : MonoBehaviour
 		EventTriggerListener.Get(m_SetBackBtn.gameObject).onClick = CloseChangePanel;
 		EventTriggerListener.Get(m_PanelMaskSp.gameObject).onClick = OnBackFun;
 
+		EventTriggerListener.Get(m_NameTxt.gameObject).onClick = OnChangeNameFun;
 		EventTriggerListener.Get(m_ChangeIconBtn.gameObject).onClick = OnChangeIconFun;
 		EventTriggerListener.Get(m_SettingBtn.gameObject).onClick = OnSettingFun;
 		EventTriggerListener.Get(m_ExchangeBtn.gameObject).onClick = OnExchangeFun;
@@ -440,13 +441,15 @@ public class RoleInfoPanel : MonoBehaviour
 
 	void ShowChangePanel(int nType)
     {
-		// The shared backdrop is always shown. Types 1, 2 and 6 show only the backdrop with no
+		// The shared backdrop is always shown. Types 2 and 6 show only the backdrop with no
 		// content.
 		m_ChangePanel.SetActive(true);
         switch (nType)
         {
             // 改名
-            case 1: break;
+            case 1:
+                ChangeNameRect.GetInst().Show();
+                break;
             case 2:
                 break;
             // 设置
@@ -577,6 +580,7 @@ public class RoleInfoPanel : MonoBehaviour
 		m_SelectIconCon.SetActive(false);
 		m_SettingCon.SetActive(false);
 		m_ExchangeCon.SetActive(false);
+		ChangeNameRect.GetInst().Close(null);
 		SwitchLanPanel.GetInst().ClosePanel();
 	}
 

@@ -744,6 +744,11 @@ public class RoleService : IService
                 RoleLvUpPanel.GetInst().ShowInfo(RoleData.m_iRoleOldLv);
                 HeroData.ChangeRedState();
                 BatmanData.ChangeRedState();
+                // an open profile shows the new level and its exp
+                if (RoleInfoPanel.GetInst() != null && RoleInfoPanel.GetInst().gameObject.activeSelf)
+                {
+                    RoleInfoPanel.GetInst().ShowInfo();
+                }
             }
         }
         PlayerMoneyInfo.f_instance.ChangePlayerMoney();

@@ -1,5 +1,5 @@
-// Stand-in for the game server's main-screen and player-info handlers: the player's title
-// (RoleService ROLE_CHANGE_TITLE), gift codes (RoleService EXCHANGE_CODE, with the level-up that
+// Stand-in for the game server's main-screen and player-info handlers: the player's name
+// (RoleService SETTING_NAME), the player's title (RoleService ROLE_CHANGE_TITLE), gift codes (RoleService EXCHANGE_CODE, with the level-up that
 // their experience brings) and the marquee notices (RoleService NOTICE), which ride along with the
 // replies to a signed-in player as the server's pushes. Each answer is computed from the request
 // and the player's state, written in the read order of the client's RoleService.
@@ -68,10 +68,15 @@ namespace GameServer
     public class MainScreenHandlers : Handlers
     {
         // RoleService sub-commands
+        private const byte SETTING_NAME = 6;
         private const byte ROLE_CHANGE_TITLE = 15;
         private const byte ROLE_EXCHANGE_CODE = 21;
         private const byte ROLE_NOTICE = 25;
         private const byte ROLE_NOTICERet = 26;
+
+        // SETTING_NAME error codes (RoleInfoPanel.ErrorNameFun: 3 static text 30146, others 30147)
+        public const int NAME_TAKEN = 3;
+        public const int NAME_NO_PAY = 4;
 
         // EXCHANGE_CODE error codes (RoleInfoPanel.HandleExchange: static texts 12003, 12004)
         public const int EXCHANGE_NO_CODE = 1;
@@ -85,6 +90,7 @@ namespace GameServer
         public void Register()
         {
             Client2ServerList c2s = Client2ServerList.GetInst();
+            m_Host.Register(c2s.C2S_PLAYER_SETTING_NAME, OnSettingName);
             m_Host.Register(c2s.C2S_PLAYER_SETTING_TITLE, OnSettingTitle);
             m_Host.Register(c2s.C2S_EXCHANGE_CODE, OnExchangeCode);
             m_Host.Register(c2s.C2S_GAME_NOTICE, OnGameNotice);
@@ -97,6 +103,58 @@ namespace GameServer
             b.writeByte(ModuleDataFirst.MODULE_GAME_ROLE);
             b.writeByte(sub);
             return b;
+        }
+
+        /// <summary>
+        /// SETTING_NAME "IsssI" (roleId, family name, name, courtesy name, pay: 1 the rename item
+        /// InitValues SETTING_NAME_ITEMID, 2 the SETTING_NAME diamonds): a name no other player has
+        /// becomes the player's. ROLE/6: true, family name, name, the pay (1: the item's change
+        /// [type, id, count change]; 2: the diamonds spent), 1 when the family name stays or 0;
+        /// or false and the error (3 taken, 4 nothing to pay with).
+        /// </summary>
+        private List<ByteBuffer> OnSettingName(Request req)
+        {
+            string family = req.GetString(1).Trim();
+            string name = req.GetString(2).Trim();
+            int pay = req.GetInt(4);
+            ByteBuffer b = Reply(SETTING_NAME);
+            if (Player.m_Social.m_Others.Exists(o => o.m_sName == name))
+            {
+                b.writeBoolean(false);
+                b.writeInt(NAME_TAKEN);
+                return new List<ByteBuffer> { b };
+            }
+            int itemId = Config.GetInt("InitValues_Common", "SETTING_NAME_ITEMID", "Value");
+            int cost = Config.GetInt("InitValues_Common", "SETTING_NAME", "Value");
+            ItemState item = Player.GetItem(itemId);
+            if (pay == 1 ? item == null || item.m_iCount <= 0 : Player.GetInt("Diamond") < cost)
+            {
+                b.writeBoolean(false);
+                b.writeInt(NAME_NO_PAY);
+                return new List<ByteBuffer> { b };
+            }
+            bool sameFamily = family == Player.GetString("FamilyName");
+            Player.Set("FamilyName", family);
+            Player.Set("Name", name);
+            Player.Set("Zi", req.GetString(3).Trim());
+            b.writeBoolean(true);
+            b.writeUTF(family);
+            b.writeUTF(name);
+            b.writeInt(pay);
+            if (pay == 1)
+            {
+                item.m_iCount--;
+                b.writeInt(Records.ItemType(itemId));
+                b.writeInt(itemId);
+                b.writeInt(item.m_iCount == 0 ? 0 : -1);
+            }
+            else
+            {
+                Player.Add("Diamond", -cost);
+                b.writeInt(cost);
+            }
+            b.writeInt(sameFamily ? 1 : 0);
+            return new List<ByteBuffer> { b };
         }
 
         /// <summary>

@@ -134,6 +134,8 @@ namespace Game.Tests
                 Assert.Contains(LvUp + "m_NextRoleInfo_0 \"3\"", screens[3]);
                 Assert.Contains(LvUp + "m_NextRoleInfo_1 \"70\"", screens[3]);
                 Assert.Contains("MainScenePanel/_playerLevel \"3\"", screens[3]);
+                // the open profile follows the level-up
+                Assert.Contains(Info + "m_HeroInfoLabel_0 \"3\"", screens[3]);
                 // the same code a second time
                 Assert.Contains(Msg + "This gift code has already been used.\"", screens[4]);
                 Assert.Equal(3, server.Player.GetInt("Level"));
@@ -143,6 +145,41 @@ namespace Game.Tests
                 Assert.Equal(70, server.Player.GetInt("Strength"));
                 Assert.Equal(new[] { "6/21 10001,NOSUCHCODE", "6/21 10001,WELCOME", "6/21 10001,WELCOME" },
                     server.GetRequestLog().FindAll(r => r.StartsWith("6/21 ", StringComparison.Ordinal)));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RenameRefusesAnEmptyOrTakenNameAndChangesTheNameForDiamonds()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string rename = "type ChangeNameRect/m_InputText {0}\ntype ChangeNameRect/m_InputText2 {1}\ntype ChangeNameRect/m_InputText3 Yi\n"
+                    + "tap ChangeNameRect/m_ConfirmBtn\nwait 1\n";
+                string[] screens = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\ntap RoleInfoPanel(Clone)/m_NameTxt\nwait 1\n"
+                    + string.Format(rename, "Li", "") + "screen\n" + Split + "tap MsgBoxPanel/m_ConfirmBtn\n"
+                    + string.Format(rename, "Li", "Zhang") + "screen\n" + Split + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n" + Split
+                    + "tap MsgBoxPanel/m_ConfirmBtn\n" + string.Format(rename, "Wu", "Feng") + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
+                Assert.Equal(4, screens.Length);
+                // an empty name is refused before it is sent; a taken one by the server
+                Assert.Contains(Msg + "Enter a name.\"", screens[0]);
+                Assert.Contains(Msg + "Rename for 20 diamonds?\"", screens[1]);
+                Assert.Contains(Msg + "That name is taken. Try another one.\"", screens[2]);
+                Assert.Contains(Info + "ChangeNameRect/m_ConfirmBtn", screens[2]);
+                Assert.Equal(new[] { "6/6 10001,Li,Zhang,Yi,2", "6/6 10001,Wu,Feng,Yi,2" },
+                    server.GetRequestLog().FindAll(r => r.StartsWith("6/6 ", StringComparison.Ordinal)));
+                // renamed: the profile and the main screen show it, the form closes, 20 diamonds spent
+                Assert.Contains(Msg + "Your name has been changed. Your family is now the Wu family.\"", screens[3]);
+                Assert.Contains(Info + "m_NameTxt \"Feng\"", screens[3]);
+                Assert.Contains("MainScenePanel/_playerName \"Feng\"", screens[3]);
+                Assert.DoesNotContain(Info + "ChangeNameRect", screens[3]);
+                Assert.Equal("Feng", server.Player.GetString("Name"));
+                Assert.Equal("Wu", server.Player.GetString("FamilyName"));
+                Assert.Equal(80, server.Player.GetInt("Diamond"));
             }
             finally
             {
