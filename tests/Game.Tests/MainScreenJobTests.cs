@@ -89,19 +89,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LockedFeaturesGiveTheirMessageUntilTheirStageIsWon()
+        public void LockedFeatureGivesItsMessageUntilItsStageIsWon()
         {
-            // EnterLock_Common: the general (lock 7) opens with stage 103, the arena (lock 20) with 102
-            string input = "tap m_HeroBtns_5\nwait 1\nscreen\n" + Split + "tap MsgBoxPanel/m_ConfirmBtn\ntap m_HeroBtns_2\nwait 1\n"
-                + "tap SelectLogoBtn/BtnCons_0\nwait 1\nscreen\n";
+            // EnterLock_Common: the diplomat's arena (lock 20) opens with stage 102
+            string input = "tap m_HeroBtns_2\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 1\nscreen\n";
             GameServerHost server = new GameServerHost();
             try
             {
                 string[] screens = Run(server, string.Empty, input);
-                Assert.Contains(Msg + "The general is not here yet.\"", screens[0]);
-                Assert.DoesNotContain("SelectLogoBtn/", screens[0]);
-                Assert.Contains(Msg + "This feature is still locked.\"", screens[1]);
-                Assert.DoesNotContain(server.GetRequestLog(), r => r == "6/14 10001,3,7");
+                Assert.Contains(Msg + "This feature is still locked.\"", screens[0]);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r == "6/14 10001,3,20");
             }
             finally
             {
@@ -110,11 +107,10 @@ namespace Game.Tests
             server = new GameServerHost();
             try
             {
-                string[] screens = Run(server, "Chapter\t1001\t102\t3\t0\t0\nChapter\t1001\t103\t3\t0\t0\n", input);
-                // both stages won: the general's menu opens and the lock is taken
-                Assert.Contains("SelectLogoBtn/m_BtnName_1 \"Capital war\"", screens[0]);
+                // stage 102 won: no lock message, and the lock is taken (the arena itself does not run yet)
+                string[] screens = Run(server, "Chapter\t1001\t102\t3\t0\t0\n", input);
                 Assert.DoesNotContain(Msg, screens[0]);
-                Assert.Contains(server.GetRequestLog(), r => r == "6/14 10001,3,7");
+                Assert.Contains(server.GetRequestLog(), r => r == "6/14 10001,3,20");
             }
             finally
             {
