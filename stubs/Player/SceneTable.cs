@@ -87,9 +87,13 @@ namespace Player
                     {
                         "SelectLogoBtn", ". : RectTransform, SelectLogoBtn",
                         ". SelectLogoBtn.BtnCons[3] : Image, Button",
-                        // three buttons; m_BtnName[0] is the officer's title (SelectFunction_Client.Text entry 0)
-                        ". SelectLogoBtn.m_BtnName[4] : Text",
-                        // each red marker sits on its button, hidden with it
+                        // three buttons; m_BtnName[0] is the officer's title (SelectFunction_Client.Text entry 0);
+                        // each label and red marker sits on its button, hidden with it
+                        "m_BtnName_0 : Text",
+                        "BtnCons_0/m_BtnName_1 : Text",
+                        "BtnCons_1/m_BtnName_2 : Text",
+                        "BtnCons_2/m_BtnName_3 : Text",
+                        ". SelectLogoBtn.m_BtnName -> m_BtnName_0|BtnCons_0/m_BtnName_1|BtnCons_1/m_BtnName_2|BtnCons_2/m_BtnName_3",
                         "BtnCons_0/m_RedSign : Image",
                         "BtnCons_1/m_RedSign : Image",
                         "BtnCons_2/m_RedSign : Image",

@@ -48,9 +48,9 @@ namespace Game.Tests
                 // the clock: the server's time as month/day hour:minute (81078)
                 Assert.Matches(new Regex("MainScenePanel/_TimeTxt \"\\d{1,2}/\\d{1,2} \\d{1,2}:\\d\\d\""), screens[0]);
                 // the quartermaster (1004): his three buttons from SelectFunction_Client, his title hidden
-                Assert.Contains("SelectLogoBtn/m_BtnName_1 \"Bag\"", screens[1]);
-                Assert.Contains("SelectLogoBtn/m_BtnName_2 \"Shop\"", screens[1]);
-                Assert.Contains("SelectLogoBtn/m_BtnName_3 \"Mail\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_0/m_BtnName_1 \"Bag\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_1/m_BtnName_2 \"Shop\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_2/m_BtnName_3 \"Mail\"", screens[1]);
                 Assert.DoesNotContain("SelectLogoBtn/m_BtnName_0", screens[1]);
                 Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[2]);
@@ -74,8 +74,9 @@ namespace Game.Tests
                 // the quartermaster's mail button has its red marker (unread mail)
                 Assert.Contains("SelectLogoBtn/BtnCons_2/m_RedSign\n", screens[0]);
                 // the steward's third button ("Coming soon") is hidden, and its marker with it
-                Assert.Contains("SelectLogoBtn/m_BtnName_1 \"Sign in\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_0/m_BtnName_1 \"Sign in\"", screens[1]);
                 Assert.DoesNotContain("SelectLogoBtn/BtnCons_2", screens[1]);
+                Assert.DoesNotContain("\"Coming soon\"", screens[1]);
                 Assert.DoesNotMatch(new Regex("^SelectLogoBtn/.*m_RedSign", RegexOptions.Multiline), screens[1]);
                 // the recruiter's Collection: the hero list on the star-up view of the first hero
                 Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[2]);
