@@ -23,11 +23,12 @@ namespace Game.Tests
         private const string Msg = "MsgBoxPanel/m_MsgTxt \"";
 
         // the player started after a login, on the server's seed plus the lines given; the output cut at Split
-        private static string[] Run(GameServerHost server, string seedLines, string input, string save = null)
+        private static string[] Run(GameServerHost server, string seedLines, string input, string save = null, string withoutLine = null)
         {
             string copy = PlayerRun.CopyAssets(null);
             string seed = Path.Combine(copy, "player.txt");
-            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt")) + "\n" + seedLines);
+            string seedText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt"));
+            File.WriteAllText(seed, (withoutLine != null ? seedText.Replace(withoutLine + "\n", string.Empty) : seedText) + "\n" + seedLines);
             server.Start(copy, seed);
             string output = PlayerRun.Run(copy, save ?? PlayerRun.NewSaveFolder(), "wait 5\ntap m_LoginBtn\nwait 6\n" + input + "quit\n");
             return output.Split(new[] { SplitLine }, StringSplitOptions.None);
@@ -48,12 +49,92 @@ namespace Game.Tests
                 // the clock: the server's time as month/day hour:minute (81078)
                 Assert.Matches(new Regex("MainScenePanel/_TimeTxt \"\\d{1,2}/\\d{1,2} \\d{1,2}:\\d\\d\""), screens[0]);
                 // the quartermaster (1004): his three buttons from SelectFunction_Client, his title hidden
-                Assert.Contains("SelectLogoBtn/m_BtnName_1 \"Bag\"", screens[1]);
-                Assert.Contains("SelectLogoBtn/m_BtnName_2 \"Shop\"", screens[1]);
-                Assert.Contains("SelectLogoBtn/m_BtnName_3 \"Mail\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_0/m_BtnName_1 \"Bag\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_1/m_BtnName_2 \"Shop\"", screens[1]);
+                Assert.Contains("SelectLogoBtn/BtnCons_2/m_BtnName_3 \"Mail\"", screens[1]);
                 Assert.DoesNotContain("SelectLogoBtn/m_BtnName_0", screens[1]);
                 Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[2]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void OfficerMenusKeepTheirMarkersOnTheirButtonsAndCollectionOpensTheStarUpView()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string[] screens = Run(server, string.Empty, "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap m_HeroBtns_4\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap m_HeroBtns_0\nwait 1\ntap SelectLogoBtn/BtnCons_2\nwait 2\nscreen\n");
+                Assert.Equal(3, screens.Length);
+                // the quartermaster's mail button has its red marker (unread mail)
+                Assert.Contains("SelectLogoBtn/BtnCons_2/m_RedSign\n", screens[0]);
+                // the steward's third button ("Coming soon") is hidden, and its marker with it
+                Assert.Contains("SelectLogoBtn/BtnCons_0/m_BtnName_1 \"Sign in\"", screens[1]);
+                Assert.DoesNotContain("SelectLogoBtn/BtnCons_2", screens[1]);
+                Assert.DoesNotContain("\"Coming soon\"", screens[1]);
+                Assert.DoesNotMatch(new Regex("^SelectLogoBtn/.*m_RedSign", RegexOptions.Multiline), screens[1]);
+                // the recruiter's Collection: the hero list on the star-up view of the first hero
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[2]);
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[2]);
+                Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void LockedFeatureGivesItsMessageUntilItsStageIsWon()
+        {
+            // EnterLock_Common: the diplomat's arena (lock 20) opens with stage 102; a player who has not unlocked it yet
+            string input = "tap m_HeroBtns_2\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 1\nscreen\n";
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string[] screens = Run(server, string.Empty, input, null, "Guide\t3\t20");
+                Assert.Contains(Msg + "This feature is still locked.\"", screens[0]);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r == "6/14 10001,3,20");
+            }
+            finally
+            {
+                server.Stop();
+            }
+            server = new GameServerHost();
+            try
+            {
+                // stage 102 won: no lock message, and the lock is taken
+                string[] screens = Run(server, "Chapter\t1001\t102\t3\t0\t0\n", input, null, "Guide\t3\t20");
+                Assert.DoesNotContain(Msg, screens[0]);
+                Assert.Contains(server.GetRequestLog(), r => r == "6/14 10001,3,20");
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void StewardsSignInOpensTheSignInViewAndSignsToday()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string day = "UICamera/_uiLayerB/ActivityPanel(Clone)/m_SignCon/m_UDailyList/_goItemParent/PRE_DailyItem(Clone)/";
+                string[] screens = Run(server, string.Empty, "tap m_HeroBtns_4\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 2\nscreen\n" + Split
+                    + "tap PRE_DailyItem(Clone)#1\nwait 2\nscreen\n");
+                Assert.Contains(day + "m_TitleTxt \"1\"", screens[0]);
+                Assert.DoesNotContain(day + "m_MaskSign\n", screens[0]);
+                Assert.Contains(day + "m_MaskSign\n", screens[1]);
+                Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
+                Assert.Equal(1, server.Player.GetInt("CheckTimes"));
+                Assert.True(server.Player.GetBool("CheckState"));
             }
             finally
             {
@@ -85,6 +166,8 @@ namespace Game.Tests
                 Assert.Contains(LvUp + "m_NextRoleInfo_0 \"3\"", screens[3]);
                 Assert.Contains(LvUp + "m_NextRoleInfo_1 \"70\"", screens[3]);
                 Assert.Contains("MainScenePanel/_playerLevel \"3\"", screens[3]);
+                // the open profile follows the level-up
+                Assert.Contains(Info + "m_HeroInfoLabel_0 \"3\"", screens[3]);
                 // the same code a second time
                 Assert.Contains(Msg + "This gift code has already been used.\"", screens[4]);
                 Assert.Equal(3, server.Player.GetInt("Level"));
@@ -94,6 +177,41 @@ namespace Game.Tests
                 Assert.Equal(70, server.Player.GetInt("Strength"));
                 Assert.Equal(new[] { "6/21 10001,NOSUCHCODE", "6/21 10001,WELCOME", "6/21 10001,WELCOME" },
                     server.GetRequestLog().FindAll(r => r.StartsWith("6/21 ", StringComparison.Ordinal)));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RenameRefusesAnEmptyOrTakenNameAndChangesTheNameForDiamonds()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string rename = "type ChangeNameRect/m_InputText {0}\ntype ChangeNameRect/m_InputText2 {1}\ntype ChangeNameRect/m_InputText3 Yi\n"
+                    + "tap ChangeNameRect/m_ConfirmBtn\nwait 1\n";
+                string[] screens = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\ntap RoleInfoPanel(Clone)/m_NameTxt\nwait 1\n"
+                    + string.Format(rename, "Li", "") + "screen\n" + Split + "tap MsgBoxPanel/m_ConfirmBtn\n"
+                    + string.Format(rename, "Li", "Zhang") + "screen\n" + Split + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n" + Split
+                    + "tap MsgBoxPanel/m_ConfirmBtn\n" + string.Format(rename, "Wu", "Feng") + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
+                Assert.Equal(4, screens.Length);
+                // an empty name is refused before it is sent; a taken one by the server
+                Assert.Contains(Msg + "Enter a name.\"", screens[0]);
+                Assert.Contains(Msg + "Rename for 20 diamonds?\"", screens[1]);
+                Assert.Contains(Msg + "That name is taken. Try another one.\"", screens[2]);
+                Assert.Contains(Info + "ChangeNameRect/m_ConfirmBtn", screens[2]);
+                Assert.Equal(new[] { "6/6 10001,Li,Zhang,Yi,2", "6/6 10001,Wu,Feng,Yi,2" },
+                    server.GetRequestLog().FindAll(r => r.StartsWith("6/6 ", StringComparison.Ordinal)));
+                // renamed: the profile and the main screen show it, the form closes, 20 diamonds spent
+                Assert.Contains(Msg + "Your name has been changed. Your family is now the Wu family.\"", screens[3]);
+                Assert.Contains(Info + "m_NameTxt \"Feng\"", screens[3]);
+                Assert.Contains("MainScenePanel/_playerName \"Feng\"", screens[3]);
+                Assert.DoesNotContain(Info + "ChangeNameRect", screens[3]);
+                Assert.Equal("Feng", server.Player.GetString("Name"));
+                Assert.Equal("Wu", server.Player.GetString("FamilyName"));
+                Assert.Equal(80, server.Player.GetInt("Diamond"));
             }
             finally
             {
@@ -157,15 +275,14 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                // notice 8 starts in the future: not pushed
-                string[] screens = Run(server, "Notice\t7\t1\tSystem\t\t\t0\tffffff\tServer maintenance at 23:00.\n"
-                    + "Notice\t8\t1\tSystem\t2099-01-01 00:00:00\t\t0\tffffff\tNew year event.\n",
+                // the seed's notice 1; notice 8 starts in the future: not pushed
+                string[] screens = Run(server, "Notice\t8\t1\tSystem\t2099-01-01 00:00:00\t\t0\tffffff\tNew year event.\n",
                     "screen\n" + Split + "wait 12\nscreen\n");
                 Assert.Contains("UICamera/_uiLayerD/MessageSend(Clone)/m_Content \"Server maintenance at 23:00.\"", screens[0]);
                 // once it has scrolled by: the chat line keeps it, and the server hears it was played
                 Assert.DoesNotContain("MessageSend(Clone)/m_Content", screens[1]);
                 Assert.Contains("MainScenePanel/_textChat \"[System] Server maintenance at 23:00.\"", screens[1]);
-                Assert.Contains(server.GetRequestLog(), r => r == "6/17 10001,7");
+                Assert.Contains(server.GetRequestLog(), r => r == "6/17 10001,1");
                 NoticeState notice = server.Player.m_MainScreen.m_Notices[0];
                 Assert.True(notice.m_bSent && notice.m_bPlayed);
                 Assert.False(server.Player.m_MainScreen.m_Notices[1].m_bSent);
