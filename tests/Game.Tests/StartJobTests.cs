@@ -87,7 +87,14 @@ namespace Game.Tests
                 string again = PlayerRun.Run(null, save, "wait 5\nscreen\nquit\n");
                 Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", again);
                 Assert.DoesNotContain("MainController", again);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
 
+        [Fact]
         public void ServerListOpensAndClosesAndTheLoginGoesToThePickedServer()
         {
             string copy = PlayerRun.CopyAssets(null);
