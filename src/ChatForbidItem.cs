@@ -7,6 +7,8 @@ using UnityEngine.UI;
 /// </summary>
 public class ChatForbidItem : MonoBehaviour
 {
+    public Text m_NameLbl;
+    public Text m_LevelLbl;
     int _iPlayerID;
 
     // Use this for initialization
@@ -35,6 +37,7 @@ public class ChatForbidItem : MonoBehaviour
     public void SetInfo(int iPhoto, int iLevel, string sName, int iPlayerID)
     {
         _iPlayerID = iPlayerID;
-
+        m_NameLbl.text = sName;
+        m_LevelLbl.text = iLevel.ToString();
     }
 }

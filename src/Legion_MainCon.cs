@@ -304,8 +304,8 @@ public class Legion_MemberCon : MonoBehaviour
     private void OnMgrBtn(GameObject obj)
     {
         int iIndex = (int)EventTriggerListener.Get(obj).parameter;
-        // The second button on a rank 2 member sends type 4, the power transfer, in place of type
-        // 2.
+        // The second button on a rank 2 member sends type 4, the deputy's dismissal, in place of
+        // type 2.
         if (player.iRank == 2 && iIndex == 2)
         {
             RankMsg(4);//权力转让

@@ -144,6 +144,8 @@ namespace GameServer
             }
             Player.Set("Account", account);
             Player.Set("ServerId", zone);
+            // a new session: its long connection carries the chat history again
+            Player.m_Social.m_Pushed.Clear();
             return One(InitRoleInfo(zone));
         }
 

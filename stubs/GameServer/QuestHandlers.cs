@@ -29,11 +29,10 @@ namespace GameServer
         private const int SIGN_DIAMOND = 1;
         private const int SIGN_ITEM = 2;
 
-        // quest actions (OnceQuest_Common / DailyQuest_Common Action) and activity ids
-        // (ActivityPoint_Common) that a sign-in advances
+        // quest actions (OnceQuest_Common / DailyQuest_Common Action) that a sign-in advances (its
+        // reply has no activity counts, so it adds no activity point)
         public const int ACTION_SIGN_DAYS = 2;
         public const int ACTION_SIGN_TODAY = 3;
-        public const int ACTIVITY_SIGN = 1;
 
         // ActivityService sub-commands
         private const byte ACTIVITY_GET_AWARD = 1;
@@ -328,7 +327,9 @@ namespace GameServer
         /// <summary>
         /// QUEST_AWARD "II" (roleId, questId): a done quest (state 1) gives its AwardID and is
         /// awarded (state 2): MAIL/3 type 2, ROLEUPD, the items, the quest. Any other quest is not
-        /// claimed: type 1 with the role and the quest as they are.
+        /// claimed: type 1 with the role and the quest as they are. A legion bounty (LegionTaskItem)
+        /// is claimed the same way from the seed's LegionQuests and LegionQuest_Common, with no
+        /// quest in the reply (the legion tab asks for its list again).
         /// </summary>
         private List<ByteBuffer> OnQuestAward(Request req)
         {
@@ -337,6 +338,19 @@ namespace GameServer
             string table = QuestTable(id);
             ByteBuffer b = Reply(ModuleDataFirst.MODULE_MAIL, MAIL_QUEST_AWARD);
             List<QuestState> quests = new List<QuestState>();
+            List<int[]> legionQuests = LegionQuests();
+            int[] bounty = legionQuests.Find(q => q[0] == id);
+            if (quest == null && bounty != null && bounty[3] == 1)
+            {
+                bounty[3] = 2;
+                SetLegionQuests(legionQuests);
+                List<ItemState> granted = GrantAward(Config.GetValue("LegionQuest_Common", id.ToString(CultureInfo.InvariantCulture), "AwardID"));
+                b.writeInt(QUEST_AWARD_DONE);
+                Records.WriteRoleUpdate(b, Player);
+                WriteItems(b, granted);
+                WriteQuestDelta(b, quests);
+                return One(b);
+            }
             if (quest == null || table == null || quest.m_iState != 1)
             {
                 b.writeInt(QUEST_AWARD_REFUSED);
@@ -404,16 +418,7 @@ namespace GameServer
         /// </summary>
         private List<ByteBuffer> OnLegionQuest(Request req)
         {
-            List<int[]> quests = new List<int[]>();
-            foreach (string cell in Player.GetString("LegionQuests").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] f = cell.Split(':');
-                int[] q = new int[4];
-                if (f.Length == 4 && int.TryParse(f[0], out q[0]) && int.TryParse(f[1], out q[1]) && int.TryParse(f[2], out q[2]) && int.TryParse(f[3], out q[3]))
-                {
-                    quests.Add(q);
-                }
-            }
+            List<int[]> quests = Player.GetInt("LegionId") != 0 ? LegionQuests() : new List<int[]>();
             ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_LEGIONQUEST);
             b.writeInt(quests.Count);
             foreach (int[] q in quests)
@@ -424,6 +429,26 @@ namespace GameServer
                 b.writeInt(q[3]);
             }
             return One(b);
+        }
+
+        private List<int[]> LegionQuests()
+        {
+            List<int[]> quests = new List<int[]>();
+            foreach (string cell in Player.GetString("LegionQuests").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] f = cell.Split(':');
+                int[] q = new int[4];
+                if (f.Length == 4 && int.TryParse(f[0], out q[0]) && int.TryParse(f[1], out q[1]) && int.TryParse(f[2], out q[2]) && int.TryParse(f[3], out q[3]))
+                {
+                    quests.Add(q);
+                }
+            }
+            return quests;
+        }
+
+        private void SetLegionQuests(List<int[]> quests)
+        {
+            Player.Set("LegionQuests", string.Join(",", quests.ConvertAll(q => string.Join(":", q))));
         }
         #endregion
 
@@ -535,7 +560,6 @@ namespace GameServer
             if (state == SIGN_TODAY)
             {
                 quests.AddRange(Progress(ACTION_SIGN_TODAY, 1));
-                AddActivity(ACTIVITY_SIGN, 1);
             }
             WriteQuestDelta(b, quests);
             b.writeInt(Player.GetInt("SupplyTimes"));

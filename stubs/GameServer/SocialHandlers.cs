@@ -63,6 +63,8 @@ namespace GameServer
         public List<LegionState> m_Legions = new List<LegionState>();
         public List<ChatState> m_Chats = new List<ChatState>();
         public List<int> m_Blocked = new List<int>();
+        // the messages the long connection has carried to the role since its login
+        public List<int> m_Pushed = new List<int>();
 
         public bool Read(string key, string[] cells)
         {
@@ -168,6 +170,12 @@ namespace GameServer
         private const int RANK_LEADER = 1;
         private const int RANK_DEPUTY = 2;
         private const int RANK_MEMBER = 3;
+        // CHANGEPLAYERRANK actions: Legion_MemberCon's manage buttons, RoleInfoPanel's leave
+        private const int ACTION_EXPEL = 1;
+        private const int ACTION_APPOINT = 2;
+        private const int ACTION_HAND_OVER = 3;
+        private const int ACTION_DISMISS = 4;
+        private const int ACTION_LEAVE = 5;
 
         // mail attachment types 10 and 11 are items keyed by the param (UMailPanel)
         private const int ATTACH_ITEM = 10;
@@ -672,15 +680,17 @@ namespace GameServer
         /// <summary>
         /// LOGIN_LONG "IsI" (roleId, serverId, platform), the first frame of the long connection:
         /// the connection now carries the role's chat. Answered with the messages the player sees
-        /// from the history, oldest first.
+        /// from the history that no long connection has carried since the login, oldest first (a
+        /// long login again, after joining a legion, brings only the legion's).
         /// </summary>
         private List<ByteBuffer> OnLongLogin(Request req)
         {
             List<ByteBuffer> replies = new List<ByteBuffer>();
             foreach (ChatState chat in Social.m_Chats)
             {
-                if (Sees(chat))
+                if (Sees(chat) && !Social.m_Pushed.Contains(chat.m_iId))
                 {
+                    Social.m_Pushed.Add(chat.m_iId);
                     replies.Add(ChatMessage(chat));
                 }
             }
@@ -697,6 +707,7 @@ namespace GameServer
             chat.m_sText = text;
             chat.m_Time = DateTime.Now;
             Social.m_Chats.Add(chat);
+            Social.m_Pushed.Add(chat.m_iId);
             return chat;
         }
 
@@ -1069,17 +1080,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// LEGION CHANGEPLAYERRANK "IIII" (roleId, legion id, player, new rank). The player's own
-        /// id leaves the legion (a leader hands it to a deputy or member first, or it is disbanded
-        /// when alone): 5. For another member: 2 not found, 3 not in this legion, 4 the player's
-        /// rank is not above both the member's old and new rank; a new rank 1 hands the lead over,
-        /// 0 expels; 1 done.
+        /// LEGION CHANGEPLAYERRANK "IIII" (roleId, legion id, player, action). The player's own
+        /// id with action 5 leaves the legion (a leader hands it to a deputy or member first, or it
+        /// is disbanded when alone): 5. For another member (Legion_MemberCon's buttons): action 1
+        /// expels him, 2 appoints him deputy, 3 hands him the lead (the player becomes a member),
+        /// 4 dismisses a deputy back to member. 2 not found, 3 not in this legion, 4 the player's
+        /// rank is too low (expelling needs a rank above the member's, the other actions the
+        /// leader's), 6 the lead goes only to a deputy, 0 an unknown action; 1 done.
         /// </summary>
         private List<ByteBuffer> OnChangeRank(Request req)
         {
             int legionId = req.GetInt(1);
             int target = req.GetInt(2);
-            int rank = req.GetInt(3);
+            int action = req.GetInt(3);
             int myRank = Player.GetInt("LegionRank");
             LegionState legion = MyLegion();
             int result;
@@ -1087,7 +1100,7 @@ namespace GameServer
             {
                 result = 3;
             }
-            else if (target == Player.GetInt("RoleId"))
+            else if (target == Player.GetInt("RoleId") && action == ACTION_LEAVE)
             {
                 List<OtherPlayerState> others = OthersIn(legionId);
                 if (myRank == RANK_LEADER && others.Count > 0)
@@ -1114,26 +1127,33 @@ namespace GameServer
                 {
                     result = 3;
                 }
-                else if (myRank >= other.m_iLegionRank || (rank != 0 && rank != RANK_LEADER && myRank >= rank)
-                    || (rank == RANK_LEADER && myRank != RANK_LEADER))
+                else if (action < ACTION_EXPEL || action > ACTION_DISMISS)
+                {
+                    result = 0;
+                }
+                else if (myRank >= other.m_iLegionRank || (action != ACTION_EXPEL && myRank != RANK_LEADER))
                 {
                     result = 4;
                 }
+                else if (action == ACTION_HAND_OVER && other.m_iLegionRank != RANK_DEPUTY)
+                {
+                    result = 6;
+                }
                 else
                 {
-                    if (rank == 0)
+                    if (action == ACTION_EXPEL)
                     {
                         other.m_iLegion = 0;
                         other.m_iLegionRank = 0;
                     }
-                    else if (rank == RANK_LEADER)
+                    else if (action == ACTION_HAND_OVER)
                     {
                         other.m_iLegionRank = RANK_LEADER;
                         Player.Set("LegionRank", RANK_MEMBER);
                     }
                     else
                     {
-                        other.m_iLegionRank = rank;
+                        other.m_iLegionRank = action == ACTION_APPOINT ? RANK_DEPUTY : RANK_MEMBER;
                     }
                     result = 1;
                 }

@@ -134,16 +134,16 @@ namespace Game.Tests
                 string panel = "UICamera/_uiLayerC/DiamondToResPanel(Clone)/";
                 Assert.Contains(panel + "Title \"Buy coin\"", screen);
                 Assert.Contains(panel + "DiamondCastNum \"10\"", screen);
-                Assert.Contains(panel + "ResGetNum \"1200\"", screen);
-                // 10, 20 and 40 diamonds (Rebuy_Common) for 1200 coin each (role level 2: 2*100+1000)
+                Assert.Contains(panel + "ResGetNum \"1500\"", screen);
+                // 10, 20 and 40 diamonds (Rebuy_Common) for 1500 coin each (role level 5: 5*100+1000)
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"30\"", screen);
-                Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"8600\"", screen);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"9500\"", screen);
                 Assert.Contains(panel + "RemainValueTxt \"0/3\"", screen);
                 // the fourth is refused by the client: no purchases left at VIP 0
                 Assert.Contains(Msg + "\"No purchases left today.\"", screen);
                 Assert.Equal(3, server.GetRequestLog().FindAll(r => r.StartsWith("16/4 ")).Count);
                 Assert.Equal(30, server.Player.GetInt("Diamond"));
-                Assert.Equal(8600, server.Player.GetInt("Coin"));
+                Assert.Equal(9500, server.Player.GetInt("Coin"));
             }
             finally
             {

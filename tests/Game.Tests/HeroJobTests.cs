@@ -126,7 +126,7 @@ namespace Game.Tests
             try
             {
                 // level 20 (the cap at player level 2) at 1900/2000: one Manual (500) fills the bar and stops there
-                Run(server, p => { p.GetHero(1001).m_iLevel = 20; p.GetHero(1001).m_iExp = 1900; p.GetItem(300002).m_iCount = 1; },
+                Run(server, p => { p.Set("Level", 2); p.GetHero(1001).m_iLevel = 20; p.GetHero(1001).m_iExp = 1900; p.GetItem(300002).m_iCount = 1; },
                     "tap ExpItems_1\nwait 3\n");
                 Assert.Contains(server.GetRequestLog(), r => r == "4/9 10001,1001,300002,1");
                 Assert.Equal(20, server.Player.GetHero(1001).m_iLevel);

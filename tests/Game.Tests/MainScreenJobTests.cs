@@ -43,7 +43,7 @@ namespace Game.Tests
                     + "tap SelectLogoBtn/m_BackBtn\nwait 1\nscreen\n");
                 Assert.Equal(3, screens.Length);
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[0]);
-                Assert.Contains("MainScenePanel/_playerLevel \"2\"", screens[0]);
+                Assert.Contains("MainScenePanel/_playerLevel \"5\"", screens[0]);
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"5000\"", screens[0]);
                 // the clock: the server's time as month/day hour:minute (81078)
                 Assert.Matches(new Regex("MainScenePanel/_TimeTxt \"\\d{1,2}/\\d{1,2} \\d{1,2}:\\d\\d\""), screens[0]);
@@ -68,7 +68,8 @@ namespace Game.Tests
             try
             {
                 string gift = "tap m_ExchangeBtn\ntype m_ExchangeInput {0}\ntap m_ExchangeOkBtn\nwait 2\nscreen\n" + Split + "tap m_ConfirmBtn\n";
-                string[] screens = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\nscreen\n" + Split + string.Format(gift, "")
+                // from level 2, where the code's exp makes a level
+                string[] screens = Run(server, "Level\t2\n", "tap m_RoleIconCon\nwait 1\nscreen\n" + Split + string.Format(gift, "")
                     + string.Format(gift, "NOSUCHCODE") + string.Format(gift, "WELCOME") + string.Format(gift, "WELCOME"));
                 Assert.Equal(6, screens.Length);
                 Assert.Contains(Info + "m_HeroInfoLabel_0 \"2\"", screens[0]);

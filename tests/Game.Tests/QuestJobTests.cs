@@ -7,8 +7,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// The quest and event jobs, from the program's start: the quest screen (the remind quest claimed, a quest's
-    /// "go" link, an activity-point chest), the daily sign-in (today's sign, a make-up, a cumulative gift) and the
-    /// events screen (a discounted pack bought, and refused without the diamonds).
+    /// "go" link, an activity-point chest, an activity row's link, the points after a sign-in), the daily sign-in
+    /// (today's sign, a make-up, a cumulative gift) and the events screen (a discounted pack bought, and refused
+    /// without the diamonds).
     /// </summary>
     [Collection("Engine")]
     public class QuestJobTests
@@ -128,6 +129,42 @@ namespace Game.Tests
                 Assert.Equal("3", server.Player.GetString("AddSigns"));
                 Assert.Contains(Money + "m_TicketTxt \"160\"", screen);
                 Assert.Equal(160, server.Player.GetInt("Diamond"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AnActivityRowGoesToItsTask()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the campaign battles' row: its link (1) opens the next stage
+                string screen = Run(server, string.Empty, "tap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\n"
+                    + "tap m_ActivityWList/_goItemParent/PRE_QuestActivityItem(Clone)#2\nwait 2\nscreen\n");
+                Assert.Contains("UICamera/_uiLayerB/PassInfoPanel(Clone)\n", screen);
+                Assert.DoesNotContain(Quests, screen);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ASignInLeavesTheActivityPointsAsTheServerHoldsThem()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\n"
+                    + "tap PRE_DailyItem(Clone)#1\nwait 2\ntap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\nscreen\n");
+                Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
+                Assert.Contains(Quests + "m_ActivityPanel/m_TotalPointLb \"Activity points: 60\"", screen);
+                Assert.Equal("1:0,2:6", server.Player.GetString("ActivityPoints"));
             }
             finally
             {

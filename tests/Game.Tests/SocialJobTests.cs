@@ -8,8 +8,9 @@ namespace Game.Tests
     /// <summary>
     /// The social jobs, from the program's start: the mailbox (a mail's attachments claimed), the rankings (by
     /// power, by level), the chat over the long connection (the history pushed at the long login, a world message,
-    /// the level it needs, blocking a player from the chat card) and the legion (joining one from the list, the
-    /// join level, founding one without the diamonds).
+    /// the level it needs, blocking a player from the chat card, legion and private messages, the block list, the
+    /// history after the long connection logs in again) and the legion (joining one from the list, the join level,
+    /// founding one without the diamonds, the leader's member actions, its tasks).
     /// </summary>
     [Collection("Engine")]
     public class SocialJobTests
@@ -27,6 +28,8 @@ namespace Game.Tests
         private const string Mails = "UICamera/_uiLayerB/PRE_UMailPanel(Clone)/";
         private const string Ranks = "UICamera/_uiLayerC/RankPanel(Clone)/rankParentObj/rankItem(Clone)/";
         private const string Chat = "UICamera/_uiLayerC/PRE_ChatPanel(Clone)/";
+        // the seed's player leads his own legion; the legion list is for a player in none
+        private const string NoLegion = "LegionId\t0\nLegionRank\t0\n";
 
         [Fact]
         public void MailAttachmentsAreClaimedAndTheMailIsRead()
@@ -66,10 +69,10 @@ namespace Game.Tests
                 Assert.True(split > 0, screen);
                 string power = screen.Substring(0, split);
                 string level = screen.Substring(screen.LastIndexOf("m_UTabList", split, StringComparison.Ordinal));
-                // by power: Ma 5400 first; by level: Ma 12, Zhang 8, ... the player (level 2) last
+                // by power: Ma 5400 first; by level: Ma 12, Zhang 8, ... the player (level 5) above Guan (4)
                 Assert.True(power.IndexOf(Ranks + "nameTxt \"Ma\"", StringComparison.Ordinal) < power.IndexOf(Ranks + "nameTxt \"Zhang\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Power:5400\"", power);
-                Assert.True(level.IndexOf(Ranks + "nameTxt \"Guan\"", StringComparison.Ordinal) < level.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal));
+                Assert.True(level.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal) < level.IndexOf(Ranks + "nameTxt \"Guan\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Level:12\"", level);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,2");
             }
@@ -85,11 +88,11 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, "Level\t5\n", "screen\ntap m_ChatBtn\nwait 2\ntype m_InputPay Hello all\ntap m_SendBtn\nwait 2\nscreen\n");
+                string screen = Run(server, string.Empty, "screen\ntap m_ChatBtn\nwait 2\ntype m_InputPay Hello all\ntap m_SendBtn\nwait 2\nscreen\n");
                 // the history pushed at the long login reaches the main screen's line
                 Assert.Contains("MainScenePanel/_textChat \"[World]Ma:Red Banner is recruiting.\"", screen);
-                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_MsgLblOther \"Anyone up for the arena?\"", screen);
-                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_MsgLblWorld \"Hello all\"", screen);
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Anyone up for the arena?\"", screen);
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_WorldObj/m_MsgLblWorld \"Hello all\"", screen);
                 Assert.Contains(Chat + "m_CountLblPay \"Free messages left today: 4\"", screen);
                 Assert.Equal(1, server.Player.GetInt("ChatWorldUsed"));
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("5/1 10001,"));
@@ -107,7 +110,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap m_ChatBtn\nwait 2\ntype m_InputPay Hello all\ntap m_SendBtn\nwait 1\nscreen\n");
+                string screen = Run(server, "Level\t2\n", "tap m_ChatBtn\nwait 2\ntype m_InputPay Hello all\ntap m_SendBtn\nwait 1\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Chat opens at level 5.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("10/1 "));
             }
@@ -141,7 +144,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\n"
+                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\n"
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\nscreen\n");
                 Assert.Contains("NoLegionPanel(Clone)/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Iron Wolves\"", screen);
                 Assert.Contains("NoLegionPanel(Clone)/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_CountTxt \"Members 2/20\"", screen);
@@ -163,7 +166,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
+                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#2\nwait 1\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Your level is too low to join this legion.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("32/4 "));
@@ -181,18 +184,172 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_BtnArr_1\nwait 1\n"
+                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_BtnArr_1\nwait 1\n"
                     + "type m_FoundInputName Tigers\ntap m_FoundBtn\nwait 2\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Not enough diamonds to found a legion.\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("32/1 10001,Tigers,"));
                 Assert.Equal(100, server.Player.GetInt("Diamond"));
                 Assert.Equal(0, server.Player.GetInt("LegionId"));
-                Assert.Equal(2, server.Player.m_Social.m_Legions.Count);
+                Assert.Equal(3, server.Player.m_Social.m_Legions.Count);
             }
             finally
             {
                 server.Stop();
             }
+        }
+
+        [Fact]
+        public void LegionAndPrivateMessagesComeBackOnceEach()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap m_ChatBtn\nwait 2\ntap m_SelectBtn_1\nwait 1\ntype m_InputOther For the legion\n"
+                    + "tap m_SendBtn\nwait 2\nscreen\ntap m_SelectBtn_0\nwait 1\ntap m_ParentObj/m_ChatItem(Clone)#1\nwait 1\ntap m_TalkBtn\nwait 1\n"
+                    + "type m_InputFree Hi Zhang\ntap m_SendBtn\nwait 2\nscreen\n");
+                int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
+                string legion = screen.Substring(0, split);
+                string direct = screen.Substring(split);
+                // the legion's history, then the player's message on his own row
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Tasks are up, commander.\"", legion);
+                Assert.Equal(1, CountOf(legion, "m_WorldObj/m_MsgLblWorld \"For the legion\""));
+                // a private row shows the receiver on the private layout only
+                Assert.Equal(1, CountOf(direct, "m_PrivateObj/m_MsgLblPrivate \"Hi Zhang\""));
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_PrivateObj/m_NameLblPrivate \"Zhang\"", direct);
+                Assert.DoesNotContain("m_WorldObj/m_MsgLblWorld \"Hi Zhang\"", direct);
+                Assert.Contains(server.GetRequestLog(), r => r == "10/3 For the legion");
+                Assert.Contains(server.GetRequestLog(), r => r == "10/2 10002,Hi Zhang");
+                Assert.Equal(2, server.Player.m_Social.m_Chats.FindAll(c => c.m_iFrom == 10001).Count);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void JoiningALegionBringsItsHistoryButNotTheWorldsAgain()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the join logs the long connection in again
+                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
+                    + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\ntap LegionPanel(Clone)/m_BackBtn\nwait 1\n"
+                    + "tap m_ChatBtn\nwait 2\nscreen\ntap m_SelectBtn_1\nwait 1\nscreen\n");
+                int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
+                Assert.Equal(1, CountOf(screen.Substring(0, split), "m_MsgLblOther \"Anyone up for the arena?\""));
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Visit me for strength!\"", screen.Substring(split));
+                Assert.Equal(2, server.GetRequestLog().FindAll(r => r.StartsWith("5/1 ")).Count);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheBlockListShowsABlockedPlayerAndTakesHimOff()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap m_ChatBtn\nwait 2\ntap m_ParentObj/m_ChatItem(Clone)#1\nwait 1\ntap m_ForbidBtn\nwait 2\n"
+                    + "tap PRE_ChatPanel(Clone)/m_CloseBtn\nwait 1\ntap m_RoleIconCon\nwait 1\ntap m_SettingBtn\nwait 1\ntap m_BlockListBtn\nwait 1\nscreen\n"
+                    + "tap m_RemoveBtn\nwait 2\nscreen\n");
+                int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
+                string row = "m_SettingCon/m_ForbidPanel/m_ParentObj/m_ForbidItem(Clone)";
+                Assert.Contains(row + "/m_NameLbl \"Zhang\"", screen.Substring(0, split));
+                Assert.Contains(row + "/m_LevelLbl \"8\"", screen.Substring(0, split));
+                Assert.DoesNotContain(row, screen.Substring(split));
+                Assert.Contains("m_MsgTxt \"The player has been unblocked.\"", screen.Substring(split));
+                Assert.Contains(server.GetRequestLog(), r => r == "10/5 10002");
+                Assert.Empty(server.Player.m_Social.m_Blocked);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        private const string Members = "LegionMgrPanel(Clone)/Legion_MemberCon(Clone)/";
+        private const string Member = Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_MemberBtn";
+
+        [Fact]
+        public void TheLeaderAppointsExpelsAndHandsOverAsChosen()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // Cao (a member): the lead is refused him, then he is made deputy and expelled; Xu (deputy) gets the lead
+                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\ntap m_MgrBtn\nwait 1\n"
+                    + "tap LegionMgrPanel(Clone)/m_BtnArr_2\nwait 2\nscreen\ntap " + Member + "#3\nwait 1\nscreen\ntap m_MgrBtnArr_2\nwait 2\nscreen\n"
+                    + "tap " + Member + "#3\nwait 1\ntap m_MgrBtnArr_1\nwait 2\ntap " + Member + "#3\nwait 1\ntap m_MgrBtnArr_0\nwait 2\n"
+                    + "tap " + Member + "#2\nwait 1\ntap m_MgrBtnArr_2\nwait 2\nscreen\n");
+                string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
+                // each button says what it opens
+                Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_0 \"Visit\"", screens[0]);
+                Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_1 \"Legion tasks\"", screens[0]);
+                Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_2 \"Legion shop\"", screens[0]);
+                Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_3 \"Legion war\"", screens[0]);
+                Assert.Contains("LegionMgrPanel(Clone)/m_BtnTxtArr_2 \"Members\"", screens[1]);
+                Assert.Contains("LegionMgrPanel(Clone)/m_BtnTxtArr_3 \"Settings\"", screens[1]);
+                Assert.Contains(Members + "m_NameTxt \"Cao\"", screens[2]);
+                Assert.Contains(Members + "m_MgrBtn2Txt \"Appoint deputy\"", screens[2]);
+                Assert.Contains("m_MsgTxt \"Hand the lead to a deputy first.\"", screens[3]);
+                // the end: Cao gone, Xu leads, the player is a member
+                Assert.Contains(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Xu\"", screens[4]);
+                Assert.Contains(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_RankTxt \"Leader\"", screens[4]);
+                Assert.DoesNotContain(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Cao\"", screens[4]);
+                Assert.Equal(new[] { "32/7 10001,3,10007,3", "32/7 10001,3,10007,2", "32/7 10001,3,10007,1", "32/7 10001,3,10006,3" },
+                    server.GetRequestLog().FindAll(r => r.StartsWith("32/7 ", StringComparison.Ordinal)));
+                Assert.Equal(0, server.Player.m_Social.GetOther(10007).m_iLegion);
+                Assert.Equal(1, server.Player.m_Social.GetOther(10006).m_iLegionRank);
+                Assert.Equal(3, server.Player.GetInt("LegionRank"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheLegionsTasksAreListedAndADoneOneIsClaimed()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap LegionPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\n"
+                    + "tap m_UListTask/_goItemParent/_goItemPrefab(Clone)/m_FunBtn#1\nwait 2\nscreen\n");
+                int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
+                string task = "PRE_QuestPanel(Clone)/m_UListTask/_goItemParent/_goItemPrefab(Clone)/";
+                Assert.Contains(task + "m_TaskNameTxt \"Muster\"", screen.Substring(0, split));
+                Assert.Contains(task + "m_FunBtnTxt \"Claim\"", screen.Substring(0, split));
+                Assert.Contains(task + "m_SpeedTxt \"1/3\"", screen.Substring(0, split));
+                Assert.Contains("m_LegionTaskCountTxt \"Legion tasks done: 0/2\"", screen.Substring(0, split));
+                // claimed: its reward, the count, and only the running task left
+                Assert.Contains("m_LegionTaskCountTxt \"Legion tasks done: 1/2\"", screen.Substring(split));
+                Assert.DoesNotContain(task + "m_TaskNameTxt \"Muster\"", screen.Substring(split));
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"5500\"", screen.Substring(split));
+                Assert.Contains(server.GetRequestLog(), r => r == "17/3 10001,3001");
+                Assert.Equal("3001:1:1:2,3002:1:1:0", server.Player.GetString("LegionQuests"));
+                Assert.Equal(5500, server.Player.GetInt("Coin"));
+                Assert.Equal(20, server.Player.GetInt("FamilyToken"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        private static int CountOf(string text, string part)
+        {
+            int count = 0;
+            for (int i = text.IndexOf(part, StringComparison.Ordinal); i >= 0; i = text.IndexOf(part, i + 1, StringComparison.Ordinal))
+            {
+                count++;
+            }
+            return count;
         }
     }
 }

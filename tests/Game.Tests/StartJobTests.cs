@@ -33,7 +33,7 @@ namespace Game.Tests
                 string main = player.Command("screen");
 
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", main);
-                Assert.Contains("MainScenePanel/_playerLevel \"2\"", main);
+                Assert.Contains("MainScenePanel/_playerLevel \"5\"", main);
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"5000\"", main);
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"100\"", main);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("2/25 "));
