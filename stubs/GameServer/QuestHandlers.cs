@@ -340,7 +340,7 @@ namespace GameServer
             List<QuestState> quests = new List<QuestState>();
             List<int[]> legionQuests = LegionQuests();
             int[] bounty = legionQuests.Find(q => q[0] == id);
-            if (quest == null && bounty != null && bounty[3] == 1)
+            if (quest == null && bounty != null && bounty[3] == 1 && Player.GetInt("LegionId") != 0)
             {
                 bounty[3] = 2;
                 SetLegionQuests(legionQuests);

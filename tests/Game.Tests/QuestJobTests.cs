@@ -8,8 +8,8 @@ namespace Game.Tests
     /// <summary>
     /// The quest and event jobs, from the program's start: the quest screen (the remind quest claimed, a quest's
     /// "go" link, an activity-point chest, an activity row's link, the points after a sign-in), the daily sign-in
-    /// (today's sign, a make-up, a cumulative gift) and the events screen (a discounted pack bought, and refused
-    /// without the diamonds).
+    /// (today's sign, a make-up, a cumulative gift), the events screen (a discounted pack bought, and refused
+    /// without the diamonds) and the VIP gifts of the recharge screen.
     /// </summary>
     [Collection("Engine")]
     public class QuestJobTests
@@ -172,6 +172,32 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AVipLevelsGiftIsBoughtFromItsPageAndALockedOneIsNot()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the recharge screen opens with payments on; its VIP view starts at VIP 1, whose gift VIP 0 cannot take
+                string vip = "UICamera/_uiLayerB/BuyDiamondPanel(Clone)/m_VipLevel/";
+                string screen = Run(server, "Pay\t1\n", "tap _vipLevelBg\nwait 2\nscreen\ntap btnGet\nwait 1\n"
+                    + "tap LeftButton\nwait 1\ntap btnGet\nwait 2\nscreen\n");
+                string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
+                Assert.Contains(vip + "m_PrivilegeItem/Des \"Buy coin 5 times a day\\nBuy stamina 3 times a day\"", screens[0]);
+                Assert.Contains(vip + "m_VIPActivityItem/disPrice \"20\"", screens[0]);
+                // the VIP 1 gift's button sends nothing; the VIP 0 page: its gift for 10 diamonds, 1000 coin and 10 stamina
+                Assert.Contains("PRE_GameAwardPanel(Clone)/m_AwardCon/m_AwardItem(Clone)/m_HaveNum \"1000\"", screens[1]);
+                Assert.Equal(new[] { "24/1 10001,201" }, server.GetRequestLog().FindAll(r => r.StartsWith("24/1 ", StringComparison.Ordinal)));
+                Assert.Equal("101:0,102:0,103:-1,201:1", server.Player.GetString("ActivityStates"));
+                Assert.Equal(90, server.Player.GetInt("Diamond"));
+                Assert.Equal(6000, server.Player.GetInt("Coin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         private static int CountOf(string text, string part)
         {
             int count = 0;
@@ -219,7 +245,7 @@ namespace Game.Tests
                 Assert.Contains(item + "btnGet/btnDes \"Sign in\"", screen);
                 Assert.Contains(Money + "m_TicketTxt \"50\"", screen);
                 Assert.Contains(Money + "m_GoldTxt \"10000\"", screen);
-                Assert.Equal("101:0,102:1,103:-1", server.Player.GetString("ActivityStates"));
+                Assert.Equal("101:0,102:1,103:-1,201:0", server.Player.GetString("ActivityStates"));
             }
             finally
             {
@@ -237,7 +263,7 @@ namespace Game.Tests
                 Assert.Contains(server.GetRequestLog(), r => r == "24/1 10001,102");
                 Assert.Contains(Money + "m_TicketTxt \"10\"", screen);
                 Assert.Equal(5000, server.Player.GetInt("Coin"));
-                Assert.Equal("101:0,102:0,103:-1", server.Player.GetString("ActivityStates"));
+                Assert.Equal("101:0,102:0,103:-1,201:0", server.Player.GetString("ActivityStates"));
             }
             finally
             {
