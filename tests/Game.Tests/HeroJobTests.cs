@@ -274,7 +274,7 @@ namespace Game.Tests
             try
             {
                 // level 20 is the cap at player level 2: the client asks nothing and says so
-                string screen = Run(server, p => p.GetHero(1001).m_iLevel = 20, "tap OneKeyBtn\nwait 2\nscreen\n");
+                string screen = Run(server, p => { p.Set("Level", 2); p.GetHero(1001).m_iLevel = 20; }, "tap OneKeyBtn\nwait 2\nscreen\n");
                 Assert.Contains(MsgBox + "\"This hero has reached the level limit.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("4/10 "));
                 Assert.Equal(10, server.Player.GetItem(300001).m_iCount);

@@ -76,7 +76,7 @@ namespace Game.Tests
                 Assert.Single(p.m_Heroes, h => h.m_iId == 1001);
                 Assert.Null(p.GetHero(1003));
                 Assert.Contains(2, p.m_Titles);
-                Assert.Equal(50, p.GetInt("FetterCoin"));
+                Assert.Equal(PlayerState.Load(Path.Combine(AppContext.BaseDirectory, "player.txt")).GetInt("FetterCoin") + 50, p.GetInt("FetterCoin"));
                 Assert.True(p.m_Chapters.FindAll(c => c.m_iType == 0).TrueForAll(c => c.m_iStar == 3));
                 Assert.Contains(p.m_Mails, m => m.m_iType == 3 && !m.m_bRead);
                 Assert.Equal(1, p.GetInt("CheckTimes"));
