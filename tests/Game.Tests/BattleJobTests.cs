@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using GameServer;
 using Player;
 using Xunit;
@@ -19,19 +15,30 @@ namespace Game.Tests
         private const string ToFirstStage = PlayerRun.Login
             + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\n";
 
+        // from a stage's panel: Fight opens the lineup panel, the first three heroes of the roster are tapped in
+        // and the lineup fights; the battle is fought by itself and its result's button leaves it
+        private const string FightWithThree = "tap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
+            + "tap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\ntap Content/_goItemPrefab(Clone)#3\nwait 1\n"
+            + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n";
+
         [Fact]
-        public void TheFirstStageIsFoughtToItsEndAndItsResultOpensTheNextStage()
+        public void TheLineupPickedByTapsWinsTheFirstStageAndItsResultOpensTheNextStage()
         {
-            // stage 101 with a fixed lineup (City_Common.SelectHero), so the fight starts from the stage panel
-            string copy = PlayerRun.CopyAssets(null);
-            SetCell(copy, "City_Common", "101", "SelectHero", "1001,1002,1003,0,0");
             GameServerHost server = new GameServerHost();
-            server.Start(copy);
+            server.Start(new GamePlayer().AssetsPath);
             try
             {
                 int exp = server.Player.GetInt("Exp");
-                string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(),
-                    ToFirstStage + "tap BattlePanel(Clone)/m_WarBtn\nwait 24\nscreen\ntap m_BtnCon/m_WarBtn\nwait 4\nscreen\nquit\n");
+                // Fight with an empty lineup first (the code's message), then three heroes tapped in from the roster
+                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
+                    ToFirstStage + "tap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 1\nscreen\n"
+                    + "tap m_ConfirmBtn\nwait 1\ntap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
+                    + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 24\nscreen\n"
+                    + "tap m_BtnCon/m_WarBtn\nwait 4\nscreen\nquit\n");
+                // the lineup panel lists the player's heroes; an empty lineup is refused in plain words
+                Assert.Contains("HeroChoicePanel(Clone)/Content/_goItemPrefab(Clone)/Name \"Wei Tong\"", screen);
+                Assert.Contains("m_MsgTxt \"Put at least one hero in the first four places of the lineup to fight.\"", screen);
+                Assert.Contains("HeroChoicePanel(Clone)/Pos_2/ChoiceItem(Clone)/Name \"Han Shu\"", screen);
                 // the battle began (stamina taken), was fought by itself and won: the result panel and C2S_BATTLE_RESULT
                 Assert.Equal(54, server.Player.GetInt("Strength"));
                 Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_WinCon/m_RoleInfoCon/m_ExpValueTxt \"EXP: +10\"", screen);
@@ -40,10 +47,42 @@ namespace Game.Tests
                 Assert.Contains(server.Player.m_Chapters, c => c.m_iChapter == 102);
                 Assert.Equal(exp + 10, server.Player.GetInt("Exp"));
                 // the result's button leaves the battle for the main screen, which reopens the zone's stages
-                // (the second screen follows the first one's last root)
-                string back = screen.Substring(screen.IndexOf("MainThreadService", StringComparison.Ordinal));
+                // (each screen ends with the root MainThreadService)
+                string[] screens = screen.Split("MainThreadService");
+                string back = screens[screens.Length - 2];
                 Assert.DoesNotContain("MainController", back);
                 Assert.Contains("PassInfoPanel(Clone)/m_ChapterNameTxt \"Chapter 1\"", back);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AThirdStageFoughtByOneHeroIsLostAndTheDefeatPanelLeadsBackToTheMainScreen()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            try
+            {
+                // stages 101 and 102 won by three heroes; 103 fought by Han Shu alone (the other two tapped out)
+                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
+                    ToFirstStage + FightWithThree + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n"
+                    + "tap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
+                    + "tap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 60\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,103,"));
+                // the defeat panel: its report button labelled, no result sent and no star for the stage
+                Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_FailCon/m_FailWarInfoBtn \"Battle report\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("11/1 10001,1001,103,"));
+                Assert.Equal(0, server.Player.m_Chapters.Find(c => c.m_iChapter == 103).m_iStar);
+                // its button leaves the battle for the main screen
+                string[] screens = screen.Split("MainThreadService");
+                string back = screens[screens.Length - 2];
+                Assert.DoesNotContain("MainController", back);
+                Assert.Contains("MainScenePanel", back);
             }
             finally
             {
@@ -66,32 +105,6 @@ namespace Game.Tests
             finally
             {
                 server.Stop();
-            }
-        }
-
-        // one cell of cfg.sqr in the copy, and the version file's md5 of it
-        private static void SetCell(string assets, string table, string key, string column, string value)
-        {
-            string cfg = Path.Combine(assets, "StreamingAssets", "cfg.sqr");
-            string[] lines = File.ReadAllText(cfg, Encoding.UTF8).Split('\n');
-            int start = Array.IndexOf(lines, "[" + table + "]");
-            int col = Array.IndexOf(lines[start + 1].Split('\t'), column);
-            for (int i = start + 2; i < lines.Length && !lines[i].StartsWith("["); i++)
-            {
-                string[] cells = lines[i].Split('\t');
-                if (cells[0] == key)
-                {
-                    cells[col] = value;
-                    lines[i] = string.Join("\t", cells);
-                }
-            }
-            File.WriteAllText(cfg, string.Join("\n", lines), new UTF8Encoding(false));
-            string md5 = Convert.ToHexString(MD5.HashData(File.ReadAllBytes(cfg))).ToLowerInvariant();
-            foreach (string version in Directory.GetFiles(Path.Combine(assets, "StreamingAssets"), "*_Version.txt", SearchOption.AllDirectories))
-            {
-                string text = File.ReadAllText(version);
-                int at = text.IndexOf("cfg.sqr,", StringComparison.Ordinal) + "cfg.sqr,".Length;
-                File.WriteAllText(version, text.Substring(0, at) + md5 + text.Substring(at + 32));
             }
         }
     }
