@@ -30,6 +30,9 @@ namespace GameServer
             Client2ServerList c2s = Client2ServerList.GetInst();
             m_Host.Register(c2s.C2S_BATTLE_BEGIN, OnBattleBegin);
             m_Host.Register(c2s.C2S_BATTLE_RESULT, OnBattleResult);
+            m_Host.Register(c2s.C2S_BATTLE_SWEEP, OnBattleSweep);
+            m_Host.Register(c2s.C2S_BATTLE_COUNT, OnBattleCount);
+            m_Host.Register(c2s.C2S_ZONE_STAR, OnZoneStar);
         }
 
         private static ByteBuffer Reply(byte sub)
@@ -177,6 +180,220 @@ namespace GameServer
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // activity main action counts
             return One(b);
+        }
+
+        /// <summary>
+        /// BATTLE_SWEEP "IIIII" (roleId, zone, pass, count, type): a stage won with 3 stars is swept
+        /// count times, each run taking a sweep ticket (InitValues_Common WIPE_TICKET), the stage's
+        /// stamina and an attempt, and giving its ExpGain. BATTLE/2 in BattleService's order: the
+        /// role, the stage, then each run (coin, exp, food, no drops); a sweep that can't be made
+        /// answers false.
+        /// </summary>
+        private List<ByteBuffer> OnBattleSweep(Request req)
+        {
+            int zone = req.GetInt(1);
+            int pass = req.GetInt(2);
+            int count = req.GetInt(3);
+            int type = req.GetInt(4);
+            string id = pass.ToString(CultureInfo.InvariantCulture);
+            ChapterState chapter = GetChapter(type, pass);
+            int cost = StrengthCost(type, pass) * count;
+            int limit = Config.GetInt(PassTable(type), id, "LimitCount", -1);
+            ItemState tickets = Player.GetItem(Config.GetInt("InitValues_Common", "WIPE_TICKET", "Value"));
+            ByteBuffer b = Reply(BATTLE_SWEEPRESULT);
+            if (count <= 0 || chapter == null || chapter.m_iZone != zone || chapter.m_iStar < 3
+                || tickets == null || tickets.m_iCount < count || Player.GetInt("Strength") < cost
+                || (limit >= 0 && chapter.m_iLimit + count > limit))
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            tickets.m_iCount -= count;
+            Player.Add("Strength", -cost);
+            chapter.m_iLimit += count;
+            int exp = Config.GetInt(PassTable(type), id, "ExpGain");
+            Player.Add("Exp", exp * count);
+
+            b.writeBoolean(true);
+            b.writeInt(type);
+            Records.WriteRoleUpdate(b, Player);
+            b.writeInt(1);                                  // the stage swept
+            Records.WriteChapter(b, chapter);
+            b.writeInt(count);                              // the runs
+            for (int i = 0; i < count; i++)
+            {
+                b.writeInt(0);                              // coin
+                b.writeInt(exp);
+                b.writeInt(0);                              // food
+                b.writeInt(0);                              // no drops
+            }
+            b.writeInt(0);                                  // no bonus
+            b.writeInt(0);                                  // quests changed
+            b.writeInt(0);                                  // activity points changed
+            b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
+            b.writeBoolean(false);                          // pvp red point
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // activity main action counts
+            return One(b);
+        }
+
+        /// <summary>
+        /// BATTLE_COUNT "IIII" (roleId, zone, pass, type): buys a stage's attempts back for the
+        /// diamonds of Rebuy_Common's BattleCount at the next purchase (row 66 from the 20th on).
+        /// BATTLE/4: the diamonds taken and the stage with its attempts reset; false without the
+        /// stage or the diamonds.
+        /// </summary>
+        private List<ByteBuffer> OnBattleCount(Request req)
+        {
+            int zone = req.GetInt(1);
+            int pass = req.GetInt(2);
+            int type = req.GetInt(3);
+            ChapterState chapter = GetChapter(type, pass);
+            ByteBuffer b = Reply(BATTLE_CHAPER_COUNT);
+            string row = chapter == null ? string.Empty
+                : (chapter.m_iBuy >= 20 ? "66" : (chapter.m_iBuy + 1).ToString(CultureInfo.InvariantCulture));
+            int price = Config.GetInt("Rebuy_Common", row, "BattleCount", -1);
+            if (chapter == null || chapter.m_iZone != zone || price < 0 || Player.GetInt("Diamond") < price)
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            Player.Add("Diamond", -price);
+            chapter.m_iBuy++;
+            chapter.m_iLimit = 0;
+            b.writeBoolean(true);
+            b.writeInt(type);
+            b.writeInt(price);
+            b.writeInt(1);                                  // the stage
+            Records.WriteChapter(b, chapter);
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // activity main action counts
+            return One(b);
+        }
+
+        /// <summary>
+        /// ZONE_STAR "IIII" (roleId, zone, type, stars): the zone's star chest of that tier
+        /// (State_Common StarReward / EliteStarReward, "stars,itemId,count;..."; item 1 diamonds, 2
+        /// coin), once the zone's large stages hold that many stars and once only. BATTLE/5: the
+        /// tier claimed, the role and the items won.
+        /// </summary>
+        private List<ByteBuffer> OnZoneStar(Request req)
+        {
+            int zone = req.GetInt(1);
+            int type = req.GetInt(2);
+            int stars = req.GetInt(3);
+            ByteBuffer b = Reply(BATTLE_PASS_AWARD);
+            string zoneId = zone.ToString(CultureInfo.InvariantCulture);
+            int[] reward = null;
+            foreach (string entry in Config.GetValue("State_Common", zoneId, type == 0 ? "StarReward" : "EliteStarReward").Split(';'))
+            {
+                string[] cells = entry.Split(',');
+                if (cells.Length == 3 && cells[0] == stars.ToString(CultureInfo.InvariantCulture))
+                {
+                    reward = new int[] { int.Parse(cells[1], CultureInfo.InvariantCulture), int.Parse(cells[2], CultureInfo.InvariantCulture) };
+                }
+            }
+            // the stars of the zone's large stages (PassType 2), as PassInfoPanel.GetZoneStarInfo counts them
+            int have = 0;
+            foreach (ChapterState c in Player.m_Chapters.FindAll(c => c.m_iType == type && c.m_iZone == zone))
+            {
+                if (Config.GetInt(PassTable(type), c.m_iChapter.ToString(CultureInfo.InvariantCulture), "PassType") == 2)
+                {
+                    have += c.m_iStar;
+                }
+            }
+            List<int> claimed = ZoneStars(Player, type, zone);
+            if (reward == null || have < stars || claimed.Contains(stars))
+            {
+                b.writeBoolean(false);
+                return One(b);
+            }
+            claimed.Add(stars);
+            SetZoneStars(Player, type, zone, claimed);
+            ItemState item = null;
+            if (reward[0] == 1)
+            {
+                Player.Add("Diamond", reward[1]);
+            }
+            else if (reward[0] == 2)
+            {
+                Player.Add("Coin", reward[1]);
+            }
+            else
+            {
+                item = Player.GetItem(reward[0]);
+                if (item == null)
+                {
+                    item = new ItemState();
+                    item.m_iId = reward[0];
+                    item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    Player.m_Items.Add(item);
+                }
+                item.m_iCount += reward[1];
+            }
+            b.writeBoolean(true);
+            b.writeInt(type);
+            b.writeInt(zone);
+            b.writeInt(stars);
+            Records.WriteRoleUpdate(b, Player);
+            b.writeInt(item == null ? 0 : 1);               // the items won
+            if (item != null)
+            {
+                Records.WriteItem(b, item);
+            }
+            b.writeInt(0);                                  // quests changed
+            return One(b);
+        }
+
+        /// <summary>The star tiers claimed in a zone, kept as "type:zone:stars,..." in ZoneStars.</summary>
+        private static List<int> ZoneStars(PlayerState p, int type, int zone)
+        {
+            List<int> list = new List<int>();
+            foreach (string cell in p.GetString("ZoneStars").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = cell.Split(':');
+                if (parts[0] == type.ToString(CultureInfo.InvariantCulture) && parts[1] == zone.ToString(CultureInfo.InvariantCulture))
+                {
+                    list.Add(int.Parse(parts[2], CultureInfo.InvariantCulture));
+                }
+            }
+            return list;
+        }
+
+        private static void SetZoneStars(PlayerState p, int type, int zone, List<int> stars)
+        {
+            string prefix = type + ":" + zone + ":";
+            List<string> cells = new List<string>(p.GetString("ZoneStars").Split(',', StringSplitOptions.RemoveEmptyEntries));
+            cells.RemoveAll(c => c.StartsWith(prefix, StringComparison.Ordinal));
+            foreach (int s in stars)
+            {
+                cells.Add(prefix + s);
+            }
+            p.Set("ZoneStars", string.Join(",", cells));
+        }
+
+        /// <summary>
+        /// The login's zone stars of one set (0 normal, 1 elite), for BattleData.AddZoneStarInfo:
+        /// count, then each zone and its claimed tiers.
+        /// </summary>
+        public static void WriteZoneStars(ByteBuffer b, PlayerState p, int type)
+        {
+            List<int> zones = new List<int>();
+            foreach (string cell in p.GetString("ZoneStars").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = cell.Split(':');
+                int zone = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                if (parts[0] == type.ToString(CultureInfo.InvariantCulture) && !zones.Contains(zone))
+                {
+                    zones.Add(zone);
+                }
+            }
+            b.writeInt(zones.Count);
+            foreach (int zone in zones)
+            {
+                b.writeInt(zone);
+                Records.WriteIntList(b, ZoneStars(p, type, zone));
+            }
         }
     }
 }

@@ -239,8 +239,8 @@ namespace GameServer
             b.writeInt(0);                                  // zone wars
             b.writeInt(0);                                  // notices
             b.writeInt(0);                                  // eight figure: no opponent
-            b.writeInt(0);                                  // zone stars (normal)
-            b.writeInt(0);                                  // zone stars (elite)
+            BattleHandlers.WriteZoneStars(b, p, 0);         // zone stars (normal)
+            BattleHandlers.WriteZoneStars(b, p, 1);         // zone stars (elite)
             b.writeInt(0);                                  // YanFa
             b.writeInt(0);                                  // ZhiLi
             b.writeInt(0);                                  // ZhengShou

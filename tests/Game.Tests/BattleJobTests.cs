@@ -60,29 +60,71 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AThirdStageFoughtByOneHeroIsLostAndTheDefeatPanelLeadsBackToTheMainScreen()
+        public void AnEliteStageFoughtByOneHeroIsLostAndTheDefeatPanelLeadsBackToTheMainScreen()
         {
             GameServerHost server = new GameServerHost();
             server.Start(new GamePlayer().AssetsPath);
             try
             {
-                // stages 101 and 102 won by three heroes; 103 fought by Han Shu alone (the other two tapped out)
+                // stage 101 won by three heroes; then the elite tab's first stage, fought by Han Shu alone (the other two
+                // tapped out of the saved lineup)
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    ToFirstStage + FightWithThree + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
-                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n"
-                    + "tap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
+                    ToFirstStage + FightWithThree
+                    + "tap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\nscreen\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
                     + "tap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
-                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 60\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
-                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,103,"));
-                // the defeat panel: its report button labelled, no result sent and no star for the stage
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
+                Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,101,1"));
+                // the defeat panel: its report button labelled, no result sent and no star for the elite stage
                 Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_FailCon/m_FailWarInfoBtn \"Battle report\"", screen);
-                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("11/1 10001,1001,103,"));
-                Assert.Equal(0, server.Player.m_Chapters.Find(c => c.m_iChapter == 103).m_iStar);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("11/1 10001,1001,101,") && r.EndsWith(",1,0,0,0,1003,0,0"));
+                Assert.Equal(0, server.Player.m_Chapters.Find(c => c.m_iType == 1 && c.m_iChapter == 101).m_iStar);
                 // its button leaves the battle for the main screen
                 string[] screens = screen.Split("MainThreadService");
                 string back = screens[screens.Length - 2];
                 Assert.DoesNotContain("MainController", back);
                 Assert.Contains("MainScenePanel", back);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AStageWonWithThreeStarsIsSweptItsAttemptsBoughtBackAndItsZonesChestClaimed()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            try
+            {
+                // stages 101, 102 and 103 won; 103 (three attempts) swept twice with the tickets, its attempts bought
+                // back, then the zone's 3-star chest claimed
+                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
+                    ToFirstStage + FightWithThree + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n"
+                    + "tap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 40\n"
+                    + "tap m_BtnCon/m_WarBtn\nwait 4\ntap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\nscreen\n"
+                    + "tap ResultPanel(Clone)/m_BackBtn\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
+                    + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 2\nscreen\n"
+                    + "tap BattlePanel(Clone)/m_BackBtn\nwait 2\ntap PassInfoPanel(Clone)/m_StarCon\nwait 1\ntap m_GetBtn1\nwait 2\nscreen\n"
+                    + "quit\n");
+                ChapterState fort = server.Player.m_Chapters.Find(c => c.m_iType == 0 && c.m_iChapter == 103);
+                Assert.Equal(3, fort.m_iStar);
+                // a sweep: its row on the result panel, a ticket taken
+                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Sweep 1\"", screen);
+                Assert.Contains("m_SweepResultItem(Clone)/m_ExpL \"15\"", screen);
+                Assert.Contains("BattlePanel(Clone)/m_SweepTicketValue \"4\"", screen);
+                Assert.Equal(3, server.Player.GetItem(901001).m_iCount);
+                // the attempts used up by the fight and two sweeps are bought back for Rebuy_Common's price
+                Assert.Contains("m_MsgTxt \"Buy more attempts for 20 diamonds? Bought today: 0.\"", screen);
+                Assert.Contains("BattlePanel(Clone)/m_PassNumValue \"3/3\"", screen);
+                Assert.Equal(0, fort.m_iLimit);
+                Assert.Equal(1, fort.m_iBuy);
+                // the chest of 3 stars: claimed once, shown as claimed
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/5 10001,1001,0,3"));
+                Assert.Equal("0:1001:3", server.Player.GetString("ZoneStars"));
+                Assert.Contains("AwardPanel(Clone)/m_GetSign1", screen);
             }
             finally
             {
