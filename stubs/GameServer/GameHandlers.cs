@@ -248,8 +248,8 @@ namespace GameServer
             Records.WriteZoneWars(b, p.m_ZoneWars);         // zone wars (the gold stage)
             b.writeInt(0);                                  // notices
             b.writeInt(0);                                  // eight figure: no opponent
-            b.writeInt(0);                                  // zone stars (normal)
-            b.writeInt(0);                                  // zone stars (elite)
+            BattleHandlers.WriteZoneStars(b, p, 0);         // zone stars (normal)
+            BattleHandlers.WriteZoneStars(b, p, 1);         // zone stars (elite)
             SideGameHandlers sideGames = new SideGameHandlers(m_Host);
             sideGames.WriteYanFa(b);                        // zone side-games: research, trade, levy
             sideGames.WriteZhiLi(b);

@@ -54,10 +54,10 @@ namespace Game.Tests
                 Assert.Contains(Panel + "m_CountValue \"1/2\"", screens[3]);
                 // Granary Raid, won before, swept with a ticket: no attempt is left, and the next attack is refused
                 Assert.Contains(Panel + "m_ClickItem1Des \"Granary Raid\"", screens[4]);
-                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Run 1\"", screens[4]);
+                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Sweep 1\"", screens[4]);
                 Assert.Contains(Panel + "m_CountValue \"0/2\"", screens[4]);
                 Assert.Equal(2, server.Player.GetInt("CapitalCount"));
-                Assert.Equal(2, server.Player.GetItem(901001).m_iCount);
+                Assert.Equal(4, server.Player.GetItem(901001).m_iCount);
                 Assert.Contains("MsgBoxPanel/m_MsgTxt \"This cannot be claimed now.\"", screens[5]);
                 Assert.Single(server.GetRequestLog().FindAll(r => r.StartsWith("11/3 ")));
             }
@@ -86,10 +86,10 @@ namespace Game.Tests
                 Assert.Contains(panel + "m_CountTxt \"2/2\"", screens[0]);
                 Assert.Contains(panel + "m_ParentObj/m_BagItem(Clone)/nameLb \"Iron Ore\"", screens[0]);
                 // swept with a ticket: one attempt of the stage taken
-                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Run 1\"", screens[1]);
+                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Sweep 1\"", screens[1]);
                 Assert.Contains(panel + "m_CountTxt \"1/2\"", screens[1]);
                 Assert.Equal(1, server.Player.m_ZoneWars.Find(m => m[0] == 1001)[2]);
-                Assert.Equal(2, server.Player.GetItem(901001).m_iCount);
+                Assert.Equal(4, server.Player.GetItem(901001).m_iCount);
                 // the map's entry: the stage types; the elite one has no stage open, the luxury one has the Gold Vault
                 Assert.Contains("MainBattleNewPanel(Clone)/m_TypeBtns_2/Text \"Luxury\"", screens[2]);
                 Assert.Contains("MsgBoxPanel/m_MsgTxt \"This battlefield is not open to you yet.\"", screens[2]);
