@@ -446,8 +446,7 @@ public class BattleTowerPanel : MonoBehaviour
     void OnResetFun(GameObject obj)
     {
         AudioHelper.GetInst().PlayEffect(19);
-        // m_totalNum is never assigned in this class and stays 0, so the remaining count here is
-        // never positive.
+        m_totalNum = VipLevel.GetVIPLevelLimit("TowerReset", -1);
         int iLeftNum = m_totalNum - RoleData.m_TowerCount;
         if (iLeftNum <= 0)
         {
@@ -566,6 +565,7 @@ public class BattleTowerPanel : MonoBehaviour
         AudioHelper.GetInst().PlayEffect(19);
         SceneInit.m_PassId = m_TowerId;
         SceneInit.m_iBattleType = 7;
+        SceneInit.m_sceneObjName = m_TowerInfoCfg.GetValue("TowerSceneId");
         HeroChoice.GetInst().Open(HeroChoice.EnterType.TagMatch);
     }
 

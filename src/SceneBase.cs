@@ -1391,6 +1391,10 @@ public class SceneBase : MonoBehaviour
         {
             (this as SceneInit_EBF).SendMessage(0);
         }
+        else if (this is SceneInit_FTG)
+        {
+            StartCoroutine(SendMessage());
+        }
     }
     protected virtual IEnumerator SendMessage()
     {

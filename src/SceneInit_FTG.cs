@@ -31,6 +31,8 @@ public class SceneInit_FTG : SceneBase
         m_sceneDeploy.BronHero(Enum_EntitySide.Mine, m_mineHerosIds[uIndex][MineHeroDeadNum], 0, true, true);//出生我方英雄
         m_sceneDeploy.BronHero(Enum_EntitySide.Enemy, m_enemyHerosIds[uIndex][EnemyHeroDeadNum], m_enemyFreakIds[uIndex][EnemyHeroDeadNum], false, true);
         TriggerManager.GetInst().HandleEnemyHeroBorn();//处理敌方英雄出生
+        UpdateHeroPos(true, Enum_EntitySide.Mine);
+        UpdateHeroPos(true, Enum_EntitySide.Enemy);
         int mineHeroNum = HeroData.GetHeroInfo(m_mineHerosIds[uIndex][MineHeroDeadNum], false).iSoliderNum;
         int enemyHeroNum = ZoneData.m_NpcInfo.m_DefendHeroInfos[EnemyHeroDeadNum].iSoliderNum;
         // These counters are snapshots. AgainFightStart compares them with the live counts to tell
@@ -70,8 +72,7 @@ public class SceneInit_FTG : SceneBase
     protected override void SetMineHeroId(int uIndex)
     {
         Dictionary<int, int> dicSelect      = HeroChoice.Select;
-        // This replaces the list at uIndex, so an entry must already exist at that index.
-        m_mineHerosIds[uIndex]              = new List<int>();
+        m_mineHerosIds.Add(new List<int>());
         m_mineSceneHerosIds                 = new List<int>();
         for (int i = 0; i < uCharNum; ++i)
         {
@@ -98,8 +99,8 @@ public class SceneInit_FTG : SceneBase
     /// </summary>
     protected override void SetEnemyHeroId(int uIndex)
     {
-        m_enemyHerosIds[uIndex]             = new List<int>();
-        m_enemyFreakIds[uIndex]             = new List<int>();
+        m_enemyHerosIds.Add(new List<int>());
+        m_enemyFreakIds.Add(new List<int>());
         for (int i = 0; i < uCharNum; ++i)
         {
             // A null defender slot is not counted in EnemyHeroMaxNum.

@@ -154,6 +154,7 @@ public class TowerCompletePanel : MonoBehaviour
 
     void ShowBtn()
     {
+        m_WarBtn.SetActive(true);
     }
 
     void OnReWarFun(GameObject obj)

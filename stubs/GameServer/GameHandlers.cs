@@ -73,6 +73,7 @@ namespace GameServer
             new HeroHandlers(m_Host).Register();
             new EconomyHandlers(m_Host).Register();
             new MainScreenHandlers(m_Host).Register();
+            new TowerHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -244,7 +245,7 @@ namespace GameServer
             b.writeInt(0);                                  // YanFa
             b.writeInt(0);                                  // ZhiLi
             b.writeInt(0);                                  // ZhengShou
-            b.writeInt(-1);                                 // tower: none
+            new TowerHandlers(m_Host).WriteTower(b);        // the trial tower
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts
             b.writeInt(0);                                  // month cards

@@ -1,0 +1,68 @@
+using System;
+using GameServer;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J35, the trial tower, and J34, the eight-figure campaign, from the program's start: the panel, its enemies, a
+    /// battle through the lineup panel fought to its end, what the server makes of its result, the chests, the resets
+    /// and the tower's sweep.
+    /// </summary>
+    [Collection("Engine")]
+    public class CampaignJobTests
+    {
+        private const string Tower = "BattleTowerPanel/";
+        private const string MsgBox = "ApplicationEntry/UICamera/TipsManager(Clone)/MsgBoxPanel/";
+
+        // the officer menu's "Trial tower" (SelectLogoBtn 1006/1)
+        private const string OpenTower = PlayerRun.Login + "tap m_HeroBtns_5\nwait 1\ntap BtnCons_1\nwait 2\n";
+
+        [Fact]
+        public void ATowerFloorIsFoughtItsChestClaimedAndTheTowerResetAndSwept()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            try
+            {
+                // floor 1 (Wheelwar_Common): one enemy; the lineup lists the front-line heroes; the relay is fought to
+                // its end in the tower's scene and its result (C2S_TOWER_COMPLETE) clears the floor
+                string fight = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "screen\n"
+                    + "tap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\nquit\n");
+                Assert.Contains(Tower + "m_HeroItemCon_0/Name \"Lu Feng\"", fight);
+                Assert.Contains(Tower + "m_BagItemCon_0/num \"2\"", fight);
+                Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_TowerSuccessAni", fight);
+                Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_BtnCon/m_WarBtn", fight);
+                Assert.Contains(server.GetRequestLog(), r => r == "23/4 10001,1");
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("23/1 10001,1,0,0,1001,"));
+                Assert.Equal(1, server.Player.GetInt("TowerMax"));
+
+                // next time the panel shows floor 2 and floor 1's chest: claimed (its Award_Common row), then the
+                // tower reset (one a day at VIP 0) and swept back up to floor 1 for its TowerCost; a second reset
+                // is refused
+                string after = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "screen\n"
+                    + "tap " + Tower + "m_PanelCon/m_AwardBtn\nwait 2\ntap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 1\n"
+                    + "tap " + Tower + "m_PanelCon/m_ResetBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
+                    + "tap " + Tower + "m_PanelCon/m_SweepBtn\nwait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
+                    + "tap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_ResetBtn\nwait 1\nscreen\nquit\n");
+                Assert.Contains(Tower + "m_HeroItemCon_1/Name \"Ma Qiao\"", after);
+                Assert.Contains(Tower + "m_TowerItemCon_0/m_BoxSign/m_BoxBtn/PRE_Zhiyin_Baoxiang(Clone)", after);
+                Assert.Contains(MsgBox + "m_MsgTxt \"Sweep up to floor 1 for 10 diamonds?\"", after);
+                Assert.Contains(MsgBox + "m_MsgTxt \"No tower resets left today.\"", after);
+                Assert.Contains(server.GetRequestLog(), r => r == "23/2 10001,2");
+                Assert.Equal(5500, server.Player.GetInt("Coin"));
+                Assert.Equal(12, server.Player.GetItem(800001).m_iCount);
+                Assert.Equal(1, server.Player.GetInt("TowerCount"));
+                Assert.Equal(90, server.Player.GetInt("Diamond"));
+                Assert.Equal("1:1", server.Player.GetString("TowerFloors"));
+                Assert.Single(server.GetRequestLog().FindAll(r => r == "23/3 10001"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
