@@ -73,6 +73,9 @@ namespace GameServer
             new HeroHandlers(m_Host).Register();
             new EconomyHandlers(m_Host).Register();
             new MainScreenHandlers(m_Host).Register();
+            new GmHandlers(m_Host).Register();
+            new PvpHandlers(m_Host).Register();
+            new SideGameHandlers(m_Host).Register();
             new TowerHandlers(m_Host).Register();
         }
 
@@ -221,7 +224,11 @@ namespace GameServer
             {
                 Records.WriteHero(b, hero, Config);
             }
-            b.writeInt(0);                                  // used counts per resource type
+            b.writeInt(2);                                  // used counts per resource type
+            b.writeInt(101);                                // ResType.CapitalBattle: capital war attempts
+            b.writeInt(p.GetInt("CapitalCount"));
+            b.writeInt(100);                                // ResType.EliteBattle: the gold stage's attempts
+            b.writeInt(p.GetInt("ZoneWarCount"));
             b.writeInt(0);                                  // diamond / coin left counts
             b.writeInt(0);                                  // soldiers (batman)
             b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first
@@ -234,17 +241,18 @@ namespace GameServer
             Records.WriteIntList(b, p.m_Titles);
             Records.WriteChapters(b, p, 1);
             b.writeInt(0);                                  // new chapters (elite)
-            b.writeInt(0);                                  // capitals
+            Records.WriteCapitals(b, p);                    // capitals
             Records.WriteQuests(b, p);
             b.writeBoolean(p.m_Mails.Exists(m => !m.m_bRead));
-            b.writeInt(0);                                  // zone wars
+            Records.WriteZoneWars(b, p.m_ZoneWars);         // zone wars (the gold stage)
             b.writeInt(0);                                  // notices
             b.writeInt(0);                                  // eight figure: no opponent
             b.writeInt(0);                                  // zone stars (normal)
             b.writeInt(0);                                  // zone stars (elite)
-            b.writeInt(0);                                  // YanFa
-            b.writeInt(0);                                  // ZhiLi
-            b.writeInt(0);                                  // ZhengShou
+            SideGameHandlers sideGames = new SideGameHandlers(m_Host);
+            sideGames.WriteYanFa(b);                        // zone side-games: research, trade, levy
+            sideGames.WriteZhiLi(b);
+            sideGames.WriteZhengShou(b);
             new TowerHandlers(m_Host).WriteTower(b);        // the trial tower
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts
