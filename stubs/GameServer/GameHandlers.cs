@@ -77,6 +77,7 @@ namespace GameServer
             new PvpHandlers(m_Host).Register();
             new SideGameHandlers(m_Host).Register();
             new TowerHandlers(m_Host).Register();
+            new EightFigureHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -246,7 +247,7 @@ namespace GameServer
             b.writeBoolean(p.m_Mails.Exists(m => !m.m_bRead));
             Records.WriteZoneWars(b, p.m_ZoneWars);         // zone wars (the gold stage)
             b.writeInt(0);                                  // notices
-            b.writeInt(0);                                  // eight figure: no opponent
+            new EightFigureHandlers(m_Host).WriteInfo(b);   // the eight-figure campaign's stage
             b.writeInt(0);                                  // zone stars (normal)
             b.writeInt(0);                                  // zone stars (elite)
             SideGameHandlers sideGames = new SideGameHandlers(m_Host);

@@ -18,6 +18,9 @@ namespace GameServer
         public string m_sDeviceId;
         public string m_sFormat;
         public List<object> m_Fields = new List<object>();
+        // the request's buffer, read up to the end of the layout's fields: what a client writes beyond its
+        // layout (the eight-figure's settle) is read on from here
+        public ByteBuffer m_Data;
 
         public int GetInt(int index)
         {
@@ -100,6 +103,7 @@ namespace GameServer
             req.m_Command = data.readByte();
             req.m_sDeviceId = data.readUTF();
             req.m_sFormat = GetFormat(req.m_Category, req.m_Command);
+            req.m_Data = data;
             if (req.m_sFormat == null)
             {
                 return req;

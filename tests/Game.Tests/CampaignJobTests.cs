@@ -64,5 +64,51 @@ namespace Game.Tests
                 server.Stop();
             }
         }
+
+        private const string Figure = "UICamera/_uiLayerB/EightFigurePanel(Clone)/";
+
+        [Fact]
+        public void AnEightFigureStageIsFoughtItsChestOpensTheNextAndOneResetIsAllowed()
+        {
+            GameServerHost server = new GameServerHost();
+            server.Start(new GamePlayer().AssetsPath);
+            try
+            {
+                // the map's far campaign: stage 1 of EightFigure_Common (its robot, PVPRobot_Common 4), fought with the
+                // two heroes of the campaign's level (InitValues_Common EIGHT_HERO_LV_LIMIT) to its end; back on the
+                // panel its chest is claimed, which opens stage 2; one reset a day (VIPLevel_Common.EfReset), then none
+                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), PlayerRun.Login
+                    + "tap _WarBtn\nwait 2\ntap _FarCampaignBtn\nwait 2\ntap m_FarPassItem(Clone)/m_ShowBtn#1\nwait 1\nscreen\n"
+                    + "tap m_GroupCon/m_WarBtn\nwait 2\nscreen\ntap _goItemPrefab(Clone)#1\nwait 1\ntap _goItemPrefab(Clone)#2\nwait 1\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\nscreen\ntap m_BtnCon/m_WarBtn\nwait 4\n"
+                    + "tap m_AwardBox(Clone)/m_GetBtn#1\nwait 2\nscreen\ntap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 3\n"
+                    + "tap m_FarPassItem(Clone)/m_ShowBtn#2\nwait 1\nscreen\ntap m_GroupCon/m_GroupCloseBtn\nwait 1\n"
+                    + "tap EightFigurePanel(Clone)/m_ResetBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
+                    + "tap EightFigurePanel(Clone)/m_ResetBtn\nwait 1\nscreen\nquit\n");
+                string[] screens = screen.Split("MainThreadService\n");
+                Assert.Contains(Figure + "m_GroupCon/m_ArmyNameTxt \"Lone Scout\"", screens[0]);
+                Assert.Contains(Figure + "m_GroupCon/m_ArmyNumTxt \"(1/4)\"", screens[0]);
+                Assert.Contains(Figure + "ItemPos_0/m_ChoiceItem(Clone)/Name \"Han Shu\"", screens[0]);
+                Assert.Contains("_goItemPrefab(Clone)/ChoiceLimitLv \"Level too low for the campaign\"", screens[1]);
+                Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_WinCon/MissionWin", screens[2]);
+                // the settle (22,1), raw past its "IIII", opens the stage's chest
+                Assert.Contains(server.GetRequestLog(), r => r == "22/5 10001,1");
+                Assert.Contains(server.GetRequestLog(), r => r == "22/1 10001,1,3,0");
+                Assert.Contains("PRE_GameAwardPanel(Clone)/m_AwardCon/m_AwardItem(Clone)/m_HaveNum \"20\"", screens[3]);
+                Assert.Equal(20, server.Player.GetInt("EightFigure"));
+                Assert.Equal(5500, server.Player.GetInt("Coin"));
+                Assert.Contains(Figure + "m_GroupCon/m_ArmyNameTxt \"Red Banner\"", screens[4]);
+                Assert.Contains(Figure + "m_GroupCon/m_ArmyNumTxt \"(2/4)\"", screens[4]);
+                Assert.Contains(Figure + "m_ResetCountTxt \"Resets left today: 0\"", screens[5]);
+                Assert.Contains(MsgBox + "m_MsgTxt \"No resets left today.\"", screens[5]);
+                Assert.Single(server.GetRequestLog().FindAll(r => r == "22/3 10001"));
+                Assert.Equal(1, server.Player.GetInt("EbfCp"));
+                Assert.Equal(1, server.Player.GetInt("EbfCount"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
