@@ -50,32 +50,32 @@ namespace Game.Tests
             {
                 string screen = Run(server, string.Empty, OpenArena + "screen\n"
                     + "tap m_DefendChangeBtn\nwait 2\ntap Pos_2/ChoiceItem(Clone)\nwait 1\ntap OKBtn\nwait 2\n"
-                    + "tap m_EnemyItems_2/m_FightBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\ntap WarBtn\nwait 38\nscreen\n"
+                    + "tap m_EnemyItems_1/m_FightBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\ntap WarBtn\nwait 38\nscreen\n"
                     + "tap m_OKBtn\ntap m_BtnCon/m_WarBtn\nwait 5\ntap m_RecordBtn\nwait 2\ntap _goItemPrefab(Clone)/m_RecordBtn\nwait 2\nscreen\n"
                     + "tap m_BackBtn\nwait 1\ntap m_UsedCountBtn\nwait 2\ntap m_RuleBtn\nwait 2\nscreen\n");
                 // the ladder of the seed's players and the robots: the player last, the three above him to fight
-                Assert.Contains(Arena + "m_RankLb \"9\"", screen);
-                Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Liu\"", screen);
-                Assert.Contains(Arena + "m_EnemyItems_2/m_NameLb \"Lone Scout\"", screen);
+                Assert.Contains(Arena + "m_RankLb \"11\"", screen);
+                Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Guan\"", screen);
+                Assert.Contains(Arena + "m_EnemyItems_1/m_NameLb \"Lone Scout\"", screen);
                 Assert.Contains(Arena + "m_DefendAttackLb \"760\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r == "20/2 10001,1001,1002,0,0,0");
-                // the fight won: rank 8 taken from the robot, a new best rank and its diamonds
-                Assert.Contains(server.GetRequestLog(), r => r == "20/4 10001,4,8");
+                // the fight won: rank 9 taken from the robot, a new best rank and its diamonds (two ranks gained)
+                Assert.Contains(server.GetRequestLog(), r => r == "20/4 10001,4,9");
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("20/5 10001,4,True,{\"1001\":", StringComparison.Ordinal));
-                Assert.Contains("BattleCompletePanel(Clone)/PVPHighestRankPanel/m_RankLb \"8\"", screen);
-                Assert.Equal(8, server.Player.GetInt("PvpRank"));
+                Assert.Contains("BattleCompletePanel(Clone)/PVPHighestRankPanel/m_RankLb \"9\"", screen);
+                Assert.Equal(9, server.Player.GetInt("PvpRank"));
                 Assert.Equal(1, server.Player.GetInt("PvpUsedCount"));
-                Assert.Equal(Seed.GetInt("Diamond") + 2, server.Player.GetInt("Diamond"));
-                // back in the arena: the record, its battle data, the next opponents and the rules of rank 8
+                Assert.Equal(Seed.GetInt("Diamond") + 4, server.Player.GetInt("Diamond"));
+                // back in the arena: the record, its battle data, the next opponents and the rules of rank 9
                 string back = screen.Substring(screen.LastIndexOf("PVPHighestRankPanel", StringComparison.Ordinal));
                 Assert.Contains(Arena + "m_RecordPanel/m_WList/_goItemParent/_goItemPrefab(Clone)/m_NameLb \"Lone Scout\"", back);
                 Assert.Contains("BattleDataPanel(Clone)/m_EnemyHeroCon/m_EnemyAttackItem(Clone)/m_HeroInfoItem/Level \"1\"", back);
-                Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Ma\"", back);
-                Assert.Contains(Arena + "m_RulePanel/m_DesLb1 \"Your rank is 8: the daily reward of rank 8\"", back);
+                Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Stone Wall\"", back);
+                Assert.Contains(Arena + "m_RulePanel/m_DesLb1 \"Your rank is 9: the daily reward of rank 9\"", back);
                 Assert.Contains(Arena + "m_UsedCountLb \"4/5\"", back);
                 // the day's rank reward mail (TimeManager.PVPMailTime's request) follows the new rank
                 SendAsTheClient(server, Client2ServerList.GetInst().C2S_MAIL_PVP, new ArrayList { 10001 });
-                Assert.Contains(server.Player.m_Mails, m => m.m_iType == SocialHandlers.PVP_REWARD_MAIL && m.m_sText == "8");
+                Assert.Contains(server.Player.m_Mails, m => m.m_iType == SocialHandlers.PVP_REWARD_MAIL && m.m_sText == "9");
             }
             finally
             {
