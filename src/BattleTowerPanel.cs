@@ -471,6 +471,7 @@ public class BattleTowerPanel : MonoBehaviour
     void OnSweepFun(GameObject obj)
     {
         AudioHelper.GetInst().PlayEffect(19);
+        SetBtnState();
         if (!m_bSweep)
         {
             string strStaticTxt = ConfigData.GetStaticText("30133"); //今日已扫荡过！

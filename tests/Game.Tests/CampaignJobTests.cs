@@ -26,13 +26,16 @@ namespace Game.Tests
             server.Start(new GamePlayer().AssetsPath);
             try
             {
-                // floor 1 (Wheelwar_Common): one enemy; the lineup lists the front-line heroes; the relay is fought to
-                // its end in the tower's scene and its result (C2S_TOWER_COMPLETE) clears the floor
-                string fight = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "screen\n"
-                    + "tap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\n"
+                // floor 1 (Wheelwar_Common): one enemy, nothing to sweep yet; the lineup lists the front-line heroes; the
+                // relay is fought to its end in the tower's scene and its result (C2S_TOWER_COMPLETE) clears the floor
+                string fight = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "tap " + Tower + "m_PanelCon/m_SweepBtn\n"
+                    + "wait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\nquit\n");
                 Assert.Contains(Tower + "m_HeroItemCon_0/Name \"Lu Feng\"", fight);
                 Assert.Contains(Tower + "m_BagItemCon_0/num \"2\"", fight);
+                // nothing cleared yet: no sweep
+                Assert.Contains(MsgBox + "m_MsgTxt \"Win this stage once before you sweep it.\"", fight);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("23/5 "));
                 Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_TowerSuccessAni", fight);
                 Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_BtnCon/m_WarBtn", fight);
                 Assert.Contains(server.GetRequestLog(), r => r == "23/4 10001,1");
