@@ -76,6 +76,8 @@ namespace GameServer
             new GmHandlers(m_Host).Register();
             new PvpHandlers(m_Host).Register();
             new SideGameHandlers(m_Host).Register();
+            new TowerHandlers(m_Host).Register();
+            new EightFigureHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -247,14 +249,14 @@ namespace GameServer
             b.writeBoolean(p.m_Mails.Exists(m => !m.m_bRead));
             Records.WriteZoneWars(b, p.m_ZoneWars);         // zone wars (the gold stage)
             b.writeInt(0);                                  // notices
-            b.writeInt(0);                                  // eight figure: no opponent
+            new EightFigureHandlers(m_Host).WriteInfo(b);   // the eight-figure campaign's stage
             BattleHandlers.WriteZoneStars(b, p, 0);         // zone stars (normal)
             BattleHandlers.WriteZoneStars(b, p, 1);         // zone stars (elite)
             SideGameHandlers sideGames = new SideGameHandlers(m_Host);
             sideGames.WriteYanFa(b);                        // zone side-games: research, trade, levy
             sideGames.WriteZhiLi(b);
             sideGames.WriteZhengShou(b);
-            b.writeInt(-1);                                 // tower: none
+            new TowerHandlers(m_Host).WriteTower(b);        // the trial tower
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts
             b.writeInt(0);                                  // month cards
