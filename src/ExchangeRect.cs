@@ -135,5 +135,6 @@ public class ExchangeRect : MonoBehaviour
     }
     public void Close()
     {
+        gameObject.SetActive(false);
     }
 }

@@ -563,13 +563,17 @@ public class RoleService : IService
                 if (bRes)
                 {
                     // The soldier count grows by the amount received and coins drop by the cost.
-                    // The result goes to HeroChoice only while it is visible.
+                    // The result goes to HeroChoice or the soldiers' recruit dialog, whichever is visible.
                     BatmanPanel.SoldierCount += data.readInt();
                     RoleData.CoinNum -= data.readInt();
                 }
                 if (HeroChoice.GetInst().gameObject.activeInHierarchy)
                 {
                     HeroChoice.RecruitRes = bRes;
+                }
+                else if (ExchangeRect.GetInst() != null && ExchangeRect.GetInst().gameObject.activeInHierarchy)
+                {
+                    ExchangeRect.ExchangeRes = bRes;
                 }
                 break;
 

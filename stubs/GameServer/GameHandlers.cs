@@ -76,6 +76,7 @@ namespace GameServer
             new GmHandlers(m_Host).Register();
             new PvpHandlers(m_Host).Register();
             new SideGameHandlers(m_Host).Register();
+            new SoldierHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -229,7 +230,7 @@ namespace GameServer
             b.writeInt(100);                                // ResType.EliteBattle: the gold stage's attempts
             b.writeInt(p.GetInt("ZoneWarCount"));
             b.writeInt(0);                                  // diamond / coin left counts
-            b.writeInt(0);                                  // soldiers (batman)
+            SoldierHandlers.WriteSoldiers(b, p, Config);    // soldiers (batman)
             b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first
             foreach (int[] zone in p.m_Zones)
             {
