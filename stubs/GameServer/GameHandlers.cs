@@ -78,6 +78,7 @@ namespace GameServer
             new SideGameHandlers(m_Host).Register();
             new TowerHandlers(m_Host).Register();
             new EightFigureHandlers(m_Host).Register();
+            new SoldierHandlers(m_Host).Register();
         }
 
         /// <summary>
@@ -233,7 +234,7 @@ namespace GameServer
             b.writeInt(100);                                // ResType.EliteBattle: the gold stage's attempts
             b.writeInt(p.GetInt("ZoneWarCount"));
             b.writeInt(0);                                  // diamond / coin left counts
-            b.writeInt(0);                                  // soldiers (batman)
+            SoldierHandlers.WriteSoldiers(b, p, Config);    // soldiers (batman)
             b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first
             foreach (int[] zone in p.m_Zones)
             {
