@@ -29,6 +29,12 @@ namespace GameServer
         private const byte DIAMOND_FOOD = 6;
         private const byte RECRUIT_CARD = 7;
         private const byte DIAMOND_SKILL_POINT = 8;
+        private const byte HOLIDAY_BUYGIFT_GOLD = 9;
+
+        // RechargeVipService sub-commands
+        private const byte GET_MONTH_AWARD = 4;
+        // the month cards of Recharge_Common (MonthCardData.InitCfgData: ShoppingType op_Card_Month, op_Card_Old)
+        private static readonly string[] MONTH_CARD_TYPES = { "2", "3" };
 
         // RECRUIT_CARD: the draws of each LuckCard_Common card (RecruitPanel's buttons: 1 diamond
         // once, 2 diamond ten, 4 coin once, 5 coin ten, 6 coin hundred, 7 special ten, 8 material once)
@@ -76,6 +82,7 @@ namespace GameServer
             // layout): the one handler hands a running holiday's card to QuestHandlers.OnLuckCard.
             QuestHandlers holiday = new QuestHandlers(m_Host);
             m_Host.Register(c2s.C2S_RECRUIT_COIN, req => holiday.LuckCardHoliday(req.GetInt(1)) != null ? holiday.OnLuckCard(req) : OnRecruit(req));
+            m_Host.Register(c2s.C2S_SHOP_GET_MONTH_AWARD, OnGetMonthAward);
         }
 
         private static ByteBuffer Reply(byte module, byte sub)
@@ -732,6 +739,75 @@ namespace GameServer
         }
 
         private static Random s_Random = new Random();
+        #endregion
+
+        #region month cards
+        /// <summary>
+        /// The month cards of the login reply (MonthCardData.InitData): each card the player holds
+        /// (MonthCardEnd&lt;id&gt;, its end time), its id as text, the end time and whether today's award
+        /// is still to take (MonthCardTaken&lt;id&gt;, the day last taken). A card never bought is not sent.
+        /// </summary>
+        public static void WriteMonthCards(ByteBuffer b, PlayerState p, ServerConfig config)
+        {
+            List<string> held = new List<string>();
+            ConfigTable recharges = config.GetTable("Recharge_Common");
+            foreach (KeyValuePair<string, ConfigRow> row in recharges != null ? recharges.m_Data : new Dictionary<string, ConfigRow>())
+            {
+                if (Array.IndexOf(MONTH_CARD_TYPES, row.Value.GetValue("Type")) >= 0 && !string.IsNullOrEmpty(p.GetString("MonthCardEnd" + row.Key)))
+                {
+                    held.Add(row.Key);
+                }
+            }
+            b.writeInt(held.Count);
+            foreach (string id in held)
+            {
+                b.writeUTF(id);
+                b.writeUTF(p.GetString("MonthCardEnd" + id));
+                b.writeBoolean(MonthAwardOpen(p, id));
+            }
+        }
+
+        // a held card that has not run out and whose award has not been taken today
+        private static bool MonthAwardOpen(PlayerState p, string id)
+        {
+            DateTime end;
+            return DateTime.TryParseExact(p.GetString("MonthCardEnd" + id), TimeManager.TimeFormatStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out end)
+                && end > DateTime.Now && p.GetString("MonthCardTaken" + id) != DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// SHOP_GET_MONTH_AWARD "Is" (roleId, card id): a held card's daily award (Recharge_Common
+        /// AwardId), once a day. RECHARGE/4: ok, the id, the role, quests, no titles, the items
+        /// gained, activities, activity states, main action counts; a card not held, run out or
+        /// taken today answers false.
+        /// </summary>
+        private List<ByteBuffer> OnGetMonthAward(Request req)
+        {
+            string id = req.GetString(1);
+            if (Array.IndexOf(MONTH_CARD_TYPES, Config.GetValue("Recharge_Common", id, "Type")) < 0 || !MonthAwardOpen(Player, id))
+            {
+                return Refused(ModuleDataFirst.MODULE_GAME_RECHARGE, GET_MONTH_AWARD);
+            }
+            Player.Set("MonthCardTaken" + id, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            string awardId = Config.GetValue("Recharge_Common", id, "AwardId");
+            List<int[]> items = AwardItems(awardId);
+            new QuestHandlers(m_Host).GrantAward(awardId);
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_RECHARGE, GET_MONTH_AWARD);
+            b.writeBoolean(true);
+            b.writeUTF(id);
+            Records.WriteRoleUpdate(b, Player);
+            Records.WriteQuests(b, Player);
+            b.writeInt(0);                                  // titles gained
+            b.writeInt(items.Count);
+            foreach (int[] item in items)
+            {
+                WriteItemGained(b, item[0], item[1]);
+            }
+            b.writeInt(0);                                  // activities
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // main action counts
+            return One(b);
+        }
         #endregion
     }
 }

@@ -247,7 +247,7 @@ namespace GameServer
             b.writeInt(-1);                                 // tower: none
             b.writeBoolean(false);                          // pvp red point
             WriteGifts(b);                                  // BuyDiamond gifts
-            b.writeInt(0);                                  // month cards
+            EconomyHandlers.WriteMonthCards(b, p, Config); // month cards held
             new QuestHandlers(m_Host).WriteActivities(b);   // quest activity points and boxes
             SocialHandlers.WriteForbidList(b, p);           // chat block list
             Records.WritePairs(b, p.m_Contacts);            // hero contacts: id, level

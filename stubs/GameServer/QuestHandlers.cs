@@ -326,6 +326,35 @@ namespace GameServer
         }
 
         /// <summary>
+        /// An item record (Records.WriteItem) carrying the count gained, for the replies whose items
+        /// the client adds to its bag (ItemService.AddItemInfo without bCheckNum).
+        /// </summary>
+        private static void WriteItemGained(ByteBuffer b, ItemState item, int count)
+        {
+            b.writeInt(Records.ItemType(item.m_iId));
+            b.writeInt(item.m_iId);
+            b.writeInt(count);
+            b.writeLong(item.m_lCreateTime);
+            b.writeInt(item.m_iHero);
+            b.writeInt(0);                  // reputation
+            b.writeInt(item.m_iStar);
+            b.writeInt(item.m_iExp);
+            b.writeInt(0);                  // synthesizable equips
+        }
+
+        // the items of an award, each with its count gained since the counts the player had
+        private static void WriteItemsGained(ByteBuffer b, List<ItemState> items, Dictionary<int, int> had)
+        {
+            b.writeInt(items.Count);
+            foreach (ItemState item in items)
+            {
+                int before;
+                had.TryGetValue(item.m_iId, out before);
+                WriteItemGained(b, item, item.m_iCount - before);
+            }
+        }
+
+        /// <summary>
         /// QUEST_AWARD "II" (roleId, questId): a done quest (state 1) gives its AwardID and is
         /// awarded (state 2): MAIL/3 type 2, ROLEUPD, the items, the quest. Any other quest is not
         /// claimed: type 1 with the role and the quest as they are.
@@ -777,14 +806,19 @@ namespace GameServer
             }
             taken.Add(id);
             SetList("HolidayGifts", taken);
+            Dictionary<int, int> had = new Dictionary<int, int>();
+            foreach (ItemState held in Player.m_Items)
+            {
+                had[held.m_iId] = held.m_iCount;
+            }
             List<ItemState> items = GrantAward(Config.GetValue("PrizeAddGift_Common", key, "Award"));
             // the length of what follows (the client skips it)
             ByteBuffer body = new ByteBuffer();
             body.writeInt(id);
-            WriteItems(body, items);
+            WriteItemsGained(body, items, had);
             b.writeInt(body.data.Length);
             b.writeInt(id);
-            WriteItems(b, items);
+            WriteItemsGained(b, items, had);
             return One(b);
         }
 
@@ -854,8 +888,8 @@ namespace GameServer
                 string[] prize = board[s_Random.Next(board.Length)].Split(':');
                 int count = prize.Length > 1 ? int.Parse(prize[1], CultureInfo.InvariantCulture) : 1;
                 b.writeInt(DRAWN_ITEM);
-                // each record carries the bag's count after this prize, so the client adds this one
-                Records.WriteItem(b, AddItem(int.Parse(prize[0], CultureInfo.InvariantCulture), count));
+                // each record carries the count gained, which the client adds to its bag
+                WriteItemGained(b, AddItem(int.Parse(prize[0], CultureInfo.InvariantCulture), count), count);
             }
             b.writeInt(0);                                  // replaced entries
             b.writeInt(0);                                  // quests changed

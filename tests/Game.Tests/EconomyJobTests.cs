@@ -8,7 +8,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The economy jobs, from the program's start: the bag (selling, using, opening a crate), the shop (buying a
-    /// good, the diamond shortfall), buying coin with diamonds, the recruit draw, the recharge list (unpaid).
+    /// good, the diamond shortfall), buying coin with diamonds, the recruit draw, the recharge screens and the month
+    /// cards (unpaid).
     /// </summary>
     [Collection("Engine")]
     public class EconomyJobTests
@@ -111,7 +112,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, "Pay\t1\n", "tap _goCangKuBtn\nwait 1\ntap bagRect/CloseBtn\nwait 1\n"
+                string screen = Run(server, string.Empty, "tap _goCangKuBtn\nwait 1\ntap bagRect/CloseBtn\nwait 1\n"
                     + "tap _goShopBtn\nwait 2\ntap m_Content/Good(Clone)#3\nwait 1\ntap m_GoodsBuyPanel/m_BuyBtn\nwait 1\nscreen\n");
                 Assert.Contains(Msg + "\"Not enough diamonds. Recharge now?\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("16/2 "));
@@ -196,25 +197,56 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RechargeListShowsTheRechargesAndAnUnpaidRechargeGrantsNothing()
+        public void RechargeScreensOpenAndAnUnpaidRechargeGrantsNothing()
         {
             GameServerHost server = new GameServerHost();
             try
             {
-                // with payment on, the limited gift pops up at the start; back, then the money bar's diamond "+"
-                string screen = Run(server, "Pay\t1\n", "screen\ntap _GiftInfo/BackBtn\nwait 1\ntap m_AddTicketBtn\nwait 2\nscreen\n"
-                    + "tap m_WList/_goItemParent/_goItemPrefab(Clone)\nwait 3\nscreen\n");
+                // the first recharge, whose button leads to the recharge list; back, then the limited gift
+                string screen = Run(server, string.Empty, "tap _Recharge\nwait 2\nscreen\ntap m_InfoPanel/ConfirmBtn\nwait 2\nscreen\n"
+                    + "tap m_WList/_goItemParent/_goItemPrefab(Clone)\nwait 3\nscreen\ntap BuyDiamondPanel(Clone)/m_BackBtn\nwait 1\n"
+                    + "tap _LimtiedBtn\nwait 2\nscreen\n");
                 string panel = "UICamera/_uiLayerB/BuyDiamondPanel(Clone)/";
                 Assert.Contains(panel + "_GiftInfo/ResTxt \"60+10\"", screen);
                 Assert.Contains(panel + "_GiftInfo/CostTxt2 \"$4.99\"", screen);
-                // one row for each diamond recharge of Recharge_Common
+                // the first recharge's award (InitValues_Common FIRST_RECHARGE_AWARD): five manuals and 20000 coin
+                string award = panel + "m_InfoPanel/RechargeUList/_goItemParent/_goItemPrefab(Clone)/";
+                Assert.Contains(award + "m_Item/m_BagItem/nameLb \"Manual\"", screen);
+                Assert.Contains(award + "m_NumLb \"20000\"", screen);
+                // one row for each recharge of Recharge_Common (two of diamonds, two month cards), in two screens
                 string row = panel + "RechargePanel/m_RechargePanel/m_WList/_goItemParent/_goItemPrefab(Clone)\n";
-                Assert.Equal(2 * 2, screen.Split(row).Length - 1);
+                Assert.Equal(2 * 4, screen.Split(row).Length - 1);
                 // the channel SDK answers unpaid: no recharge reaches the server, no diamonds
                 System.Collections.ArrayList jq = Client2ServerList.GetInst().C2S_SHOP_RECHARGE_JQ;
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith((byte)jq[1] + "/" + (byte)jq[2] + " "));
                 Assert.Equal(100, server.Player.GetInt("Diamond"));
                 Assert.Equal(0, server.Player.GetInt("CountCoin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void MonthCardsShowInTheQuestsAndAnUnpaidCardStaysUnbought()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // a card's button leads to the recharge list, whose third row is that card
+                string screen = Run(server, string.Empty, "tap _TaskBtn\nwait 1\nscreen\ntap m_MonthCardItemArr_0/m_OKBtn\nwait 2\n"
+                    + "tap m_WList/_goItemParent/_goItemPrefab(Clone)#3\nwait 3\ntap BuyDiamondPanel(Clone)/m_BackBtn\nwait 1\nscreen\n");
+                string card = "UICamera/_uiLayerB/PRE_QuestPanel(Clone)/m_QuestPanel/m_SV/m_MonthCardItemArr_";
+                Assert.Contains(card + "0/m_NameLb \"Month Card: 100 diamonds a day\"", screen);
+                Assert.Contains(card + "0/m_ResLb \"3000 diamonds over 30 days\"", screen);
+                Assert.Contains(card + "1/m_NameLb \"Supreme Card: 250 diamonds a day\"", screen);
+                // unpaid: the card is still to buy, no recharge reached the server
+                Assert.Equal(2, screen.Split(card + "0/m_OKBtnLb \"Buy\"").Length - 1);
+                System.Collections.ArrayList jq = Client2ServerList.GetInst().C2S_SHOP_RECHARGE_JQ;
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith((byte)jq[1] + "/" + (byte)jq[2] + " "));
+                Assert.Equal(string.Empty, server.Player.GetString("MonthCardEnd3"));
+                Assert.Equal(100, server.Player.GetInt("Diamond"));
             }
             finally
             {

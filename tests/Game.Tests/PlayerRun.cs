@@ -12,8 +12,9 @@ namespace Game.Tests
     /// </summary>
     public static class PlayerRun
     {
-        // the commands that sign in from the login screen and wait for the main screen
-        public const string Login = "wait 5\ntap m_LoginBtn\nwait 6\n";
+        // the commands that sign in from the login screen and wait for the main screen; with payment on, a real
+        // login opens the limited gift (LoadingScene.OnLoadingFinish), which its back button closes
+        public const string Login = "wait 5\ntap m_LoginBtn\nwait 6\ntap _GiftInfo/BackBtn\nwait 1\n";
 
         // a save in which the first-run prologue battle has been played, as a second start has
         public const string PlayedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow></Msg>";
