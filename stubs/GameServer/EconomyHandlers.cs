@@ -30,6 +30,13 @@ namespace GameServer
         private const byte RECRUIT_CARD = 7;
         private const byte DIAMOND_SKILL_POINT = 8;
         private const byte HOLIDAY_BUYGIFT_GOLD = 9;
+        // HOLIDAY_BUYGIFT_GOLD results (RoleResourseService): 0 bought, -1 wrong request, -2 too few exchange
+        // cards, -3 the good's limit reached; the price is paid in exchange cards
+        private const int HOLIDAY_SHOP_OK = 0;
+        private const int HOLIDAY_SHOP_WRONG = -1;
+        private const int HOLIDAY_SHOP_TOO_FEW = -2;
+        private const int HOLIDAY_SHOP_LIMIT = -3;
+        private const int EXCHANGE_CARD = 800019;
 
         // RechargeVipService sub-commands
         private const byte GET_MONTH_AWARD = 4;
@@ -83,6 +90,7 @@ namespace GameServer
             QuestHandlers holiday = new QuestHandlers(m_Host);
             m_Host.Register(c2s.C2S_RECRUIT_COIN, req => holiday.LuckCardHoliday(req.GetInt(1)) != null ? holiday.OnLuckCard(req) : OnRecruit(req));
             m_Host.Register(c2s.C2S_SHOP_GET_MONTH_AWARD, OnGetMonthAward);
+            m_Host.Register(c2s.C2S_HOLIDAY_BUYGIFT_GOLD, OnHolidayShop);
         }
 
         private static ByteBuffer Reply(byte module, byte sub)
@@ -739,6 +747,67 @@ namespace GameServer
         }
 
         private static Random s_Random = new Random();
+        #endregion
+
+        #region holiday shop
+        /// <summary>
+        /// HOLIDAY_BUYGIFT_GOLD "III" (roleId, PrizeShop_Common id, holiday id): in a running holiday, the
+        /// good's ItemNumber of ItemId for ConsumeNumber exchange cards, up to its Limit (-1 none;
+        /// HolidayShop id:count). SHOP/9: the result, then on success the length of the rest, the items
+        /// gained, the good's id and its count bought (the client takes the cards off itself).
+        /// </summary>
+        private List<ByteBuffer> OnHolidayShop(Request req)
+        {
+            string key = req.GetInt(1).ToString(CultureInfo.InvariantCulture);
+            string holiday = req.GetInt(2).ToString(CultureInfo.InvariantCulture);
+            QuestHandlers quests = new QuestHandlers(m_Host);
+            SortedDictionary<int, int> bought = quests.GetPairs("HolidayShop");
+            int count;
+            bought.TryGetValue(req.GetInt(1), out count);
+            int price = Config.GetInt("PrizeShop_Common", key, "ConsumeNumber");
+            int limit = Config.GetInt("PrizeShop_Common", key, "Limit");
+            DateTime start, end;
+            int result = HOLIDAY_SHOP_OK;
+            if (!Config.HasRow("PrizeShop_Common", key) || !Config.HasRow("HolidayInfo_Common", holiday)
+                || !DateTime.TryParseExact(Config.GetValue("HolidayInfo_Common", holiday, "StartTime"), "yyyy'-'MM'-'dd HH':'mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out start)
+                || !DateTime.TryParseExact(Config.GetValue("HolidayInfo_Common", holiday, "EndTime"), "yyyy'-'MM'-'dd HH':'mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out end)
+                || DateTime.Now < start || DateTime.Now > end)
+            {
+                result = HOLIDAY_SHOP_WRONG;
+            }
+            else if (Count(EXCHANGE_CARD) < price)
+            {
+                result = HOLIDAY_SHOP_TOO_FEW;
+            }
+            else if (limit >= 0 && count >= limit)
+            {
+                result = HOLIDAY_SHOP_LIMIT;
+            }
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, HOLIDAY_BUYGIFT_GOLD);
+            b.writeInt(result);
+            if (result != HOLIDAY_SHOP_OK)
+            {
+                return One(b);
+            }
+            ChangeItem(EXCHANGE_CARD, -price);
+            bought[req.GetInt(1)] = count + 1;
+            quests.SetPairs("HolidayShop", bought);
+            int itemId = Config.GetInt("PrizeShop_Common", key, "ItemId");
+            int number = Config.GetInt("PrizeShop_Common", key, "ItemNumber");
+            ChangeItem(itemId, number);
+            // the length of what follows (the client skips it)
+            ByteBuffer body = new ByteBuffer();
+            body.writeInt(1);
+            WriteItemGained(body, itemId, number);
+            body.writeInt(req.GetInt(1));
+            body.writeInt(count + 1);
+            b.writeInt(body.data.Length);
+            b.writeInt(1);
+            WriteItemGained(b, itemId, number);
+            b.writeInt(req.GetInt(1));
+            b.writeInt(count + 1);
+            return One(b);
+        }
         #endregion
 
         #region month cards
