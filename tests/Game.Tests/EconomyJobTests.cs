@@ -32,6 +32,14 @@ namespace Game.Tests
             return PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login + input + "quit\n");
         }
 
+        // the player started after a login, on the shipped seed as it is
+        private static string RunOnSeed(GameServerHost server, string input)
+        {
+            string copy = PlayerRun.CopyAssets(null);
+            server.Start(copy, Path.Combine(AppContext.BaseDirectory, "player.txt"));
+            return PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login + input + "quit\n");
+        }
+
         [Fact]
         public void BagSellsTheSelectedItemForItsPrice()
         {
@@ -107,6 +115,63 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BagSynthesizesAShardAndTheShopAutoSellsTheTrinkets()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the third item of the bag is the Jade Seal Shard; the shop's goods reply opens the auto-sell
+                string screen = RunOnSeed(server, "tap _goCangKuBtn\nwait 1\ntap " + BagItem + "#3\nwait 1\ntap introRect/RightBtn\nwait 1\n"
+                    + "screen\ntap synRect/SynBtn\nwait 2\nscreen\ntap bagRect/CloseBtn\nwait 1\ntap _goShopBtn\nwait 2\nscreen\n"
+                    + "tap PRE_AutoSellPanel(Clone)/OkBtn\nwait 2\nscreen\n");
+                Assert.Contains(Bag + "synRect/MainItem/nameLb \"Jade Seal\"", screen);
+                Assert.Contains(Bag + "synRect/CostNum \"1000\"", screen);
+                Assert.Contains(Msg + "\"Synthesized.\"", screen);
+                Assert.Contains(Bag + BagItem + "/nameLb \"Jade Seal\"", screen);
+                // five shards and 1000 coin (ComposeItem_Common) make the seal
+                Assert.Contains(server.GetRequestLog(), r => r == "7/4 10001,900001");
+                Assert.Equal(0, server.Player.GetItem(600201).m_iCount);
+                Assert.Equal(1, server.Player.GetItem(900001).m_iCount);
+                // the three trinkets at 30 coin each
+                string sell = "UICamera/_uiLayerC/PRE_AutoSellPanel(Clone)/";
+                Assert.Contains(sell + "wList/_goItemParent/_goItemPrefab(Clone)/Name \"Old TrinketX3\"", screen);
+                Assert.Contains(sell + "PriceLb \"90\"", screen);
+                Assert.Contains(Msg + "\"Sold.\"", screen);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"4090\"", screen);
+                Assert.Equal(0, server.Player.GetItem(200002).m_iCount);
+                Assert.Equal(4090, server.Player.GetInt("Coin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ShopRefreshesOnceForItsPriceThenNoMore()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap _goCangKuBtn\nwait 1\ntap bagRect/CloseBtn\nwait 1\n"
+                    + "tap _goShopBtn\nwait 2\ntap m_RefreshBtn\nwait 1\nscreen\ntap ResMsgBox/m_OKBtn\nwait 2\nscreen\n"
+                    + "tap m_RefreshBtn\nwait 1\nscreen\n");
+                // RefreshPay_Common: shop 1's one refresh a day costs 20 diamonds
+                Assert.Contains(Shop + "ResMsgBox/m_ResNumLb \"20\"", screen);
+                Assert.Contains(Shop + "ResMsgBox/m_UsedCountLb \"Refreshes made today: 0\"", screen);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"80\"", screen);
+                Assert.Contains(Msg + "\"No purchases left today.\"", screen);
+                Assert.Single(server.GetRequestLog().FindAll(r => r == "16/3 10001,1"));
+                Assert.Equal(80, server.Player.GetInt("Diamond"));
+                Assert.Equal(1, server.Player.GetInt("ShopRefresh1"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void ShopGoodBeyondTheDiamondsOffersTheRechargeAndSendsNoPurchase()
         {
             GameServerHost server = new GameServerHost();
@@ -145,6 +210,53 @@ namespace Game.Tests
                 Assert.Equal(3, server.GetRequestLog().FindAll(r => r.StartsWith("16/4 ")).Count);
                 Assert.Equal(30, server.Player.GetInt("Diamond"));
                 Assert.Equal(8600, server.Player.GetInt("Coin"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void DiamondsBuyStaminaUntilTooFewAreLeft()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // one coin purchase (10 diamonds), then stamina at 50 diamonds: the second finds 40
+                string panel = "DiamondToResPanel(Clone)/";
+                string screen = Run(server, string.Empty, "tap m_AddCoinBtn\nwait 1\ntap " + panel + "BuyBtn\nwait 2\n"
+                    + "tap " + panel + "CancelBtn\nwait 1\ntap m_AddPhyaicalBtn\nwait 1\ntap " + panel + "UseBtn\nwait 2\nscreen\n"
+                    + "tap " + panel + "UseBtn\nwait 2\nscreen\n");
+                Assert.Contains(panel + "Title \"Buy stamina\"", screen);
+                Assert.Contains(panel + "DiamondCastNum \"50\"", screen);
+                Assert.Contains(panel + "ResGetNum \"60\"", screen);
+                Assert.Contains(panel + "RemainValueTxt \"1/2\"", screen);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"40\"", screen);
+                Assert.Contains(Msg + "\"Not enough diamonds. Recharge now?\"", screen);
+                Assert.Equal(2, server.GetRequestLog().FindAll(r => r == "16/5 10001").Count);
+                Assert.Equal(40, server.Player.GetInt("Diamond"));
+                Assert.Equal(120, server.Player.GetInt("Strength"));
+                Assert.Equal(1, server.Player.GetInt("UsedStrenthCount"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RecruitPoolPreviewListsTheHeroesByRarity()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                string screen = Run(server, string.Empty, "tap _YanFaBtn\nwait 3\ntap previewBtn\nwait 1\nscreen\n");
+                string preview = "UICamera/_uiLayerB/RecruitPanel(Clone)/PreviewPanel/";
+                Assert.Contains(preview + "Title \"Heroes in the recruit pool\"", screen);
+                Assert.Contains(preview + "RList/_goItemParent/_goItemPrefab(Clone)/heroName \"Zhao Lin\"", screen);
+                Assert.Contains(preview + "SRList/_goItemParent/_goItemPrefab(Clone)/heroName \"Wei Tong\"", screen);
+                Assert.Contains(preview + "SSRtext \"Rarity SSR\"", screen);
             }
             finally
             {
@@ -247,6 +359,41 @@ namespace Game.Tests
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith((byte)jq[1] + "/" + (byte)jq[2] + " "));
                 Assert.Equal(string.Empty, server.Player.GetString("MonthCardEnd3"));
                 Assert.Equal(100, server.Player.GetInt("Diamond"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void HolidayShopSellsForExchangeCardsAndTheBagCountsWhatWasGained()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // two manuals for five of the ten exchange cards, twice, a third refused; then the first point gift
+                // (five iron ore) and the bag
+                string good = "HolidayShopItem(Clone)/_ExchangeBtn#1\nwait 2\n";
+                string screen = RunOnSeed(server, "tap _HolidayBtn\nwait 2\ntap _ShopBtn\nwait 1\nscreen\ntap " + good + "tap " + good
+                    + "screen\ntap " + good + "screen\ntap _ShopCon/_MaskImg\nwait 1\ntap _AddGiftBtn\nwait 1\n"
+                    + "tap HolidayAddGiftItem(Clone)/_GetBtn#1\nwait 2\ntap _goCangKuBtn\nwait 1\nscreen\n");
+                string item = "UICamera/_uiLayerC/HolidayActivityPanel(Clone)/_ShopCon/_UList/_goItemParent/HolidayShopItem(Clone)/";
+                Assert.Contains(item + "_NameTxt \"Manual\"", screen);
+                Assert.Contains(item + "_PriceTxt \"x5\"", screen);
+                Assert.Contains(item + "_LimitNumTxt \"Bought 0/3\"", screen);
+                Assert.Contains(Msg + "\"Exchanged.\"", screen);
+                Assert.Contains(item + "_LimitNumTxt \"Bought 2/3\"", screen);
+                Assert.Contains(Msg + "\"Not enough exchange cards.\"", screen);
+                Assert.Equal(3, server.GetRequestLog().FindAll(r => r == "16/9 10001,1,1").Count);
+                Assert.Equal("1:2", server.Player.GetString("HolidayShop"));
+                Assert.Equal(0, server.Player.GetItem(800019).m_iCount);
+                // the bag adds what each reply gained: 3 + 4 manuals, 10 + 5 iron ore
+                Assert.Equal(7, server.Player.GetItem(300002).m_iCount);
+                Assert.Equal(15, server.Player.GetItem(800001).m_iCount);
+                string[] bag = screen.Substring(screen.LastIndexOf("\nUICamera\n")).Split('\n');
+                Assert.Equal(Bag + BagItem + "/num \"7\"", bag[Array.IndexOf(bag, Bag + BagItem + "/nameLb \"Manual\"") + 1]);
+                Assert.Equal(Bag + BagItem + "/num \"15\"", bag[Array.IndexOf(bag, Bag + BagItem + "/nameLb \"Iron Ore\"") + 1]);
             }
             finally
             {
