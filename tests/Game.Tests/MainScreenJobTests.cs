@@ -39,7 +39,8 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string[] screens = Run(server, string.Empty, "screen\n" + Split + "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split
+                // with payment on, the limited gift opens over the main screen; its back button closes it
+                string[] screens = Run(server, string.Empty, "tap _GiftInfo/BackBtn\nwait 1\nscreen\n" + Split + "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split
                     + "tap SelectLogoBtn/m_BackBtn\nwait 1\nscreen\n");
                 Assert.Equal(3, screens.Length);
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[0]);

@@ -197,7 +197,9 @@ namespace Game.Tests
             try
             {
                 string screen = Run(server, "Diamond\t10\n", "tap _ActivityBtn\nwait 2\ntap PRE_ActivityItem(Clone)/btnGet#2\nwait 2\nscreen\n");
-                Assert.Contains(server.GetRequestLog(), r => r == "24/1 10001,102");
+                // with payment on, the client offers the recharge and sends no purchase
+                Assert.Contains("MsgBoxPanel/m_MsgTxt \"Not enough diamonds. Recharge now?\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("24/1 "));
                 Assert.Contains(Money + "m_TicketTxt \"10\"", screen);
                 Assert.Equal(5000, server.Player.GetInt("Coin"));
                 Assert.Equal("101:0,102:0,103:-1", server.Player.GetString("ActivityStates"));

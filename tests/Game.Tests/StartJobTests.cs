@@ -30,6 +30,9 @@ namespace Game.Tests
 
                 player.Command("tap m_LoginBtn");
                 player.Command("wait 6");
+                // with payment on, the limited gift opens over the main screen; its back button closes it
+                player.Command("tap _GiftInfo/BackBtn");
+                player.Command("wait 1");
                 string main = player.Command("screen");
 
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", main);
