@@ -1,5 +1,5 @@
 // Stand-in for the game server's economy handlers: the bag (ItemService replies: sell, use, open
-// boxes, synthesize, auto-sell), the shops and the diamond purchases of coin, food, stamina and
+// boxes, synthesize, auto-sell), the shops (the holiday points shop too) and the diamond purchases of coin, food, stamina and
 // skill points (RoleResourseService replies), the recruit draw, the recharges, VIP and month cards
 // (RechargeVipService replies). Each answer is computed from the request and the one player's
 // state, with prices and limits from the same cfg.sqr tables the client reads, and written in the
