@@ -1,5 +1,5 @@
 // Stand-in for the game server's economy handlers: the bag (ItemService replies: sell, use, open
-// boxes, synthesize, auto-sell), the shops and the diamond purchases of coin, food, stamina and
+// boxes, synthesize, auto-sell), the shops (the holiday points shop too) and the diamond purchases of coin, food, stamina and
 // skill points (RoleResourseService replies), the recruit draw, the recharges, VIP and month cards
 // (RechargeVipService replies). Each answer is computed from the request and the one player's
 // state, with prices and limits from the same cfg.sqr tables the client reads, and written in the
@@ -29,6 +29,19 @@ namespace GameServer
         private const byte DIAMOND_FOOD = 6;
         private const byte RECRUIT_CARD = 7;
         private const byte DIAMOND_SKILL_POINT = 8;
+        private const byte HOLIDAY_BUYGIFT_GOLD = 9;
+        // HOLIDAY_BUYGIFT_GOLD results (RoleResourseService): 0 bought, -1 wrong request, -2 too few exchange
+        // cards, -3 the good's limit reached; the price is paid in exchange cards
+        private const int HOLIDAY_SHOP_OK = 0;
+        private const int HOLIDAY_SHOP_WRONG = -1;
+        private const int HOLIDAY_SHOP_TOO_FEW = -2;
+        private const int HOLIDAY_SHOP_LIMIT = -3;
+        private const int EXCHANGE_CARD = 800019;
+
+        // RechargeVipService sub-commands
+        private const byte GET_MONTH_AWARD = 4;
+        // the month cards of Recharge_Common (MonthCardData.InitCfgData: ShoppingType op_Card_Month, op_Card_Old)
+        private static readonly string[] MONTH_CARD_TYPES = { "2", "3" };
 
         // RECRUIT_CARD: the draws of each LuckCard_Common card (RecruitPanel's buttons: 1 diamond
         // once, 2 diamond ten, 4 coin once, 5 coin ten, 6 coin hundred, 7 special ten, 8 material once)
@@ -76,6 +89,8 @@ namespace GameServer
             // layout): the one handler hands a running holiday's card to QuestHandlers.OnLuckCard.
             QuestHandlers holiday = new QuestHandlers(m_Host);
             m_Host.Register(c2s.C2S_RECRUIT_COIN, req => holiday.LuckCardHoliday(req.GetInt(1)) != null ? holiday.OnLuckCard(req) : OnRecruit(req));
+            m_Host.Register(c2s.C2S_SHOP_GET_MONTH_AWARD, OnGetMonthAward);
+            m_Host.Register(c2s.C2S_HOLIDAY_BUYGIFT_GOLD, OnHolidayShop);
         }
 
         private static ByteBuffer Reply(byte module, byte sub)
@@ -732,6 +747,136 @@ namespace GameServer
         }
 
         private static Random s_Random = new Random();
+        #endregion
+
+        #region holiday shop
+        /// <summary>
+        /// HOLIDAY_BUYGIFT_GOLD "III" (roleId, PrizeShop_Common id, holiday id): in a running holiday, the
+        /// good's ItemNumber of ItemId for ConsumeNumber exchange cards, up to its Limit (-1 none;
+        /// HolidayShop id:count). SHOP/9: the result, then on success the length of the rest, the items
+        /// gained, the good's id and its count bought (the client takes the cards off itself).
+        /// </summary>
+        private List<ByteBuffer> OnHolidayShop(Request req)
+        {
+            string key = req.GetInt(1).ToString(CultureInfo.InvariantCulture);
+            string holiday = req.GetInt(2).ToString(CultureInfo.InvariantCulture);
+            QuestHandlers quests = new QuestHandlers(m_Host);
+            SortedDictionary<int, int> bought = quests.GetPairs("HolidayShop");
+            int count;
+            bought.TryGetValue(req.GetInt(1), out count);
+            int price = Config.GetInt("PrizeShop_Common", key, "ConsumeNumber");
+            int limit = Config.GetInt("PrizeShop_Common", key, "Limit");
+            DateTime start, end;
+            int result = HOLIDAY_SHOP_OK;
+            if (!Config.HasRow("PrizeShop_Common", key) || !Config.HasRow("HolidayInfo_Common", holiday)
+                || !DateTime.TryParseExact(Config.GetValue("HolidayInfo_Common", holiday, "StartTime"), "yyyy'-'MM'-'dd HH':'mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out start)
+                || !DateTime.TryParseExact(Config.GetValue("HolidayInfo_Common", holiday, "EndTime"), "yyyy'-'MM'-'dd HH':'mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out end)
+                || DateTime.Now < start || DateTime.Now > end)
+            {
+                result = HOLIDAY_SHOP_WRONG;
+            }
+            else if (Count(EXCHANGE_CARD) < price)
+            {
+                result = HOLIDAY_SHOP_TOO_FEW;
+            }
+            else if (limit >= 0 && count >= limit)
+            {
+                result = HOLIDAY_SHOP_LIMIT;
+            }
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, HOLIDAY_BUYGIFT_GOLD);
+            b.writeInt(result);
+            if (result != HOLIDAY_SHOP_OK)
+            {
+                return One(b);
+            }
+            ChangeItem(EXCHANGE_CARD, -price);
+            bought[req.GetInt(1)] = count + 1;
+            quests.SetPairs("HolidayShop", bought);
+            int itemId = Config.GetInt("PrizeShop_Common", key, "ItemId");
+            int number = Config.GetInt("PrizeShop_Common", key, "ItemNumber");
+            ChangeItem(itemId, number);
+            // the length of what follows (the client skips it)
+            ByteBuffer body = new ByteBuffer();
+            body.writeInt(1);
+            WriteItemGained(body, itemId, number);
+            body.writeInt(req.GetInt(1));
+            body.writeInt(count + 1);
+            b.writeInt(body.data.Length);
+            b.writeInt(1);
+            WriteItemGained(b, itemId, number);
+            b.writeInt(req.GetInt(1));
+            b.writeInt(count + 1);
+            return One(b);
+        }
+        #endregion
+
+        #region month cards
+        /// <summary>
+        /// The month cards of the login reply (MonthCardData.InitData): each card the player holds
+        /// (MonthCardEnd&lt;id&gt;, its end time), its id as text, the end time and whether today's award
+        /// is still to take (MonthCardTaken&lt;id&gt;, the day last taken). A card never bought is not sent.
+        /// </summary>
+        public static void WriteMonthCards(ByteBuffer b, PlayerState p, ServerConfig config)
+        {
+            List<string> held = new List<string>();
+            ConfigTable recharges = config.GetTable("Recharge_Common");
+            foreach (KeyValuePair<string, ConfigRow> row in recharges != null ? recharges.m_Data : new Dictionary<string, ConfigRow>())
+            {
+                if (Array.IndexOf(MONTH_CARD_TYPES, row.Value.GetValue("Type")) >= 0 && !string.IsNullOrEmpty(p.GetString("MonthCardEnd" + row.Key)))
+                {
+                    held.Add(row.Key);
+                }
+            }
+            b.writeInt(held.Count);
+            foreach (string id in held)
+            {
+                b.writeUTF(id);
+                b.writeUTF(p.GetString("MonthCardEnd" + id));
+                b.writeBoolean(MonthAwardOpen(p, id));
+            }
+        }
+
+        // a held card that has not run out and whose award has not been taken today
+        private static bool MonthAwardOpen(PlayerState p, string id)
+        {
+            DateTime end;
+            return DateTime.TryParseExact(p.GetString("MonthCardEnd" + id), TimeManager.TimeFormatStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out end)
+                && end > DateTime.Now && p.GetString("MonthCardTaken" + id) != DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// SHOP_GET_MONTH_AWARD "Is" (roleId, card id): a held card's daily award (Recharge_Common
+        /// AwardId), once a day. RECHARGE/4: ok, the id, the role, quests, no titles, the items
+        /// gained, activities, activity states, main action counts; a card not held, run out or
+        /// taken today answers false.
+        /// </summary>
+        private List<ByteBuffer> OnGetMonthAward(Request req)
+        {
+            string id = req.GetString(1);
+            if (Array.IndexOf(MONTH_CARD_TYPES, Config.GetValue("Recharge_Common", id, "Type")) < 0 || !MonthAwardOpen(Player, id))
+            {
+                return Refused(ModuleDataFirst.MODULE_GAME_RECHARGE, GET_MONTH_AWARD);
+            }
+            Player.Set("MonthCardTaken" + id, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            string awardId = Config.GetValue("Recharge_Common", id, "AwardId");
+            List<int[]> items = AwardItems(awardId);
+            new QuestHandlers(m_Host).GrantAward(awardId);
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_RECHARGE, GET_MONTH_AWARD);
+            b.writeBoolean(true);
+            b.writeUTF(id);
+            Records.WriteRoleUpdate(b, Player);
+            Records.WriteQuests(b, Player);
+            b.writeInt(0);                                  // titles gained
+            b.writeInt(items.Count);
+            foreach (int[] item in items)
+            {
+                WriteItemGained(b, item[0], item[1]);
+            }
+            b.writeInt(0);                                  // activities
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // main action counts
+            return One(b);
+        }
         #endregion
     }
 }
