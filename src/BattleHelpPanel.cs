@@ -113,6 +113,10 @@ public class BattleHelpPanel : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
+            GameObject item = Instantiate(m_HeroInfoItem);
+            item.transform.SetParent(m_HardHeroPos.transform);
+            item.transform.localScale = Vector3.one;
+            hard_Hero.Add(item.GetComponent<ReHeroInfoItem>());
         }
     }
 
@@ -149,14 +153,26 @@ public class BattleHelpPanel : MonoBehaviour
         if (nCount <= nTempArr.Count)
             return;
         int size = nCount - nTempArr.Count;
+        for (int i = 0; i < size; i++)
+        {
+            GameObject item = Instantiate(m_HeroInfoItem);
+            item.transform.SetParent(m_HeroInfoItem.transform.parent);
+            item.transform.localScale = Vector3.one;
+            nTempArr.Add(item.GetComponent<ReHeroInfoItem>());
+        }
     }
 
     public void OpenPanel(int Maps_Id)
     {
+        gameObject.SetActive(true);
+        EventTriggerListener.Get(gameObject).onClick = OnCloseFun;
+        SetData(Maps_Id);
     }
 
     private void OnCloseFun(GameObject go)
     {
+        m_pt.StopTween();
+        ClosePanel();
     }
 
     public void ClosePanel()

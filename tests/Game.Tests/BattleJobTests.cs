@@ -31,10 +31,18 @@ namespace Game.Tests
                 int exp = server.Player.GetInt("Exp");
                 // Fight with an empty lineup first (the code's message), then three heroes tapped in from the roster
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    ToFirstStage + "tap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 1\nscreen\n"
+                    ToFirstStage + "tap m_HelpBtn\nwait 1\nscreen\ntap BattleHelpPanel\nwait 1\n"
+                    + "tap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 1\nscreen\n"
                     + "tap m_ConfirmBtn\nwait 1\ntap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
                     + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 24\nscreen\n"
                     + "tap m_BtnCon/m_WarBtn\nwait 4\nscreen\nquit\n");
+                // the stage's help (City_Common HardInfoId, HardInfo_Client): the enemy's hard heroes, the heroes it
+                // recommends and why, a mask over the one not owned; a tap closes it
+                string help = "BattlePanel(Clone)/BattleHelpPanel/";
+                Assert.Contains(help + "m_HardHeroPos/m_HeroInfoItem(Clone)/m_Name \"Ma Qiao\"", screen);
+                Assert.Contains(help + "RecomList/m_HeroInfoItem(Clone)/m_RecInfo \"Strikes from the back row\"", screen);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "RecomList/m_HeroInfoItem\\(Clone\\)/m_Mask"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "BattlePanel\\(Clone\\)/BattleHelpPanel\n"));
                 // the lineup panel lists the player's heroes; an empty lineup is refused in plain words
                 Assert.Contains("HeroChoicePanel(Clone)/Content/_goItemPrefab(Clone)/Name \"Wei Tong\"", screen);
                 Assert.Contains("m_MsgTxt \"Put at least one hero in the first four places of the lineup to fight.\"", screen);
