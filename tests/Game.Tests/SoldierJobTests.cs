@@ -23,7 +23,8 @@ namespace Game.Tests
             {
                 string copy = PlayerRun.CopyAssets(null);
                 server.Start(copy);
-                // the seed's role is level 2 with soldiers at level 1 and 5000 coin
+                server.Player.Set("Level", 2);
+                // a role at level 2, with the seed's soldiers at level 1 and 5000 coin
                 string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login
                     + "tap _TaskBtn\nwait 1\ntap PRE_QuestItem(Clone)/m_OKBtn#4\nwait 2\nscreen\n"
                     + "tap LevelUpBtn\nwait 2\ntap LevelUpBtn\nwait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\n"
