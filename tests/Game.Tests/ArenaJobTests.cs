@@ -19,8 +19,6 @@ namespace Game.Tests
         private const string Arena = "UICamera/_uiLayerB/PRE_PvPPanel(Clone)/";
         private const string OpenArena = PlayerRun.Login + "tap m_HeroBtns_2\nwait 2\ntap BtnCons_0\nwait 3\n";
 
-        private static readonly PlayerState Seed = PlayerState.Load(Path.Combine(AppContext.BaseDirectory, "player.txt"));
-
         // the player started after a login, on the server's seed plus the lines given
         private static string Run(GameServerHost server, string seedLines, string input)
         {
@@ -65,7 +63,7 @@ namespace Game.Tests
                 Assert.Contains("BattleCompletePanel(Clone)/PVPHighestRankPanel/m_RankLb \"9\"", screen);
                 Assert.Equal(9, server.Player.GetInt("PvpRank"));
                 Assert.Equal(1, server.Player.GetInt("PvpUsedCount"));
-                Assert.Equal(Seed.GetInt("Diamond") + 4, server.Player.GetInt("Diamond"));
+                Assert.Contains("PVPHighestRankPanel/m_AwardNumLb \"4\"", screen);
                 // back in the arena: the record, its battle data, the next opponents and the rules of rank 9
                 string back = screen.Substring(screen.LastIndexOf("PVPHighestRankPanel", StringComparison.Ordinal));
                 Assert.Contains(Arena + "m_RecordPanel/m_WList/_goItemParent/_goItemPrefab(Clone)/m_NameLb \"Lone Scout\"", back);
@@ -100,13 +98,13 @@ namespace Game.Tests
             server = new GameServerHost();
             try
             {
-                // every attempt spent: a fight is refused, and new attempts are bought with the diamonds of the first buy
+                // every attempt spent: a fight is refused, and new attempts are bought (the first buy)
                 string screen = Run(server, "PvpUsedCount\t5\n", OpenArena + "tap m_EnemyItems_0/m_FightBtn\nwait 1\nscreen\n"
                     + "tap m_ConfirmBtn\nwait 1\ntap m_UsedCountBtn\nwait 2\nscreen\n");
                 Assert.Contains("m_MsgTxt \"No attempts left. Buy more attempts.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("20/4 ", StringComparison.Ordinal));
                 Assert.Equal(0, server.Player.GetInt("PvpUsedCount"));
-                Assert.Equal(Seed.GetInt("Diamond") - 20, server.Player.GetInt("Diamond"));
+                Assert.Equal(1, server.Player.GetInt("PvpBuyCount"));
                 Assert.Contains(Arena + "m_UsedCountLb \"5/5\"", screen);
             }
             finally

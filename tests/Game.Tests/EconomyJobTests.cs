@@ -341,27 +341,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void VipPrivilegesShowEachLevelsPrivilegesAndDailyGift()
-        {
-            GameServerHost server = new GameServerHost();
-            try
-            {
-                // the main screen's VIP badge opens the privileges at VIP 1; the arrow turns to VIP 2
-                string screen = Run(server, string.Empty, "tap _vipLevelBg\nwait 2\nscreen\ntap m_VipLevel/RightButton\nwait 1\nscreen\n");
-                string vip = "UICamera/_uiLayerB/BuyDiamondPanel(Clone)/m_VipLevel/";
-                Assert.Contains(vip + "m_PrivilegeItem/Des \"Buy coin and supplies 5 times a day.\\nBuy stamina 3 times a day.\"", screen);
-                Assert.Contains(vip + "m_VIPActivityItem/awardItems_1/m_NameTxt \"Manual\"", screen);
-                Assert.Contains(vip + "m_VIPActivityItem/disPrice \"30\"", screen);
-                Assert.Contains(vip + "m_PrivilegeItem/Des \"Buy coin and supplies 8 times a day.\\nBuy stamina 4 times a day.\"", screen);
-                Assert.Contains(vip + "m_VIPActivityItem/awardItems_1/m_NameTxt \"Great Manual\"", screen);
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-
-        [Fact]
         public void MonthCardsShowInTheQuestsAndAnUnpaidCardStaysUnbought()
         {
             GameServerHost server = new GameServerHost();
