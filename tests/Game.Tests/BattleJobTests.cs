@@ -84,7 +84,7 @@ namespace Game.Tests
                 Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,101,1"));
                 // the defeat panel: its report button labelled, no result sent and no star for the elite stage
-                Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_FailCon/m_FailWarInfoBtn \"Battle report\"", screen);
+                Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_FailCon/m_FailWarInfoBtn \"Battle data\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("11/1 10001,1001,101,") && r.EndsWith(",1,0,0,0,1003,0,0"));
                 Assert.Equal(0, server.Player.m_Chapters.Find(c => c.m_iType == 1 && c.m_iChapter == 101).m_iStar);
                 // its button leaves the battle for the main screen
