@@ -50,11 +50,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>The stage table of a battle type: 0 main line, 1 elite, 2 capital war, 3 gold stage.</summary>
         private static string PassTable(int type)
         {

@@ -101,11 +101,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         private static List<ByteBuffer> Refused(byte module, byte sub)
         {
             ByteBuffer b = Reply(module, sub);

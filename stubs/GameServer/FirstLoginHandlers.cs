@@ -43,11 +43,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>
         /// The first-login step the server keeps (type 1 of the guide records): -1 when there is
         /// none yet (the flow at its start); 0 is "done".

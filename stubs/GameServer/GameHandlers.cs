@@ -119,11 +119,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         #region login
         /// <summary>
         /// LOGIN_PERMIT "sssIss": an unknown account cannot be created here (LOGIN/2), a wrong

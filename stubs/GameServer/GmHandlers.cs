@@ -83,11 +83,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>
         /// MSG_GM_COMMAND "Is": the command word picks the sub-command; its numbers follow. A command
         /// that cannot be carried out (an unknown item or hero, a hero owned already, ...) answers

@@ -1,5 +1,7 @@
 // Stand-in for the game server: what every group of its answers shares, the host they register with and the
-// one player's state and the cfg.sqr tables they read.
+// one player's state and the cfg.sqr tables they read, and the one-reply answer they build.
+using System.Collections.Generic;
+
 namespace GameServer
 {
     public abstract class Handlers
@@ -19,6 +21,12 @@ namespace GameServer
         protected ServerConfig Config
         {
             get { return m_Host.Config; }
+        }
+
+        /// <summary>One reply payload as the answer to a request.</summary>
+        protected static List<ByteBuffer> One(ByteBuffer b)
+        {
+            return new List<ByteBuffer> { b };
         }
     }
 }

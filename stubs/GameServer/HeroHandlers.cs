@@ -45,11 +45,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         private static string Str(int value)
         {
             return value.ToString(CultureInfo.InvariantCulture);

@@ -58,11 +58,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         private static string Key(int heroId, int value)
         {
             return heroId.ToString(CultureInfo.InvariantCulture) + value.ToString(CultureInfo.InvariantCulture);

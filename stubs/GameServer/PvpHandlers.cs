@@ -99,11 +99,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>
         /// The ladder, made at the player's first entry: the robots and the other players by power, the
         /// strongest first, and the player last; the player's rank and best rank follow it.

@@ -101,11 +101,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         #region seed lists
         /// <summary>
         /// A seed value "k:v,k:v" (e.g. ActivityPoints: activity id : count) as an ordered map.

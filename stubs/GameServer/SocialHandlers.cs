@@ -229,11 +229,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>
         /// The login reply's chat block list (RoleData.LoadChatForbidList): count, then each blocked
         /// player as the block reply writes it.

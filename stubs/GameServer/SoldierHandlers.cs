@@ -39,11 +39,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         /// <summary>
         /// The soldier records (RoleService.AddBatmanInfo): every soldier kind of Batman_Common, with its
         /// Batman_Common attack, defence and HP times the soldier level, and its critical and block ratios in

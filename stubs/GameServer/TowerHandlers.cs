@@ -56,11 +56,6 @@ namespace GameServer
             return b;
         }
 
-        private static List<ByteBuffer> One(ByteBuffer b)
-        {
-            return new List<ByteBuffer> { b };
-        }
-
         private static List<ByteBuffer> Refused(byte sub)
         {
             ByteBuffer b = Reply(sub);
