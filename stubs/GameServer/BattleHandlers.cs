@@ -366,27 +366,7 @@ namespace GameServer
             }
             int exp = Config.GetInt(PassTable(type), id, "ExpGain");
             Player.Add("Exp", count * exp);
-
-            b.writeBoolean(true);
-            b.writeInt(type);
-            Records.WriteRoleUpdate(b, Player);
-            b.writeInt(0);                                  // stages changed
-            b.writeInt(count);                              // runs
-            for (int i = 0; i < count; i++)
-            {
-                b.writeInt(0);                              // coin
-                b.writeInt(exp);                            // exp
-                b.writeInt(0);                              // food
-                b.writeInt(0);                              // no items
-            }
-            b.writeInt(0);                                  // no extra items
-            b.writeInt(0);                                  // quests changed
-            b.writeInt(0);                                  // activity points changed
-            b.writeBoolean(Player.m_Mails.Exists(m => !m.m_bRead));
-            b.writeBoolean(false);                          // pvp red point
-            b.writeInt(0);                                  // activity states
-            b.writeInt(0);                                  // activity main action counts
-            return One(b);
+            return SweepReply(type, null, count, exp);
         }
 
         /// <summary>
@@ -441,12 +421,25 @@ namespace GameServer
             chapter.m_iLimit += count;
             int exp = Config.GetInt(PassTable(type), id, "ExpGain");
             Player.Add("Exp", exp * count);
+            return SweepReply(type, chapter, count, exp);
+        }
 
+        /// <summary>
+        /// BATTLE/2 of a sweep made, in BattleService's order: the role, the stage swept (none for a capital
+        /// war pass or a gold stage map), each run (coin, exp, food, no drops), no bonus, no quests or activity
+        /// changes, the mail red point.
+        /// </summary>
+        private List<ByteBuffer> SweepReply(int type, ChapterState chapter, int count, int exp)
+        {
+            ByteBuffer b = Reply(BATTLE_SWEEPRESULT);
             b.writeBoolean(true);
             b.writeInt(type);
             Records.WriteRoleUpdate(b, Player);
-            b.writeInt(1);                                  // the stage swept
-            Records.WriteChapter(b, chapter);
+            b.writeInt(chapter != null ? 1 : 0);            // the stage swept
+            if (chapter != null)
+            {
+                Records.WriteChapter(b, chapter);
+            }
             b.writeInt(count);                              // the runs
             for (int i = 0; i < count; i++)
             {
