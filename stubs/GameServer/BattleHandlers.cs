@@ -44,10 +44,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MUDULE_GAME_BATTLE);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MUDULE_GAME_BATTLE, sub);
         }
 
         /// <summary>The stage table of a battle type: 0 main line, 1 elite, 2 capital war, 3 gold stage.</summary>

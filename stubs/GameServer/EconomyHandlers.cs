@@ -93,21 +93,6 @@ namespace GameServer
             m_Host.Register(c2s.C2S_HOLIDAY_BUYGIFT_GOLD, OnHolidayShop);
         }
 
-        private static ByteBuffer Reply(byte module, byte sub)
-        {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(module);
-            b.writeByte(sub);
-            return b;
-        }
-
-        private static List<ByteBuffer> Refused(byte module, byte sub)
-        {
-            ByteBuffer b = Reply(module, sub);
-            b.writeBoolean(false);
-            return One(b);
-        }
-
         #region items
         /// <summary>
         /// The item's config cell (its type's table), null when missing.

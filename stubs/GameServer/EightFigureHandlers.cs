@@ -50,17 +50,12 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_EIGHT_FIGURE);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_EIGHT_FIGURE, sub);
         }
 
         private static List<ByteBuffer> Refused(byte sub)
         {
-            ByteBuffer b = Reply(sub);
-            b.writeBoolean(false);
-            return One(b);
+            return Refused(ModuleDataFirst.MODULE_EIGHT_FIGURE, sub);
         }
 
         #region state

@@ -37,10 +37,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_GAME_ROLE);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_GAME_ROLE, sub);
         }
 
         /// <summary>

@@ -111,14 +111,6 @@ namespace GameServer
             }
         }
 
-        private static ByteBuffer Reply(byte module, byte sub)
-        {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(module);
-            b.writeByte(sub);
-            return b;
-        }
-
         #region login
         /// <summary>
         /// LOGIN_PERMIT "sssIss": an unknown account cannot be created here (LOGIN/2), a wrong

@@ -77,10 +77,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_GM_COMMAND);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_GM_COMMAND, sub);
         }
 
         /// <summary>

@@ -28,5 +28,28 @@ namespace GameServer
         {
             return new List<ByteBuffer> { b };
         }
+
+        /// <summary>A reply's header: the module and sub-command that the client's ServiceManager routes on.</summary>
+        protected static ByteBuffer Reply(byte module, byte sub)
+        {
+            ByteBuffer b = new ByteBuffer();
+            b.writeByte(module);
+            b.writeByte(sub);
+            return b;
+        }
+
+        /// <summary>A reply's header and its result flag.</summary>
+        protected static ByteBuffer Reply(byte module, byte sub, bool ok)
+        {
+            ByteBuffer b = Reply(module, sub);
+            b.writeBoolean(ok);
+            return b;
+        }
+
+        /// <summary>A refused request: the header and a false result.</summary>
+        protected static List<ByteBuffer> Refused(byte module, byte sub)
+        {
+            return One(Reply(module, sub, false));
+        }
     }
 }

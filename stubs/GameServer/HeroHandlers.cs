@@ -38,11 +38,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub, bool ok)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_GAME_HERO);
-            b.writeByte(sub);
-            b.writeBoolean(ok);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_GAME_HERO, sub, ok);
         }
 
         private static string Str(int value)

@@ -49,15 +49,6 @@ namespace GameServer
             return Reply(ModuleDataFirst.MODULE_GAME_HERO, sub, ok);
         }
 
-        private static ByteBuffer Reply(byte module, byte sub, bool ok)
-        {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(module);
-            b.writeByte(sub);
-            b.writeBoolean(ok);
-            return b;
-        }
-
         private static string Key(int heroId, int value)
         {
             return heroId.ToString(CultureInfo.InvariantCulture) + value.ToString(CultureInfo.InvariantCulture);

@@ -93,10 +93,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_PVP);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_PVP, sub);
         }
 
         /// <summary>

@@ -93,14 +93,6 @@ namespace GameServer
             // handler, EconomyHandlers' RECRUIT_COIN, hands a holiday's card id to OnLuckCard.
         }
 
-        private static ByteBuffer Reply(byte module, byte sub)
-        {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(module);
-            b.writeByte(sub);
-            return b;
-        }
-
         #region seed lists
         /// <summary>
         /// A seed value "k:v,k:v" (e.g. ActivityPoints: activity id : count) as an ordered map.

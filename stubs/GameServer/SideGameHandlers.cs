@@ -138,17 +138,12 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MUDULE_GAME_BATTLE);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MUDULE_GAME_BATTLE, sub);
         }
 
         private static List<ByteBuffer> Refused(byte sub)
         {
-            ByteBuffer b = Reply(sub);
-            b.writeBoolean(false);
-            return new List<ByteBuffer> { b };
+            return Refused(ModuleDataFirst.MUDULE_GAME_BATTLE, sub);
         }
 
         private static string Time(DateTime time)

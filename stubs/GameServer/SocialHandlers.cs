@@ -221,14 +221,6 @@ namespace GameServer
             m_Host.Register(c2s.C2S_LEGION_FIXLEGIONSET, OnSetting);
         }
 
-        private static ByteBuffer Reply(byte module, byte sub)
-        {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(module);
-            b.writeByte(sub);
-            return b;
-        }
-
         /// <summary>
         /// The login reply's chat block list (RoleData.LoadChatForbidList): count, then each blocked
         /// player as the block reply writes it.

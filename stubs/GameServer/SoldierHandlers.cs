@@ -32,11 +32,7 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub, bool ok)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_GAME_ROLE);
-            b.writeByte(sub);
-            b.writeBoolean(ok);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_GAME_ROLE, sub, ok);
         }
 
         /// <summary>

@@ -50,17 +50,12 @@ namespace GameServer
 
         private static ByteBuffer Reply(byte sub)
         {
-            ByteBuffer b = new ByteBuffer();
-            b.writeByte(ModuleDataFirst.MODULE_TOWER);
-            b.writeByte(sub);
-            return b;
+            return Reply(ModuleDataFirst.MODULE_TOWER, sub);
         }
 
         private static List<ByteBuffer> Refused(byte sub)
         {
-            ByteBuffer b = Reply(sub);
-            b.writeBoolean(false);
-            return One(b);
+            return Refused(ModuleDataFirst.MODULE_TOWER, sub);
         }
 
         #region state
