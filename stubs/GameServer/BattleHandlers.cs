@@ -539,15 +539,7 @@ namespace GameServer
             }
             else
             {
-                item = Player.GetItem(reward[0]);
-                if (item == null)
-                {
-                    item = new ItemState();
-                    item.m_iId = reward[0];
-                    item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                    Player.m_Items.Add(item);
-                }
-                item.m_iCount += reward[1];
+                item = Player.AddItem(reward[0], reward[1]);
             }
             b.writeBoolean(true);
             b.writeInt(type);

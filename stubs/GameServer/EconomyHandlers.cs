@@ -120,16 +120,8 @@ namespace GameServer
         /// </summary>
         private void ChangeItem(int itemId, int delta)
         {
-            ItemState item = Player.GetItem(itemId);
-            if (item == null)
-            {
-                item = new ItemState();
-                item.m_iId = itemId;
-                item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                Player.m_Items.Add(item);
-            }
+            ItemState item = Player.AddItem(itemId, delta);
             int limit = ItemInt(itemId, "LimitNum");
-            item.m_iCount = Math.Max(0, item.m_iCount + delta);
             if (limit > 0 && item.m_iCount > limit)
             {
                 item.m_iCount = limit;
@@ -147,39 +139,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// ItemService.AddItemInfo of the count gained: the client adds it to what it has.
-        /// </summary>
-        private void WriteItemGained(ByteBuffer b, int itemId, int count)
-        {
-            ItemState item = Player.GetItem(itemId);
-            b.writeInt(Records.ItemType(itemId));
-            b.writeInt(itemId);
-            b.writeInt(count);
-            b.writeLong(item != null ? item.m_lCreateTime : 0);
-            b.writeInt(item != null ? item.m_iHero : 0);
-            b.writeInt(0);                                  // reputation returned
-            b.writeInt(0);                                  // tactics star
-            b.writeInt(0);                                  // exp
-            b.writeInt(0);                                  // synthesizable equips
-        }
-
-        /// <summary>
         /// The pairs of an award's Item cell ({"id":count,...}) of Award_Common.
         /// </summary>
         private List<int[]> AwardItems(string awardId)
         {
-            List<int[]> items = new List<int[]>();
-            string cell = awardId == null ? null : Config.GetValue("Award_Common", awardId, "Item");
-            foreach (string pair in (cell ?? string.Empty).Replace("\"", "").Replace("{", "").Replace("}", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split(':');
-                int id, count;
-                if (kv.Length == 2 && int.TryParse(kv[0].Trim(), out id) && int.TryParse(kv[1].Trim(), out count))
-                {
-                    items.Add(new int[] { id, count });
-                }
-            }
-            return items;
+            return ItemPairs(awardId == null ? null : Config.GetValue("Award_Common", awardId, "Item"));
         }
 
         /// <summary>
@@ -272,12 +236,7 @@ namespace GameServer
         private List<ByteBuffer> OnItemCompose(Request req)
         {
             int itemId = req.GetInt(1);
-            List<int[]> consume = new List<int[]>();
-            foreach (string pair in (ItemValue(itemId, "ConsumeItem") ?? string.Empty).Replace("\"", "").Replace("{", "").Replace("}", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split(':');
-                consume.Add(new int[] { int.Parse(kv[0].Trim()), int.Parse(kv[1].Trim()) });
-            }
+            List<int[]> consume = ItemPairs(ItemValue(itemId, "ConsumeItem"));
             int coin = ItemInt(itemId, "ConsumeCoin");
             if (consume.Count == 0 || Player.GetInt("Coin") < coin || consume.Exists(c => Count(c[0]) < c[1]))
             {

@@ -162,20 +162,6 @@ namespace GameServer
             return type >= 1 && type <= ITEM_TABLES.Length && Config.HasRow(ITEM_TABLES[type - 1], id.ToString(CultureInfo.InvariantCulture));
         }
 
-        private ItemState Give(int id, int count)
-        {
-            ItemState item = Player.GetItem(id);
-            if (item == null)
-            {
-                item = new ItemState();
-                item.m_iId = id;
-                item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                Player.m_Items.Add(item);
-            }
-            item.m_iCount += count;
-            return item;
-        }
-
         /// <summary>GM/2: ok, the item's record with its new count.</summary>
         private List<ByteBuffer> AddItem(int id, int count)
         {
@@ -184,7 +170,7 @@ namespace GameServer
             b.writeBoolean(ok);
             if (ok)
             {
-                Records.WriteItem(b, Give(id, count));
+                Records.WriteItem(b, Player.AddItem(id, count));
             }
             return One(b);
         }
@@ -204,7 +190,7 @@ namespace GameServer
                 List<ItemState> items = new List<ItemState>();
                 for (int i = 1; i < words.Length; i += 2)
                 {
-                    ItemState item = Give(Number(words, i), Number(words, i + 1));
+                    ItemState item = Player.AddItem(Number(words, i), Number(words, i + 1));
                     if (!items.Contains(item))
                     {
                         items.Add(item);
@@ -287,7 +273,7 @@ namespace GameServer
                 b.writeInt(1);
                 b.writeInt(CHECK_ITEM);
                 b.writeInt(1);
-                Records.WriteItem(b, Give(Config.GetInt("Sign_Common", row, "ItemId"), num));
+                Records.WriteItem(b, Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num));
             }
             else
             {

@@ -226,25 +226,9 @@ namespace GameServer
             AddExp(Config.GetInt("Award_Common", awardId, "Exp"));
 
             List<ItemState> changed = new List<ItemState>();
-            string cell = (Config.GetValue("Award_Common", awardId, "Item") ?? string.Empty).Replace("\"", string.Empty).Replace("{", string.Empty).Replace("}", string.Empty);
-            foreach (string pair in cell.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (int[] pair in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
             {
-                string[] kv = pair.Split(':');
-                int id, count;
-                if (kv.Length != 2 || !int.TryParse(kv[0], out id) || !int.TryParse(kv[1], out count))
-                {
-                    continue;
-                }
-                ItemState item = p.GetItem(id);
-                if (item == null)
-                {
-                    item = new ItemState();
-                    item.m_iId = id;
-                    item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                    p.m_Items.Add(item);
-                }
-                item.m_iCount += count;
-                changed.Add(item);
+                changed.Add(p.AddItem(pair[0], pair[1]));
             }
             return changed;
         }

@@ -241,6 +241,21 @@ namespace GameServer
             return m_Items.Find(i => i.m_iId == id);
         }
 
+        /// <summary>Adds (or takes, with a negative count) items; an item not held yet is made at this time.</summary>
+        public ItemState AddItem(int id, int count)
+        {
+            ItemState item = GetItem(id);
+            if (item == null)
+            {
+                item = new ItemState();
+                item.m_iId = id;
+                item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                m_Items.Add(item);
+            }
+            item.m_iCount = Math.Max(0, item.m_iCount + count);
+            return item;
+        }
+
         public bool HasGuide(int type, int value)
         {
             return m_Guides.Exists(g => g[0] == type && g[1] == value);

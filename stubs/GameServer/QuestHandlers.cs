@@ -284,16 +284,13 @@ namespace GameServer
             Player.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
             Player.Add("Exp", Config.GetInt("Award_Common", awardId, "Exp"));
             // Item: "{id:count,id:count}"; only item ids (not heroes) are kept in the bag here.
-            string cell = (Config.GetValue("Award_Common", awardId, "Item") ?? string.Empty).Replace("\"", "").Replace("{", "").Replace("}", "");
-            foreach (string pair in cell.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (int[] pair in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
             {
-                string[] kv = pair.Split(':');
-                int id, count;
-                if (kv.Length != 2 || !int.TryParse(kv[0], out id) || !int.TryParse(kv[1], out count) || Config.HasRow("Hero_Common", kv[0]))
+                if (Config.HasRow("Hero_Common", pair[0].ToString(CultureInfo.InvariantCulture)))
                 {
                     continue;
                 }
-                ItemState item = AddItem(id, count);
+                ItemState item = Player.AddItem(pair[0], pair[1]);
                 if (!items.Contains(item))
                 {
                     items.Add(item);
@@ -311,32 +308,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// An item record (Records.WriteItem) carrying the count gained, for the replies whose items
-        /// the client adds to its bag (ItemService.AddItemInfo without bCheckNum).
-        /// </summary>
-        private static void WriteItemGained(ByteBuffer b, ItemState item, int count)
-        {
-            b.writeInt(Records.ItemType(item.m_iId));
-            b.writeInt(item.m_iId);
-            b.writeInt(count);
-            b.writeLong(item.m_lCreateTime);
-            b.writeInt(item.m_iHero);
-            b.writeInt(0);                  // reputation
-            b.writeInt(item.m_iStar);
-            b.writeInt(item.m_iExp);
-            b.writeInt(0);                  // synthesizable equips
-        }
-
         // the items of an award, each with its count gained since the counts the player had
-        private static void WriteItemsGained(ByteBuffer b, List<ItemState> items, Dictionary<int, int> had)
+        private void WriteItemsGained(ByteBuffer b, List<ItemState> items, Dictionary<int, int> had)
         {
             b.writeInt(items.Count);
             foreach (ItemState item in items)
             {
                 int before;
                 had.TryGetValue(item.m_iId, out before);
-                WriteItemGained(b, item, item.m_iCount - before);
+                WriteItemGained(b, item.m_iId, item.m_iCount - before);
             }
         }
 
@@ -565,7 +545,7 @@ namespace GameServer
             }
             else if (type == SIGN_ITEM)
             {
-                Records.WriteItem(b, AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num));
+                Records.WriteItem(b, Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num));
             }
             else if (type == 3)
             {
@@ -610,25 +590,12 @@ namespace GameServer
             }
             else if (Config.GetInt("Gift_SignAdd", key, "Type") == SIGN_ITEM)
             {
-                AddItem(Config.GetInt("Gift_SignAdd", key, "ItemID"), num);
+                Player.AddItem(Config.GetInt("Gift_SignAdd", key, "ItemID"), num);
             }
             b.writeBoolean(true);
             return One(b);
         }
 
-        private ItemState AddItem(int id, int count)
-        {
-            ItemState item = Player.GetItem(id);
-            if (item == null)
-            {
-                item = new ItemState();
-                item.m_iId = id;
-                item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                Player.m_Items.Add(item);
-            }
-            item.m_iCount += count;
-            return item;
-        }
         #endregion
 
         #region activities
@@ -900,7 +867,7 @@ namespace GameServer
                 int count = prize.Length > 1 ? int.Parse(prize[1], CultureInfo.InvariantCulture) : 1;
                 b.writeInt(DRAWN_ITEM);
                 // each record carries the count gained, which the client adds to its bag
-                WriteItemGained(b, AddItem(int.Parse(prize[0], CultureInfo.InvariantCulture), count), count);
+                WriteItemGained(b, Player.AddItem(int.Parse(prize[0], CultureInfo.InvariantCulture), count).m_iId, count);
             }
             b.writeInt(0);                                  // replaced entries
             b.writeInt(0);                                  // quests changed

@@ -337,15 +337,15 @@ namespace GameServer
             foreach (string need in needs)
             {
                 GiveAward(need, -1);
-                foreach (int[] item in AwardItems(Config.GetValue("Award_Common", need, "Item")))
+                foreach (int[] item in ItemPairs(Config.GetValue("Award_Common", need, "Item")))
                 {
                     taken.Add(item);
                 }
             }
-            List<int[]> given = AwardItems(Cell("MingShi_Common", zone, "Hero"));
+            List<int[]> given = ItemPairs(Cell("MingShi_Common", zone, "Hero"));
             foreach (int[] item in given)
             {
-                ChangeItem(item[0], item[1]);
+                Player.AddItem(item[0], item[1]);
             }
             y.m_iState = 1;
 
@@ -609,7 +609,7 @@ namespace GameServer
             }
             string awardId = award.ToString(CultureInfo.InvariantCulture);
             GiveAward(awardId, 1);
-            List<int[]> given = AwardItems(Config.GetValue("Award_Common", awardId, "Item"));
+            List<int[]> given = ItemPairs(Config.GetValue("Award_Common", awardId, "Item"));
             z.m_iUsed++;
             z.m_Cards[index] = NextCard(z, Pool(zone));
 
@@ -632,22 +632,6 @@ namespace GameServer
         #endregion
 
         #region awards and items
-        /// <summary>The pairs of an item cell ({"id":count,...}).</summary>
-        private static List<int[]> AwardItems(string cell)
-        {
-            List<int[]> items = new List<int[]>();
-            foreach (string pair in (cell ?? string.Empty).Replace("\"", "").Replace("{", "").Replace("}", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split(':');
-                int id, count;
-                if (kv.Length == 2 && int.TryParse(kv[0].Trim(), out id) && int.TryParse(kv[1].Trim(), out count))
-                {
-                    items.Add(new int[] { id, count });
-                }
-            }
-            return items;
-        }
-
         /// <summary>Whether the player holds every resource and item of an Award_Common row.</summary>
         private bool HasAward(string awardId)
         {
@@ -658,7 +642,7 @@ namespace GameServer
                     return false;
                 }
             }
-            foreach (int[] item in AwardItems(Config.GetValue("Award_Common", awardId, "Item")))
+            foreach (int[] item in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
             {
                 ItemState have = Player.GetItem(item[0]);
                 if (have == null || have.m_iCount < item[1])
@@ -676,39 +660,12 @@ namespace GameServer
             {
                 Player.Add(res[1], sign * Config.GetInt("Award_Common", awardId, res[0]));
             }
-            foreach (int[] item in AwardItems(Config.GetValue("Award_Common", awardId, "Item")))
+            foreach (int[] item in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
             {
-                ChangeItem(item[0], sign * item[1]);
+                Player.AddItem(item[0], sign * item[1]);
             }
         }
 
-        private void ChangeItem(int itemId, int delta)
-        {
-            ItemState item = Player.GetItem(itemId);
-            if (item == null)
-            {
-                item = new ItemState();
-                item.m_iId = itemId;
-                item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                Player.m_Items.Add(item);
-            }
-            item.m_iCount = Math.Max(0, item.m_iCount + delta);
-        }
-
-        /// <summary>ItemService.AddItemInfo of the count gained: the client adds it to what it has.</summary>
-        private void WriteItemGained(ByteBuffer b, int itemId, int count)
-        {
-            ItemState item = Player.GetItem(itemId);
-            b.writeInt(Records.ItemType(itemId));
-            b.writeInt(itemId);
-            b.writeInt(count);
-            b.writeLong(item != null ? item.m_lCreateTime : 0);
-            b.writeInt(0);                                  // hero
-            b.writeInt(0);                                  // reputation returned
-            b.writeInt(0);                                  // tactics star
-            b.writeInt(0);                                  // exp
-            b.writeInt(0);                                  // synthesizable equips
-        }
         #endregion
     }
 }

@@ -338,15 +338,7 @@ namespace GameServer
             {
                 if (a[0] == ATTACH_ITEM || a[0] == ATTACH_ITEM + 1)
                 {
-                    ItemState item = Player.GetItem(a[2]);
-                    if (item == null)
-                    {
-                        item = new ItemState();
-                        item.m_iId = a[2];
-                        item.m_lCreateTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                        Player.m_Items.Add(item);
-                    }
-                    item.m_iCount += a[1];
+                    ItemState item = Player.AddItem(a[2], a[1]);
                     if (!items.Contains(item))
                     {
                         items.Add(item);

@@ -363,18 +363,7 @@ namespace GameServer
         /// <summary>The pairs of an award's Item cell ({"id":count,...}).</summary>
         private List<int[]> AwardItems(string awardId)
         {
-            List<int[]> items = new List<int[]>();
-            string cell = (Config.GetValue("Award_Common", awardId, "Item") ?? string.Empty).Replace("\"", "").Replace("{", "").Replace("}", "");
-            foreach (string pair in cell.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split(':');
-                int id, count;
-                if (kv.Length == 2 && int.TryParse(kv[0], out id) && int.TryParse(kv[1], out count) && !Config.HasRow("Hero_Common", kv[0]))
-                {
-                    items.Add(new int[] { id, count });
-                }
-            }
-            return items;
+            return ItemPairs(Config.GetValue("Award_Common", awardId, "Item")).FindAll(i => !Config.HasRow("Hero_Common", i[0].ToString(CultureInfo.InvariantCulture)));
         }
 
         /// <summary>ItemService.AddItemInfo of each count gained: the client adds it to what it has.</summary>
@@ -383,13 +372,7 @@ namespace GameServer
             b.writeInt(gained.Count);
             foreach (int[] g in gained)
             {
-                ItemState item = Player.GetItem(g[0]);
-                b.writeInt(Records.ItemType(g[0]));
-                b.writeInt(g[0]);
-                b.writeInt(g[1]);
-                b.writeLong(item != null ? item.m_lCreateTime : 0);
-                b.writeInt(item != null ? item.m_iHero : 0);
-                WriteNoChanges(b, 4);                       // reputation, tactics star, exp, synthesizable equips
+                WriteItemGained(b, g[0], g[1]);
             }
         }
     }
