@@ -799,7 +799,7 @@ namespace GameServer
             Player.Set("MonthCardTaken" + id, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             string awardId = Config.GetValue("Recharge_Common", id, "AwardId");
             List<int[]> items = AwardItems(awardId);
-            new QuestHandlers(m_Host).GrantAward(awardId);
+            GrantAward(awardId);
             ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_RECHARGE, GET_MONTH_AWARD);
             b.writeBoolean(true);
             b.writeUTF(id);

@@ -462,23 +462,6 @@ namespace GameServer
             return One(b);
         }
 
-        /// <summary>
-        /// Adds the resources of an Award_Common row (the columns AwardData reads) to the player.
-        /// </summary>
-        private void GrantAward(string awardId)
-        {
-            if (awardId == null)
-            {
-                return;
-            }
-            Player.Add("Diamond", Config.GetInt("Award_Common", awardId, "Diamond"));
-            Player.Add("Coin", Config.GetInt("Award_Common", awardId, "Coin"));
-            Player.Add("Strength", Config.GetInt("Award_Common", awardId, "Strenth"));
-            Player.Add("Food", Config.GetInt("Award_Common", awardId, "Food"));
-            Player.Add("FetterCoin", Config.GetInt("Award_Common", awardId, "FetterCoin"));
-            Player.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
-            Player.Add("Exp", Config.GetInt("Award_Common", awardId, "Exp"));
-        }
         #endregion
     }
 }

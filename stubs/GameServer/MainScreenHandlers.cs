@@ -209,54 +209,7 @@ namespace GameServer
             return new List<ByteBuffer> { b };
         }
 
-        /// <summary>
-        /// Adds an Award_Common row (the columns AwardData reads; items as "id:count,...") to the
-        /// player, experience with its level-ups. Returns the items changed.
-        /// </summary>
-        private List<ItemState> GrantAward(string awardId)
-        {
-            PlayerState p = Player;
-            p.Add("Diamond", Config.GetInt("Award_Common", awardId, "Diamond"));
-            p.Add("Coin", Config.GetInt("Award_Common", awardId, "Coin"));
-            p.Add("Strength", Config.GetInt("Award_Common", awardId, "Strenth"));
-            p.Add("Food", Config.GetInt("Award_Common", awardId, "Food"));
-            p.Add("FamilyToken", Config.GetInt("Award_Common", awardId, "LegionToken"));
-            p.Add("FetterCoin", Config.GetInt("Award_Common", awardId, "FetterCoin"));
-            p.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
-            AddExp(Config.GetInt("Award_Common", awardId, "Exp"));
 
-            List<ItemState> changed = new List<ItemState>();
-            foreach (int[] pair in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
-            {
-                changed.Add(p.AddItem(pair[0], pair[1]));
-            }
-            return changed;
-        }
-
-        /// <summary>
-        /// The role's experience: PlayerLevel_Common.Exp is what a level needs to reach the next;
-        /// each level gained adds the strength (AddVita) of the level left. The last level of the
-        /// table keeps the rest.
-        /// </summary>
-        private void AddExp(int exp)
-        {
-            PlayerState p = Player;
-            int level = p.GetInt("Level");
-            int total = p.GetInt("Exp") + exp;
-            while (Config.HasRow("PlayerLevel_Common", (level + 1).ToString(CultureInfo.InvariantCulture)))
-            {
-                int need = Config.GetInt("PlayerLevel_Common", level.ToString(CultureInfo.InvariantCulture), "Exp");
-                if (need <= 0 || total < need)
-                {
-                    break;
-                }
-                total -= need;
-                p.Add("Strength", Config.GetInt("PlayerLevel_Common", level.ToString(CultureInfo.InvariantCulture), "AddVita"));
-                level++;
-            }
-            p.Set("Level", level);
-            p.Set("Exp", total);
-        }
 
         /// <summary>
         /// GAME_NOTICE "II" (roleId, noticeId): the client has played the notice. ROLE/26.

@@ -264,40 +264,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>
-        /// Adds the resources and items of an Award_Common row (the columns AwardData reads) to the
-        /// player; returns the item records changed, for the reply's item list.
-        /// </summary>
-        public List<ItemState> GrantAward(string awardId)
-        {
-            List<ItemState> items = new List<ItemState>();
-            if (string.IsNullOrEmpty(awardId) || !Config.HasRow("Award_Common", awardId))
-            {
-                return items;
-            }
-            Player.Add("Diamond", Config.GetInt("Award_Common", awardId, "Diamond"));
-            Player.Add("Coin", Config.GetInt("Award_Common", awardId, "Coin"));
-            Player.Add("Strength", Config.GetInt("Award_Common", awardId, "Strenth"));
-            Player.Add("Food", Config.GetInt("Award_Common", awardId, "Food"));
-            Player.Add("FamilyToken", Config.GetInt("Award_Common", awardId, "LegionToken"));
-            Player.Add("FetterCoin", Config.GetInt("Award_Common", awardId, "FetterCoin"));
-            Player.Add("PvpToken", Config.GetInt("Award_Common", awardId, "PVPToken"));
-            Player.Add("Exp", Config.GetInt("Award_Common", awardId, "Exp"));
-            // Item: "{id:count,id:count}"; only item ids (not heroes) are kept in the bag here.
-            foreach (int[] pair in ItemPairs(Config.GetValue("Award_Common", awardId, "Item")))
-            {
-                if (Config.HasRow("Hero_Common", pair[0].ToString(CultureInfo.InvariantCulture)))
-                {
-                    continue;
-                }
-                ItemState item = Player.AddItem(pair[0], pair[1]);
-                if (!items.Contains(item))
-                {
-                    items.Add(item);
-                }
-            }
-            return items;
-        }
 
         private static void WriteItems(ByteBuffer b, List<ItemState> items)
         {

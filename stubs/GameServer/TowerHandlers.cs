@@ -287,7 +287,7 @@ namespace GameServer
             SetFloorState(floor, FLOOR_CLAIMED);
             string award = FloorCell(floor, "TowerAward");
             List<int[]> gained = AwardItems(award);
-            new QuestHandlers(m_Host).GrantAward(award);
+            GrantAward(award);
 
             ByteBuffer b = Reply(AWARD);
             b.writeBoolean(true);
