@@ -741,10 +741,7 @@ namespace GameServer
             body.writeInt(req.GetInt(1));
             body.writeInt(count + 1);
             b.writeInt(body.data.Length);
-            b.writeInt(1);
-            WriteItemGained(b, itemId, number);
-            b.writeInt(req.GetInt(1));
-            b.writeInt(count + 1);
+            b.writeBytes(body.data);
             return One(b);
         }
         #endregion

@@ -761,8 +761,7 @@ namespace GameServer
             body.writeInt(id);
             WriteItemsGained(body, items, had);
             b.writeInt(body.data.Length);
-            b.writeInt(id);
-            WriteItemsGained(b, items, had);
+            b.writeBytes(body.data);
             return One(b);
         }
 
