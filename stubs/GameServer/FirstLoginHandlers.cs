@@ -1,6 +1,6 @@
 // Stand-in for the game server's first-login (create role) requests: the role's name, its place
 // (state, county, city) and the rankings the create-role screen asks for, answered in RoleService's
-// read order (ROLE_FIRST_LOGIN_INFO/NAME/PLACE) from the one player's state. The first-login steps
+// read order (ROLE_FIRST_LOGIN_INFO/NAME/PLACE) from the state of the role signed in. The first-login steps
 // themselves (C2S_PLAYER_GUIDE type 1) are kept by GameHandlers.OnGuide.
 using System;
 using System.Collections.Generic;
@@ -54,7 +54,8 @@ namespace GameServer
         /// FIRST_LOGIN_NAME "IsssIIIs" (roleId, name or surname, given name, courtesy name, state,
         /// county, city, country). ROLE/13: true when the role takes the name, false when it
         /// cannot: the role was named already, the name is empty, too long, has a space or a
-        /// filtered word (Lan_MsgFilter_Client), or another role holds it (TakenNames).
+        /// filtered word (Lan_MsgFilter_Client), or another role holds it (TakenNames, or the
+        /// role of another account signed in here).
         /// </summary>
         private List<ByteBuffer> OnFirstLoginName(Request req)
         {
@@ -104,7 +105,7 @@ namespace GameServer
                     return false;
                 }
             }
-            return true;
+            return !m_Host.RoleNames().Contains(name);
         }
 
         private static float NameLength(string name)

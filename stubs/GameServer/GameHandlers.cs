@@ -113,20 +113,21 @@ namespace GameServer
 
         #region login
         /// <summary>
-        /// LOGIN_PERMIT "sssIss": an unknown account cannot be created here (LOGIN/2), a wrong
-        /// password gives LOGIN/8, otherwise the whole role arrives in ROLE/1.
+        /// LOGIN_PERMIT "sssIss": the account's role (GameServerHost.SignIn: the seed's for its
+        /// account, a new one for any other) becomes the player; a forbidden role gives LOGIN/2, a
+        /// wrong password LOGIN/8, otherwise the whole role arrives in ROLE/1 (a new role's
+        /// without a first-login step, so the client opens the create-role screen).
         /// The build logs in through the channel SDK only: account = the SDK's uid, token = its
         /// session, which the real server checks with the SDK's backend (not here), so any session
-        /// is taken. A blank Account in the seed gives the one player to the first account that
-        /// signs in; a blank Password takes any token.
+        /// is taken. A blank Password takes any token.
         /// </summary>
         private List<ByteBuffer> OnLogin(Request req)
         {
             string account = req.GetString(0);
             string token = req.GetString(1);
             string zone = req.GetString(2);
-            string owner = Player.GetString("Account");
-            if ((owner.Length > 0 && account != owner) || Player.GetBool("Forbidden"))
+            m_Host.SignIn(account, req.m_sDeviceId);
+            if (Player.GetBool("Forbidden"))
             {
                 return One(Reply(ModuleDataFirst.MODULE_LOGIN, LOGIN_FORBID_CREATE));
             }

@@ -23,6 +23,9 @@ namespace GameServer
         private GameHandlers m_Game;
         private List<Func<List<ByteBuffer>>> m_Pushes = new List<Func<List<ByteBuffer>>>();
         private List<string> m_RequestLog = new List<string>();
+        private string m_sSeedPath;
+        private PlayerState m_Seeded;
+        private Dictionary<string, PlayerState> m_Roles = new Dictionary<string, PlayerState>();
 
         /// <summary>The game ports listened on (from ip.txt's records, field [4]).</summary>
         public List<int> GamePorts { get; private set; }
@@ -30,7 +33,7 @@ namespace GameServer
         /// <summary>The CDN port (from StaticIp.txt).</summary>
         public int CdnPort { get; private set; }
 
-        /// <summary>The player's state.</summary>
+        /// <summary>The player's state: the seed's role until an account signs in, then the role of the account signed in last.</summary>
         public PlayerState Player { get; private set; }
 
         public ServerConfig Config { get; private set; }
@@ -81,6 +84,9 @@ namespace GameServer
 
             Config = new ServerConfig(Path.Combine(streaming, "cfg.sqr"));
             Player = PlayerState.Load(seedPath);
+            m_sSeedPath = seedPath;
+            m_Seeded = Player;
+            m_Roles.Clear();
             m_Layouts = new RequestLayouts();
             m_Handlers.Clear();
             m_Pushes.Clear();
@@ -114,6 +120,61 @@ namespace GameServer
                 m_Cdn.Stop();
                 m_Cdn = null;
             }
+        }
+
+        /// <summary>
+        /// The role of an account that signs in, made the player from then on. The seed's role is its Account's
+        /// (a blank Account: the guest account of the device signing in, as the channel SDK names it, "guest" and
+        /// the first 16 digits of the device id); any other account gets a role of its own at its first sign-in,
+        /// made from the seed as a new role: the next free role id, no name, before its first-login step (so the
+        /// client opens the create-role screen).
+        /// </summary>
+        public PlayerState SignIn(string account, string deviceId)
+        {
+            PlayerState role;
+            if (!m_Roles.TryGetValue(account, out role))
+            {
+                string owner = m_Seeded.GetString("Account");
+                if (owner.Length == 0)
+                {
+                    owner = "guest" + deviceId.Substring(0, Math.Min(16, deviceId.Length));
+                }
+                role = account == owner ? m_Seeded : NewRole();
+                m_Roles[account] = role;
+            }
+            Player = role;
+            return role;
+        }
+
+        private PlayerState NewRole()
+        {
+            PlayerState role = PlayerState.Load(m_sSeedPath);
+            int id = role.GetInt("RoleId");
+            foreach (PlayerState other in m_Roles.Values)
+            {
+                id = Math.Max(id, other.GetInt("RoleId"));
+            }
+            foreach (OtherPlayerState other in role.m_Social.m_Others)
+            {
+                id = Math.Max(id, other.m_iId);
+            }
+            role.Set("RoleId", id + 1);
+            role.Set("Name", string.Empty);
+            role.Set("FamilyName", string.Empty);
+            role.Set("Zi", string.Empty);
+            role.m_Guides.RemoveAll(g => g[0] == 1);
+            return role;
+        }
+
+        /// <summary>The names the seed's role and the roles of the accounts signed in hold.</summary>
+        public List<string> RoleNames()
+        {
+            List<string> names = new List<string> { m_Seeded.GetString("Name") };
+            foreach (PlayerState role in m_Roles.Values)
+            {
+                names.Add(role.GetString("Name"));
+            }
+            return names;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
-// Stand-in for the game server's player database: one player's state, kept in memory, seeded
-// from a small tab-separated text file (player.txt) and changed by the requests.
+// Stand-in for the game server's player database: one player's state (a role of an account, see
+// GameServerHost.SignIn), kept in memory, seeded from a small tab-separated text file (player.txt) and
+// changed by the requests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,27 +6,20 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The first-session jobs, from the program's start: a new role names itself on the create-role screen
+    /// The first-session jobs, from the program's start: a new account's role names itself on the create-role screen
     /// (FIRST_LOGIN_NAME, the first-login steps) and reaches the main screen; the tutorial's first guide shows,
-    /// advances and unlocks the war button; the account screen's bind (the SDK cannot reach Google) and new game.
+    /// advances and unlocks the war button; the account screen's bind (the SDK cannot reach Google) and new game
+    /// (a new guest, whose new role names itself).
     /// </summary>
     [Collection("Engine")]
     public class FirstLoginJobTests
     {
-        // the server's seed with the first-login step at its start (no step kept yet), plus the lines given
-        private static string NewRoleSeed(string copy, string lines = "")
+        // an account other than the seed's (the device's guest) signs in on the shipped seed: the server gives it a
+        // new role (id 10008, after the seed's players), which names itself first
+        private static string RunNewRole(GameServerHost server, string input)
         {
-            string seed = Path.Combine(copy, "player.txt");
-            string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt")).Replace("Guide\t1\t0\n", string.Empty);
-            File.WriteAllText(seed, text + lines);
-            return seed;
-        }
-
-        private static string RunNewRole(GameServerHost server, string seedLines, string input)
-        {
-            string copy = PlayerRun.CopyAssets(null);
-            server.Start(copy, NewRoleSeed(copy, seedLines));
-            return PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login + input);
+            server.Start(PlayerRun.CopyAssets(null));
+            return PlayerRun.Run(null, PlayerRun.NewSaveFolder(), PlayerRun.Login + input, account: "newbie42");
         }
 
         [Fact]
@@ -35,18 +28,23 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = RunNewRole(server, string.Empty, "screen\ntype M_InputName ZhaoYun\ntap m_InputOKBtn\nwait 6\nscreen\nquit\n");
+                string screen = RunNewRole(server, "screen\ntype M_InputName ZhaoYun\ntap m_InputOKBtn\nwait 6\nscreen\nquit\n");
                 int split = screen.IndexOf("MainScenePanel", StringComparison.Ordinal);
                 Assert.True(split > 0, screen);
                 string create = screen.Substring(0, split);
-                Assert.Contains("FirstLoginMainPanel/m_TestEnd/IDText \"ID:10001\"", create);
+                Assert.Contains("FirstLoginMainPanel/m_TestEnd/IDText \"ID:10008\"", create);
                 Assert.Contains("FirstLoginMainPanel/m_Input/m_InputOKBtn/m_InputOKBtnTxT \"Confirm\"", create);
                 Assert.Contains("MainScenePanel/_playerName \"ZhaoYun\"", screen.Substring(split));
                 Assert.DoesNotContain("FirstLoginMainPanel", screen.Substring(split));
                 Assert.Equal("ZhaoYun", server.Player.GetString("Name"));
                 // the steps the client reports: 2 (named), then 3 (to the recruit screen); the server keeps the last
-                Assert.Contains(server.GetRequestLog(), r => r == "6/14 10001,1,2");
+                Assert.Contains(server.GetRequestLog(), r => r == "6/14 10008,1,2");
                 Assert.True(server.Player.HasGuide(1, 3));
+
+                // the device's own guest account still plays the seed's role
+                string seeded = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), PlayerRun.Login + "screen\nquit\n");
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", seeded);
+                Assert.DoesNotContain("FirstLoginMainPanel", seeded);
             }
             finally
             {
@@ -60,11 +58,12 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = RunNewRole(server, "TakenNames\tZhaoYun\n", "type M_InputName ZhaoYun\ntap m_InputOKBtn\nwait 2\nscreen\nquit\n");
+                // the seed's role is named Player
+                string screen = RunNewRole(server, "type M_InputName Player\ntap m_InputOKBtn\nwait 2\nscreen\nquit\n");
                 Assert.Contains("m_MsgTxt \"This name cannot be used. Try another one.\"", screen);
                 Assert.Contains("FirstLoginMainPanel/m_Input/m_InputOKBtn", screen);
                 Assert.DoesNotContain("MainScenePanel", screen);
-                Assert.Equal("Player", server.Player.GetString("Name"));
+                Assert.Equal(string.Empty, server.Player.GetString("Name"));
                 Assert.False(server.Player.m_Guides.Exists(g => g[0] == 1));
             }
             finally
@@ -81,7 +80,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = RunNewRole(server, string.Empty, "type M_InputName " + name + "\ntap m_InputOKBtn\nwait 2\nscreen\nquit\n");
+                string screen = RunNewRole(server, "type M_InputName " + name + "\ntap m_InputOKBtn\nwait 2\nscreen\nquit\n");
                 Assert.Contains("m_MsgTxt \"" + message + "\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("6/13 "));
             }
@@ -164,25 +163,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NewGameAsksFirstThenReturnsToTheLoginScreenWithANewGuest()
+        public void NewGameAsksFirstThenANewGuestCreatesItsOwnRole()
         {
             GameServerHost server = new GameServerHost();
             server.Start(PlayerRun.CopyAssets(null));
             try
             {
                 string output = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), PlayerRun.Login + OpenAccount
-                    + "tap _goNewGame\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 4\nscreen\ntap m_LoginBtn\nwait 3\nquit\n");
+                    + "tap _goNewGame\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 4\nscreen\ntap m_LoginBtn\nwait 6\nscreen\n"
+                    + "type M_InputName GuanYu\ntap m_InputOKBtn\nwait 6\nscreen\nquit\n");
                 string ask = "m_MsgTxt \"Start a new game? This guest game is not bound to any account and will be lost.\"";
                 Assert.Contains(ask, output);
                 Assert.Contains("m_ConfirmBtnTxt \"Continue\"", output);
                 // after the confirm: the login screen, the main screen gone
                 string rest = output.Substring(output.IndexOf(ask, StringComparison.Ordinal) + ask.Length);
-                Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", rest);
-                Assert.DoesNotContain("MainScenePanel", rest);
+                string login = rest.Substring(0, rest.IndexOf("FirstLoginMainPanel", StringComparison.Ordinal));
+                Assert.Contains("PRE_LoginPanel(Clone)/m_LoginBtn", login);
+                Assert.DoesNotContain("MainScenePanel", login);
                 // the second login is a new guest of the SDK
                 string[] logins = server.GetRequestLog().FindAll(r => r.StartsWith("2/25 ")).ConvertAll(r => r.Substring(5).Split(',')[0]).ToArray();
                 Assert.Equal(2, logins.Length);
                 Assert.NotEqual(logins[0], logins[1]);
+                // a new role for it: the create-role screen, then the main screen with its name
+                string created = rest.Substring(rest.IndexOf("FirstLoginMainPanel/m_TestEnd/IDText \"ID:10008\"", StringComparison.Ordinal));
+                Assert.Contains("MainScenePanel/_playerName \"GuanYu\"", created);
+                Assert.Equal("GuanYu", server.Player.GetString("Name"));
             }
             finally
             {

@@ -55,8 +55,9 @@ namespace Game.Tests
         }
 
         // the player as the README starts it, in a process of its own: it reads the input, and when a
-        // second part is given, that part follows once the output shows the marker and the action has run
-        public static string Run(string assets, string save, string input, string marker = null, Action between = null, string rest = null)
+        // second part is given, that part follows once the output shows the marker and the action has run;
+        // an account given is the SDK's guest account (GAME_ACCOUNT), else the device's own
+        public static string Run(string assets, string save, string input, string marker = null, Action between = null, string rest = null, string account = null)
         {
             ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"));
             info.RedirectStandardInput = true;
@@ -67,6 +68,10 @@ namespace Game.Tests
                 info.Environment["GAME_ASSETS_PATH"] = assets;
             }
             info.Environment["GAME_PERSISTENT_PATH"] = save;
+            if (account != null)
+            {
+                info.Environment["GAME_ACCOUNT"] = account;
+            }
             // half the player's usual pace: more real time for each game second, so a busy machine keeps up
             info.Environment["GAME_PLAYER_SPEED"] = "2";
             using (Process p = Process.Start(info))
