@@ -680,6 +680,11 @@ public class RankPanel : MonoBehaviour
         for (int i = 0; i < 5; i++)
         {
             int iNPCID = int.Parse(payBaseRow.GetValue("RobotHero" + (i + 1)));
+            // An empty slot (NPC id 0) stays empty, as the arena panel reads it.
+            if (iNPCID == 0)
+            {
+                continue;
+            }
             int iHeroID = int.Parse(ConfigData.GetValue("NPC_Common", iNPCID.ToString(), "HeroID"));
             info.m_DefendNPCs[i] = iNPCID;
             info.m_DefendHeros[i] = iHeroID;

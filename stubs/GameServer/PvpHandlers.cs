@@ -97,10 +97,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The ladder, made at the player's first entry: the robots and the other players by power, the
-        /// strongest first, and the player last; the player's rank and best rank follow it.
+        /// The ladder, made at the player's first entry (the arena or its rankings tab): the robots and the
+        /// other players by power, the strongest first, and the player last; the player's rank and best rank
+        /// follow it.
         /// </summary>
-        private void EnsureLadder()
+        public void EnsureLadder()
         {
             if (Pvp.m_Ladder.Count > 0)
             {

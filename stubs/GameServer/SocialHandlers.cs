@@ -496,9 +496,10 @@ namespace GameServer
         /// PLAYER_RANK "II" (roleId, GasParam of the Rank_Common tab). ROLE/18: the tab's
         /// Rank_Common key; for players (GasParam 1 power, 2 level, 3 tower floor) the player's
         /// value, compare flag 0 and place, list type 0 and the players best first (id, level,
-        /// name, icon, title, value, place, lineup); for the arena (4, 5) list type 1 and the
-        /// players by power (id, place, wins, robot 0, name, title, icon, level, power, lineup,
-        /// soldier level and count, soldier records).
+        /// name, icon, title, value, place, lineup); for the arena (4, 5) the player's power,
+        /// compare flag 0 and arena rank, list type 1 and the arena's ladder (PvpHandlers) in its
+        /// order: id, rank, wins, robot flag, name, and for a player title, icon, level, power,
+        /// lineup, soldier level and count, soldier records (a robot's are its PVPRobot_Common row).
         /// </summary>
         private List<ByteBuffer> OnRank(Request req)
         {
@@ -520,16 +521,19 @@ namespace GameServer
             {
                 return new List<ByteBuffer>();
             }
-            bool arena = gas == 4 || gas == 5;
+            if (gas == 4 || gas == 5)
+            {
+                return One(ArenaRank(key));
+            }
             List<RankEntry> entries = new List<RankEntry>();
             RankEntry self = new RankEntry();
-            self.m_iValue = arena || gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerFloor"));
+            self.m_iValue = gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerFloor"));
             entries.Add(self);
             foreach (OtherPlayerState other in Social.m_Others)
             {
                 RankEntry e = new RankEntry();
                 e.m_Other = other;
-                e.m_iValue = arena || gas == 1 ? other.m_iPower : (gas == 2 ? other.m_iLevel : 0);
+                e.m_iValue = gas == 1 ? other.m_iPower : (gas == 2 ? other.m_iLevel : 0);
                 entries.Add(e);
             }
             // best first; the player before others of the same value
@@ -547,7 +551,7 @@ namespace GameServer
             b.writeInt(self.m_iValue);
             b.writeInt(0);
             b.writeInt(place > 0 ? place : -1);
-            b.writeInt(arena ? 1 : 0);
+            b.writeInt(0);
             b.writeInt(sorted.Count);
             for (int i = 0; i < sorted.Count; i++)
             {
@@ -558,35 +562,58 @@ namespace GameServer
                 int level = isSelf ? Player.GetInt("Level") : e.m_Other.m_iLevel;
                 int icon = isSelf ? Player.GetInt("Icon") : e.m_Other.m_iIcon;
                 int title = isSelf ? Player.GetInt("Title") : e.m_Other.m_iTitle;
-                if (arena)
-                {
-                    b.writeInt(id);
-                    b.writeInt(i + 1);
-                    b.writeInt(0);
-                    b.writeInt(0);
-                    b.writeUTF(name);
-                    b.writeInt(title);
-                    b.writeInt(icon);
-                    b.writeInt(level);
-                    b.writeInt(e.m_iValue);
-                    WriteLineup(b, isSelf);
-                    b.writeInt(isSelf ? Player.GetInt("BatmanLevel") : 1);
-                    b.writeInt(isSelf ? Player.GetInt("Soldiers") : 0);
-                    b.writeInt(0);
-                }
-                else
-                {
-                    b.writeInt(id);
-                    b.writeInt(level);
-                    b.writeUTF(name);
-                    b.writeInt(icon);
-                    b.writeInt(title);
-                    b.writeInt(e.m_iValue);
-                    b.writeInt(i + 1);
-                    WriteLineup(b, isSelf);
-                }
+                b.writeInt(id);
+                b.writeInt(level);
+                b.writeUTF(name);
+                b.writeInt(icon);
+                b.writeInt(title);
+                b.writeInt(e.m_iValue);
+                b.writeInt(i + 1);
+                WriteLineup(b, isSelf);
             }
             return One(b);
+        }
+
+        /// <summary>The arena tab of PLAYER_RANK: the ladder's first Number entrants, as OnRank tells.</summary>
+        private ByteBuffer ArenaRank(string key)
+        {
+            new PvpHandlers(m_Host).EnsureLadder();
+            List<string> ladder = Player.m_Pvp.m_Ladder;
+            int count = Math.Min(ladder.Count, Math.Max(1, Config.GetInt("Rank_Common", key, "Number")));
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_GAME_ROLE, ROLE_ATTACK_LV_RANK);
+            b.writeInt(int.Parse(key, CultureInfo.InvariantCulture));
+            b.writeInt(PlayerPower());
+            b.writeInt(0);
+            b.writeInt(Player.GetInt("PvpRank"));
+            b.writeInt(1);
+            b.writeInt(count);
+            for (int i = 0; i < count; i++)
+            {
+                string entrant = ladder[i];
+                bool isSelf = entrant == "ME";
+                int id = isSelf ? Player.GetInt("RoleId") : int.Parse(entrant.Substring(1), CultureInfo.InvariantCulture);
+                b.writeInt(id);
+                b.writeInt(i + 1);
+                b.writeInt(isSelf ? Player.GetInt("PvpWinCount") : 0);
+                if (entrant[0] == 'R')
+                {
+                    b.writeInt(1);
+                    b.writeUTF(Config.GetValue("PVPRobot_Common", id.ToString(CultureInfo.InvariantCulture), "RobotName") ?? string.Empty);
+                    continue;
+                }
+                OtherPlayerState other = isSelf ? null : Social.GetOther(id);
+                b.writeInt(0);
+                b.writeUTF(isSelf ? Player.GetString("Name") : other.m_sName);
+                b.writeInt(isSelf ? Player.GetInt("Title") : other.m_iTitle);
+                b.writeInt(isSelf ? Player.GetInt("Icon") : other.m_iIcon);
+                b.writeInt(isSelf ? Player.GetInt("Level") : other.m_iLevel);
+                b.writeInt(isSelf ? PlayerPower() : other.m_iPower);
+                WriteLineup(b, isSelf);
+                b.writeInt(isSelf ? Player.GetInt("BatmanLevel") : 1);
+                b.writeInt(isSelf ? Player.GetInt("Soldiers") : 0);
+                b.writeInt(0);
+            }
+            return b;
         }
 
         /// <summary>
@@ -1061,7 +1088,8 @@ namespace GameServer
         /// <summary>
         /// LEGION CHANGEPLAYERRANK "IIII" (roleId, legion id, player, action). The player's own
         /// id with action 5 leaves the legion (a leader hands it to a deputy or member first, or it
-        /// is disbanded when alone): 5. For another member (Legion_MemberCon's buttons): action 1
+        /// is disbanded when alone): 1, the code whose case in LegionService clears the client's
+        /// legion (its IsExitLegion branch). For another member (Legion_MemberCon's buttons): action 1
         /// expels him, 2 appoints him deputy, 3 hands him the lead (the player becomes a member),
         /// 4 dismisses a deputy back to member. 2 not found, 3 not in this legion, 4 the player's
         /// rank is too low (expelling needs a rank above the member's, the other actions the
@@ -1093,7 +1121,7 @@ namespace GameServer
                 }
                 Player.Set("LegionId", 0);
                 Player.Set("LegionRank", 0);
-                result = 5;
+                result = 1;
             }
             else
             {

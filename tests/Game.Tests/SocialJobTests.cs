@@ -7,9 +7,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// The social jobs, from the program's start: the mailbox (a mail's attachments claimed), the rankings (by
-    /// power, by level), the chat over the long connection (the history pushed at the long login, a world message,
+    /// power, by level, the arena's ladder), the chat over the long connection (the history pushed at the long login, a world message,
     /// the level it needs, blocking a player from the chat card, legion and private messages, the block list, the
-    /// history after the long connection logs in again) and the legion (joining one from the list, the join level,
+    /// history after the long connection logs in again) and the legion (leaving one, joining one from the list, the join level,
     /// founding one without the diamonds, the leader's member actions, its tasks).
     /// </summary>
     [Collection("Engine")]
@@ -58,23 +58,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RankingsListThePlayersByPowerThenByLevel()
+        public void RankingsListThePlayersByPowerThenByLevelAndTheArenaLadder()
         {
             GameServerHost server = new GameServerHost();
             try
             {
                 string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_1\nwait 2\nscreen\n"
-                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#2\nwait 2\nscreen\n");
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#2\nwait 2\nscreen\n"
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#4\nwait 2\nscreen\n");
                 int split = screen.IndexOf(Ranks + "describeTxt \"Level:", StringComparison.Ordinal);
                 Assert.True(split > 0, screen);
                 string power = screen.Substring(0, split);
-                string level = screen.Substring(screen.LastIndexOf("m_UTabList", split, StringComparison.Ordinal));
+                int arenaSplit = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
+                string level = screen.Substring(screen.LastIndexOf("m_UTabList", split, StringComparison.Ordinal), arenaSplit - screen.LastIndexOf("m_UTabList", split, StringComparison.Ordinal));
+                string arena = screen.Substring(arenaSplit);
                 // by power: Ma 5400 first; by level: Ma 12, Zhang 8, ... the player (level 5) above Guan (4)
                 Assert.True(power.IndexOf(Ranks + "nameTxt \"Ma\"", StringComparison.Ordinal) < power.IndexOf(Ranks + "nameTxt \"Zhang\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Power:5400\"", power);
                 Assert.True(level.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal) < level.IndexOf(Ranks + "nameTxt \"Guan\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Level:12\"", level);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,2");
+                // the arena tab: the arena's ladder (ArenaJobTests: the player 11th), its robots among the players
+                Assert.True(arena.IndexOf(Ranks + "nameTxt \"Iron Guard\"", StringComparison.Ordinal) < arena.IndexOf(Ranks + "nameTxt \"Ma\"", StringComparison.Ordinal));
+                Assert.Contains(Ranks + "nameTxt \"Lone Scout\"", arena);
+                int eleventh = arena.IndexOf(Ranks + "numberTxt \"11\"", StringComparison.Ordinal);
+                int player = arena.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal);
+                Assert.True(eleventh > 0 && player > eleventh, arena);
+                int next = arena.IndexOf(Ranks + "numberTxt", eleventh + 1, StringComparison.Ordinal);
+                Assert.True(next < 0 || next > player, arena);
             }
             finally
             {
@@ -228,19 +239,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void JoiningALegionBringsItsHistoryButNotTheWorldsAgain()
+        public void LeavingALegionRefusesItsChatAndJoiningAnotherBringsItsHistoryButNotTheWorldsAgain()
         {
             GameServerHost server = new GameServerHost();
             try
             {
-                // the join logs the long connection in again
-                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
+                // the seed's player leaves his legion from the profile; legion chat is refused until he joins another,
+                // whose join logs the long connection in again
+                string screen = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\ntap m_ExitLegionBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
+                    + "tap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap RoleInfoPanel(Clone)/m_BackBtn\nwait 1\ntap m_ChatBtn\nwait 2\ntap m_SelectBtn_1\nwait 1\n"
+                    + "type m_InputOther Still here\ntap m_SendBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap PRE_ChatPanel(Clone)/m_CloseBtn\nwait 1\n"
+                    + "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\ntap LegionPanel(Clone)/m_BackBtn\nwait 1\n"
                     + "tap m_ChatBtn\nwait 2\nscreen\ntap m_SelectBtn_1\nwait 1\nscreen\n");
+                int left = screen.IndexOf("\nUICamera\n", StringComparison.Ordinal);
                 int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
-                Assert.Equal(1, CountOf(screen.Substring(0, split), "m_MsgLblOther \"Anyone up for the arena?\""));
+                Assert.Contains("m_MsgTxt \"Join a legion to use the legion chat.\"", screen.Substring(0, left));
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("10/3 "));
+                Assert.Contains(server.GetRequestLog(), r => r == "32/7 10001,3,10001,5");
+                Assert.Equal(1, CountOf(screen.Substring(left, split - left), "m_MsgLblOther \"Anyone up for the arena?\""));
                 Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Visit me for strength!\"", screen.Substring(split));
                 Assert.Equal(2, server.GetRequestLog().FindAll(r => r.StartsWith("5/1 ")).Count);
+                Assert.Equal(1, server.Player.GetInt("LegionId"));
             }
             finally
             {
