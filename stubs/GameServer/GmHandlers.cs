@@ -162,7 +162,7 @@ namespace GameServer
             return type >= 1 && type <= ITEM_TABLES.Length && Config.HasRow(ITEM_TABLES[type - 1], id.ToString(CultureInfo.InvariantCulture));
         }
 
-        /// <summary>GM/2: ok, the item's record with its new count.</summary>
+        /// <summary>GM/2: ok, the item's record with the count gained (ItemService.AddItemInfo adds it).</summary>
         private List<ByteBuffer> AddItem(int id, int count)
         {
             ByteBuffer b = Reply(GM_ADD_ITEM);
@@ -170,12 +170,13 @@ namespace GameServer
             b.writeBoolean(ok);
             if (ok)
             {
-                Records.WriteItem(b, Player.AddItem(id, count));
+                Player.AddItem(id, count);
+                WriteItemGained(b, id, count);
             }
             return One(b);
         }
 
-        /// <summary>GM/4: ok, the records of the items given (pairs of id and count, all known items).</summary>
+        /// <summary>GM/4: ok, the records of the items given (pairs of id and count, all known items), each with its count gained.</summary>
         private List<ByteBuffer> AddItems(string[] words)
         {
             ByteBuffer b = Reply(GM_ADD_ITEMS);
@@ -187,19 +188,11 @@ namespace GameServer
             b.writeBoolean(ok);
             if (ok)
             {
-                List<ItemState> items = new List<ItemState>();
+                b.writeInt((words.Length - 1) / 2);
                 for (int i = 1; i < words.Length; i += 2)
                 {
-                    ItemState item = Player.AddItem(Number(words, i), Number(words, i + 1));
-                    if (!items.Contains(item))
-                    {
-                        items.Add(item);
-                    }
-                }
-                b.writeInt(items.Count);
-                foreach (ItemState item in items)
-                {
-                    Records.WriteItem(b, item);
+                    Player.AddItem(Number(words, i), Number(words, i + 1));
+                    WriteItemGained(b, Number(words, i), Number(words, i + 1));
                 }
             }
             return One(b);
@@ -273,7 +266,8 @@ namespace GameServer
                 b.writeInt(1);
                 b.writeInt(CHECK_ITEM);
                 b.writeInt(1);
-                Records.WriteItem(b, Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num));
+                Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num);
+                WriteItemGained(b, Config.GetInt("Sign_Common", row, "ItemId"), num);
             }
             else
             {

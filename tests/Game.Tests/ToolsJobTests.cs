@@ -52,8 +52,9 @@ namespace Game.Tests
                         "addtitle 2", "fettercoin 50", "passall", "passelite", "mail", "checkreset", "check", "skipguide 0", "hello")
                     + "tap m_CloseBtn\nwait 1\nscreen\n" + Split
                     + "tap GacErrorBtn\nwait 1\nscreen\n" + Split + "tap LogToggle\nwait 1\nscreen\n" + Split
-                    + "tap GacLogItem#1\nwait 1\nscreen\n" + Split + "tap CloseBtn\nwait 1\ntap CloseBtn\nwait 1\nscreen\n");
-                Assert.Equal(7, screens.Length);
+                    + "tap GacLogItem#1\nwait 1\nscreen\n" + Split + "tap CloseBtn\nwait 1\ntap CloseBtn\nwait 1\nscreen\n" + Split
+                    + "tap _goCangKuBtn\nwait 1\nscreen\n");
+                Assert.Equal(8, screens.Length);
                 // the hold: the GM button and the log button; GMPanel still hidden
                 Assert.Contains(Tools + "GMTools/GM(Clone)/Text \"GM\"", screens[0]);
                 Assert.Contains(Tools + "GacError/GacLog/_objPanel/GacErrorBtn/Text \"Log\"", screens[0]);
@@ -69,6 +70,8 @@ namespace Game.Tests
                 Assert.Equal(9999, p.GetInt("Coin"));
                 Assert.Equal(15, p.GetItem(800001).m_iCount);
                 Assert.Equal(12, p.GetItem(300001).m_iCount);
+                // the bag shows the server's counts: the client adds what the replies give to what it had
+                Assert.Contains("PRE_BagPanel(Clone)/bagRect/List/_goItemParent/_goItemPrefab(Clone)/num \"15\"", screens[7]);
                 // an id of no item table is refused
                 Assert.Null(p.GetItem(800009));
                 // 1004 joins, 1001 is owned already (refused), 1003 leaves
