@@ -330,6 +330,7 @@ public class RoleService : IService
                 }
                 RoleData.CheckType = data.readInt();
                 QuestPanel.UpdateAllQuests(data);
+                QuestActivity.UpdateAllActivities(data);
 
                 RoleData.SupplyCheckTimes = data.readInt();
                 DailySignPanel.GetInst().ReDailySign(bRes);

@@ -29,10 +29,11 @@ namespace GameServer
         private const int SIGN_DIAMOND = 1;
         private const int SIGN_ITEM = 2;
 
-        // quest actions (OnceQuest_Common / DailyQuest_Common Action) that a sign-in advances (its
-        // reply has no activity counts, so it adds no activity point)
+        // quest actions (OnceQuest_Common / DailyQuest_Common Action) that a sign-in advances
         public const int ACTION_SIGN_DAYS = 2;
         public const int ACTION_SIGN_TODAY = 3;
+        // the activity (ActivityPoint_Common) that the day's sign-in counts: "Daily sign-in", its link the sign-in view
+        private const int ACTIVITY_SIGN_IN = 1;
 
         // ActivityService sub-commands
         private const byte ACTIVITY_GET_AWARD = 1;
@@ -454,9 +455,10 @@ namespace GameServer
         /// DAILY_CHECK "II" (roleId, state): state 0 signs today (once a day); state 1 makes up a
         /// missed day of this month (three a month, for Rebuy_Common's SupplyCheck diamonds of
         /// the next make-up). Either gives the Sign_Common row of the next sign-in and advances
-        /// the sign-in quests. ROLE/5: true, days signed, the reward (type 1: diamonds; 2: the
-        /// item), the check type, the quests changed, make-ups used, the cost, activity states and
-        /// action counts (none). A refused sign-in answers false.
+        /// the sign-in quests; today's also counts the "Daily sign-in" activity. ROLE/5: true, days
+        /// signed, the reward (type 1: diamonds; 2: the item gained), the check type, the quests
+        /// changed, the activities increased, make-ups used, the cost, activity states and action
+        /// counts (none). A refused sign-in answers false.
         /// </summary>
         private List<ByteBuffer> OnDailyCheck(Request req)
         {
@@ -511,7 +513,8 @@ namespace GameServer
             }
             else if (type == SIGN_ITEM)
             {
-                Records.WriteItem(b, Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num));
+                Player.AddItem(Config.GetInt("Sign_Common", row, "ItemId"), num);
+                WriteItemGained(b, Config.GetInt("Sign_Common", row, "ItemId"), num);
             }
             else if (type == 3)
             {
@@ -524,6 +527,7 @@ namespace GameServer
                 quests.AddRange(Progress(ACTION_SIGN_TODAY, 1));
             }
             WriteQuestDelta(b, quests);
+            WriteActivityDelta(b, state == SIGN_TODAY ? AddActivity(ACTIVITY_SIGN_IN, 1) : new List<int[]>());
             b.writeInt(Player.GetInt("SupplyTimes"));
             b.writeInt(cost);
             b.writeInt(0);                                  // activity states

@@ -155,7 +155,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASignInLeavesTheActivityPointsAsTheServerHoldsThem()
+        public void ASignInCompletesTheDailySignInActivityRowAndAddsItsPoints()
         {
             GameServerHost server = new GameServerHost();
             try
@@ -163,8 +163,10 @@ namespace Game.Tests
                 string screen = Run(server, string.Empty, "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\n"
                     + "tap PRE_DailyItem(Clone)#1\nwait 2\ntap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\nscreen\n");
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
-                Assert.Contains(Quests + "m_ActivityPanel/m_TotalPointLb \"Activity points: 60\"", screen);
-                Assert.Equal("1:0,2:6", server.Player.GetString("ActivityPoints"));
+                // the "Daily sign-in" row (ActivityPoint_Common 1, 20 points) done, beside the campaign's 6 x 10
+                Assert.Contains(Quests + "m_ActivityPanel/m_TotalPointLb \"Activity points: 80\"", screen);
+                Assert.Contains(Quests + "m_ActivityPanel/m_ActivityWList/_goItemParent/PRE_QuestActivityItem(Clone)/m_CountLb \"(1/1)\"", screen);
+                Assert.Equal("1:1,2:6", server.Player.GetString("ActivityPoints"));
             }
             finally
             {
