@@ -962,6 +962,7 @@ public class PVPPanel : MonoBehaviour
         if (state == 1)
         {
             int diamond = data.readInt();
+            RoleResData.SetCount(ResType.DIAMOND, diamond);
             int experience = data.readInt();
             int laveHightest = data.readInt();
             int laveRank = data.readInt();

@@ -19,12 +19,13 @@ namespace Game.Tests
         private const string Arena = "UICamera/_uiLayerB/PRE_PvPPanel(Clone)/";
         private const string OpenArena = PlayerRun.Login + "tap m_HeroBtns_2\nwait 2\ntap BtnCons_0\nwait 3\n";
 
-        // the player started after a login, on the server's seed plus the lines given
+        // the player started after a login, on the server's seed with the arena unlocked (EnterLock 20, stage 102
+        // won) plus the lines given
         private static string Run(GameServerHost server, string seedLines, string input)
         {
             string copy = PlayerRun.CopyAssets(null);
             string seed = Path.Combine(copy, "player.txt");
-            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt")) + "\n" + seedLines);
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt")) + "\nGuide\t3\t20\n" + seedLines);
             server.Start(copy, seed);
             return PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), input + "quit\n");
         }
@@ -50,7 +51,8 @@ namespace Game.Tests
                     + "tap m_DefendChangeBtn\nwait 2\ntap Pos_2/ChoiceItem(Clone)\nwait 1\ntap OKBtn\nwait 2\n"
                     + "tap m_EnemyItems_1/m_FightBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\ntap WarBtn\nwait 38\nscreen\n"
                     + "tap m_OKBtn\ntap m_BtnCon/m_WarBtn\nwait 5\ntap m_RecordBtn\nwait 2\ntap _goItemPrefab(Clone)/m_RecordBtn\nwait 2\nscreen\n"
-                    + "tap m_BackBtn\nwait 1\ntap m_UsedCountBtn\nwait 2\ntap m_RuleBtn\nwait 2\nscreen\n");
+                    + "tap m_BackBtn\nwait 1\ntap m_UsedCountBtn\nwait 2\ntap m_RuleBtn\nwait 2\nscreen\n"
+                    + "tap PRE_PvPPanel(Clone)/m_BackBtn\nwait 2\nscreen\n");
                 // the ladder of the seed's players and the robots: the player last, the three above him to fight
                 Assert.Contains(Arena + "m_RankLb \"11\"", screen);
                 Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Guan\"", screen);
@@ -71,6 +73,9 @@ namespace Game.Tests
                 Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Stone Wall\"", back);
                 Assert.Contains(Arena + "m_RulePanel/m_DesLb1 \"Your rank is 9: the daily reward of rank 9\"", back);
                 Assert.Contains(Arena + "m_UsedCountLb \"4/5\"", back);
+                // out of the arena, the money bar holds the fight's diamonds (FightEnd_SCB's total)
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"" + server.Player.GetInt("Diamond") + "\"",
+                    screen.Substring(screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal)));
                 // the day's rank reward mail (TimeManager.PVPMailTime's request) follows the new rank
                 SendAsTheClient(server, Client2ServerList.GetInst().C2S_MAIL_PVP, new ArrayList { 10001 });
                 Assert.Contains(server.Player.m_Mails, m => m.m_iType == SocialHandlers.PVP_REWARD_MAIL && m.m_sText == "9");
