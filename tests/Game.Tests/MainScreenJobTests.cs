@@ -23,12 +23,12 @@ namespace Game.Tests
         private const string Msg = "MsgBoxPanel/m_MsgTxt \"";
 
         // the player started after a login, on the server's seed plus the lines given; the output cut at Split
-        private static string[] Run(GameServerHost server, string seedLines, string input, string save = null, string withoutLine = null)
+        private static string[] Run(GameServerHost server, string seedLines, string input, string save = null)
         {
             string copy = PlayerRun.CopyAssets(null);
             string seed = Path.Combine(copy, "player.txt");
             string seedText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.txt"));
-            File.WriteAllText(seed, (withoutLine != null ? seedText.Replace(withoutLine + "\n", string.Empty) : seedText) + "\n" + seedLines);
+            File.WriteAllText(seed, seedText + "\n" + seedLines);
             server.Start(copy, seed);
             string output = PlayerRun.Run(copy, save ?? PlayerRun.NewSaveFolder(), "wait 5\ntap m_LoginBtn\nwait 6\n" + input + "quit\n");
             return output.Split(new[] { SplitLine }, StringSplitOptions.None);
@@ -94,12 +94,12 @@ namespace Game.Tests
         [Fact]
         public void LockedFeatureGivesItsMessageUntilItsStageIsWon()
         {
-            // EnterLock_Common: the diplomat's arena (lock 20) opens with stage 102; a player who has not unlocked it yet
+            // EnterLock_Common: the diplomat's arena (lock 20) opens with stage 102, still locked in the shipped seed
             string input = "tap m_HeroBtns_2\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 1\nscreen\n";
             GameServerHost server = new GameServerHost();
             try
             {
-                string[] screens = Run(server, string.Empty, input, null, "Guide\t3\t20");
+                string[] screens = Run(server, string.Empty, input);
                 Assert.Contains(Msg + "This feature is still locked.\"", screens[0]);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r == "6/14 10001,3,20");
             }
@@ -111,7 +111,7 @@ namespace Game.Tests
             try
             {
                 // stage 102 won: no lock message, and the lock is taken
-                string[] screens = Run(server, "Chapter\t1001\t102\t3\t0\t0\n", input, null, "Guide\t3\t20");
+                string[] screens = Run(server, "Chapter\t1001\t102\t3\t0\t0\n", input);
                 Assert.DoesNotContain(Msg, screens[0]);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/14 10001,3,20");
             }
