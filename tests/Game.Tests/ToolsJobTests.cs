@@ -71,7 +71,9 @@ namespace Game.Tests
                 Assert.Equal(15, p.GetItem(800001).m_iCount);
                 Assert.Equal(12, p.GetItem(300001).m_iCount);
                 // the bag shows the server's counts: the client adds what the replies give to what it had
-                Assert.Contains("PRE_BagPanel(Clone)/bagRect/List/_goItemParent/_goItemPrefab(Clone)/num \"15\"", screens[7]);
+                string bagItem = "UICamera/_uiLayerB/PRE_BagPanel(Clone)/bagRect/List/_goItemParent/_goItemPrefab(Clone)/";
+                Assert.Contains(bagItem + "nameLb \"Iron Ore\"\n" + bagItem + "num \"15\"\n", screens[7]);
+                Assert.Contains(bagItem + "nameLb \"Small Manual\"\n" + bagItem + "num \"12\"\n", screens[7]);
                 // an id of no item table is refused
                 Assert.Null(p.GetItem(800009));
                 // 1004 joins, 1001 is owned already (refused), 1003 leaves
