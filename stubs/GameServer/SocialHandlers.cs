@@ -523,7 +523,7 @@ namespace GameServer
             bool arena = gas == 4 || gas == 5;
             List<RankEntry> entries = new List<RankEntry>();
             RankEntry self = new RankEntry();
-            self.m_iValue = arena || gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerFloor"));
+            self.m_iValue = arena || gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerMax"));
             entries.Add(self);
             foreach (OtherPlayerState other in Social.m_Others)
             {

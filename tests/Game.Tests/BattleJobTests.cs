@@ -107,7 +107,9 @@ namespace Game.Tests
             try
             {
                 // stages 101, 102 and 103 won; 103 (three attempts) swept twice with the tickets, its attempts bought
-                // back, then the zone's 3-star chest claimed
+                // back and swept by Sweep x10, then the zone's 3-star chest claimed; then the elite stage 101, its
+                // attempts used up, has them bought back too (VIPLevel_Common ResetElite: one a day at VIP 0)
+                server.Player.m_Chapters.Find(c => c.m_iType == 1 && c.m_iChapter == 101).m_iLimit = 3;
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
                     ToFirstStage + FightWithThree + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n"
@@ -115,24 +117,33 @@ namespace Game.Tests
                     + "tap m_BtnCon/m_WarBtn\nwait 4\ntap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\nscreen\n"
                     + "tap ResultPanel(Clone)/m_BackBtn\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 2\nscreen\n"
+                    + "tap BattlePanel(Clone)/m_TenBtn\nwait 3\nscreen\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_BackBtn\nwait 2\ntap PassInfoPanel(Clone)/m_StarCon\nwait 1\ntap m_GetBtn1\nwait 2\nscreen\n"
-                    + "quit\n");
+                    + "tap AwardPanel(Clone)/m_CloseBtn\nwait 1\ntap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\n"
+                    + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\ntap m_ConfirmBtn\nwait 2\nscreen\nquit\n");
                 ChapterState fort = server.Player.m_Chapters.Find(c => c.m_iType == 0 && c.m_iChapter == 103);
                 Assert.Equal(3, fort.m_iStar);
                 // a sweep: its row on the result panel, a ticket taken
                 Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Sweep 1\"", screen);
                 Assert.Contains("m_SweepResultItem(Clone)/m_ExpL \"15\"", screen);
                 Assert.Contains("BattlePanel(Clone)/m_SweepTicketValue \"4\"", screen);
-                Assert.Equal(3, server.Player.GetItem(901001).m_iCount);
                 // the attempts used up by the fight and two sweeps are bought back for Rebuy_Common's price
                 Assert.Contains("m_MsgTxt \"Buy more attempts for 20 diamonds? Bought today: 0.\"", screen);
                 Assert.Contains("BattlePanel(Clone)/m_PassNumValue \"3/3\"", screen);
-                Assert.Equal(0, fort.m_iLimit);
                 Assert.Equal(1, fort.m_iBuy);
+                // Sweep x10 (InitValues_Common WIPE_VIP 0) sweeps the three attempts with the last three tickets
+                Assert.Contains(server.GetRequestLog(), r => r == "11/2 10001,1001,103,3,0");
+                Assert.Contains("m_SweepResultItem(Clone)/m_WarNameL \"Sweep 3\"", screen);
+                Assert.Equal(0, server.Player.GetItem(901001).m_iCount);
+                Assert.Equal(3, fort.m_iLimit);
                 // the chest of 3 stars: claimed once, shown as claimed
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/5 10001,1001,0,3"));
                 Assert.Equal("0:1001:3", server.Player.GetString("ZoneStars"));
                 Assert.Contains("AwardPanel(Clone)/m_GetSign1", screen);
+                // the elite stage's attempts bought back
+                Assert.Contains(server.GetRequestLog(), r => r == "11/4 10001,1001,101,1");
+                Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
+                Assert.Equal(1, server.Player.m_Chapters.Find(c => c.m_iType == 1 && c.m_iChapter == 101).m_iBuy);
             }
             finally
             {

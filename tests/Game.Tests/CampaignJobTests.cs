@@ -49,7 +49,9 @@ namespace Game.Tests
                     + "tap " + Tower + "m_PanelCon/m_AwardBtn\nwait 2\ntap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 1\n"
                     + "tap " + Tower + "m_PanelCon/m_ResetBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
                     + "tap " + Tower + "m_PanelCon/m_SweepBtn\nwait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
-                    + "tap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_ResetBtn\nwait 1\nscreen\nquit\n");
+                    + "tap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_ResetBtn\nwait 1\nscreen\n"
+                    + "tap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 4\ntap SystemButton\nwait 1\nscreen\ntap exitGame\nwait 6\nscreen\nquit\n");
                 Assert.Contains(Tower + "m_HeroItemCon_1/Name \"Ma Qiao\"", after);
                 Assert.Contains(Tower + "m_TowerItemCon_0/m_BoxSign/m_BoxBtn/PRE_Zhiyin_Baoxiang(Clone)", after);
                 Assert.Contains(MsgBox + "m_MsgTxt \"Sweep up to floor 1 for 10 diamonds?\"", after);
@@ -61,6 +63,13 @@ namespace Game.Tests
                 Assert.Equal(90, server.Player.GetInt("Diamond"));
                 Assert.Equal("1:1", server.Player.GetString("TowerFloors"));
                 Assert.Single(server.GetRequestLog().FindAll(r => r == "23/3 10001"));
+                // floor 2 begun; the battle's pause menu (Pause.prefab) opens, and its exit leaves for the main screen
+                Assert.Contains(server.GetRequestLog(), r => r == "23/4 10001,2");
+                Assert.Contains("_CanvasB/Pause(Clone)/exitGame/m_Text3 \"Quit battle\"", after);
+                Assert.Contains("_CanvasB/Pause(Clone)/backvoice [on]", after);
+                string[] screens = after.Split("MainThreadService");
+                Assert.DoesNotContain("MainController", screens[screens.Length - 2]);
+                Assert.Contains("MainScenePanel", screens[screens.Length - 2]);
             }
             finally
             {

@@ -276,6 +276,8 @@ namespace Game.Tests
                 string award = "UICamera/_uiLayerB/RecruitAwardPanel(Clone)/";
                 Assert.Contains(panel + "m_CoinOnePriceTxt \"10000\"", screen);
                 Assert.Contains(panel + "m_CoinFreeTxt \"Free\"", screen);
+                Assert.Contains(panel + "m_CoinOnceBtn \"Draw\"", screen);
+                Assert.Contains(panel + "m_CoinTenTitleTxt \"Coin draws until a sure rare hero: 0\"", screen);
                 Assert.Contains(award + "m_TitleTxt \"Coin recruit\"", screen);
                 Assert.Contains(award + "m_ItemCon/m_AwardItem(Clone)/m_ItemName \"Ma Qiao\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r == "16/7 10001,4,0");
@@ -355,6 +357,8 @@ namespace Game.Tests
                 Assert.Contains(card + "1/m_NameLb \"Supreme Card: 250 diamonds a day\"", screen);
                 // unpaid: the card is still to buy, no recharge reached the server
                 Assert.Equal(2, screen.Split(card + "0/m_OKBtnLb \"Buy\"").Length - 1);
+                // the recharge screen's back button (its sound, Audio_Client 2, over the heroes list) closes it
+                Assert.DoesNotContain("UICamera/_uiLayerB/BuyDiamondPanel(Clone)\n", screen);
                 System.Collections.ArrayList jq = Client2ServerList.GetInst().C2S_SHOP_RECHARGE_JQ;
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith((byte)jq[1] + "/" + (byte)jq[2] + " "));
                 Assert.Equal(string.Empty, server.Player.GetString("MonthCardEnd3"));

@@ -187,6 +187,8 @@ namespace Game.Tests
                 Assert.Contains(vip + "m_VIPActivityItem/disPrice \"20\"", screens[0]);
                 // the VIP 1 gift's button sends nothing; the VIP 0 page: its gift for 10 diamonds, 1000 coin and 10 stamina
                 Assert.Contains("PRE_GameAwardPanel(Clone)/m_AwardCon/m_AwardItem(Clone)/m_HaveNum \"1000\"", screens[1]);
+                Assert.Contains(vip + "m_VIPActivityItem/awardItems_0/m_NameTxt \"Coin\"", screens[1]);
+                Assert.Contains(vip + "m_VIPActivityItem/awardItems_1/m_NameTxt \"Stamina\"", screens[1]);
                 Assert.Equal(new[] { "24/1 10001,201" }, server.GetRequestLog().FindAll(r => r.StartsWith("24/1 ", StringComparison.Ordinal)));
                 Assert.Equal("101:0,102:0,103:-1,201:1", server.Player.GetString("ActivityStates"));
                 Assert.Equal(90, server.Player.GetInt("Diamond"));
@@ -214,16 +216,23 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                // signed today, no earlier day of the month signed: every earlier day can be made up
+                // signed today, no earlier day of the month signed: every earlier day can be made up, three a month
+                // (from the 4th of a month on); a make-up more is refused, and the sign-in opens again
+                string makeUp = "tap m_ReSignBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n";
                 string screen = Run(server, "CheckState\t1\n", "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\ntap m_ReSignBtn\nwait 1\nscreen\n"
-                    + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
+                    + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n" + makeUp + makeUp + "tap m_ReSignBtn\nwait 1\n"
+                    + "tap ActivityPanel(Clone)/m_BackBtn\nwait 1\ntap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\nscreen\n");
                 Assert.Contains("MsgBoxPanel/m_MsgTxt \"Make up a missed day for 10 diamonds?\"", screen);
                 Assert.Contains(Events + "m_SignCon/m_ReSignText \"Make-ups left this month: 2\"", screen);
                 // 10 paid, the first sign-in's 10 given
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,1");
-                Assert.Equal(1, server.Player.GetInt("SupplyTimes"));
-                Assert.Equal(1, server.Player.GetInt("CheckTimes"));
-                Assert.Equal(100, server.Player.GetInt("Diamond"));
+                // then 20 and 40 (Rebuy_Common SupplyCheck): three made up, none left, the bar as the server holds it
+                Assert.Equal(3, server.GetRequestLog().FindAll(r => r == "6/5 10001,1").Count);
+                Assert.Equal(3, server.Player.GetInt("SupplyTimes"));
+                Assert.Equal(3, server.Player.GetInt("CheckTimes"));
+                string last = screen.Substring(screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal));
+                Assert.Contains(Events + "m_SignCon/m_ReSignText \"Make-ups left this month: 0\"", last);
+                Assert.Contains(Money + "m_TicketTxt \"" + server.Player.GetInt("Diamond") + "\"", last);
             }
             finally
             {
@@ -242,6 +251,7 @@ namespace Game.Tests
                 Assert.Contains(Events + "m_TypeWList/_goItemParent/PRE_ActivityTypeItem(Clone)/m_NameTxt \"Welcome gifts\"", screen);
                 Assert.Contains(item + "title \"A coin pack at half price\"", screen);
                 Assert.Contains(item + "shopInfo/_PriceParent/disPrice \"50\"", screen);
+                Assert.Contains(item + "awardItems_0/m_NameTxt \"Diamonds\"", screen);
                 Assert.Contains(item + "btnGet/btnDes \"Sign in\"", screen);
                 Assert.Contains(Money + "m_TicketTxt \"50\"", screen);
                 Assert.Contains(Money + "m_GoldTxt \"10000\"", screen);
