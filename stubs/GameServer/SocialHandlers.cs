@@ -527,7 +527,7 @@ namespace GameServer
             }
             List<RankEntry> entries = new List<RankEntry>();
             RankEntry self = new RankEntry();
-            self.m_iValue = gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerFloor"));
+            self.m_iValue = gas == 1 ? PlayerPower() : (gas == 2 ? Player.GetInt("Level") : Player.GetInt("TowerMax"));
             entries.Add(self);
             foreach (OtherPlayerState other in Social.m_Others)
             {

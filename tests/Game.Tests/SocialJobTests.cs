@@ -65,7 +65,7 @@ namespace Game.Tests
             {
                 string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_1\nwait 2\nscreen\n"
                     + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#2\nwait 2\nscreen\n"
-                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#4\nwait 2\nscreen\n");
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#3\nwait 2\nscreen\n");
                 int split = screen.IndexOf(Ranks + "describeTxt \"Level:", StringComparison.Ordinal);
                 Assert.True(split > 0, screen);
                 string power = screen.Substring(0, split);
