@@ -65,6 +65,7 @@ namespace Game.Tests
             {
                 string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_1\nwait 2\nscreen\n"
                     + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#2\nwait 2\nscreen\n"
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#4\nwait 2\ntap rankItem(Clone)\nwait 1\nscreen\n"
                     + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#3\nwait 2\nscreen\n");
                 int split = screen.IndexOf(Ranks + "describeTxt \"Level:", StringComparison.Ordinal);
                 Assert.True(split > 0, screen);
@@ -78,6 +79,8 @@ namespace Game.Tests
                 Assert.True(level.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal) < level.IndexOf(Ranks + "nameTxt \"Guan\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Level:12\"", level);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,2");
+                // the trial tower tab's card reads the floor
+                Assert.Contains("RankPanel(Clone)/showBaseW/conentTxt \"Floor\uff1a 0\"", screen);
                 // the arena tab: the arena's ladder (ArenaJobTests: the player 11th), its robots among the players
                 Assert.True(arena.IndexOf(Ranks + "nameTxt \"Iron Guard\"", StringComparison.Ordinal) < arena.IndexOf(Ranks + "nameTxt \"Ma\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "nameTxt \"Lone Scout\"", arena);
