@@ -27,7 +27,10 @@ namespace Game.Tests
                 player.Start();
                 player.Command("wait 5");
                 string login = player.Command("screen");
-                Assert.Contains("m_CurServerItem/m_NameTxt \"Server 1\"", login);
+                Assert.Contains("m_CurServerItem/m_ServerInfo/m_NameTxt \"Server 1\"", login);
+                // loaded: no spinner, and no account form until an account login asks for it
+                Assert.DoesNotContain("m_WaitingPanel", login);
+                Assert.DoesNotContain("m_AccountPanel", login);
 
                 player.Command("tap m_LoginBtn");
                 player.Command("wait 6");
@@ -74,6 +77,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("HeroPool/1005", first);
                 Assert.DoesNotContain("BattleSpeedBtn", first);
                 Assert.DoesNotContain("AutoButton", first);
+                Assert.DoesNotContain("AutoFightSpr", first);
                 Assert.DoesNotContain("SystemButton", first);
                 Assert.DoesNotContain("PRE_LoginPanel", first);
                 Assert.Contains("MainController/HeroPool/1005001", screens);
@@ -81,7 +85,7 @@ namespace Game.Tests
 
                 // its end: the login screen with the server list, BattleShow=False saved, and one tap logs in
                 string login = screens.Substring(screens.LastIndexOf("MainController", StringComparison.Ordinal));
-                Assert.Contains("PRE_LoginPanel(Clone)/m_CurServerItem/m_NameTxt \"Server 1\"", login);
+                Assert.Contains("PRE_LoginPanel(Clone)/m_CurServerItem/m_ServerInfo/m_NameTxt \"Server 1\"", login);
                 Assert.Contains("<sMsg sMsg=\"False\" />", File.ReadAllText(Path.Combine(save, "ClientData.xml")));
                 Assert.Contains("MainScenePanel/_playerName \"Player\"", login);
                 Assert.Single(server.GetRequestLog(), r => r.StartsWith("2/25 "));
@@ -114,10 +118,12 @@ namespace Game.Tests
                     + "tap m_ServerBtn\nwait 1\nscreen\ntap --\ntap m_CurServerItem\nwait 1\ntap " + item + "#2\nwait 1\nscreen\ntap --\n"
                     + "tap m_LoginBtn\nwait 6\nscreen\nquit\n").Split(new[] { "tap: no active object --" }, StringSplitOptions.None);
                 Assert.Equal(4, screens.Length);
-                Assert.Contains("m_ServerSelect/" + item + "/m_NameTxt \"Server 2\"", screens[0]);
+                Assert.Contains("m_ServerSelect/" + item + "/m_ServerInfo/m_NameTxt \"Server 2\"", screens[0]);
+                // the rows past the last server show no server
+                Assert.DoesNotContain("m_NameTxt \"\"", screens[0]);
                 Assert.DoesNotContain("m_ServerSelect", screens[1]);
                 // the picked server is current, the list closed
-                Assert.Contains("m_CurServerItem/m_NameTxt \"Server 2\"", screens[2]);
+                Assert.Contains("m_CurServerItem/m_ServerInfo/m_NameTxt \"Server 2\"", screens[2]);
                 Assert.DoesNotContain("m_ServerSelect", screens[2]);
                 // the login names server 2 (ip.txt field 6) and reaches the main screen
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("2/25 ") && r.Split(',')[2] == "2");
