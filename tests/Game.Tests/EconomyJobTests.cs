@@ -18,6 +18,14 @@ namespace Game.Tests
         private const string Shop = "UICamera/_uiLayerB/PRE_ShopPanel(Clone)/";
         private const string Msg = "MsgBoxPanel/m_MsgTxt ";
         private const string BagItem = "bagRect/List/_goItemParent/_goItemPrefab(Clone)";
+        private const string Good = Shop + "m_Content/Good(Clone)";
+
+        // the lines of the last list row (of the item path given) that shows the item of this name
+        private static string Row(string screen, string item, string name)
+        {
+            return screen.Split(item + "\n").Select(r => string.Concat(r.Split('\n').TakeWhile(l => l.StartsWith(item + "/")).Select(l => l + "\n")))
+                .Last(r => r.Contains("/nameLb \"" + name + "\""));
+        }
 
         // the player started after a login, on the server's seed with the bag holding only the items given
         // (iron ore, stamina rations, a supply crate by default) and the lines given
@@ -47,7 +55,7 @@ namespace Game.Tests
             try
             {
                 string screen = Run(server, string.Empty, "tap _goCangKuBtn\nwait 1\nscreen\ntap introRect/LeftBtn\nwait 1\n"
-                    + "tap sellRect/PlusBtn\nwait 1\nscreen\ntap sellRect/SellBtn\nwait 2\nscreen\n");
+                    + "tap sellRect/PlusBtn\nwait 1\nscreen\ntap sellRect/SellBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\nscreen\n");
                 Assert.Contains(Bag + BagItem + "/nameLb \"Iron Ore\"", screen);
                 Assert.Contains(Bag + "introRect/LeftLb \"Sell\"", screen);
                 Assert.Contains(Bag + "sellRect/Count \"2/10\"", screen);
@@ -56,6 +64,8 @@ namespace Game.Tests
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"5100\"", screen);
                 Assert.Equal(8, server.Player.GetItem(800001).m_iCount);
                 Assert.Equal(5100, server.Player.GetInt("Coin"));
+                // the message's button refreshes the bag
+                Assert.Contains(BagItem + "/numbg/num \"8\"", Row(screen, Bag + BagItem, "Iron Ore"));
             }
             finally
             {
@@ -74,12 +84,14 @@ namespace Game.Tests
                 Assert.Contains(Bag + "introRect/bagItem/nameLb \"Supply Crate\"", screen);
                 Assert.Contains(Bag + "introRect/RightLb \"Use\"", screen);
                 // the crate's three iron ore join the ten in the bag, the crate is gone
-                Assert.Contains(Bag + BagItem + "/num \"13\"", screen);
+                Assert.Contains(Bag + BagItem + "/numbg/num \"13\"", screen);
                 Assert.Equal(13, server.Player.GetItem(800001).m_iCount);
                 Assert.Equal(0, server.Player.GetItem(400001).m_iCount);
                 // a ration gives its 20 stamina
                 Assert.Contains(Bag + "introRect/bagItem/nameLb \"Stamina Ration\"", screen);
                 Assert.Equal(1, server.Player.GetItem(200001).m_iCount);
+                // one left: the row shows no count
+                Assert.DoesNotContain("/num ", Row(screen, Bag + BagItem, "Stamina Ration"));
                 Assert.Equal(80, server.Player.GetInt("Strength"));
                 Assert.Contains(server.GetRequestLog(), r => r == "7/7 10001,400001");
                 Assert.Contains(server.GetRequestLog(), r => r == "7/2 10001,200001,False");
@@ -103,6 +115,9 @@ namespace Game.Tests
                 Assert.Contains(Shop + "m_Content/Good(Clone)/m_ResPriceLb \"200\"", screen);
                 Assert.Contains(Shop + "m_GoodsBuyPanel/m_GoodOwnedNumLb \"10\"", screen);
                 Assert.Contains(Shop + "m_Content/Good(Clone)/m_SoldOutImg", screen);
+                // the limit line on the goods with a buying limit only
+                Assert.Contains(Good + "/m_BuyLimit/m_ButLimitTxt \"One per refresh\"", Row(screen, Good, "Iron Ore"));
+                Assert.DoesNotContain("m_ButLimitTxt", Row(screen, Good, "Supply Crate"));
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_GoldTxt \"4800\"", screen);
                 Assert.Equal(15, server.Player.GetItem(800001).m_iCount);
                 Assert.Equal(4800, server.Player.GetInt("Coin"));
@@ -128,6 +143,10 @@ namespace Game.Tests
                 Assert.Contains(Bag + "synRect/CostNum \"1000\"", screen);
                 Assert.Contains(Msg + "\"Synthesized.\"", screen);
                 Assert.Contains(Bag + BagItem + "/nameLb \"Jade Seal\"", screen);
+                // the seal and the crate are one each: their rows show no count
+                string bag = screen.Substring(0, screen.IndexOf("PRE_ShopPanel", StringComparison.Ordinal));
+                Assert.DoesNotContain("/num ", Row(bag, Bag + BagItem, "Jade Seal"));
+                Assert.DoesNotContain("/num ", Row(bag, Bag + BagItem, "Supply Crate"));
                 // five shards and 1000 coin (ComposeItem_Common) make the seal
                 Assert.Contains(server.GetRequestLog(), r => r == "7/4 10001,900001");
                 Assert.Equal(0, server.Player.GetItem(600201).m_iCount);
@@ -391,9 +410,8 @@ namespace Game.Tests
                 // the bag adds what each reply gained: 3 + 4 manuals, 10 + 5 iron ore
                 Assert.Equal(7, server.Player.GetItem(300002).m_iCount);
                 Assert.Equal(15, server.Player.GetItem(800001).m_iCount);
-                string[] bag = screen.Substring(screen.LastIndexOf("\nUICamera\n")).Split('\n');
-                Assert.Equal(Bag + BagItem + "/num \"7\"", bag[Array.IndexOf(bag, Bag + BagItem + "/nameLb \"Manual\"") + 1]);
-                Assert.Equal(Bag + BagItem + "/num \"15\"", bag[Array.IndexOf(bag, Bag + BagItem + "/nameLb \"Iron Ore\"") + 1]);
+                Assert.Contains(BagItem + "/numbg/num \"7\"", Row(screen, Bag + BagItem, "Manual"));
+                Assert.Contains(BagItem + "/numbg/num \"15\"", Row(screen, Bag + BagItem, "Iron Ore"));
             }
             finally
             {
