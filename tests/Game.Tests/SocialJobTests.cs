@@ -93,7 +93,11 @@ namespace Game.Tests
                 Assert.Contains("MainScenePanel/_textChat \"[World]Ma:Red Banner is recruiting.\"", screen);
                 Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Anyone up for the arena?\"", screen);
                 Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_WorldObj/m_MsgLblWorld \"Hello all\"", screen);
-                Assert.Contains(Chat + "m_CountLblPay \"Free messages left today: 4\"", screen);
+                Assert.Contains(Chat + "m_PayObj/m_CountLblPay \"Free messages left today: 4\"", screen);
+                // the world tab's input only
+                Assert.Contains(Chat + "m_PayObj/m_InputPay", screen);
+                Assert.DoesNotContain("m_InputOther", screen);
+                Assert.DoesNotContain("m_InputFree", screen);
                 Assert.Equal(1, server.Player.GetInt("ChatWorldUsed"));
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("5/1 10001,"));
                 Assert.Contains(server.GetRequestLog(), r => r == "10/1 Hello all,True");
@@ -213,6 +217,13 @@ namespace Game.Tests
                 // the legion's history, then the player's message on his own row
                 Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Tasks are up, commander.\"", legion);
                 Assert.Equal(1, CountOf(legion, "m_WorldObj/m_MsgLblWorld \"For the legion\""));
+                // each tab shows its own input only
+                Assert.Contains(Chat + "m_OtherObj/m_InputOther", legion);
+                Assert.DoesNotContain("m_InputPay", legion);
+                Assert.DoesNotContain("m_InputFree", legion);
+                Assert.Contains(Chat + "m_FreeObj/m_InputFree", direct);
+                Assert.DoesNotContain("m_InputPay", direct);
+                Assert.DoesNotContain("m_InputOther", direct);
                 // a private row shows the receiver on the private layout only
                 Assert.Equal(1, CountOf(direct, "m_PrivateObj/m_MsgLblPrivate \"Hi Zhang\""));
                 Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_PrivateObj/m_NameLblPrivate \"Zhang\"", direct);
