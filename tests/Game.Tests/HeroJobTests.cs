@@ -88,6 +88,8 @@ namespace Game.Tests
                 Assert.Contains(List + "DesName \"Veteran•Wei Tong\"", screen);
                 Assert.Contains(List + "SubName \"Aide\"", screen);
                 Assert.Contains(List + "DesName \"Lu Feng\"", screen);
+                // nothing shows a list item's get button (a hero is composed from its detail)
+                Assert.DoesNotContain(List + "GetBtn", screen);
                 Assert.Contains(Panel + "m_bgTit \"Zhao Lin\"", screen);
                 Assert.Contains(Detail + "LevelVal \"5\"", screen);
                 Assert.Contains(Detail + "ExpVal \"120/500\"", screen);
