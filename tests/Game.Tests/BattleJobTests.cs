@@ -82,6 +82,10 @@ namespace Game.Tests
                     + "tap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
                 Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
+                // an elite stage has no sweep: PassBattlePanel.ShowStar hides m_SweepCon with its buttons
+                Assert.DoesNotContain("m_OnceBtn", screen.Split("MainThreadService")[0]);
+                // the buff numbers of the fight (a hero's death buffs the one beside it) throw nothing
+                Assert.DoesNotContain("[Exception]", PlayerRun.LastErrors);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,101,1"));
                 // the defeat panel: its report button labelled, no result sent and no star for the elite stage
                 Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_FailCon/m_FailWarInfoBtn \"Battle data\"", screen);
@@ -112,8 +116,8 @@ namespace Game.Tests
                     ToFirstStage + FightWithThree + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\ntap m_BtnCon/m_WarBtn\nwait 4\n"
                     + "tap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 40\n"
-                    + "tap m_BtnCon/m_WarBtn\nwait 4\ntap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\nscreen\n"
-                    + "tap ResultPanel(Clone)/m_BackBtn\nwait 2\ntap BattlePanel(Clone)/m_OnceBtn\nwait 3\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
+                    + "tap m_BtnCon/m_WarBtn\nwait 4\ntap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_SweepCon/m_OnceBtn\nwait 3\nscreen\n"
+                    + "tap ResultPanel(Clone)/m_BackBtn\nwait 2\ntap BattlePanel(Clone)/m_SweepCon/m_OnceBtn\nwait 3\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 2\nscreen\n"
                     + "tap BattlePanel(Clone)/m_BackBtn\nwait 2\ntap PassInfoPanel(Clone)/m_StarCon\nwait 1\ntap m_GetBtn1\nwait 2\nscreen\n"
                     + "quit\n");

@@ -23,6 +23,9 @@ namespace Game.Tests
         public const string LoginedSave = "<Msg><BattleShow><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"False\" /></BattleShow>"
             + "<LoginedServerIds><sDataType sDataType=\"全局数据\" /><sMsg sMsg=\"1\" /></LoginedServerIds></Msg>";
 
+        // what the last Run wrote to standard error: the engine stand-in's log, with each exception a script threw
+        public static string LastErrors = string.Empty;
+
         public static string NewSaveFolder(string save = PlayedSave)
         {
             string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -71,7 +74,8 @@ namespace Game.Tests
             info.Environment["GAME_PLAYER_SPEED"] = "2";
             using (Process p = Process.Start(info))
             {
-                p.ErrorDataReceived += (s, e) => { };
+                StringBuilder errors = new StringBuilder();
+                p.ErrorDataReceived += (s, e) => { lock (errors) { errors.AppendLine(e.Data); } };
                 p.BeginErrorReadLine();
                 p.StandardInput.Write(input);
                 StringBuilder output = new StringBuilder();
@@ -89,6 +93,9 @@ namespace Game.Tests
                 p.StandardInput.Close();
                 output.Append(p.StandardOutput.ReadToEnd());
                 Assert.True(p.WaitForExit(60000));
+                // the standard error read to its end
+                p.WaitForExit();
+                LastErrors = errors.ToString();
                 return output.ToString();
             }
         }
