@@ -71,8 +71,10 @@ namespace Game.Tests
             {
                 string[] screens = Run(server, string.Empty, "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
                     + "tap m_HeroBtns_4\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap _GiftInfo/BackBtn\nwait 1\ntap m_HeroBtns_4\nwait 1\ntap SelectLogoBtn/BtnCons_1\nwait 2\nscreen\n" + Split
+                    + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
                     + "tap m_HeroBtns_0\nwait 1\ntap SelectLogoBtn/BtnCons_2\nwait 2\nscreen\n");
-                Assert.Equal(3, screens.Length);
+                Assert.Equal(4, screens.Length);
                 // the quartermaster's mail button has its red marker (unread mail)
                 Assert.Contains("SelectLogoBtn/BtnCons_2/m_RedSign\n", screens[0]);
                 // the steward's third button ("Coming soon") is hidden, and its marker with it
@@ -80,10 +82,14 @@ namespace Game.Tests
                 Assert.DoesNotContain("SelectLogoBtn/BtnCons_2", screens[1]);
                 Assert.DoesNotContain("\"Coming soon\"", screens[1]);
                 Assert.DoesNotMatch(new Regex("^SelectLogoBtn/.*m_RedSign", RegexOptions.Multiline), screens[1]);
+                // the steward's Month card, once the limited gift (BuyDiamond's discount view, over which
+                // MonthCardPanel.ShowPanel opens nothing) is closed: the month cards (MonthCardPanel, the quest screen)
+                Assert.Contains("PRE_QuestPanel(Clone)/m_QuestPanel/m_SV/m_MonthCardItemArr_0/m_NameLb \"Month Card: 100 diamonds a day\"", screens[2]);
+                Assert.Contains("PRE_QuestPanel(Clone)/m_QuestPanel/m_SV/m_MonthCardItemArr_1/m_NameLb \"Supreme Card: 250 diamonds a day\"", screens[2]);
                 // the recruiter's Collection: the hero list on the star-up view of the first hero
-                Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[2]);
-                Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[2]);
-                Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[3]);
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[3]);
+                Assert.DoesNotContain("SelectLogoBtn/", screens[3]);
             }
             finally
             {
