@@ -31,8 +31,8 @@ public class SceneInit_FTG : SceneBase
         m_sceneDeploy.BronHero(Enum_EntitySide.Mine, m_mineHerosIds[uIndex][MineHeroDeadNum], 0, true, true);//出生我方英雄
         m_sceneDeploy.BronHero(Enum_EntitySide.Enemy, m_enemyHerosIds[uIndex][EnemyHeroDeadNum], m_enemyFreakIds[uIndex][EnemyHeroDeadNum], false, true);
         TriggerManager.GetInst().HandleEnemyHeroBorn();//处理敌方英雄出生
-        UpdateHeroPos(true, Enum_EntitySide.Mine);
-        UpdateHeroPos(true, Enum_EntitySide.Enemy);
+        JoinFight(Enum_EntitySide.Mine);
+        JoinFight(Enum_EntitySide.Enemy);
         int mineHeroNum = HeroData.GetHeroInfo(m_mineHerosIds[uIndex][MineHeroDeadNum], false).iSoliderNum;
         int enemyHeroNum = ZoneData.m_NpcInfo.m_DefendHeroInfos[EnemyHeroDeadNum].iSoliderNum;
         // These counters are snapshots. AgainFightStart compares them with the live counts to tell
@@ -298,6 +298,19 @@ public class SceneInit_FTG : SceneBase
     }
 
     /// <summary>
+    /// Any unit dies (SceneBase.HeroDead's hook for a mode with its own rule). A side's hero has
+    /// fallen when no unit of its squad is left on the field; that death goes to the relay's
+    /// record below.
+    /// </summary>
+    public override void HeroDead(Enum_EntitySide side)
+    {
+        if (CharacterInMap.GetCharacterFight(side, false, true).Count == 0)
+        {
+            HeroDeadRecord(side);
+        }
+    }
+
+    /// <summary>
     /// 英雄死亡记录
     /// </summary>
     /// <param name="side"></param>
@@ -379,12 +392,16 @@ public class SceneInit_FTG : SceneBase
         DestroyFight(CharacterInMap.GetCharacterFight(Enum_EntitySide.Mine, false, true));
         DestroyFight(CharacterInMap.GetCharacterFight(Enum_EntitySide.Enemy, false, true));
         CharacterInMap.ClearData();
-        // The last argument is true only when this side's fighter changed since the previous
-        // spawn.
-        m_sceneDeploy.BronHero(Enum_EntitySide.Mine, m_mineHerosIds[ms_uMineHeroIndex][MineHeroDeadNum], 0, true, _mineHeroDeadNum != MineHeroDeadNum);
+        // Both squads are born anew: the pool that SpawnHero.AgainCerateChar takes a winner from
+        // is never filled (PoolHandler.SetHeroGameObject has no caller). A player's hero that won
+        // comes back with the hp of the round's answer (its fTowerResHp); an enemy with the hp it
+        // started the floor with.
+        m_sceneDeploy.BronHero(Enum_EntitySide.Mine, m_mineHerosIds[ms_uMineHeroIndex][MineHeroDeadNum], 0, true, true);
         m_sceneDeploy.BronHero(Enum_EntitySide.Enemy, m_enemyHerosIds[ms_uEnemyHeroIndex][EnemyHeroDeadNum],
-            m_enemyFreakIds[ms_uEnemyHeroIndex][EnemyHeroDeadNum], false, _enemyHeroDeadNum != EnemyHeroDeadNum);
+            m_enemyFreakIds[ms_uEnemyHeroIndex][EnemyHeroDeadNum], false, true);
         TriggerManager.GetInst().HandleEnemyHeroBorn();//处理敌方英雄出生
+        JoinFight(Enum_EntitySide.Mine);
+        JoinFight(Enum_EntitySide.Enemy);
         int mineHeroNum = HeroData.GetHeroInfo(m_mineHerosIds[ms_uMineHeroIndex][MineHeroDeadNum], false).iSoliderNum;
         int enemyHeroNum = ZoneData.m_NpcInfo.m_DefendHeroInfos[EnemyHeroDeadNum].iSoliderNum;
         SkillBar.GetInst().InitSkillUIButtonCallBack(Enum_EntitySide.Mine, MineHeroDeadNum);
@@ -423,6 +440,23 @@ public class SceneInit_FTG : SceneBase
         for (int i = 0; i < list.Count; ++i)
         {
             list[i].DestroyObj();
+        }
+    }
+
+    /// <summary>
+    /// Brings the side's squad on the field (a squad is born off the field) at the side's spawn
+    /// line, and lets it fight and be attacked.
+    /// </summary>
+    private void JoinFight(Enum_EntitySide side)
+    {
+        List<FightBase> list = CharacterInMap.GetCharacterFight(side, false, true);
+        float fPosX = side == Enum_EntitySide.Mine ? Assets.Code.MapWidthLimit.SCR_MapWidthLimit.ms_instance.m_fSpawnMineHeroPosX
+            : Assets.Code.MapWidthLimit.SCR_MapWidthLimit.ms_instance.m_fSpawnEnemyHeroPosX;
+        for (int i = 0; i < list.Count; ++i)
+        {
+            list[i].transform.position = new Vector3(fPosX, 0, list[i].transform.position.z);
+            list[i].m_StateHandler.m_bJoinGame = true;
+            list[i].m_army.m_bIsBeAttacked = true;
         }
     }
 

@@ -68,6 +68,40 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ATowerFloorWithSeveralEnemiesIsFoughtOnePairingAfterAnotherAndWonWhenTheLastFalls()
+        {
+            // floor 1 cleared and its chest claimed: floor 2 (Wheelwar_Common: enemies 1004 and 1005), fought by one hero
+            string copy = PlayerRun.CopyAssets(null);
+            string seed = System.IO.Path.Combine(copy, "player.txt");
+            System.IO.File.WriteAllText(seed, System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "player.txt"))
+                + "\nTowerFloors\t1:2\nTowerMax\t1\n");
+            GameServerHost server = new GameServerHost();
+            server.Start(copy, seed);
+            try
+            {
+                string fight = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), OpenTower + "tap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\n"
+                    + "tap _goItemPrefab(Clone)#1\nwait 1\ntap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\n"
+                    + "tap TowerCompletePanel/m_BtnCon/m_WarBtn\nwait 40\nscreen\nquit\n");
+                string[] screens = fight.Split("MainThreadService");
+                Assert.DoesNotContain("Exception", fight);
+                // the first enemy falls: a round won (status 1), the floor goes on
+                Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_HeroSuccessAni", screens[0]);
+                Assert.DoesNotContain("FTGSceneUI(Clone)/TowerCompletePanel/m_TowerSuccessAni", screens[0]);
+                // its button brings the next enemy against the hero; the last enemy falls: the floor won (status 0)
+                Assert.Contains("FTGSceneUI(Clone)/TowerCompletePanel/m_TowerSuccessAni", screens[1]);
+                Assert.Equal(2, server.GetRequestLog().FindAll(r => r.StartsWith("23/1 ")).Count);
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("23/1 10001,2,1,0,1001,") && r.EndsWith(",1004,0,0,0"));
+                Assert.Contains(server.GetRequestLog(), r => r.StartsWith("23/1 10001,2,0,0,1001,") && r.EndsWith(",1005,0,0,0"));
+                Assert.Equal(2, server.Player.GetInt("TowerMax"));
+                Assert.Equal(string.Empty, server.Player.GetString("TowerRobots"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         private const string Figure = "UICamera/_uiLayerB/EightFigurePanel(Clone)/";
 
         [Fact]
