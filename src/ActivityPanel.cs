@@ -457,12 +457,7 @@ public class ActivityPanel : MonoBehaviour {
 	public void ShowSignCon(bool bSign)
 	{
         // Exactly one of the two groups is visible, and the UI skip manager records the matching
-        // open and close. The sign-in reply may come from outside the panel (the steward, a quest
-        // link): the panel is shown first.
-        if (bSign && !gameObject.activeSelf)
-        {
-            ShowPanel();
-        }
+        // open and close.
         m_SignCon.SetActive(bSign);
         m_CommonGroup.SetActive(!bSign);
         if (bSign)

@@ -649,6 +649,8 @@ public class MainScenePanel : MonoBehaviour
             Lock.LockRemindMsg("0", "0");
             return;
         }
+        // The panel opens in the caller's saved UI state; the reply shows its sign-in view.
+        ActivityPanel.GetInst().ShowPanel();
         ArrayList list = new ArrayList { RoleData.m_iRoleId };
         CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_PLAYER_DAILY_CHECK_TIME, list, false);
     }

@@ -54,12 +54,13 @@ namespace Game.Tests
                 Assert.Equal(3, server.Player.m_Chapters.Find(c => c.m_iChapter == 101).m_iStar);
                 Assert.Contains(server.Player.m_Chapters, c => c.m_iChapter == 102);
                 Assert.Equal(exp + 10, server.Player.GetInt("Exp"));
-                // the result's button leaves the battle for the main screen, which reopens the zone's stages
-                // (each screen ends with the root MainThreadService)
+                // the result's button leaves the battle for the main screen, which reopens the zone's stages, with no
+                // sign-in panel over them (each screen ends with the root MainThreadService)
                 string[] screens = screen.Split("MainThreadService");
                 string back = screens[screens.Length - 2];
                 Assert.DoesNotContain("MainController", back);
                 Assert.Contains("PassInfoPanel(Clone)/m_ChapterNameTxt \"Chapter 1\"", back);
+                Assert.DoesNotContain("ActivityPanel(Clone)", back);
             }
             finally
             {

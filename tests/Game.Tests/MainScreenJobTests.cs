@@ -128,11 +128,17 @@ namespace Game.Tests
             try
             {
                 string day = "UICamera/_uiLayerB/ActivityPanel(Clone)/m_SignCon/m_UDailyList/_goItemParent/PRE_DailyItem(Clone)/";
+                // the steward's sign-in opens the panel on its sign-in view; today signed, its back button closes it,
+                // and closing the login's gift and announcement runs the automatic sign-in, which opens no panel
                 string[] screens = Run(server, string.Empty, "tap m_HeroBtns_4\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 2\nscreen\n" + Split
-                    + "tap PRE_DailyItem(Clone)#1\nwait 2\nscreen\n");
+                    + "tap PRE_DailyItem(Clone)#1\nwait 2\nscreen\n" + Split + "tap ActivityPanel(Clone)/m_BackBtn\nwait 1\n"
+                    + "tap _GiftInfo/BackBtn\nwait 1\ntap AnnouncementCDPanel(Clone)/m_CloseBtn\nwait 2\nscreen\n");
                 Assert.Contains(day + "m_TitleTxt \"1\"", screens[0]);
+                Assert.DoesNotContain("ActivityPanel(Clone)/m_CommonGroup", screens[0]);
                 Assert.DoesNotContain(day + "m_MaskSign\n", screens[0]);
                 Assert.Contains(day + "m_MaskSign\n", screens[1]);
+                Assert.DoesNotContain("ActivityPanel(Clone)", screens[2]);
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", screens[2]);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
                 Assert.Equal(1, server.Player.GetInt("CheckTimes"));
                 Assert.True(server.Player.GetBool("CheckState"));

@@ -160,8 +160,15 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\n"
+                // the activity row of the sign-in (its link 27) opens the events panel on its sign-in view, where
+                // today is signed
+                string screen = Run(server, string.Empty, "tap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\n"
+                    + "tap m_ActivityWList/_goItemParent/PRE_QuestActivityItem(Clone)#1\nwait 2\nscreen\n"
                     + "tap PRE_DailyItem(Clone)#1\nwait 2\ntap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\nscreen\n");
+                string first = screen.Substring(0, screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal));
+                Assert.Contains(Events + "m_SignCon/m_UDailyList/_goItemParent/PRE_DailyItem(Clone)/m_TitleTxt \"1\"", first);
+                Assert.DoesNotContain(Events + "m_CommonGroup", first);
+                Assert.DoesNotContain(Quests, first);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
                 Assert.Contains(Quests + "m_ActivityPanel/m_TotalPointLb \"Activity points: 60\"", screen);
                 Assert.Equal("1:0,2:6", server.Player.GetString("ActivityPoints"));
@@ -214,9 +221,14 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                // signed today, no earlier day of the month signed: every earlier day can be made up
-                string screen = Run(server, "CheckState\t1\n", "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\ntap m_ReSignBtn\nwait 1\nscreen\n"
+                // signed today, no earlier day of the month signed: every earlier day can be made up; closing the
+                // login's announcement runs the automatic sign-in, which has nothing to sign and opens no panel
+                string screen = Run(server, "CheckState\t1\n", "tap AnnouncementCDPanel(Clone)/m_CloseBtn\nwait 2\nscreen\n"
+                    + "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\ntap m_ReSignBtn\nwait 1\nscreen\n"
                     + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
+                string first = screen.Substring(0, screen.IndexOf("MainThreadService", StringComparison.Ordinal));
+                Assert.DoesNotContain("ActivityPanel(Clone)", first);
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", first);
                 Assert.Contains("MsgBoxPanel/m_MsgTxt \"Make up a missed day for 10 diamonds?\"", screen);
                 Assert.Contains(Events + "m_SignCon/m_ReSignText \"Make-ups left this month: 2\"", screen);
                 // 10 paid, the first sign-in's 10 given
