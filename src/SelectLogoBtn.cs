@@ -208,6 +208,7 @@ public class SelectLogoBtn : MonoBehaviour
                     Lock.OnClickCheckLock(44);
                     Lock.OnClickCheckLock(47);
                 }
+                OpenHeroList();
                 HeroListPanel.GetInst().gameObject.SetActive(true);
                 HeroListPanel.GetInst().panelType = HeroListPanel.PanelType.Basic;
                 HeroListPanel2nd.GetInst().CloseAll();

@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OfficerMenusKeepTheirMarkersOnTheirButtonsAndCollectionOpensTheStarUpView()
+        public void OfficerMenusKeepTheirMarkersAndCollectionAndTrainTroopsOpenTheHeroScreen()
         {
             GameServerHost server = new GameServerHost();
             try
@@ -84,6 +84,19 @@ namespace Game.Tests
                 Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[2]);
                 Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[2]);
                 Assert.DoesNotContain("SelectLogoBtn/", screens[2]);
+            }
+            finally
+            {
+                server.Stop();
+            }
+            server = new GameServerHost();
+            try
+            {
+                // the troops officer's Train troops opens the hero screen (its camera) on the first hero
+                string[] screens = Run(server, string.Empty, "tap m_HeroBtns_1\nwait 1\ntap SelectLogoBtn/BtnCons_0\nwait 2\nscreen\n");
+                Assert.Contains("MainHeroListScene/UICamera\n", screens[0]);
+                Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[0]);
+                Assert.DoesNotContain("SelectLogoBtn/", screens[0]);
             }
             finally
             {
