@@ -29,9 +29,12 @@ namespace Game.Tests
             try
             {
                 int exp = server.Player.GetInt("Exp");
-                // Fight with an empty lineup first (the code's message), then three heroes tapped in from the roster
-                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    ToFirstStage + "tap m_HelpBtn\nwait 1\nscreen\ntap BattleHelpPanel\nwait 1\n"
+                // the login's announcement closed: the automatic sign-in signs today in its panel, whose back button
+                // returns to the stage; then Fight with an empty lineup first (the code's message), then three heroes
+                // tapped in from the roster
+                string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), ToFirstStage
+                    + "tap AnnouncementCDPanel(Clone)/m_CloseBtn\nwait 2\ntap ActivityPanel(Clone)/m_BackBtn\nwait 1\n"
+                    + "tap m_HelpBtn\nwait 1\nscreen\ntap BattleHelpPanel\nwait 1\n"
                     + "tap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 1\nscreen\n"
                     + "tap m_ConfirmBtn\nwait 1\ntap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
                     + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 24\nscreen\n"
@@ -55,7 +58,7 @@ namespace Game.Tests
                 Assert.Contains(server.Player.m_Chapters, c => c.m_iChapter == 102);
                 Assert.Equal(exp + 10, server.Player.GetInt("Exp"));
                 // the result's button leaves the battle for the main screen, which reopens the zone's stages, with no
-                // sign-in panel over them (each screen ends with the root MainThreadService)
+                // sign-in panel over them: today is signed (each screen ends with the root MainThreadService)
                 string[] screens = screen.Split("MainThreadService");
                 string back = screens[screens.Length - 2];
                 Assert.DoesNotContain("MainController", back);
