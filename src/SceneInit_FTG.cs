@@ -300,11 +300,11 @@ public class SceneInit_FTG : SceneBase
     /// <summary>
     /// Any unit dies (SceneBase.HeroDead's hook for a mode with its own rule). A side's hero has
     /// fallen when no unit of its squad is left on the field; that death goes to the relay's
-    /// record below.
+    /// record below, unless the round is already decided (both squads falling at once).
     /// </summary>
     public override void HeroDead(Enum_EntitySide side)
     {
-        if (CharacterInMap.GetCharacterFight(side, false, true).Count == 0)
+        if (!MainController.bGameOver && CharacterInMap.GetCharacterFight(side, false, true).Count == 0)
         {
             HeroDeadRecord(side);
         }
