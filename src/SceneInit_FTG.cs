@@ -35,9 +35,7 @@ public class SceneInit_FTG : SceneBase
         JoinFight(Enum_EntitySide.Enemy);
         int mineHeroNum = HeroData.GetHeroInfo(m_mineHerosIds[uIndex][MineHeroDeadNum], false).iSoliderNum;
         int enemyHeroNum = ZoneData.m_NpcInfo.m_DefendHeroInfos[EnemyHeroDeadNum].iSoliderNum;
-        // These counters are snapshots. AgainFightStart compares them with the live counts to tell
-        // whether a side's fighter changed, and MessageFTG uses them to find the heroes that just
-        // fought.
+        // These counters are snapshots. MessageFTG uses them to find the heroes that just fought.
         _mineHeroDeadNum = MineHeroDeadNum;
         _enemyHeroDeadNum = EnemyHeroDeadNum;
         SkillBar.GetInst().InitSkillUIButtonCallBack(Enum_EntitySide.Mine, MineHeroDeadNum);
