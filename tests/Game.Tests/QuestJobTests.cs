@@ -160,8 +160,15 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\n"
+                // the activity row of the sign-in (its link 27) opens the events panel on its sign-in view, where
+                // today is signed
+                string screen = Run(server, string.Empty, "tap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\n"
+                    + "tap m_ActivityWList/_goItemParent/PRE_QuestActivityItem(Clone)#1\nwait 2\nscreen\n"
                     + "tap PRE_DailyItem(Clone)#1\nwait 2\ntap _TaskBtn\nwait 1\ntap m_DailyBtn\nwait 1\nscreen\n");
+                string first = screen.Substring(0, screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal));
+                Assert.Contains(Events + "m_SignCon/m_UDailyList/_goItemParent/PRE_DailyItem(Clone)/m_TitleTxt \"1\"", first);
+                Assert.DoesNotContain(Events + "m_CommonGroup", first);
+                Assert.DoesNotContain(Quests, first);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
                 // the "Daily sign-in" row (ActivityPoint_Common 1, 20 points) done, beside the campaign's 6 x 10
                 Assert.Contains(Quests + "m_ActivityPanel/m_TotalPointLb \"Activity points: 80\"", screen);
@@ -219,11 +226,16 @@ namespace Game.Tests
             try
             {
                 // signed today, no earlier day of the month signed: every earlier day can be made up, three a month
-                // (from the 4th of a month on); a make-up more is refused, and the sign-in opens again
+                // (from the 4th of a month on); a make-up more is refused, and the sign-in opens again. Closing the
+                // login's announcement runs the automatic sign-in, which has nothing to sign and opens no panel
                 string makeUp = "tap m_ReSignBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n";
-                string screen = Run(server, "CheckState\t1\n", "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\ntap m_ReSignBtn\nwait 1\nscreen\n"
+                string screen = Run(server, "CheckState\t1\n", "tap AnnouncementCDPanel(Clone)/m_CloseBtn\nwait 2\nscreen\n"
+                    + "tap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\ntap m_ReSignBtn\nwait 1\nscreen\n"
                     + "tap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n" + makeUp + makeUp + "tap m_ReSignBtn\nwait 1\n"
                     + "tap ActivityPanel(Clone)/m_BackBtn\nwait 1\ntap _ActivityBtn\nwait 2\ntap SignActivityBtn(Clone)\nwait 2\nscreen\n");
+                string first = screen.Substring(0, screen.IndexOf("MainThreadService", StringComparison.Ordinal));
+                Assert.DoesNotContain("ActivityPanel(Clone)", first);
+                Assert.Contains("MainScenePanel/_playerName \"Player\"", first);
                 Assert.Contains("MsgBoxPanel/m_MsgTxt \"Make up a missed day for 10 diamonds?\"", screen);
                 Assert.Contains(Events + "m_SignCon/m_ReSignText \"Make-ups left this month: 2\"", screen);
                 // 10 paid, the first sign-in's 10 given
