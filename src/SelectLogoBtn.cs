@@ -282,6 +282,10 @@ public class SelectLogoBtn : MonoBehaviour
             }
             else if (m_iBtnIndex == 1005)//月卡
             {
+                // The month cards lead the quest screen's list: it opens on its quest tab, and its back
+                // button returns here.
+                CSUISkipMgr.f_instance.BeginSaveUIState();
+                QuestPanel.GetInst().ShowPanel(1, true);
                 MonthCardPanel.GetInst().ShowPanel();
             }
             else if (m_iBtnIndex == 1006)//试练塔

@@ -125,7 +125,7 @@ namespace Game.Tests
                     + "tap m_BtnCon/m_WarBtn\nwait 4\ntap m_PassItem(Clone)#3\nwait 2\ntap BattlePanel(Clone)/m_SweepCon/m_OnceBtn\nwait 3\nscreen\n"
                     + "tap ResultPanel(Clone)/m_BackBtn\nwait 2\ntap BattlePanel(Clone)/m_SweepCon/m_OnceBtn\nwait 3\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\nscreen\ntap m_ConfirmBtn\nwait 2\nscreen\n"
-                    + "tap BattlePanel(Clone)/m_TenBtn\nwait 3\nscreen\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
+                    + "tap BattlePanel(Clone)/m_SweepCon/m_TenBtn\nwait 3\nscreen\ntap ResultPanel(Clone)/m_BackBtn\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_BackBtn\nwait 2\ntap PassInfoPanel(Clone)/m_StarCon\nwait 1\ntap m_GetBtn1\nwait 2\nscreen\n"
                     + "tap AwardPanel(Clone)/m_CloseBtn\nwait 1\ntap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\n"
                     + "tap BattlePanel(Clone)/m_AddBtn\nwait 1\ntap m_ConfirmBtn\nwait 2\nscreen\nquit\n");

@@ -72,7 +72,7 @@ namespace Game.Tests
                 string[] screens = Run(server, string.Empty, "tap m_HeroBtns_3\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
                     + "tap m_HeroBtns_4\nwait 1\nscreen\n" + Split + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
                     + "tap _GiftInfo/BackBtn\nwait 1\ntap m_HeroBtns_4\nwait 1\ntap SelectLogoBtn/BtnCons_1\nwait 2\nscreen\n" + Split
-                    + "tap SelectLogoBtn/m_BackBtn\nwait 1\n"
+                    + "tap PRE_QuestPanel(Clone)/m_BackBtn\nwait 1\ntap SelectLogoBtn/m_BackBtn\nwait 1\n"
                     + "tap m_HeroBtns_0\nwait 1\ntap SelectLogoBtn/BtnCons_2\nwait 2\nscreen\n");
                 Assert.Equal(4, screens.Length);
                 // the quartermaster's mail button has its red marker (unread mail)
@@ -86,6 +86,9 @@ namespace Game.Tests
                 // MonthCardPanel.ShowPanel opens nothing) is closed: the month cards (MonthCardPanel, the quest screen)
                 Assert.Contains("PRE_QuestPanel(Clone)/m_QuestPanel/m_SV/m_MonthCardItemArr_0/m_NameLb \"Month Card: 100 diamonds a day\"", screens[2]);
                 Assert.Contains("PRE_QuestPanel(Clone)/m_QuestPanel/m_SV/m_MonthCardItemArr_1/m_NameLb \"Supreme Card: 250 diamonds a day\"", screens[2]);
+                // on its quest tab; its back button closes it
+                Assert.DoesNotContain("PRE_QuestPanel(Clone)/m_ActivityPanel", screens[2]);
+                Assert.DoesNotContain("PRE_QuestPanel(Clone)", screens[3]);
                 // the recruiter's Collection: the hero list on the star-up view of the first hero
                 Assert.Contains("PRE_HeroListPanel(Clone)/m_goAchieveTran/Achieve(Clone)/TopLb \"Collect merits to raise the star\"", screens[3]);
                 Assert.Contains("PRE_HeroListPanel(Clone)/m_bgTit \"Zhao Lin\"", screens[3]);
