@@ -181,7 +181,14 @@ namespace Player
             new[]
             {
                 "SceneCamera", ". : SceneCamera, Animator",
-                ". SceneCamera.m_camera : Camera, CameraAniCallBack",
+                // the main camera plays a hero's skill close-up on its own Animator (CameraAniCallBack.RePlay: a clip
+                // named after the hero, "_En" added in English), whose clip ends with the events that give the game
+                // its time back (RecoverSpeed) and hide the close-up (SkillEnd)
+                ". SceneCamera.m_camera : Camera, Animator, CameraAniCallBack",
+                "m_camera Animator.m_Events = 1001:RecoverSpeed,SkillEnd|1001_En:RecoverSpeed,SkillEnd"
+                    + "|1002:RecoverSpeed,SkillEnd|1002_En:RecoverSpeed,SkillEnd|1003:RecoverSpeed,SkillEnd"
+                    + "|1003_En:RecoverSpeed,SkillEnd|1004:RecoverSpeed,SkillEnd|1004_En:RecoverSpeed,SkillEnd"
+                    + "|1005:RecoverSpeed,SkillEnd|1005_En:RecoverSpeed,SkillEnd",
                 ". SceneCamera.m_sceneCamera : Camera",
             },
             new[]
