@@ -60,7 +60,10 @@ namespace Game.Tests
                 Assert.Equal(5500, server.Player.GetInt("Coin"));
                 Assert.Equal(12, server.Player.GetItem(800001).m_iCount);
                 Assert.Equal(1, server.Player.GetInt("TowerCount"));
-                Assert.Equal(90, server.Player.GetInt("Diamond"));
+                // the sweep's 10 diamonds are taken; back on the main screen the day's sign-in is made by itself
+                // (AnnouncementCDPanel.ShowPanel -> DailySignPanel.AutoSign) and gives its 10 (Sign_Common)
+                Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
+                Assert.Equal(100, server.Player.GetInt("Diamond"));
                 Assert.Equal("1:1", server.Player.GetString("TowerFloors"));
                 Assert.Single(server.GetRequestLog().FindAll(r => r == "23/3 10001"));
                 // floor 2 begun; the battle's pause menu (Pause.prefab) opens, and its exit leaves for the main screen
