@@ -349,7 +349,8 @@ namespace GameServer
         /// <summary>
         /// QUEST_ACTIVITY_AWARD "II" (roleId, chest id): a chest of ActivityPointGift_Common not yet
         /// claimed whose Point the player's activity points reach gives its AwardID: MAIL/5 true,
-        /// ROLEUPD, items, quests (none changed), activity states (none). Otherwise MAIL/5 false.
+        /// ROLEUPD, items (each with its count gained: ItemService.AddItemInfo adds it), quests (none
+        /// changed), activity states (none). Otherwise MAIL/5 false.
         /// </summary>
         private List<ByteBuffer> OnQuestActivityAward(Request req)
         {
@@ -365,10 +366,15 @@ namespace GameServer
             }
             boxes.Add(id);
             SetList("ActivityBoxes", boxes);
+            Dictionary<int, int> had = new Dictionary<int, int>();
+            foreach (ItemState held in Player.m_Items)
+            {
+                had[held.m_iId] = held.m_iCount;
+            }
             List<ItemState> items = GrantAward(Config.GetValue("ActivityPointGift_Common", key, "AwardID"));
             b.writeBoolean(true);
             Records.WriteRoleUpdate(b, Player);
-            WriteItems(b, items);
+            WriteItemsGained(b, items, had);
             b.writeInt(0);                                  // quests changed
             b.writeInt(0);                                  // activity states
             return One(b);
