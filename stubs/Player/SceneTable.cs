@@ -213,8 +213,17 @@ namespace Player
                 "m_scrArrayTargetOne/_lstArrayTarget_0 Transform.localPosition = -5,0,3",
                 "m_scrArrayTargetOne/_lstArrayTarget_1 Transform.localPosition = -5,0,0",
                 "m_scrArrayTargetOne/_lstArrayTarget_2 Transform.localPosition = -5,0,-3",
-                ". SCR_ArrayTargetMgr.m_scrArrayTargetTwo -> m_scrArrayTargetOne",
-                ". SCR_ArrayTargetMgr.m_scrArrayTargetThree -> m_scrArrayTargetOne",
+                // the next waves' sets lie one map move (SCR_MapWidthLimit.ms_fMoveDis, 75.5) further along x each
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetTwo : SCR_ArrayTarget",
+                "m_scrArrayTargetTwo SCR_ArrayTarget._lstArrayTarget[3] :",
+                "m_scrArrayTargetTwo/_lstArrayTarget_0 Transform.localPosition = 70.5,0,3",
+                "m_scrArrayTargetTwo/_lstArrayTarget_1 Transform.localPosition = 70.5,0,0",
+                "m_scrArrayTargetTwo/_lstArrayTarget_2 Transform.localPosition = 70.5,0,-3",
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetThree : SCR_ArrayTarget",
+                "m_scrArrayTargetThree SCR_ArrayTarget._lstArrayTarget[3] :",
+                "m_scrArrayTargetThree/_lstArrayTarget_0 Transform.localPosition = 146,0,3",
+                "m_scrArrayTargetThree/_lstArrayTarget_1 Transform.localPosition = 146,0,0",
+                "m_scrArrayTargetThree/_lstArrayTarget_2 Transform.localPosition = 146,0,-3",
             },
             new[]
             {
