@@ -181,7 +181,14 @@ namespace Player
             new[]
             {
                 "SceneCamera", ". : SceneCamera, Animator",
-                ". SceneCamera.m_camera : Camera, CameraAniCallBack",
+                // the main camera plays a hero's skill close-up on its own Animator (CameraAniCallBack.RePlay: a clip
+                // named after the hero, "_En" added in English), whose clip ends with the events that give the game
+                // its time back (RecoverSpeed) and hide the close-up (SkillEnd)
+                ". SceneCamera.m_camera : Camera, Animator, CameraAniCallBack",
+                "m_camera Animator.m_Events = 1001:RecoverSpeed,SkillEnd|1001_En:RecoverSpeed,SkillEnd"
+                    + "|1002:RecoverSpeed,SkillEnd|1002_En:RecoverSpeed,SkillEnd|1003:RecoverSpeed,SkillEnd"
+                    + "|1003_En:RecoverSpeed,SkillEnd|1004:RecoverSpeed,SkillEnd|1004_En:RecoverSpeed,SkillEnd"
+                    + "|1005:RecoverSpeed,SkillEnd|1005_En:RecoverSpeed,SkillEnd",
                 ". SceneCamera.m_sceneCamera : Camera",
             },
             new[]
@@ -206,8 +213,17 @@ namespace Player
                 "m_scrArrayTargetOne/_lstArrayTarget_0 Transform.localPosition = -5,0,3",
                 "m_scrArrayTargetOne/_lstArrayTarget_1 Transform.localPosition = -5,0,0",
                 "m_scrArrayTargetOne/_lstArrayTarget_2 Transform.localPosition = -5,0,-3",
-                ". SCR_ArrayTargetMgr.m_scrArrayTargetTwo -> m_scrArrayTargetOne",
-                ". SCR_ArrayTargetMgr.m_scrArrayTargetThree -> m_scrArrayTargetOne",
+                // the next waves' sets lie one map move (SCR_MapWidthLimit.ms_fMoveDis, 75.5) further along x each
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetTwo : SCR_ArrayTarget",
+                "m_scrArrayTargetTwo SCR_ArrayTarget._lstArrayTarget[3] :",
+                "m_scrArrayTargetTwo/_lstArrayTarget_0 Transform.localPosition = 70.5,0,3",
+                "m_scrArrayTargetTwo/_lstArrayTarget_1 Transform.localPosition = 70.5,0,0",
+                "m_scrArrayTargetTwo/_lstArrayTarget_2 Transform.localPosition = 70.5,0,-3",
+                ". SCR_ArrayTargetMgr.m_scrArrayTargetThree : SCR_ArrayTarget",
+                "m_scrArrayTargetThree SCR_ArrayTarget._lstArrayTarget[3] :",
+                "m_scrArrayTargetThree/_lstArrayTarget_0 Transform.localPosition = 146,0,3",
+                "m_scrArrayTargetThree/_lstArrayTarget_1 Transform.localPosition = 146,0,0",
+                "m_scrArrayTargetThree/_lstArrayTarget_2 Transform.localPosition = 146,0,-3",
             },
             new[]
             {

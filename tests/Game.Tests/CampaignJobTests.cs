@@ -60,7 +60,8 @@ namespace Game.Tests
                 Assert.Equal(5500, server.Player.GetInt("Coin"));
                 Assert.Equal(12, server.Player.GetItem(800001).m_iCount);
                 Assert.Equal(1, server.Player.GetInt("TowerCount"));
-                // 10 paid for the sweep; the day's sign-in (DailySignPanel.AutoSign, back on the main screen) gives 10
+                // the sweep's 10 diamonds are taken; back on the main screen the day's sign-in is made by itself
+                // (AnnouncementCDPanel.ShowPanel -> DailySignPanel.AutoSign) and gives its 10 (Sign_Common)
                 Assert.Contains(server.GetRequestLog(), r => r == "6/5 10001,0");
                 Assert.Equal(100, server.Player.GetInt("Diamond"));
                 Assert.Equal("1:1", server.Player.GetString("TowerFloors"));
