@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 
@@ -72,8 +73,9 @@ namespace Game.Tests
                 Assert.Equal(12, p.GetItem(300001).m_iCount);
                 // the bag shows the server's counts: the client adds what the replies give to what it had
                 string bagItem = "UICamera/_uiLayerB/PRE_BagPanel(Clone)/bagRect/List/_goItemParent/_goItemPrefab(Clone)/";
-                Assert.Contains(bagItem + "nameLb \"Iron Ore\"\n" + bagItem + "num \"15\"\n", screens[7]);
-                Assert.Contains(bagItem + "nameLb \"Small Manual\"\n" + bagItem + "num \"12\"\n", screens[7]);
+                string between = "\n(?:" + Regex.Escape(bagItem) + "(?:background|icon|mark)\n)*" + Regex.Escape(bagItem);
+                Assert.Matches(Regex.Escape(bagItem) + "numbg/num \"15\"" + between + "nameLb \"Iron Ore\"", screens[7]);
+                Assert.Matches(Regex.Escape(bagItem) + "numbg/num \"12\"" + between + "nameLb \"Small Manual\"", screens[7]);
                 // an id of no item table is refused
                 Assert.Null(p.GetItem(800009));
                 // 1004 joins, 1001 is owned already (refused), 1003 leaves
