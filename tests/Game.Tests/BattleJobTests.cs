@@ -88,6 +88,7 @@ namespace Game.Tests
                 Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
                 // an elite stage has no sweep: PassBattlePanel.ShowStar hides m_SweepCon with its buttons
                 Assert.DoesNotContain("m_OnceBtn", screen.Split("MainThreadService")[0]);
+                Assert.DoesNotContain("m_DisSweepDes", screen.Split("MainThreadService")[0]);
                 // the buff numbers of the fight (a hero's death buffs the one beside it) throw nothing
                 Assert.DoesNotContain("[Exception]", PlayerRun.LastErrors);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/3 10001,1001,101,1"));
