@@ -275,6 +275,17 @@ namespace GameServer
             }
         }
 
+        // the count of each item the player holds, before an award adds to them
+        private Dictionary<int, int> HeldCounts()
+        {
+            Dictionary<int, int> had = new Dictionary<int, int>();
+            foreach (ItemState held in Player.m_Items)
+            {
+                had[held.m_iId] = held.m_iCount;
+            }
+            return had;
+        }
+
         // the items of an award, each with its count gained since the counts the player had
         private void WriteItemsGained(ByteBuffer b, List<ItemState> items, Dictionary<int, int> had)
         {
@@ -366,11 +377,7 @@ namespace GameServer
             }
             boxes.Add(id);
             SetList("ActivityBoxes", boxes);
-            Dictionary<int, int> had = new Dictionary<int, int>();
-            foreach (ItemState held in Player.m_Items)
-            {
-                had[held.m_iId] = held.m_iCount;
-            }
+            Dictionary<int, int> had = HeldCounts();
             List<ItemState> items = GrantAward(Config.GetValue("ActivityPointGift_Common", key, "AwardID"));
             b.writeBoolean(true);
             Records.WriteRoleUpdate(b, Player);
@@ -760,11 +767,7 @@ namespace GameServer
             }
             taken.Add(id);
             SetList("HolidayGifts", taken);
-            Dictionary<int, int> had = new Dictionary<int, int>();
-            foreach (ItemState held in Player.m_Items)
-            {
-                had[held.m_iId] = held.m_iCount;
-            }
+            Dictionary<int, int> had = HeldCounts();
             List<ItemState> items = GrantAward(Config.GetValue("PrizeAddGift_Common", key, "Award"));
             // the length of what follows (the client skips it)
             ByteBuffer body = new ByteBuffer();
