@@ -17,6 +17,11 @@ public class ConnectShort : ConnectBase
     /// </summary>
     protected ByteBuffer m_SendData;
 
+    /// <summary>
+    /// 结束时 (正常关闭或出错) 调用一次: SocketHandler 由此连下一个排队的短连接
+    /// </summary>
+    public Action m_OnEnd;
+
     private Timer m_Timer;
     private bool m_bFinished = false;
     private readonly object m_Lock = new object();
@@ -167,6 +172,7 @@ public class ConnectShort : ConnectBase
             Close();
             ServiceManager.PostMessageShort(this, null);
         }
+        Ended();
     }
 
     /// <summary>
@@ -184,6 +190,15 @@ public class ConnectShort : ConnectBase
             Close();
             ServiceManager.PostMessageShort(this, ErrorMessage(errorCode));
             ServiceManager.PostMessageShort(this, null);
+        }
+        Ended();
+    }
+
+    private void Ended()
+    {
+        if (m_OnEnd != null)
+        {
+            m_OnEnd();
         }
     }
 

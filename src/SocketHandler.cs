@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Threading;
 
 /// <summary>
@@ -14,6 +16,12 @@ public class SocketHandler
 
     private static SocketHandler f_instance;
     private static int m_iMultiCode = 0;
+
+    /// <summary>
+    /// 短连接按发送的顺序一个一个连: 队头是正在进行的那个, 它结束 (服务器已回复并关闭) 后才连下一个,
+    /// 所以服务器按客户端发送的顺序处理请求
+    /// </summary>
+    private readonly Queue<Action> m_ShortQueue = new Queue<Action>();
 
     public static SocketHandler GetInst()
     {
@@ -53,11 +61,38 @@ public class SocketHandler
         ConnectShort conn = new ConnectShort(data);
         conn.m_iMultiCode = multiCode;
         conn.m_bShowConnecting = showConnecting;
+        conn.m_OnEnd = ShortEnded;
         if (showConnecting)
         {
             Connecting.GetInst().Show();
         }
+        lock (m_ShortQueue)
+        {
+            m_ShortQueue.Enqueue(() => conn.Connect(host, port));
+            if (m_ShortQueue.Count > 1)
+            {
+                return;
+            }
+        }
         conn.Connect(host, port);
+    }
+
+    /// <summary>
+    /// 一个短连接结束了 (后台线程): 连排在它后面的下一个
+    /// </summary>
+    private void ShortEnded()
+    {
+        Action next;
+        lock (m_ShortQueue)
+        {
+            m_ShortQueue.Dequeue();
+            if (m_ShortQueue.Count == 0)
+            {
+                return;
+            }
+            next = m_ShortQueue.Peek();
+        }
+        next();
     }
 
     /// <summary>
