@@ -85,6 +85,7 @@ namespace GameServer
             m_Host.Register(c2s.C2S_DIAMOND_COIN, req => OnDiamondToRes(req, DIAMOND_COIN, "Coin"));
             m_Host.Register(c2s.C2S_DIAMOND_FOOD, req => OnDiamondToRes(req, DIAMOND_FOOD, "Food"));
             m_Host.Register(c2s.C2S_DIAMOND_STRENTH, OnDiamondStrength);
+            m_Host.Register(c2s.C2S_DIAMOND_SKILL_POINT, OnDiamondSkillPoint);
             // DIAMOND_CMD 7 serves both the recruit draw and the holiday lucky cards (the same
             // layout): the one handler hands a running holiday's card to QuestHandlers.OnLuckCard.
             QuestHandlers holiday = new QuestHandlers(m_Host);
@@ -554,6 +555,36 @@ namespace GameServer
             b.writeInt(0);                                  // activities
             b.writeInt(0);                                  // activity states
             b.writeInt(0);                                  // main action counts
+            return One(b);
+        }
+
+        /// <summary>
+        /// DIAMOND_SKILL_POINT "I": one purchase of BuyGold_Common row 1's SkillPoint points at its
+        /// Rebuy_Common price, up to the VIP level's SkillPoint a day. SHOP/8: ok, role, skill points,
+        /// used count, activity states, main action counts, quests; refused: false, quests (the client
+        /// reads the quests either way).
+        /// </summary>
+        private List<ByteBuffer> OnDiamondSkillPoint(Request req)
+        {
+            int used = Player.GetInt("UsedSkillPointCount");
+            int price = RebuyPrice("SkillPoint", used + 1);
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_SHOP, DIAMOND_SKILL_POINT);
+            if (used >= VipLimit("SkillPoint") || price < 0 || Player.GetInt("Diamond") < price)
+            {
+                b.writeBoolean(false);
+                Records.WriteQuests(b, Player);
+                return One(b);
+            }
+            Player.Add("Diamond", -price);
+            Player.Add("SkillPoint", Config.GetInt("BuyGold_Common", "1", "SkillPoint"));
+            Player.Set("UsedSkillPointCount", used + 1);
+            b.writeBoolean(true);
+            Records.WriteRoleUpdate(b, Player);
+            Records.WriteSkillPoint(b, Player);
+            b.writeInt(used + 1);
+            b.writeInt(0);                                  // activity states
+            b.writeInt(0);                                  // main action counts
+            Records.WriteQuests(b, Player);
             return One(b);
         }
         #endregion

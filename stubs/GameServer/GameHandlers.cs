@@ -216,11 +216,13 @@ namespace GameServer
             {
                 Records.WriteHero(b, hero, Config);
             }
-            b.writeInt(2);                                  // used counts per resource type
+            b.writeInt(3);                                  // used counts per resource type
             b.writeInt(101);                                // ResType.CapitalBattle: capital war attempts
             b.writeInt(p.GetInt("CapitalCount"));
             b.writeInt(100);                                // ResType.EliteBattle: the gold stage's attempts
             b.writeInt(p.GetInt("ZoneWarCount"));
+            b.writeInt(4);                                  // ResType.SKILL_POINT: skill points bought today
+            b.writeInt(p.GetInt("UsedSkillPointCount"));
             b.writeInt(0);                                  // diamond / coin left counts
             SoldierHandlers.WriteSoldiers(b, p, Config);    // soldiers (batman)
             b.writeInt(p.m_Zones.Count);                    // recruit zones, zone 1 first

@@ -52,6 +52,7 @@ namespace Game.Tests
                     + "tap m_EnemyItems_1/m_FightBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\ntap WarBtn\nwait 38\nscreen\n"
                     + "tap m_OKBtn\ntap m_BtnCon/m_WarBtn\nwait 5\ntap m_RecordBtn\nwait 2\ntap _goItemPrefab(Clone)/m_RecordBtn\nwait 2\nscreen\n"
                     + "tap m_BackBtn\nwait 1\ntap m_UsedCountBtn\nwait 2\ntap m_RuleBtn\nwait 2\nscreen\n"
+                    + "tap m_RankBtn\nwait 2\nscreen\ntap RankPanel(Clone)/CloseBtn\nwait 1\n"
                     + "tap PRE_PvPPanel(Clone)/m_BackBtn\nwait 2\nscreen\n");
                 // the ladder of the seed's players and the robots: the player last, the three above him to fight
                 Assert.Contains(Arena + "m_RankLb \"11\"", screen);
@@ -73,6 +74,12 @@ namespace Game.Tests
                 Assert.Contains(Arena + "m_EnemyItems_0/m_NameLb \"Stone Wall\"", back);
                 Assert.Contains(Arena + "m_RulePanel/m_DesLb1 \"Your rank is 9: the daily reward of rank 9\"", back);
                 Assert.Contains(Arena + "m_UsedCountLb \"4/5\"", back);
+                // the arena's Rankings button opens the rankings on the arena tab: the ladder, the player 9th
+                Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,4");
+                const string Ranks = "UICamera/_uiLayerC/RankPanel(Clone)/rankParentObj/rankItem(Clone)/";
+                int ninth = back.IndexOf(Ranks + "numberTxt \"9\"", StringComparison.Ordinal);
+                int player = back.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal);
+                Assert.True(ninth > 0 && player > ninth && player < back.IndexOf(Ranks + "numberTxt \"10\"", StringComparison.Ordinal), back);
                 // out of the arena, the money bar holds the fight's diamonds (FightEnd_SCB's total)
                 Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"" + server.Player.GetInt("Diamond") + "\"",
                     screen.Substring(screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal)));

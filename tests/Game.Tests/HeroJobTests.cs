@@ -160,22 +160,64 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSkillsTabRaisesASkillForCoinsAndASkillPoint()
+        public void TheSkillsTabRaisesASkillForCoinsAndASkillPointThenBuysPointsWithDiamonds()
         {
             GameServerHost server = new GameServerHost();
             try
             {
-                // 1001's main skill at level 2 (hero level 5): level 2 -> 3 costs SkillUp_Common[2].Skill1 200 coins
-                string screen = Run(server, p => { }, "tap Types_2\nwait 2\nscreen\ntap SkillItems_0/AddBtn\nwait 3\nscreen\n");
+                // 1001's main skill at level 2 (hero level 5): level 2 -> 3 costs SkillUp_Common[2].Skill1 200 coins and
+                // the seed's one skill point; the next tap asks the first purchase's price (Rebuy_Common 20 diamonds for
+                // BuyGold_Common's 10 points, 2 a day at VIP 0), and the purchase adds the points
+                string screen = Run(server, p => { }, "tap Types_2\nwait 2\nscreen\ntap SkillItems_0/AddBtn\nwait 3\nscreen\n"
+                    + "tap SkillItems_0/AddBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
                 Assert.Contains(Panel + "skillPanel/SkillItems_0/Name \"Iron Charge\"", screen);
                 Assert.Contains(Panel + "skillPanel/SkillItems_0/Price \"200\"", screen);
                 Assert.Contains(Panel + "skillPanel/SkillItems_1/Name \"Steady Aim\"", screen);
                 Assert.Contains(Panel + "skillPanel/SkillItems_0/Level \"Lv.3\"", screen);
-                Assert.Contains(Panel + "skillPanel/SkillPointTxt \"9\"", screen);
+                Assert.Contains(Panel + "skillPanel/SkillPointTxt \"0\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r == "4/5 10001,1001,1");
                 Assert.Equal(3, server.Player.GetHero(1001).m_Skills[1]);
                 Assert.Equal(4800, server.Player.GetInt("Coin"));
-                Assert.Equal(9, server.Player.GetInt("SkillPoint"));
+                Assert.Contains(MsgBox + "\"Buy 10 skill points for 20 diamonds?\\nPurchases left today: 2/2\"", screen);
+                Assert.Contains(server.GetRequestLog(), r => r == "16/8 10001");
+                Assert.Equal(10, server.Player.GetInt("SkillPoint"));
+                Assert.Equal(1, server.Player.GetInt("UsedSkillPointCount"));
+                string bought = screen.Substring(screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal));
+                Assert.Contains(Panel + "skillPanel/SkillPointTxt \"10\"", bought);
+                Assert.Contains("PlayerMoneyInfo(Clone)/m_TicketTxt \"" + server.Player.GetInt("Diamond") + "\"", bought);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void SkillPointsAreRefusedWithTooFewDiamondsAndPastTheDayLimit()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // one purchase made today (the login's used count): the second costs 40, more than the diamonds held
+                string screen = Run(server, p => { p.Set("SkillPoint", 0); p.Set("Diamond", 0); p.Set("UsedSkillPointCount", 1); },
+                    "tap Types_2\nwait 2\ntap SkillItems_0/AddBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\nscreen\n");
+                Assert.Contains(MsgBox + "\"Buy 10 skill points for 40 diamonds?\\nPurchases left today: 1/2\"", screen);
+                Assert.Contains(MsgBox + "\"Not enough diamonds. Recharge now?\"", screen);
+                Assert.Equal(0, server.Player.GetInt("SkillPoint"));
+                Assert.Equal(1, server.Player.GetInt("UsedSkillPointCount"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+            server = new GameServerHost();
+            try
+            {
+                // both of the day's purchases made: nothing is asked or sent
+                string screen = Run(server, p => { p.Set("SkillPoint", 0); p.Set("UsedSkillPointCount", 2); },
+                    "tap Types_2\nwait 2\ntap SkillItems_0/AddBtn\nwait 2\nscreen\n");
+                Assert.Contains(MsgBox + "\"No purchases left today.\"", screen);
+                Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("16/8 ", StringComparison.Ordinal));
             }
             finally
             {
