@@ -381,12 +381,13 @@ public class HeroChoice : MonoBehaviour {
 
     /// <summary>
     /// Campaign runs whose stage already has three stars, or whose lock 63 state is 1 or 2, are
-    /// flagged to open automatically.
+    /// flagged to open automatically (the lock is asked once: the check that unlocks answers 2,
+    /// and any later one 1).
     /// </summary>
     public void OnWarClick(GameObject go = null)
     {
         SceneInit.m_bAutoOpen =
-            (Lock.OnClickCheckLock(63) == 1 || Lock.OnClickCheckLock(63) == 2) ||
+            Lock.OnClickCheckLock(63) != 0 ||
            (BattleData.GetChaperInfo(SceneInit.m_PassId, SceneInit.m_iBattleType) != null &&
             BattleData.GetChaperInfo(SceneInit.m_PassId, SceneInit.m_iBattleType).iStar == 3);
         // Battle type 2 is refused when its source lacks capital course info, and the player is

@@ -309,9 +309,10 @@ internal class LegionService : IService
             case SYNC_LEGIONINFO:      //请求军团信息
                 bResult = data.readBoolean();
 
-                // Reconnect runs only on the change from no legion to having one, and only when a
-                // long connection is in use.
-                if (bResult && (LegionData.m_bHaveLegion==false))
+                // Reconnect runs only on the change from no legion to having one (the own-legion
+                // lookup; a search result is not the player's legion), and only when a long
+                // connection is in use.
+                if (bResult && LegionData.m_bByPlayerIdResult && (LegionData.m_bHaveLegion==false))
                 {
                     LegionData.m_bHaveLegion = true;
                     if (ApplicationEntry.bLongConn)

@@ -274,9 +274,10 @@ public class SceneInit_PVE : SceneBase
                 Debug.LogError("m_iBattleType is Error");
                 break;
         }
-		// Auto battle opens when the lock check returns 1 or 2, or when this stage is already
-		// cleared with 3 stars.
-		SceneInit.m_bAutoOpen = Lock.OnClickCheckLock((int)ELockType.Enum_AutoBattleButton) == 1 || Lock.OnClickCheckLock((int)ELockType.Enum_AutoBattleButton) == 2
+		// Auto battle opens when the lock check returns 1 or 2 (asked once: the check that
+		// unlocks answers 2, and any later one 1), or when this stage is already cleared with 3
+		// stars.
+		SceneInit.m_bAutoOpen = Lock.OnClickCheckLock((int)ELockType.Enum_AutoBattleButton) != 0
 		|| (BattleData.GetChaperInfo(SceneInit.m_PassId,SceneInit.m_iBattleType) !=null && BattleData.GetChaperInfo(SceneInit.m_PassId,SceneInit.m_iBattleType).iStar == 3);
         string strSceneEffectID = m_PassInfoCfg.GetValue("SceneEffectID");
         if (!strSceneEffectID.Equals(string.Empty))

@@ -37,8 +37,9 @@ namespace Game.Tests
                     + "tap m_HelpBtn\nwait 1\nscreen\ntap BattleHelpPanel\nwait 1\n"
                     + "tap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 1\nscreen\n"
                     + "tap m_ConfirmBtn\nwait 1\ntap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
-                    + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 24\nscreen\n"
-                    + "tap m_BtnCon/m_WarBtn\nwait 4\nscreen\nquit\n");
+                    + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 2\ntap AutoButton\nwait 1\nscreen\nwait 21\nscreen\n"
+                    + "tap m_BtnCon/m_WarBtn\nwait 4\nscreen\n"
+                    + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 3\nscreen\nquit\n");
                 // the stage's help (City_Common HardInfoId, HardInfo_Client): the enemy's hard heroes, the heroes it
                 // recommends and why, a mask over the one not owned; a tap closes it
                 string help = "BattlePanel(Clone)/BattleHelpPanel/";
@@ -51,7 +52,7 @@ namespace Game.Tests
                 Assert.Contains("m_MsgTxt \"Put at least one hero in the first four places of the lineup to fight.\"", screen);
                 Assert.Contains("HeroChoicePanel(Clone)/Pos_2/ChoiceItem(Clone)/Name \"Han Shu\"", screen);
                 // the battle began (stamina taken), was fought by itself and won: the result panel and C2S_BATTLE_RESULT
-                Assert.Equal(54, server.Player.GetInt("Strength"));
+                Assert.Equal(48, server.Player.GetInt("Strength"));
                 Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_WinCon/m_RoleInfoCon/m_ExpValueTxt \"EXP: +10\"", screen);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("11/1 10001,1001,101,3,0,0,1001,1002,1003,0,0"));
                 Assert.Equal(3, server.Player.m_Chapters.Find(c => c.m_iChapter == 101).m_iStar);
@@ -60,10 +61,14 @@ namespace Game.Tests
                 // the result's button leaves the battle for the main screen, which reopens the zone's stages, with no
                 // sign-in panel over them: today is signed (each screen ends with the root MainThreadService)
                 string[] screens = screen.Split("MainThreadService");
-                string back = screens[screens.Length - 2];
+                string back = screens[screens.Length - 3];
                 Assert.DoesNotContain("MainController", back);
                 Assert.Contains("PassInfoPanel(Clone)/m_ChapterNameTxt \"Chapter 1\"", back);
                 Assert.DoesNotContain("ActivityPanel(Clone)", back);
+                // the auto-fight button tapped once in the first battle turned auto-fight on, and the next battle starts
+                // with it on
+                Assert.Contains("NormalSceneUI(Clone)/AutoButton [on]", screens[screens.Length - 5]);
+                Assert.Contains("NormalSceneUI(Clone)/AutoButton [on]", screens[screens.Length - 2]);
             }
             finally
             {

@@ -346,6 +346,9 @@ namespace Game.Tests
                 string award = panel + "m_InfoPanel/RechargeUList/_goItemParent/_goItemPrefab(Clone)/";
                 Assert.Contains(award + "m_Item/m_BagItem/nameLb \"Manual\"", screen);
                 Assert.Contains(award + "m_NumLb \"20000\"", screen);
+                // the cell's own count is the 0 that UMailItem.Init gives it, which hides it: only the award's "5" shows
+                Assert.Contains(award + "m_NumLb \"5\"", screen);
+                Assert.DoesNotContain(award + "m_Item/m_BagItem/numbg", screen);
                 // one row for each recharge of Recharge_Common (two of diamonds, two month cards), in two screens
                 string row = panel + "RechargePanel/m_RechargePanel/m_WList/_goItemParent/_goItemPrefab(Clone)\n";
                 Assert.Equal(2 * 4, screen.Split(row).Length - 1);

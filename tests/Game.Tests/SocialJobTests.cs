@@ -65,8 +65,8 @@ namespace Game.Tests
             {
                 string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_1\nwait 2\nscreen\n"
                     + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#2\nwait 2\nscreen\n"
-                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#4\nwait 2\ntap rankItem(Clone)\nwait 1\nscreen\n"
-                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#3\nwait 2\nscreen\n");
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#3\nwait 2\ntap rankItem(Clone)\nwait 1\nscreen\n"
+                    + "tap m_UTabList/_goItemParent/_goItemPrefab(Clone)#4\nwait 2\nscreen\n");
                 int split = screen.IndexOf(Ranks + "describeTxt \"Level:", StringComparison.Ordinal);
                 Assert.True(split > 0, screen);
                 string power = screen.Substring(0, split);
@@ -79,8 +79,9 @@ namespace Game.Tests
                 Assert.True(level.IndexOf(Ranks + "nameTxt \"Player\"", StringComparison.Ordinal) < level.IndexOf(Ranks + "nameTxt \"Guan\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "describeTxt \"Level:12\"", level);
                 Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,2");
-                // the trial tower tab's card reads the floor
-                Assert.Contains("RankPanel(Clone)/showBaseW/conentTxt \"Floor\uff1a 0\"", screen);
+                // the trial tower tab (the third) gives its card the fixed text 80013 (RankPanel.OnClickItem)
+                Assert.Contains("RankPanel(Clone)/showBaseW/conentTxt \"Members\uff1a 0\"", screen);
+                Assert.Contains(server.GetRequestLog(), r => r == "6/18 10001,3");
                 // the arena tab: the arena's ladder (ArenaJobTests: the player 11th), its robots among the players
                 Assert.True(arena.IndexOf(Ranks + "nameTxt \"Iron Guard\"", StringComparison.Ordinal) < arena.IndexOf(Ranks + "nameTxt \"Ma\"", StringComparison.Ordinal));
                 Assert.Contains(Ranks + "nameTxt \"Lone Scout\"", arena);
@@ -205,6 +206,11 @@ namespace Game.Tests
                 string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_BtnArr_1\nwait 1\n"
                     + "type m_FoundInputName Tigers\ntap m_FoundBtn\nwait 2\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Not enough diamonds to found a legion.\"", screen);
+                // the found tab shows its form alone, the flag picker shut until its button opens it
+                Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_1/m_DesTxtArr_4 \"Cost\"", screen);
+                Assert.DoesNotContain("m_UListJoin", screen);
+                Assert.DoesNotContain("m_FindBtn", screen);
+                Assert.DoesNotContain("m_SelectIconCon", screen);
                 Assert.Contains(server.GetRequestLog(), r => r.StartsWith("32/1 10001,Tigers,"));
                 Assert.Equal(100, server.Player.GetInt("Diamond"));
                 Assert.Equal(0, server.Player.GetInt("LegionId"));
@@ -263,16 +269,25 @@ namespace Game.Tests
                 string screen = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\ntap m_ExitLegionBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
                     + "tap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap RoleInfoPanel(Clone)/m_BackBtn\nwait 1\ntap m_ChatBtn\nwait 2\ntap m_SelectBtn_1\nwait 1\n"
                     + "type m_InputOther Still here\ntap m_SendBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap PRE_ChatPanel(Clone)/m_CloseBtn\nwait 1\n"
-                    + "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
-                    + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\ntap LegionPanel(Clone)/m_BackBtn\nwait 1\n"
+                    + "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\ntap m_BtnArr_2\nwait 1\ntype m_InputId 2\ntap m_FindBtn\nwait 2\nscreen\n"
+                    + "tap m_BtnArr_0\nwait 1\ntap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\ntap LegionPanel(Clone)/m_BackBtn\nwait 1\n"
                     + "tap m_ChatBtn\nwait 2\nscreen\ntap m_SelectBtn_1\nwait 1\nscreen\n");
-                int left = screen.IndexOf("\nUICamera\n", StringComparison.Ordinal);
-                int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
-                Assert.Contains("m_MsgTxt \"Join a legion to use the legion chat.\"", screen.Substring(0, left));
+                string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
+                Assert.Contains("m_MsgTxt \"Join a legion to use the legion chat.\"", screens[0]);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("10/3 "));
                 Assert.Contains(server.GetRequestLog(), r => r == "32/7 10001,3,10001,5");
-                Assert.Equal(1, CountOf(screen.Substring(left, split - left), "m_MsgLblOther \"Anyone up for the arena?\""));
-                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Visit me for strength!\"", screen.Substring(split));
+                // the no-legion screen shows one tab at a time: the join list, then the find form and the legion found (a
+                // find joins nothing: the legion joined next brings its own chat below)
+                Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_0/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Night Owls\"", screens[1]);
+                Assert.DoesNotContain("m_FoundBtn", screens[1]);
+                Assert.DoesNotContain("m_FindBtn", screens[1]);
+                Assert.DoesNotContain("m_SelectIconCon", screens[1]);
+                Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_2/m_InfoItem/m_NameTxt \"Red Banner\"", screens[2]);
+                Assert.DoesNotContain("m_UListJoin", screens[2]);
+                Assert.DoesNotContain("m_NoFindTips", screens[2]);
+                Assert.DoesNotContain("m_FindDesTxt", screens[2]);
+                Assert.Equal(1, CountOf(screens[3], "m_MsgLblOther \"Anyone up for the arena?\""));
+                Assert.Contains(Chat + "m_ParentObj/m_ChatItem(Clone)/m_OtherObj/m_MsgLblOther \"Visit me for strength!\"", screens[4]);
                 Assert.Equal(2, server.GetRequestLog().FindAll(r => r.StartsWith("5/1 ")).Count);
                 Assert.Equal(1, server.Player.GetInt("LegionId"));
             }
