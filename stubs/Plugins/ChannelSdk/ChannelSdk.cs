@@ -5,13 +5,15 @@
 // callback method on the game object it names, "ApplicationEntry", the first scene's root, where the game
 // puts SCR_SDKToAndroid (ApplicationEntry.PlatformSet).
 // - Guest login answers OnLoginSuccess("uid|session|false|false"). The guest uid is the setting
-//   GAME_ACCOUNT (env var) when given, else "guest" + the first 16 digits of the device id; "new guest"
-//   makes a fresh uid for the rest of the run. Each login gets a new session token.
+//   GAME_ACCOUNT (env var) when given, else the device's guest: "guest" + the first 16 digits of the device
+//   id, until a "new guest" makes a fresh uid, which the device keeps (a file in persistentDataPath) for the
+//   later starts. Each login gets a new session token.
 // - Facebook and Google are not reachable here: their logins and (un)binds answer the fail callbacks.
 // - Payment answers unpaid (OnBuyProductFail / OnFinishPayMiFail). Only a test's own code may set
 //   PaymentSucceeds; no setting reads it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public static class ChannelSdk
@@ -23,6 +25,9 @@ public static class ChannelSdk
     private const string Receiver = "ApplicationEntry";
 
     private static string ms_sGuestUid;
+
+    // the file in which the device keeps the guest that a "new guest" made
+    private const string GuestFile = "ChannelSdkGuest.txt";
 
     // Facebook and Google are not reachable here: each of their calls answers its fail callback.
     private static readonly Dictionary<string, string> ms_Unavailable = new Dictionary<string, string>
@@ -66,6 +71,7 @@ public static class ChannelSdk
                 return null;
             case "onNewGuestLogin":
                 ms_sGuestUid = "guest" + Guid.NewGuid().ToString("N").Substring(0, 16);
+                File.WriteAllText(Path.Combine(Application.persistentDataPath, GuestFile), ms_sGuestUid);
                 Reply("OnLoginSuccess", ms_sGuestUid + "|" + NewSession() + "|false|false");
                 return null;
             case "onPay":
@@ -97,7 +103,9 @@ public static class ChannelSdk
         {
             string account = Environment.GetEnvironmentVariable("GAME_ACCOUNT");
             string device = SystemInfo.deviceUniqueIdentifier;
-            ms_sGuestUid = string.IsNullOrEmpty(account) ? "guest" + device.Substring(0, Math.Min(16, device.Length)) : account;
+            string kept = Path.Combine(Application.persistentDataPath, GuestFile);
+            ms_sGuestUid = !string.IsNullOrEmpty(account) ? account
+                : File.Exists(kept) ? File.ReadAllText(kept).Trim() : "guest" + device.Substring(0, Math.Min(16, device.Length));
         }
         return ms_sGuestUid;
     }
