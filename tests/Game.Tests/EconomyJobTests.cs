@@ -57,7 +57,7 @@ namespace Game.Tests
                 string screen = Run(server, string.Empty, "tap _goCangKuBtn\nwait 1\nscreen\ntap introRect/LeftBtn\nwait 1\n"
                     + "tap sellRect/PlusBtn\nwait 1\nscreen\ntap sellRect/SellBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\nscreen\n");
                 Assert.Contains(Bag + BagItem + "/nameLb \"Iron Ore\"", screen);
-                Assert.Contains(Bag + "introRect/LeftLb \"Sell\"", screen);
+                Assert.Contains(Bag + "introRect/LeftBtn/LeftLb \"Sell\"", screen);
                 Assert.Contains(Bag + "sellRect/Count \"2/10\"", screen);
                 Assert.Contains(Bag + "sellRect/GetMoney \"100\"", screen);
                 Assert.Contains(Msg + "\"Sold.\"", screen);
@@ -82,7 +82,7 @@ namespace Game.Tests
                 string screen = Run(server, string.Empty, "tap _goCangKuBtn\nwait 1\ntap " + BagItem + "#3\nwait 1\nscreen\n"
                     + "tap introRect/RightBtn\nwait 2\ntap " + BagItem + "#2\nwait 1\nscreen\ntap introRect/RightBtn\nwait 2\nscreen\n");
                 Assert.Contains(Bag + "introRect/bagItem/nameLb \"Supply Crate\"", screen);
-                Assert.Contains(Bag + "introRect/RightLb \"Use\"", screen);
+                Assert.Contains(Bag + "introRect/RightBtn/RightLb \"Use\"", screen);
                 // the crate's three iron ore join the ten in the bag, the crate is gone
                 Assert.Contains(Bag + BagItem + "/numbg/num \"13\"", screen);
                 Assert.Equal(13, server.Player.GetItem(800001).m_iCount);

@@ -280,7 +280,7 @@ namespace Game.Tests
                 int shop = screen.IndexOf("_goItemPrefab(Clone)/Name \"Shop\"", StringComparison.Ordinal);
                 Assert.True(stage > 0 && shop > stage, screen);
                 Assert.Contains(acquire + "bagItem/nameLb \"Ma Qiao Shard\"", screen);
-                Assert.Contains(acquire + "bagItem/num \"Owned: 5\"", screen);
+                Assert.Contains(acquire + "bagItem/numbg/num \"Owned: 5\"", screen);
                 // the stage's chapter (zone 1001) opens
                 Assert.Contains("UICamera/_uiLayerB/PassInfoPanel(Clone)/m_ChapterNameTxt \"Chapter 1\"", screen);
             }

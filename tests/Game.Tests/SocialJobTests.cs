@@ -165,8 +165,8 @@ namespace Game.Tests
             {
                 string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\n"
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\nscreen\n");
-                Assert.Contains("NoLegionPanel(Clone)/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Iron Wolves\"", screen);
-                Assert.Contains("NoLegionPanel(Clone)/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_CountTxt \"Members 2/20\"", screen);
+                Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_0/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Iron Wolves\"", screen);
+                Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_0/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_CountTxt \"Members 2/20\"", screen);
                 Assert.Contains("LegionPanel(Clone)/m_UMemberList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Zhang\"", screen);
                 Assert.Contains("LegionPanel(Clone)/m_UMemberList/_goItemParent/_goItemPrefab(Clone)/m_RankTxt \"Leader\"", screen);
                 Assert.Contains("LegionPanel(Clone)/m_UMemberList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Player\"", screen);
