@@ -66,15 +66,16 @@ public class SocketHandler
         {
             Connecting.GetInst().Show();
         }
+        Action connect = () => conn.Connect(host, port);
         lock (m_ShortQueue)
         {
-            m_ShortQueue.Enqueue(() => conn.Connect(host, port));
+            m_ShortQueue.Enqueue(connect);
             if (m_ShortQueue.Count > 1)
             {
                 return;
             }
         }
-        conn.Connect(host, port);
+        connect();
     }
 
     /// <summary>
