@@ -23,6 +23,9 @@ namespace GameServer
         public int m_iLegion;           // 0: none
         public int m_iLegionRank;       // 1 leader, 2 deputy, 3 member
         public int m_iApplyLegion;      // the legion this player has applied to (0: none)
+        public bool m_bBeVisit;         // this player has visited the role today (seed), leaving strength to take
+        public bool m_bVisited;         // the role has visited this player today
+        public bool m_bGot;             // the role has taken the strength of this player's visit
     }
 
     /// <summary>
@@ -81,6 +84,7 @@ namespace GameServer
                     other.m_iLegion = Int(cells, 7);
                     other.m_iLegionRank = Int(cells, 8);
                     other.m_iApplyLegion = Int(cells, 9);
+                    other.m_bBeVisit = Int(cells, 10) != 0;
                     m_Others.Add(other);
                     return true;
                 case "Legion":
@@ -162,9 +166,12 @@ namespace GameServer
         private const byte LEGION_SYNC_DISBANDLEGION = 6;
         private const byte LEGION_SYNC_LEGIONLIST = 7;
         private const byte LEGION_SYNC_LEGIONINFO = 8;
+        private const byte LEGION_SYNC_VISIT = 9;
         private const byte LEGION_SYNC_ADDLEGION = 11;
         private const byte LEGION_SYNC_NORICERESULT = 12;
         private const byte LEGION_SYNC_LEGIONSETTINGRESULT = 13;
+        private const byte LEGION_SYNC_LEGIONGETVISITAWARD = 14;
+        private const byte LEGION_SYNC_AUTOVISITRESULT = 15;
 
         // legion ranks (LegionData.m_PlayerRank)
         private const int RANK_LEADER = 1;
@@ -219,6 +226,9 @@ namespace GameServer
             m_Host.Register(c2s.C2S_LEGION_DISBANDLEGION, OnDisband);
             m_Host.Register(c2s.C2S_LEGION_UPDATENOTICE, OnNotice);
             m_Host.Register(c2s.C2S_LEGION_FIXLEGIONSET, OnSetting);
+            m_Host.Register(c2s.C2S_LEGION_LEGIONVISIT, OnVisit);
+            m_Host.Register(c2s.C2S_LEGION_LEGIONRECEIVE, OnVisitAward);
+            m_Host.Register(c2s.C2S_LEGION_AUTOVISIT, OnAutoVisit);
         }
 
         /// <summary>
@@ -1007,17 +1017,19 @@ namespace GameServer
             if (mine)
             {
                 WriteMember(b, Player.GetInt("RoleId"), legionId, Player.GetInt("LegionRank"), Player.GetString("Name"),
-                    Player.GetInt("Level"), Player.GetInt("Icon"));
+                    Player.GetInt("Level"), Player.GetInt("Icon"), false, false, false);
             }
             foreach (OtherPlayerState other in others)
             {
-                WriteMember(b, other.m_iId, legionId, other.m_iLegionRank, other.m_sName, other.m_iLevel, other.m_iIcon);
+                WriteMember(b, other.m_iId, legionId, other.m_iLegionRank, other.m_sName, other.m_iLevel, other.m_iIcon,
+                    mine && other.m_bVisited, mine && other.m_bBeVisit, mine && other.m_bGot);
             }
-            b.writeInt(0);
+            b.writeInt(Player.GetInt("LegionVisits"));
             return One(b);
         }
 
-        private static void WriteMember(ByteBuffer b, int id, int legion, int rank, string name, int level, int icon)
+        private static void WriteMember(ByteBuffer b, int id, int legion, int rank, string name, int level, int icon,
+            bool visited, bool beVisited, bool got)
         {
             b.writeInt(id);
             b.writeInt(legion);
@@ -1027,10 +1039,10 @@ namespace GameServer
             b.writeUTF(name);
             b.writeInt(level);
             b.writeInt(icon);
-            b.writeBoolean(false);
+            b.writeBoolean(visited);
             b.writeUTF(string.Empty);
-            b.writeBoolean(false);
-            b.writeBoolean(false);
+            b.writeBoolean(beVisited);
+            b.writeBoolean(got);
             b.writeUTF("0");
         }
 
@@ -1231,6 +1243,100 @@ namespace GameServer
             ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_LEGIONSETTINGRESULT);
             b.writeBoolean(ok);
             return One(b);
+        }
+
+        /// <summary>
+        /// LEGION LEGIONVISIT "III" (roleId, legion id, member id): a visit of a member of the role's
+        /// legion not visited today, while the legion level's VisitCount allows; it gives the role and
+        /// the legion InitValues_Common LEGIONRECEIVEACTIVATY. LEGION/9: ok, then the legion's level and
+        /// active.
+        /// </summary>
+        private List<ByteBuffer> OnVisit(Request req)
+        {
+            LegionState legion = MyLegion();
+            OtherPlayerState other = Social.GetOther(req.GetInt(2));
+            bool ok = legion != null && legion.m_iId == req.GetInt(1) && other != null && other.m_iLegion == legion.m_iId
+                && !other.m_bVisited && VisitsLeft(legion) > 0;
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_VISIT);
+            b.writeBoolean(ok);
+            if (ok)
+            {
+                Visit(legion, other);
+                b.writeInt(legion.m_iLevel);
+                b.writeLong(legion.m_lActive);
+            }
+            return One(b);
+        }
+
+        /// <summary>
+        /// LEGION LEGIONRECEIVE "II" (roleId, member id): the strength that a member's visit left
+        /// (InitValues_Common LEGIONRECEIVEVITALITY), taken once. LEGION/14: ok.
+        /// </summary>
+        private List<ByteBuffer> OnVisitAward(Request req)
+        {
+            OtherPlayerState other = Social.GetOther(req.GetInt(1));
+            bool ok = other != null && other.m_iLegion == Player.GetInt("LegionId") && other.m_bBeVisit && !other.m_bGot;
+            if (ok)
+            {
+                TakeVisitAward(other);
+            }
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_LEGIONGETVISITAWARD);
+            b.writeBoolean(ok);
+            return One(b);
+        }
+
+        /// <summary>
+        /// LEGION AUTOVISIT "II" (roleId, legion id): visits the members not visited today while visits
+        /// are left, then takes the strength of every visit left for the role. LEGION/15: ok, then the
+        /// visits made and the awards taken.
+        /// </summary>
+        private List<ByteBuffer> OnAutoVisit(Request req)
+        {
+            LegionState legion = MyLegion();
+            bool ok = legion != null && legion.m_iId == req.GetInt(1) && VisitsLeft(legion) > 0;
+            ByteBuffer b = Reply(ModuleDataFirst.MODULE_LEGION, LEGION_SYNC_AUTOVISITRESULT);
+            b.writeBoolean(ok);
+            if (ok)
+            {
+                int visits = 0;
+                int awards = 0;
+                foreach (OtherPlayerState other in OthersIn(legion.m_iId))
+                {
+                    if (!other.m_bVisited && VisitsLeft(legion) > 0)
+                    {
+                        Visit(legion, other);
+                        visits++;
+                    }
+                    if (other.m_bBeVisit && !other.m_bGot)
+                    {
+                        TakeVisitAward(other);
+                        awards++;
+                    }
+                }
+                b.writeInt(visits);
+                b.writeInt(awards);
+            }
+            return One(b);
+        }
+
+        private int VisitsLeft(LegionState legion)
+        {
+            return Config.GetInt("LegionBasic", legion.m_iLevel.ToString(), "VisitCount") - Player.GetInt("LegionVisits");
+        }
+
+        private void Visit(LegionState legion, OtherPlayerState other)
+        {
+            int active = Config.GetInt("InitValues_Common", "LEGIONRECEIVEACTIVATY", "Value");
+            other.m_bVisited = true;
+            Player.Add("LegionVisits", 1);
+            Player.Add("FamilyToken", active);
+            legion.m_lActive += active;
+        }
+
+        private void TakeVisitAward(OtherPlayerState other)
+        {
+            other.m_bGot = true;
+            Player.Add("Strength", Config.GetInt("InitValues_Common", "LEGIONRECEIVEVITALITY", "Value"));
         }
         #endregion
     }

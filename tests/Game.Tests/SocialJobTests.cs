@@ -10,7 +10,7 @@ namespace Game.Tests
     /// power, by level, the arena's ladder), the chat over the long connection (the history pushed at the long login, a world message,
     /// the level it needs, blocking a player from the chat card, legion and private messages, the block list, the
     /// history after the long connection logs in again) and the legion (leaving one, joining one from the list, the join level,
-    /// founding one without the diamonds, the leader's member actions, its tasks).
+    /// founding one without the diamonds, the leader's member actions, an application accepted, its tasks, the visits).
     /// </summary>
     [Collection("Engine")]
     public class SocialJobTests
@@ -341,20 +341,55 @@ namespace Game.Tests
                 Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_1 \"Legion tasks\"", screens[0]);
                 Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_2 \"Legion shop\"", screens[0]);
                 Assert.Contains("LegionPanel(Clone)/m_BtnTxtArr_3 \"Legion war\"", screens[0]);
-                Assert.Contains("LegionMgrPanel(Clone)/m_BtnTxtArr_2 \"Members\"", screens[1]);
-                Assert.Contains("LegionMgrPanel(Clone)/m_BtnTxtArr_3 \"Settings\"", screens[1]);
-                Assert.Contains(Members + "m_NameTxt \"Cao\"", screens[2]);
-                Assert.Contains(Members + "m_MgrBtn2Txt \"Appoint deputy\"", screens[2]);
+                Assert.Contains("LegionMgrPanel(Clone)/m_BtnArr_2/m_BtnTxtArr_2 \"Members\"", screens[1]);
+                Assert.Contains("LegionMgrPanel(Clone)/m_BtnArr_3/m_BtnTxtArr_3 \"Settings\"", screens[1]);
+                // the members page alone, no member's card until a row opens it, and no row with an application's buttons
+                Assert.DoesNotContain("LegionMgrPanel(Clone)/m_PanelArr_0/", screens[1]);
+                Assert.DoesNotContain("LegionMgrPanel(Clone)/m_PanelArr_3/", screens[1]);
+                Assert.DoesNotContain(Members + "m_MemberInfoCon", screens[1]);
+                Assert.DoesNotContain("m_MgrBtnCon", screens[1]);
+                Assert.Contains(Members + "m_MemberInfoCon/m_NameTxt \"Cao\"", screens[2]);
+                Assert.Contains(Members + "m_MemberInfoCon/m_MgrBtnArr_1/m_MgrBtn2Txt \"Appoint deputy\"", screens[2]);
                 Assert.Contains("m_MsgTxt \"Hand the lead to a deputy first.\"", screens[3]);
                 // the end: Cao gone, Xu leads, the player is a member
                 Assert.Contains(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Xu\"", screens[4]);
                 Assert.Contains(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_RankTxt \"Leader\"", screens[4]);
                 Assert.DoesNotContain(Members + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Cao\"", screens[4]);
+                Assert.DoesNotContain(Members + "m_MemberInfoCon", screens[4]);
                 Assert.Equal(new[] { "32/7 10001,3,10007,3", "32/7 10001,3,10007,2", "32/7 10001,3,10007,1", "32/7 10001,3,10006,3" },
                     server.GetRequestLog().FindAll(r => r.StartsWith("32/7 ", StringComparison.Ordinal)));
                 Assert.Equal(0, server.Player.m_Social.GetOther(10007).m_iLegion);
                 Assert.Equal(1, server.Player.m_Social.GetOther(10006).m_iLegionRank);
                 Assert.Equal(3, server.Player.GetInt("LegionRank"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheLeaderAcceptsAnApplicationAndTheApplicantJoins()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the applications page: Guan's application with its buttons under the headings, accepted
+                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_MgrBtn\nwait 1\n"
+                    + "tap LegionMgrPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\ntap m_MgrBtnCon/m_OkBtn\nwait 3\nscreen\n");
+                string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
+                string page = "LegionMgrPanel(Clone)/m_PanelArr_1/";
+                Assert.Contains(page + "m_WaitCountTxt \"Applications 1/50\"", screens[0]);
+                Assert.Contains(page + "m_JoinTxtCon/NameText \"Name\"", screens[0]);
+                Assert.Contains(page + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Guan\"", screens[0]);
+                Assert.Contains(page + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_MgrBtnCon/m_OkBtn/m_OkBtnTxt \"Accept\"", screens[0]);
+                Assert.DoesNotContain(page + "m_NoJoinTips", screens[0]);
+                Assert.DoesNotContain("LegionMgrPanel(Clone)/m_PanelArr_3/", screens[0]);
+                // Guan joins; the page says none are left
+                Assert.Contains("m_MsgTxt \"The player has joined the legion.\"", screens[1]);
+                Assert.Contains(page + "m_NoJoinTips/NoJoinTips \"No applications.\"", screens[1]);
+                Assert.Contains(server.GetRequestLog(), r => r == "32/6 10001,3,10004,True");
+                Assert.Equal(3, server.Player.m_Social.GetOther(10004).m_iLegion);
             }
             finally
             {
@@ -384,6 +419,41 @@ namespace Game.Tests
                 Assert.Equal("3001:1:1:2,3002:1:1:0", server.Player.GetString("LegionQuests"));
                 Assert.Equal(5500, server.Player.GetInt("Coin"));
                 Assert.Equal(20, server.Player.GetInt("FamilyToken"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AVisitedMembersStrengthIsTakenAndVisitAllVisitsTheRest()
+        {
+            GameServerHost server = new GameServerHost();
+            try
+            {
+                // the visit view: Xu (who visited the player today) visited, his strength taken, then Cao by Visit all
+                string row = "m_UVisitList/_goItemParent/_goItemPrefab(Clone)/";
+                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap LegionPanel(Clone)/m_BtnArr_0\nwait 2\nscreen\n"
+                    + "tap " + row + "m_VisitBtn#1\nwait 2\nscreen\ntap " + row + "m_VisitBtn#1\nwait 2\ntap m_AutoVisitBtn\nwait 3\nscreen\n");
+                string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
+                string visit = "LegionPanel(Clone)/m_VisitCon/";
+                Assert.Contains(visit + "m_VisitCountTxt \"Visits left: 5/5\"", screens[0]);
+                // the red dot on Xu's row alone; Xu and Cao may be visited, the player's own row has no button
+                Assert.Equal(1, CountOf(screens[0], row + "m_RedImg\n"));
+                Assert.Equal(2, CountOf(screens[0], row + "m_VisitBtn/m_VisitBtnTxt \"Visit\""));
+                Assert.Contains(visit + "m_VisitCountTxt \"Visits left: 4/5\"", screens[1]);
+                Assert.Contains(row + "m_VisitBtn/m_VisitBtnTxt \"Claim\"", screens[1]);
+                // Visit all: Cao visited, no strength left to take
+                Assert.Contains(visit + "m_VisitCountTxt \"Visits left: 3/5\"", screens[2]);
+                Assert.Contains("LegionPanel(Clone)/m_AwardCon/m_AwardValueTxt1 \"x 5\"", screens[2]);
+                Assert.Contains("LegionPanel(Clone)/m_AwardCon/m_AwardValueTxt2 \"x 0\"", screens[2]);
+                Assert.Equal(new[] { "32/11 10001,3,10006", "32/12 10001,10006", "32/17 10001,3" },
+                    server.GetRequestLog().FindAll(r => r.StartsWith("32/11 ", StringComparison.Ordinal)
+                        || r.StartsWith("32/12 ", StringComparison.Ordinal) || r.StartsWith("32/17 ", StringComparison.Ordinal)));
+                Assert.Equal(10, server.Player.GetInt("FamilyToken"));
+                Assert.Equal(70, server.Player.GetInt("Strength"));
+                Assert.Equal(310, server.Player.m_Social.GetLegion(3).m_lActive);
             }
             finally
             {
