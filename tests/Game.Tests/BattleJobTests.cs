@@ -81,15 +81,16 @@ namespace Game.Tests
         {
             GameServerHost server = new GameServerHost();
             server.Start(new GamePlayer().AssetsPath);
+            // stage 101 of the main line won: the seed's first elite stage opens behind it
+            server.Player.m_Chapters.Find(c => c.m_iType == 0 && c.m_iChapter == 101).m_iStar = 3;
             try
             {
-                // stage 101 won by three heroes; then the elite tab's first stage, fought by Han Shu alone (the other two
-                // tapped out of the saved lineup)
+                // the elite tab's first stage, fought by Han Shu alone (tapped into the empty lineup)
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    ToFirstStage + FightWithThree
+                    PlayerRun.Login + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\n"
                     + "tap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\nscreen\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
-                    + "tap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
-                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 60\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
+                    + "tap Content/_goItemPrefab(Clone)#3\nwait 1\n"
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
                 Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
                 // an elite stage has no sweep: PassBattlePanel.ShowStar hides m_SweepCon with its buttons
                 Assert.DoesNotContain("m_OnceBtn", screen.Split("MainThreadService")[0]);
