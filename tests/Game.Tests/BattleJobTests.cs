@@ -90,7 +90,7 @@ namespace Game.Tests
                     PlayerRun.Login + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\n"
                     + "tap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\nscreen\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
                     + "tap Content/_goItemPrefab(Clone)#3\nwait 1\n"
-                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
+                    + "tap HeroChoicePanel(Clone)/WarBtn\nwait 25\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
                 Assert.Contains("BattlePanel(Clone)/m_PassNameL \"Border Post (Elite)\"", screen);
                 // an elite stage has no sweep: PassBattlePanel.ShowStar hides m_SweepCon with its buttons
                 Assert.DoesNotContain("m_OnceBtn", screen.Split("MainThreadService")[0]);
