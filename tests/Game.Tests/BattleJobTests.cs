@@ -11,9 +11,9 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BattleJobTests
     {
-        // from the main screen to the first stage's panel
-        private const string ToFirstStage = PlayerRun.Login
-            + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\n";
+        // from the main screen to the first zone's stages, and to its first stage's panel
+        private const string ToZone = PlayerRun.Login + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\n";
+        private const string ToFirstStage = ToZone + "tap m_PassItem(Clone)#1\nwait 2\n";
 
         // from a stage's panel: Fight opens the lineup panel, the first three heroes of the roster are tapped in
         // and the lineup fights; the battle is fought by itself and its result's button leaves it
@@ -87,7 +87,7 @@ namespace Game.Tests
             {
                 // the elite tab's first stage, fought by Han Shu alone (tapped into the empty lineup)
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    PlayerRun.Login + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\n"
+                    ToZone
                     + "tap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\nscreen\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"
                     + "tap Content/_goItemPrefab(Clone)#3\nwait 1\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 25\nscreen\ntap m_FailCon/m_FailWarBtn\nwait 6\nscreen\nquit\n");
@@ -174,7 +174,7 @@ namespace Game.Tests
             try
             {
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
-                    PlayerRun.Login + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\ntap m_PassItem(Clone)#2\nwait 1\nscreen\nquit\n");
+                    ToZone + "tap m_PassItem(Clone)#2\nwait 1\nscreen\nquit\n");
                 Assert.Contains("m_MsgTxt \"Clear Border Post first.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("11/3 "));
             }

@@ -30,6 +30,8 @@ namespace Game.Tests
         private const string Chat = "UICamera/_uiLayerC/PRE_ChatPanel(Clone)/";
         // the seed's player leads his own legion; the legion list is for a player in none
         private const string NoLegion = "LegionId\t0\nLegionRank\t0\n";
+        // from the main screen to the legion's screen (the officer menu's legion button)
+        private const string ToLegion = "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n";
 
         [Fact]
         public void MailAttachmentsAreClaimedAndTheMailIsRead()
@@ -163,7 +165,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\n"
+                string screen = Run(server, NoLegion, ToLegion + "screen\n"
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\nscreen\n");
                 Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_0/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Iron Wolves\"", screen);
                 Assert.Contains("NoLegionPanel(Clone)/m_PanelArr_0/m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_CountTxt \"Members 2/20\"", screen);
@@ -185,7 +187,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\n"
+                string screen = Run(server, NoLegion, ToLegion
                     + "tap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#2\nwait 1\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Your level is too low to join this legion.\"", screen);
                 Assert.DoesNotContain(server.GetRequestLog(), r => r.StartsWith("32/4 "));
@@ -203,7 +205,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, NoLegion, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_BtnArr_1\nwait 1\n"
+                string screen = Run(server, NoLegion, ToLegion + "tap m_BtnArr_1\nwait 1\n"
                     + "type m_FoundInputName Tigers\ntap m_FoundBtn\nwait 2\nscreen\n");
                 Assert.Contains("m_MsgTxt \"Not enough diamonds to found a legion.\"", screen);
                 // the found tab shows its form alone, the flag picker shut until its button opens it
@@ -269,7 +271,7 @@ namespace Game.Tests
                 string screen = Run(server, string.Empty, "tap m_RoleIconCon\nwait 1\ntap m_ExitLegionBtn\nwait 1\ntap MsgBoxPanel/m_ConfirmBtn\nwait 2\n"
                     + "tap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap RoleInfoPanel(Clone)/m_BackBtn\nwait 1\ntap m_ChatBtn\nwait 2\ntap m_SelectBtn_1\nwait 1\n"
                     + "type m_InputOther Still here\ntap m_SendBtn\nwait 2\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap PRE_ChatPanel(Clone)/m_CloseBtn\nwait 1\n"
-                    + "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\ntap m_BtnArr_2\nwait 1\ntype m_InputId 2\ntap m_FindBtn\nwait 2\nscreen\n"
+                    + ToLegion + "screen\ntap m_BtnArr_2\nwait 1\ntype m_InputId 2\ntap m_FindBtn\nwait 2\nscreen\n"
                     + "tap m_BtnArr_0\nwait 1\ntap m_UListJoin/_goItemParent/_goItemPrefab(Clone)/m_JoinBtn#1\nwait 3\ntap LegionPanel(Clone)/m_BackBtn\nwait 1\n"
                     + "tap m_ChatBtn\nwait 2\nscreen\ntap m_SelectBtn_1\nwait 1\nscreen\n");
                 string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
@@ -331,7 +333,7 @@ namespace Game.Tests
             try
             {
                 // Cao (a member): the lead is refused him, then he is made deputy and expelled; Xu (deputy) gets the lead
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\nscreen\ntap m_MgrBtn\nwait 1\n"
+                string screen = Run(server, string.Empty, ToLegion + "screen\ntap m_MgrBtn\nwait 1\n"
                     + "tap LegionMgrPanel(Clone)/m_BtnArr_2\nwait 2\nscreen\ntap " + Member + "#3\nwait 1\nscreen\ntap m_MgrBtnArr_2\nwait 2\nscreen\n"
                     + "tap " + Member + "#3\nwait 1\ntap m_MgrBtnArr_1\nwait 2\ntap " + Member + "#3\nwait 1\ntap m_MgrBtnArr_0\nwait 2\n"
                     + "tap " + Member + "#2\nwait 1\ntap m_MgrBtnArr_2\nwait 2\nscreen\n");
@@ -375,7 +377,7 @@ namespace Game.Tests
             try
             {
                 // the applications page: Guan's application with its buttons under the headings, accepted
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap m_MgrBtn\nwait 1\n"
+                string screen = Run(server, string.Empty, ToLegion + "tap m_MgrBtn\nwait 1\n"
                     + "tap LegionMgrPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\ntap m_MgrBtnCon/m_OkBtn\nwait 3\nscreen\n");
                 string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
                 string page = "LegionMgrPanel(Clone)/m_PanelArr_1/";
@@ -403,7 +405,7 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap LegionPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\n"
+                string screen = Run(server, string.Empty, ToLegion + "tap LegionPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\n"
                     + "tap m_UListTask/_goItemParent/_goItemPrefab(Clone)/m_FunBtn#1\nwait 2\nscreen\n");
                 int split = screen.LastIndexOf("\nUICamera\n", StringComparison.Ordinal);
                 string task = "PRE_QuestPanel(Clone)/m_UListTask/_goItemParent/_goItemPrefab(Clone)/";
@@ -434,7 +436,7 @@ namespace Game.Tests
             {
                 // the visit view: Xu (who visited the player today) visited, his strength taken, then Cao by Visit all
                 string row = "m_UVisitList/_goItemParent/_goItemPrefab(Clone)/";
-                string screen = Run(server, string.Empty, "tap m_HeroBtns_2\nwait 1\ntap BtnCons_2\nwait 2\ntap LegionPanel(Clone)/m_BtnArr_0\nwait 2\nscreen\n"
+                string screen = Run(server, string.Empty, ToLegion + "tap LegionPanel(Clone)/m_BtnArr_0\nwait 2\nscreen\n"
                     + "tap " + row + "m_VisitBtn#1\nwait 2\nscreen\ntap " + row + "m_VisitBtn#1\nwait 2\ntap m_AutoVisitBtn\nwait 3\nscreen\n");
                 string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
                 string visit = "LegionPanel(Clone)/m_VisitCon/";
