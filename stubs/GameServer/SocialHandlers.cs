@@ -1070,7 +1070,7 @@ namespace GameServer
         /// <summary>
         /// LEGION LEGIONVERIFICATE "IIIb" (roleId, legion id, applicant, accept): the leader or a
         /// deputy takes the applicant in (while there is room) or turns it away. LEGION/4: whether
-        /// the applicant joined.
+        /// that was done (false for an accept into a full legion).
         /// </summary>
         private List<ByteBuffer> OnVerify(Request req)
         {
@@ -1083,6 +1083,7 @@ namespace GameServer
                 if (!req.GetBool(3))
                 {
                     other.m_iApplyLegion = 0;
+                    ok = true;
                 }
                 else if (MemberCount(legion) < MemberLimit(legion))
                 {

@@ -85,7 +85,9 @@ namespace Game.Tests
             server.Player.m_Chapters.Find(c => c.m_iType == 0 && c.m_iChapter == 101).m_iStar = 3;
             try
             {
-                // the elite tab's first stage, fought by Han Shu alone (tapped into the empty lineup)
+                // the elite tab's first stage, fought by Han Shu alone (tapped into the empty lineup): his ten soldiers
+                // against the stage's two heroes' twenty, each of four times the attack and HP, are all killed in the
+                // first exchange, whoever strikes first
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(),
                     ToZone
                     + "tap m_SelectBtn_1\nwait 2\ntap m_PassItem(Clone)#1\nwait 2\nscreen\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\n"

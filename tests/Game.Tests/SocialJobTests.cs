@@ -371,25 +371,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLeaderAcceptsAnApplicationAndTheApplicantJoins()
+        public void TheLeaderRefusesOneApplicationAndAcceptsTheOtherWhoJoins()
         {
             GameServerHost server = new GameServerHost();
             try
             {
-                // the applications page: Guan's application with its buttons under the headings, accepted
-                string screen = Run(server, string.Empty, ToLegion + "tap m_MgrBtn\nwait 1\n"
-                    + "tap LegionMgrPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\ntap m_MgrBtnCon/m_OkBtn\nwait 3\nscreen\n");
+                // the applications page: Sun's and Guan's applications with their buttons under the headings; Sun's
+                // refused, then Guan's accepted
+                string screen = Run(server, "Other\t10008\tSun\t5\t1\t0\t1300\t0\t0\t3\n", ToLegion + "tap m_MgrBtn\nwait 1\n"
+                    + "tap LegionMgrPanel(Clone)/m_BtnArr_1\nwait 2\nscreen\ntap m_MgrBtnCon/m_NoBtn#2\nwait 3\nscreen\n"
+                    + "tap m_MgrBtnCon/m_OkBtn\nwait 3\nscreen\n");
                 string[] screens = screen.Split(new[] { "\nUICamera\n" }, StringSplitOptions.None);
                 string page = "LegionMgrPanel(Clone)/m_PanelArr_1/";
-                Assert.Contains(page + "m_WaitCountTxt \"Applications 1/50\"", screens[0]);
+                string row = page + "m_UList/_goItemParent/_goItemPrefab(Clone)/";
+                Assert.Contains(page + "m_WaitCountTxt \"Applications 2/50\"", screens[0]);
                 Assert.Contains(page + "m_JoinTxtCon/NameText \"Name\"", screens[0]);
-                Assert.Contains(page + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_NameTxt \"Guan\"", screens[0]);
-                Assert.Contains(page + "m_UList/_goItemParent/_goItemPrefab(Clone)/m_MgrBtnCon/m_OkBtn/m_OkBtnTxt \"Accept\"", screens[0]);
+                Assert.Contains(row + "m_NameTxt \"Guan\"", screens[0]);
+                Assert.Contains(row + "m_MgrBtnCon/m_OkBtn/m_OkBtnTxt \"Accept\"", screens[0]);
                 Assert.DoesNotContain(page + "m_NoJoinTips", screens[0]);
                 Assert.DoesNotContain("LegionMgrPanel(Clone)/m_PanelArr_3/", screens[0]);
+                // the refusal is done: no server error, Sun stays out and Guan's application is left
+                Assert.Contains("m_MsgTxt \"The application has been answered.\"", screens[1]);
+                Assert.DoesNotContain("could not", screens[1]);
+                Assert.Contains(server.GetRequestLog(), r => r == "32/6 10001,3,10008,False");
+                Assert.Contains(page + "m_WaitCountTxt \"Applications 1/50\"", screens[1]);
+                Assert.DoesNotContain(row + "m_NameTxt \"Sun\"", screens[1]);
+                Assert.Equal(0, server.Player.m_Social.GetOther(10008).m_iLegion);
                 // Guan joins; the page says none are left
-                Assert.Contains("m_MsgTxt \"The player has joined the legion.\"", screens[1]);
-                Assert.Contains(page + "m_NoJoinTips/NoJoinTips \"No applications.\"", screens[1]);
+                Assert.Contains(page + "m_NoJoinTips/NoJoinTips \"No applications.\"", screens[2]);
                 Assert.Contains(server.GetRequestLog(), r => r == "32/6 10001,3,10004,True");
                 Assert.Equal(3, server.Player.m_Social.GetOther(10004).m_iLegion);
             }
