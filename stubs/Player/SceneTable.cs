@@ -162,7 +162,9 @@ namespace Player
                         "m_PanelCon/m_ResetBtn : Image, Button",
                         "m_PanelCon/m_ResetBtn Button.onClick -> . BattleTowerPanel.OnResetFun m_PanelCon/m_ResetBtn",
                         "m_PanelCon/m_BackBtn : Image, Button",
+                        // the back button pops the panel stack, then closes the panel and gives the resource bar its depth back
                         "m_PanelCon/m_BackBtn Button.onClick -> . BattleTowerPanel.OnBackFun m_PanelCon/m_BackBtn",
+                        "m_PanelCon/m_BackBtn Button.onClick -> . BattleTowerPanel.DoClosePanel",
                     },
                 }
             },

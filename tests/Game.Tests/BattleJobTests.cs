@@ -39,7 +39,7 @@ namespace Game.Tests
                     + "tap m_ConfirmBtn\nwait 1\ntap Content/_goItemPrefab(Clone)#1\nwait 1\ntap Content/_goItemPrefab(Clone)#2\nwait 1\n"
                     + "tap Content/_goItemPrefab(Clone)#3\nwait 1\nscreen\ntap HeroChoicePanel(Clone)/WarBtn\nwait 2\ntap AutoButton\nwait 1\nscreen\nwait 21\nscreen\n"
                     + "tap m_BtnCon/m_WarBtn\nwait 4\nscreen\n"
-                    + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 3\nscreen\nquit\n");
+                    + "tap m_PassItem(Clone)#2\nwait 2\ntap BattlePanel(Clone)/m_WarBtn\nwait 2\ntap HeroChoicePanel(Clone)/WarBtn\nwait 4\nscreen\nquit\n");
                 // the stage's help (City_Common HardInfoId, HardInfo_Client): the enemy's hard heroes, the heroes it
                 // recommends and why, a mask over the one not owned; a tap closes it
                 string help = "BattlePanel(Clone)/BattleHelpPanel/";
@@ -69,6 +69,9 @@ namespace Game.Tests
                 // with it on
                 Assert.Contains("NormalSceneUI(Clone)/AutoButton [on]", screens[screens.Length - 5]);
                 Assert.Contains("NormalSceneUI(Clone)/AutoButton [on]", screens[screens.Length - 2]);
+                // the seed's player is past the battle guide: no pointer on the auto-fight button, 4 s into the next battle
+                // (a guide shows it after 3 s)
+                Assert.DoesNotContain("AutoFightSpr/PRE_zhiyin", screen);
             }
             finally
             {

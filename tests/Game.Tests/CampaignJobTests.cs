@@ -28,9 +28,13 @@ namespace Game.Tests
             {
                 // floor 1 (Wheelwar_Common): one enemy, nothing to sweep yet; the lineup lists the front-line heroes; the
                 // relay is fought to its end in the tower's scene and its result (C2S_TOWER_COMPLETE) clears the floor
-                string fight = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "tap " + Tower + "m_PanelCon/m_SweepBtn\n"
+                // the back button first: the main screen, then the officer menu's tower again
+                string fight = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), OpenTower + "tap " + Tower + "m_PanelCon/m_BackBtn\nwait 1\n"
+                    + "screen\ntap BtnCons_1\nwait 2\ntap " + Tower + "m_PanelCon/m_SweepBtn\n"
                     + "wait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\ntap " + Tower + "m_PanelCon/m_WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 1\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 40\nscreen\nquit\n");
+                Assert.DoesNotContain(Tower, fight.Split("MainThreadService")[0]);
+                Assert.Contains("MainScenePanel", fight.Split("MainThreadService")[0]);
                 Assert.Contains(Tower + "m_HeroItemCon_0/Name \"Lu Feng\"", fight);
                 Assert.Contains(Tower + "m_BagItemCon_0/num \"2\"", fight);
                 // nothing cleared yet: no sweep

@@ -83,6 +83,11 @@ namespace Game.Tests
                     + "tap introRect/RightBtn\nwait 2\ntap " + BagItem + "#2\nwait 1\nscreen\ntap introRect/RightBtn\nwait 2\nscreen\n");
                 Assert.Contains(Bag + "introRect/bagItem/nameLb \"Supply Crate\"", screen);
                 Assert.Contains(Bag + "introRect/RightBtn/RightLb \"Use\"", screen);
+                // the detail's count line, for one item as for two, and after a ration is used
+                string[] screens = screen.Split("MainThreadService");
+                Assert.Contains(Bag + "introRect/bagItem/num \"Owned: 1\"", screens[0]);
+                Assert.Contains(Bag + "introRect/bagItem/num \"Owned: 2\"", screens[1]);
+                Assert.Contains(Bag + "introRect/bagItem/num \"Owned: 1\"", screens[2]);
                 // the crate's three iron ore join the ten in the bag, the crate is gone
                 Assert.Contains(Bag + BagItem + "/numbg/num \"13\"", screen);
                 Assert.Equal(13, server.Player.GetItem(800001).m_iCount);

@@ -39,8 +39,10 @@ namespace Game.Tests
             GameServerHost server = new GameServerHost();
             try
             {
-                string screen = Run(server, string.Empty, "tap _goMailBtn\nwait 2\nscreen\n"
-                    + "tap m_MailsList/_goItemParent/_goItemPrefab(Clone)#2\nwait 1\nscreen\ntap m_GetBtn\nwait 2\n");
+                // a fourth mail whose 1000 iron ore overflow the bag
+                string screen = Run(server, "Mail\t4\t1\t0\t\t\t10:1000:800001\n", "tap _goMailBtn\nwait 2\nscreen\n"
+                    + "tap m_MailsList/_goItemParent/_goItemPrefab(Clone)#2\nwait 1\nscreen\ntap m_GetBtn\nwait 2\nscreen\n"
+                    + "tap m_MailsList/_goItemParent/_goItemPrefab(Clone)#4\nwait 1\ntap m_GetBtn\nwait 2\nscreen\n");
                 // the read letter first, then the unread welcome mail with its marker
                 int letter = screen.IndexOf(Mails + "m_MailsList/_goItemParent/_goItemPrefab(Clone)/m_MailTitleText \"Hello\"", StringComparison.Ordinal);
                 int welcome = screen.IndexOf(Mails + "m_MailsList/_goItemParent/_goItemPrefab(Clone)/m_MailTitleText \"Welcome\"", StringComparison.Ordinal);
@@ -52,6 +54,11 @@ namespace Game.Tests
                 Assert.Equal(6000, server.Player.GetInt("Coin"));
                 Assert.True(server.Player.m_Mails.Find(m => m.m_iId == 1).m_bRead);
                 Assert.Contains(server.GetRequestLog(), r => r == "17/2 10001,1");
+                // the bag-full popup only over the claim that overflows, no attachments label once the mail is closed
+                string[] screens = screen.Split("MainThreadService");
+                Assert.DoesNotContain("m_OverFlow", screens[1]);
+                Assert.DoesNotContain("m_AttachStaticLb", screens[2]);
+                Assert.Contains(Mails + "m_OverFlow/m_OverFlowTitle \"Bag full\"", screens[3]);
             }
             finally
             {
