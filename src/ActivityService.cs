@@ -29,12 +29,13 @@ public class ActivityService : IService
 				ItemInfo itemInfo;
 				List<ItemInfo> itemInfoList = new List<ItemInfo>();
 				int itemNum = data.readInt();
-				// The count starts at 1, so the entry just appended is at index i - 1. The bounds
+				// The entry just appended is the last one in the list. The count
 				// check skips the award when AddItemInfo did not append anything.
 				for (int i = 1; i <= itemNum; ++i) {
+					int prevCount = itemInfoList.Count;
 					ItemService.AddItemInfo(data, itemInfoList, null, null);
-					if (i < (itemInfoList.Count + 1)) {
-						itemInfo = itemInfoList[i - 1];
+					if (itemInfoList.Count > prevCount) {
+						itemInfo = itemInfoList[itemInfoList.Count - 1];
 						if (itemInfo != null) {
 							BattleData.AwardItemFun(ResType.ITEM, itemInfo.iNewNum, itemInfo.iListID);
 						}
