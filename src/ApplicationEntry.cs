@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
 using Assets.Code.SaveData;
 using System;
 using Assets.Code.Sound;
@@ -369,6 +370,23 @@ public class ApplicationEntry : MonoBehaviour
             }
         }
     }
+
+    /// <summary>
+    /// 计算数据的MD5
+    /// </summary>
+    /// <param name="data"></param>
+    /// <returns></returns>
+    private string GetMd5(byte[] data)
+    {
+        using (MD5 md5 = MD5.Create())
+        {
+            byte[] hash = md5.ComputeHash(data);
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (byte b in hash)
+                sb.Append(b.ToString("x2"));
+            return sb.ToString();
+        }
+    }
     /// <summary>
     /// 下载需要更新的配置文件并保存到 :
     /// Application.persistentDataPath + "/NotBackup/"
@@ -395,7 +413,7 @@ public class ApplicationEntry : MonoBehaviour
             yield return www;
             if (www.isDone)
             {
-                if (www.error == null)
+                if (www.error == null && string.Equals(GetMd5(www.bytes), info[i][1], StringComparison.OrdinalIgnoreCase))
                 {//记录要写入文件的相对地址                  
                     WriteFile(Application.persistentDataPath + "/NotBackup/" + urlPath, www.bytes);
                     AppendMd5(info[i]);

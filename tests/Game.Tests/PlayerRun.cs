@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 using Player;
 using Xunit;
@@ -52,9 +53,20 @@ namespace Game.Tests
                 string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
                 string[] fields = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
                 changeServer(fields);
-                File.WriteAllText(ipPath, "\uFEFF" + string.Join(",", fields) + "\n");
+                WriteServerList(copy, "\uFEFF" + string.Join(",", fields) + "\n");
             }
             return copy;
+        }
+
+        // writes a copy's ip.txt and, as the CDN publishes a changed file, its md5 in the version file
+        public static void WriteServerList(string copy, string text)
+        {
+            string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
+            string versionPath = Path.Combine(copy, "StreamingAssets", "Android_ChineseSimplified", "Android_ChineseSimplified_Version.txt");
+            string oldMd5 = Convert.ToHexStringLower(MD5.HashData(File.ReadAllBytes(ipPath)));
+            File.WriteAllText(ipPath, text);
+            string newMd5 = Convert.ToHexStringLower(MD5.HashData(File.ReadAllBytes(ipPath)));
+            File.WriteAllText(versionPath, File.ReadAllText(versionPath).Replace("ip.txt," + oldMd5, "ip.txt," + newMd5));
         }
 
         // the player as the README starts it, in a process of its own: it reads the input, and when a

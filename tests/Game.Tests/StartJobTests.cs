@@ -108,7 +108,7 @@ namespace Game.Tests
             string ipPath = Path.Combine(copy, "StreamingAssets", "ip.txt");
             string[] first = File.ReadAllText(ipPath).Trim().TrimStart('\uFEFF').Split(',');
             int port = int.Parse(first[4]) + 1;
-            File.AppendAllText(ipPath, "2,0,1,127.0.0.1," + port + ",Server 2,2\n");
+            PlayerRun.WriteServerList(copy, "\uFEFF" + File.ReadAllText(ipPath) + "2,0,1,127.0.0.1," + port + ",Server 2,2\n");
             GameServerHost server = new GameServerHost();
             server.Start(copy);
             try
