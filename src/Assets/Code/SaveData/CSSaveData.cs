@@ -273,9 +273,9 @@ namespace Assets.Code.SaveData
             }
             catch (Exception ex)
             {
-                // Only errors whose message contains that text show a notice; all other write
-                // failures are swallowed with no sign.
-                if (ex.Message.Contains("UnauthorizedAccessException"))
+                // Only access errors show a notice; all other write failures are swallowed with no
+                // sign.
+                if (ex is UnauthorizedAccessException)
                 {
                     MsgBoxPanel.GetInst().ShowInfo(ConfigData.GetStaticText("81052"));
                 }
