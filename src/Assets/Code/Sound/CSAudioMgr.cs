@@ -322,10 +322,7 @@ namespace Assets.Code.Sound
                 if (ms_goBGAudio != null)
                 {
                     SCR_GameObjectPool.f_pAudioPool.ReturnGo(ms_goBGAudio);
-                    if (SCR_GameObjectPool.f_pBattleAudioPool != null)
-                    {
-                        SCR_GameObjectPool.f_pBattleAudioPool.ReturnGo(ms_goBGAudio);
-                    }
+                    ms_goBGAudio = null;
                 }
             }
             else
