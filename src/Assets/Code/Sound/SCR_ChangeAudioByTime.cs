@@ -32,8 +32,8 @@ namespace Assets.Code.Sound
         {
             if (m_bIsBeginChange == true)
             {
-                // The first step waits 5 seconds before the fade begins, whatever delayed says.
-                yield return new WaitForSeconds(5);
+                // The first step waits delayed seconds before the fade begins.
+                yield return new WaitForSeconds(delayed);
                 m_bIsBeginChange = false;
             }
             yield return new WaitForEndOfFrame();
