@@ -83,9 +83,9 @@ namespace Assets.Code.UI.Common
             GameObject obj = SCR_GameObjectPool.f_pUIDamageNumPool.Get(sType, objPath) as GameObject;
             obj.GetComponentInChildren<Text>().text = sShowStr;
             obj.GetComponentInChildren<Text>().color = labelColor;
-            // Converts world to screen through the main camera, then screen to canvas-local space
+            // Converts world to screen through the chosen camera, then screen to canvas-local space
             // at the canvas plane distance.
-            Vector3 UICenterPos = Camera.main.WorldToScreenPoint(worldPos);
+            Vector3 UICenterPos = cam.WorldToScreenPoint(worldPos);
             UICenterPos = new Vector3(UICenterPos.x, UICenterPos.y, BattleUIManger.GetInst()._Canves.planeDistance);
             Vector3 pos0 = BattleUIManger.GetInst()._Camera.ScreenToWorldPoint(UICenterPos);
             Vector3 localPos = BattleUIManger.GetInst()._Canves.transform.worldToLocalMatrix.MultiplyPoint(pos0);
