@@ -52,17 +52,17 @@ namespace Assets.Code.UI.Instance
                 if (skillinfo.AimType == SkillEnum.AIM.反坦克部队 || skillinfo.AimType == SkillEnum.AIM.突击部队 || skillinfo.AimType == SkillEnum.AIM.主战坦克部队)
                 {
                     // "Self" skills track this unit's own side, anything else tracks the opposing
-                    // side. Each type is added once, starting false until a living unit of it is
-                    // seen.
+                    // side. Each type is added once, starting from whether a listed unit of it
+                    // already exists.
                     if (skillinfo.EffectSide == "Self")
                     {
                         if (!m_lsteSkillTargetTypeMine.ContainsKey(Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())))
-                            m_lsteSkillTargetTypeMine[Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())] = false;
+                            m_lsteSkillTargetTypeMine[Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())] = HasLivingArmyType(fight.m_CharData.m_enumSide == Enum_EntitySide.Mine, Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString()));
                     }
                     else
                     {
                         if (!m_lsteSkillTargetTypeEnemy.ContainsKey(Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())))
-                            m_lsteSkillTargetTypeEnemy[Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())] = false;
+                            m_lsteSkillTargetTypeEnemy[Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString())] = HasLivingArmyType(fight.m_CharData.m_enumSide != Enum_EntitySide.Mine, Army.CSArmyMgr.GetArmyType(skillinfo.AimType.ToString()));
                     }
                 }
             }
@@ -167,6 +167,22 @@ namespace Assets.Code.UI.Instance
             }
             
         }
+        // Whether a listed unit of the given side has the given army type.
+        private static bool HasLivingArmyType(bool bMine, Enum_ArmyType type)
+        {
+            List<FightBase> heroes = bMine ? CharacterInMap.m_listHeroFightMine : CharacterInMap.m_listHeroFightEnemy;
+            List<FightBase> officials = bMine ? CharacterInMap.m_listOfficialFightMine : CharacterInMap.m_listOfficialFightEnemy;
+            for (int index = 0; index < heroes.Count; ++index)
+            {
+                if (heroes[index].m_CharData.m_enumArmyType == type) return true;
+            }
+            for (int index = 0; index < officials.Count; ++index)
+            {
+                if (officials[index].m_CharData.m_enumArmyType == type) return true;
+            }
+            return false;
+        }
+
         // 初始化士兵禁用技能
         private void InitForbidSkill(FightBase fight)
         {
