@@ -143,7 +143,7 @@ namespace Assets.Code.UI.Panels
             }
             // Stamina must cover every try. For example, a cost of 6 with 10 tries needs 60. At
             // least one try must also remain.
-            if ((RoleResData.GetCount(ResType.STRENTH) >= (num * this.m_iStrengthCost)) && (this.iHaveCount > 0))
+            if ((RoleResData.GetCount(ResType.STRENTH) >= (num * this.m_iStrengthCost)) && ((this.iHaveCount > 0) || (this.m_LimitCount == -1)))
             {
                 // The click gate is checked only after the resource test, so shortage messages
                 // still appear while it is closed.
@@ -225,7 +225,7 @@ namespace Assets.Code.UI.Panels
             this.m_LimitCount = int.Parse(ConfigData.GetValue("WeaponOutput_Common", this.m_ZoneId.ToString(), "LimitCount"));
             this.iHaveCount = this.m_LimitCount - this.m_CompeleteCount;
             this.m_LeftValueTxt.text = string.Format("{0}/{1}", this.iHaveCount, this.m_LimitCount);
-            if (this.iHaveCount > 10)
+            if ((this.iHaveCount > 10) || (this.m_LimitCount == -1))
             {
                 this.m_TenBtnTxt.text = string.Format(ConfigData.GetStaticText("81034"), this.m_CountStr[10]);
                 this.m_WarCount = 10;
