@@ -73,6 +73,7 @@ namespace Assets.Code.UI.Panels
                         CSSaveData.saveData(string.Format("LoginNoticeCD{0}", RoleData.m_iRoleId), pair.Key + "," + time3.ToString(), "全局数据");
                         this.ShowPanel();
                         bRealLogin = false;
+                        break;
                     }
                     else
                     {
