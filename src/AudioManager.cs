@@ -31,9 +31,10 @@ public class AudioManager : MonoBehaviour {
     {
         GameObject obj = new GameObject();
         obj.AddComponent<AudioSource>();
-        obj.GetComponent<AudioSource>().clip = Resources.Load("Sound/attack04") as AudioClip;
+        obj.GetComponent<AudioSource>().clip = clip;
         obj.GetComponent<AudioSource>().volume = 1;
         obj.GetComponent<AudioSource>().Play();
+        Destroy(obj, clip != null ? clip.length : 0f);
     }
 
 }
