@@ -217,10 +217,10 @@ public class BagRect : MonoBehaviour
     void LoadItem(ItemData.ItemType Type)
     {
         List<ItemInfo> lis = ItemData.GetAll(Type);
-        if (lis.Count > 0)
+        if (lis.Exists(x => x.iHaveNum >= 1))
         {
-            // This is set when the type has any entries, even if none of them are owned, so the
-            // list can still be empty when ShowFirstItem runs.
+            // This is set only when the type has an owned entry, so at least one item is appended
+            // before ShowFirstItem runs.
             m_HaveItem = true;
         }
 
