@@ -437,7 +437,7 @@ public class BaseData : MonoBehaviour
         {
             if (nValue >= 1000000 && nValue < 1000000000)
             {
-                result = (Mathf.FloorToInt(nValue / 10000.0f) / 100.0).ToString().TrimEnd(new char[] { '0' }).TrimEnd(new char[] { '.' }) + "  M";
+                result = (Mathf.FloorToInt(nValue / 10000.0f) / 100.0).ToString("0.##") + "  M";
             }
             else if (nValue >= 1000000000)
             {
