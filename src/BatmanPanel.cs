@@ -152,10 +152,13 @@ public class BatmanPanel : MonoBehaviour
         if (ClickedInfo == null) return;
         // Defaults to on and is overridden only when a saved value exists; bool.Parse throws on
         // anything other than true or false.
-        IsAutoRecruit = true;
         if (CSSaveData.GetData(string.Format("AutoRecruit{0}", RoleData.m_iRoleId)) != string.Empty)
         {
             IsAutoRecruit = bool.Parse(CSSaveData.GetData(string.Format("AutoRecruit{0}", RoleData.m_iRoleId)));
+        }
+        else
+        {
+            IsAutoRecruit = true;
         }
 
         // Recruiting is offered only while below the soldier limit.
@@ -315,10 +318,10 @@ public class BatmanPanel : MonoBehaviour
             return;
         }
 
-        // Resets to the first visible entry, then PageIndex 0 moves to the first entry in the full
-        // list.
+        // Resets to the first visible entry, and PageIndex moves to that entry's position in the
+        // full list.
         ClickedInfo = DefaultInfo;
-        PageIndex = 0;
+        PageIndex = Mathf.Max(0, BatmanData.GetAll().FindIndex(x => x.iIsShow == 1));
         gameObject.SetActive(true);
         RedPointCtrl();
         PanelStackManager.PushPanel(_transform);

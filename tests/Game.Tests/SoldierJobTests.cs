@@ -26,7 +26,7 @@ namespace Game.Tests
                 // the seed's role at level 5 (PlayerLevel_Common's highest), its soldiers at level 1 and 5000 coin
                 string levelUp = "tap LevelUpBtn\nwait 2\n";
                 string screen = PlayerRun.Run(copy, PlayerRun.NewSaveFolder(), PlayerRun.Login
-                    + "tap _TaskBtn\nwait 1\ntap PRE_QuestItem(Clone)/m_OKBtn#4\nwait 2\nscreen\n"
+                    + "tap _TaskBtn\nwait 1\ntap PRE_QuestItem(Clone)/m_OKBtn#4\nwait 2\nscreen\ntap BatmanPanel/AutoMubing\nwait 1\n"
                     + levelUp + levelUp + levelUp + levelUp + "tap LevelUpBtn\nwait 1\nscreen\ntap MsgBoxPanel/m_ConfirmBtn\nwait 1\n"
                     + "tap MubingBtn\nwait 1\ntap ExchangeRect/OkBtn\nwait 2\nscreen\ntap BatmanPanel/BackBtn\nwait 1\nscreen\n"
                     + "tap _WarBtn\nwait 2\ntap _goItemPrefab(Clone)#1\nwait 2\ntap m_TipPanel\nwait 2\nscreen\nquit\n");
@@ -35,6 +35,9 @@ namespace Game.Tests
                 // the drill quest's "go" opens the panel on the first soldier kind (Batman_Common 1's model)
                 Assert.Contains(Soldiers + "/ModelPos/1(Clone)\n", parts[1]);
                 Assert.Contains(Soldiers + "/LevelUpBtn/Text \"Level up\"", parts[1]);
+                // auto-recruit, on by default, is turned off and stays off through the level-ups' refreshes
+                Assert.Contains(Soldiers + "/MubingMark\n", parts[1]);
+                Assert.DoesNotContain(Soldiers + "/MubingMark\n", parts[2]);
                 // levels 1 to 5 cost BatmanLevel_Common's Provisions 100 + 200 + 300 + 400; level 5 reaches the role's
                 // and is refused
                 Assert.Contains(Money + "m_GoldTxt \"4000\"", parts[2]);
