@@ -99,9 +99,8 @@ public class BattleDataPanel : MonoBehaviour {
         }
         else
         {
-            // Reuses items built on first show; it indexes by the current id count, so the counts
-            // must not have grown since then or indexing goes out of range.
-            for (int i = 0, end = CharacterInMap.GetIds(Enum_EntitySide.Mine).Count; i < end; i++)
+            // Reuses items built on first show; it indexes only the items that were built then.
+            for (int i = 0, end = m_lstMineHero.Count; i < end; i++)
             {
                 if (m_lstMineHero[i] != null)
                 {
@@ -110,7 +109,7 @@ public class BattleDataPanel : MonoBehaviour {
                 }
             }
 
-            for (int j = 0, end = CharacterInMap.GetIds(Enum_EntitySide.Enemy).Count; j < end; j++)
+            for (int j = 0, end = m_lstEnemyHero.Count; j < end; j++)
             {
                 if (m_lstEnemyHero[j] != null)
                 {
@@ -184,8 +183,7 @@ public class BattleDataPanel : MonoBehaviour {
                 value = 0;
             }
 
-            // Items are only created for valid ids, yet the list is indexed by iCounter, so this
-            // relies on every id passing the check; a skipped id shifts later indices.
+            // Items are only created for valid ids; each new item is updated through its own clone.
             if (MineIds[iCounter] != 0 && HeroData.GetHeroInfo(MineIds[iCounter]) != null)
             {
                 heroClone = Instantiate(m_MineAttackItem);
@@ -194,11 +192,11 @@ public class BattleDataPanel : MonoBehaviour {
                 trans.localScale = Vector3.one;
                 m_lstMineHero.Add(heroClone);
 
-                m_lstMineHero[iCounter].gameObject.SetActive(true);
+                heroClone.gameObject.SetActive(true);
 
                 // Mine heroes are measured against the enemy's total hp, and enemy heroes against
                 // the mine total, below.
-                m_lstMineHero[iCounter].ShowInfo(MineIds[iCounter], value, iEnemyAllHp, 1);
+                heroClone.ShowInfo(MineIds[iCounter], value, iEnemyAllHp, 1);
             }
             iCounter++;
         }
@@ -223,9 +221,9 @@ public class BattleDataPanel : MonoBehaviour {
                 trans.SetParent(m_EnemyHeroCon);
                 trans.localScale = Vector3.one;
                 m_lstEnemyHero.Add(heroClone);
-                m_lstEnemyHero[iCounter].gameObject.SetActive(true);
+                heroClone.gameObject.SetActive(true);
 
-                m_lstEnemyHero[iCounter].ShowInfo(EnemyIds[iCounter], value, iMineAllHp, 2);
+                heroClone.ShowInfo(EnemyIds[iCounter], value, iMineAllHp, 2);
             }
 
             iCounter++;
