@@ -528,9 +528,8 @@ public class BattleNewPanel : MonoBehaviour
         array.Add(iZoneId);
         array.Add(iPassId);
         array.Add(iSweepCount);
-        // This sends whatever battle type SceneInit holds from its last assignment, not a value
-        // fixed for sweeping.
-        array.Add(SceneInit.m_iBattleType);
+        // This sends the battle type of the stages on this panel.
+        array.Add((int)Global.Enum_Battle_Type.Pass);
 
         CommonCommand.ExecuteShort(Client2ServerList.GetInst().C2S_BATTLE_SWEEP, array, true, false);
 
