@@ -109,6 +109,7 @@ public class BattleService : IService
 				// Each entry carries three ints: a source id, a value appended to iStarArr, and a
 				// flag where 1 marks the capital as passed.
 				tCapitalInfo.iSourceIDArr = new List<int>();
+				tCapitalInfo.iStarArr.Clear();
 				k = data.readInt();
 				for (j = 0; j < k; ++j) {
 					iFirstZoneId = data.readInt();
