@@ -189,6 +189,8 @@ public class BattleUIManger : MonoBehaviour {
                 {
                     yield return null;
                 }
+                if (!MainController.bIsAutoFighting)
+                    yield break;
                 if (list[i] == null)
                     continue;
                 if (list[i].m_CharData == null)
