@@ -527,9 +527,9 @@ public class BuyDiamond : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
 
-        // Once the loop has ended, sec is always negative, so this branch is never reached from
-        // the loop.
-        if (sec == 0)
+        // Once a countdown has run out, sec is -1 and the gift has a next time, so rotation moves
+        // on to the next discount gift.
+        if (sec == -1 && time != string.Empty)
         {
             ChangeNextDisconut(true);
         }
