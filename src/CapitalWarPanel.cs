@@ -291,7 +291,8 @@ public class CapitalWarPanel : MonoBehaviour
             }
         }
         // The pass to sweep is 1 while pass 2 is locked, and 2 while pass 1 is locked. The second
-        // check overrides the first. If both are unlocked, the previous value is kept.
+        // check overrides the first. If both are unlocked, pass 2 is used.
+        m_iPassId = m_iZoneId + 2;
         if (m_ItemMaskCon[1].gameObject.activeSelf==true)
         {
             m_iPassId = m_iZoneId + 1;
