@@ -327,7 +327,7 @@ public class ChangeProperty : MonoBehaviour {
 				tickInfo.iCurTimes ++;
 				// Follow-up skills fire only when the run time reached the full length within one
 				// 0.1s step, not when the effect was removed early.
-				if (tickInfo.fRunTimes + 0.1 >= tickInfo.fLong) {
+				if (tickInfo.fRunTimes * 10 + 1 >= tickInfo.fLong * 10) {
 					HandleSonSkill (tickInfo);
 				}
 				iKeyTmp = tickInfo.mainSkill.id;
@@ -336,11 +336,11 @@ public class ChangeProperty : MonoBehaviour {
 				DelTickBySkillD (tickInfo.mainSkill.id, false, false, true, true, false);
 			} else {
 				//保存过程浮点数有偏移误差，这里减少误差
-				tickInfo.fRunTimes = (int)(tickInfo.fLong * 10 - fSec * 10) / 10;
+				tickInfo.fRunTimes = (int)(tickInfo.fLong * 10 - fSec * 10) / 10f;
 			}
 			// This is an exact float comparison. A tick step fires only when the run time lands
 			// exactly on a multiple of fUnit, so fUnit and fLong need values that survive the
-			// whole-second truncation.
+			// truncation to one decimal.
 			if (tickInfo.fUnit * tickInfo.iCurTimes == tickInfo.fRunTimes) {
 				tickInfo.iCurTimes ++;
 				//误差比 0.1f 短的情况
@@ -541,7 +541,9 @@ public class ChangeProperty : MonoBehaviour {
 			else {
 				dicAddTimes.Add (skillInfoMain.id, 1);
 			}
+			int iAddTimes = dicAddTimes[skillInfoMain.id];
 			DelTickBySkillD(skillInfoMain.id);
+			dicAddTimes[skillInfoMain.id] = iAddTimes;
 		} else if (skillInfoMain.CalcType == SkillEnum.CalcType.Max && fLong > 0f) {
 			float fTotalTime = 0;
 			if (fUnit > 0f) {
@@ -658,7 +660,7 @@ public class ChangeProperty : MonoBehaviour {
 		}
 		DelTick ();
 		List<SkillInfo> list = dicSkillInfo [eType];
-		for (int i = 0; i < list.Count; i ++) {
+		for (int i = list.Count - 1; i >= 0; i --) {
 			SkillInfo skillInfo = list[i];
 			if (!dicTick.ContainsKey (skillInfo.id)) {
 				continue;
