@@ -47,6 +47,7 @@ public class ChangeRect : MonoBehaviour
         {
             ItemIds.Clear();
             ReturnCounts.Clear();
+            Close();
         }
         else
         {
