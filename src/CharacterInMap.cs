@@ -114,10 +114,9 @@ public class CharacterInMap
         if (charAttack.m_CharData.m_iCharID == 0)
             return;
 
-        // The side bucket is created only for a unit that was not spawned by another
-        // (m_uCreateSoldierID == -1). A spawned unit's damage is booked under its creator's ID, in
-        // the bucket of its own side.
-        if (charAttack.m_uCreateSoldierID == -1 && !m_dicSummary.ContainsKey(charAttack.m_CharData.m_enumSide))
+        // The side bucket is created on the first damage of that side. A spawned unit's damage is
+        // booked under its creator's ID, in the bucket of its own side.
+        if (!m_dicSummary.ContainsKey(charAttack.m_CharData.m_enumSide))
         {
             m_dicSummary.Add(charAttack.m_CharData.m_enumSide, new Dictionary<int, float>());
         }
@@ -127,13 +126,12 @@ public class CharacterInMap
         {
             // The hit is capped at the target's current HP, so overkill is not counted, and a
             // target already at 0 HP adds nothing. For example, fHurt=-50 against 30 HP adds 30.
-            // Because fHurt is negative, it only exceeds the HP when the HP is negative, which the
-            // > 0 check has already excluded.
-            dicCharAttack[iCharID] += Mathf.Abs(charBeAttack.m_CharData.m_fCurHp > 0f ? fHurt > charBeAttack.m_CharData.m_fCurHp ? charBeAttack.m_CharData.m_fCurHp : fHurt : 0);
+            // Because fHurt is negative, its size (-fHurt) is compared with the HP.
+            dicCharAttack[iCharID] += Mathf.Abs(charBeAttack.m_CharData.m_fCurHp > 0f ? -fHurt > charBeAttack.m_CharData.m_fCurHp ? charBeAttack.m_CharData.m_fCurHp : fHurt : 0);
         }
         else
         {
-            dicCharAttack.Add(iCharID, Mathf.Abs(charBeAttack.m_CharData.m_fCurHp > 0f ? fHurt > charBeAttack.m_CharData.m_fCurHp ? charBeAttack.m_CharData.m_fCurHp : fHurt : 0));
+            dicCharAttack.Add(iCharID, Mathf.Abs(charBeAttack.m_CharData.m_fCurHp > 0f ? -fHurt > charBeAttack.m_CharData.m_fCurHp ? charBeAttack.m_CharData.m_fCurHp : fHurt : 0));
         }
     }
 
@@ -1042,10 +1040,6 @@ public class CharacterInMap
             list[i].m_StateHandler.m_bNeedArray = true;
             list[i].HideSkillName();
         }
-
-        // Clears the enemy official list after resetting every living unit on this side for the
-        // skill.
-        m_listOfficialFightEnemy.Clear();
     }
 	  
     //更新我方的位置
