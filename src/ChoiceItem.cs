@@ -192,8 +192,8 @@ public class ChoiceItem : MonoBehaviour
             if (City != null)//不在主界面的不需要改变星级
                 StarCtrl(info.iStarLevel);
 
-            // The click listener is added at most once when ChoiceBtn exists; without it the flag
-            // never sets, so each assignment adds OnSelectHero again to the card's own Button.
+            // The click listener is added at most once, to ChoiceBtn if it exists, else to the
+            // card's own Button.
             if (bIsOnClick == false)
             {
                 if (ChoiceBtn != null)
@@ -206,6 +206,7 @@ public class ChoiceItem : MonoBehaviour
                     if (transform.GetComponent<Button>() != null)
                     {
                         transform.GetComponent<Button>().onClick.AddListener(OnSelectHero);
+                        bIsOnClick = true;
                     }
                 }           
             }
