@@ -131,7 +131,12 @@ public class CollectionPanel : MonoBehaviour
     {
         AudioHelper.GetInst().PlayEffect(19);
         int index = DicPageIndex[Type];
-        PageIndex = DicPageIndex[Type];
+        if (go == PreBtn && index > 1)
+            index--;
+        else if (go == NexBtn && index < AllPage)
+            index++;
+        DicPageIndex[Type] = index;
+        PageIndex = index;
     }
 
     void OnCloseClick(GameObject go)
@@ -170,6 +175,7 @@ public class CollectionPanel : MonoBehaviour
         ClearItem();
         ArrayList hasList = GetCltData(sortType, false);
         ArrayList notHasList = GetCltData(sortType, true);
+        count = hasList.Count + notHasList.Count;
         // Page count rounds up and is at least 1: 0 items gives 1 page, 18 gives 1, 19 gives 2.
         AllPage = ((count >= 18) ? (count / 18 + ((count % 18 == 0) ? 0 : 1)) : 1);
         // Shows the page stored for the current type, not pageIndex.
