@@ -283,9 +283,12 @@ public class ContactRect : MonoBehaviour
         // Only a hero with level above 0 can become the main hero.
         if (choiceItem.Info.iLevel > 0)//放入等级大于0的英雄
         {
+            m_bChangeOnePos = mainItem.Info == null ? false : mainItem.Info.iListID == choiceItem.Info.iListID ? false : true;
             mainItem.Info = choiceItem.Info;
             TipSwitch(false);
-            SetData();
+            MatchHeroInfo();
+            SetDefaultFetter();
+            RefreshRightPart();
         }
     }
 
