@@ -207,9 +207,9 @@ public class DailyItem : MonoBehaviour
         else if (m_ItemType == 3)
         {
             m_HeroInfo = HeroData.GetLocalHeroInfo(System.Int32.Parse(m_PatchCfg.GetValue("ItemID")), true);
-            // Here a hero reward's icon goes to the item icon, which was hidden just above because
+            // Here a hero reward's icon goes to the hero icon, which was shown just above because
             // the type is 3.
-            m_ItemIcon.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite(m_HeroInfo.sIconName);
+            m_HeroIconImg.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite(m_HeroInfo.sIconName);
             m_QualityImg.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite(HeroData.QualityColor(m_HeroInfo.iQuality));
             m_QualityNumImg.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite(HeroData.FrameTit(m_HeroInfo.iQuality));
             for (int i = 0; i < 5; i++)
