@@ -354,6 +354,11 @@ public class DiamondToRes : MonoBehaviour
 
         int iRestCount = 0;
 
+        if (comboCount >= Array.Count)
+        {
+            comboCount = (Array.Count - 1);
+        }
+
         // A single purchase, and every energy purchase, buys exactly one at the current price.
         if (m_bBuyBtnIsClicking || this.RES_TYPE == "Strenth")
         {
@@ -380,7 +385,7 @@ public class DiamondToRes : MonoBehaviour
 
                 iRestCount++;
 
-                if ((int)Array[comboCount] != (int)Array[comboCount + 1] || iRestCount == (UsedCountLimit - UsedCount))
+                if (comboCount + 1 >= Array.Count || (int)Array[comboCount] != (int)Array[comboCount + 1] || iRestCount == (UsedCountLimit - UsedCount))
                 {
 
                     break;
