@@ -556,10 +556,10 @@ public class EquipAcquire : MonoBehaviour
     private void ClearAcquire()
     {
         this.acquireItem.gameObject.SetActive(false);
-        // Rows are looked up by position, so this loop relies on the keys running 0 to Count-1.
-        for (int idx = 0; idx < AcquireList.Count; idx++)
+        // Every stored row is hidden, whatever its key.
+        foreach (AcquireItem row in AcquireList.Values)
         {
-            AcquireList[idx].gameObject.SetActive(false);
+            row.gameObject.SetActive(false);
         }
     }
 
