@@ -37,7 +37,7 @@ public class EquipDetails : MonoBehaviour
     private static EquipDetails _inst;
     /// <summary>
     /// Source rows are cached by row index and reused; rows left over from an earlier, longer list
-    /// are never hidden here.
+    /// are hidden before each showing.
     /// </summary>
     private Dictionary<int, AcquireItem> m_DicAcquire = new Dictionary<int, AcquireItem>();//装备的获取方式容器
     public static EquipDetails f_instance { get { return _inst; } }
@@ -87,6 +87,11 @@ public class EquipDetails : MonoBehaviour
         // argument {1} is ignored.
         m_LevelNeed.text        = string.Format("<color=#401D08>{2}</color><color=#401D08>{0}</color>", info.iLimitLevel, (string)"ff0000", ConfigData.GetStaticText("40152"));
 
+
+        foreach (AcquireItem cachedItem in m_DicAcquire.Values)
+        {
+            cachedItem.gameObject.SetActive(false);
+        }
 
         for (int i = 0; i < lstAcquireData.Count; i++)
         {
