@@ -67,7 +67,7 @@ public class EquipNormal : MonoBehaviour
                 HeroInfo newInfo = HeroData.GetHeroInfo(info.iListID, false);
 
                 int newVal = int.Parse(HeroListPanel.GetInst().characterPanel.AtkVal);
-                float time = HeroListPanel.ShowChangeMsg(HeroBasicPanel.oldValues, new HeroValues(newInfo));
+                float time = HeroListPanel.ShowChangeMsg(oldValues, new HeroValues(newInfo));
                 SCR_TextEffect.f_instance.ShowTextEffect(string.Format(ConfigData.GetStaticText("80295"), newVal - oldVal),
                     new Vector3(-125, -40, 0), HeroListPanel2nd.GetInst().gameObject, ETextColor.e_orange,
                     0.5f);
@@ -117,6 +117,7 @@ public class EquipNormal : MonoBehaviour
     public void SetData()
     {
         postInfo = HeroMsgPanel.PostInfo;
+        isCanActive = true;
         if (postInfo != null)
         {
             bagItem.Name = postInfo.sGovPostName;
