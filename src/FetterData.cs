@@ -103,13 +103,14 @@ public class FetterData : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties only types 1 to 3; type 4 and any added types keep their entries.
+    /// Empties the lists of every fetter type.
     /// </summary>
     public static void ClearFetterData()
     {
-        m_fetterData[1].Clear();
-        m_fetterData[2].Clear();
-        m_fetterData[3].Clear();
+        foreach (List<HeroFetterInfo> fetterList in m_fetterData.Values)
+        {
+            fetterList.Clear();
+        }
     }
 
     /// <summary>
@@ -315,7 +316,7 @@ public class FetterData : MonoBehaviour
                                 fetterInfo.iCurLv = _info.iStarLevel;
                             }
                         }
-                        // Only this branch adds a skill ID. The NPC branch only sets iCurLv.
+                        // Adds the fetter's skill ID for the matched lineup.
                         result.Add(fetterInfo.iCurSkillID);
                     }                   
                     else 
@@ -346,6 +347,7 @@ public class FetterData : MonoBehaviour
                         m_NpcHeroRow = ConfigData.GetValue(battleFile, SceneInit.m_PassId.ToString());
                         // Every matching fetter takes the current stage's StarLevel.
                         fetterInfo.iCurLv = int.Parse(m_NpcHeroRow.GetValue("StarLevel"));
+                        result.Add(fetterInfo.iCurSkillID);
                     }
                 }
                 else 
