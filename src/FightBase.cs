@@ -1827,6 +1827,7 @@ public class FightBase : MonoBehaviour
     public void SetSkillCollimationEffect(FightBase fightBase, GameObject objEffect)
     {
         DelSkillCollimationEffect();
+        m_SkillCollimationEffect = objEffect;
         if (objEffect != null)
         {
             objEffect.transform.SetParent(fightBase.transform);
