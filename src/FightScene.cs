@@ -1861,7 +1861,8 @@ public class FightScene
             listRst.AddRange(test);
         else
         {
-            for (int i = 0; i < iCount - listRst.Count; i++)
+            int iFree = iCount - listRst.Count;
+            for (int i = 0; i < iFree; i++)
             {
                 listRst.Add(test[i]);
             }
@@ -2057,9 +2058,9 @@ public class FightScene
 
     private void CatchCircleList(FightBase objActivity, List<FightBase> listObj, float fDistance, int iRadius, int iCount, ref List<FightBase> listRst)
     {
-        // The circle centre is the caster's forward direction scaled by fDistance. It is not
-        // offset by the caster's position.
-        Vector3 vec = objActivity.m_Transform.localRotation * Vector3.forward * fDistance;
+        // The circle centre is the caster's forward direction scaled by fDistance, offset by the
+        // caster's position.
+        Vector3 vec = objActivity.m_Transform.position + objActivity.m_Transform.localRotation * Vector3.forward * fDistance;
         for (int i = 0; i < listObj.Count; i++)
         {
             FightBase obj = listObj[i];
@@ -2081,7 +2082,7 @@ public class FightScene
     private void CatchRectangleList(FightBase objActivity, List<FightBase> listObj, float fDistance, float fLength, float fWidth, int iCount, ref List<FightBase> listRst)
     {
         // The rectangle vertices are in local space around the origin. The object positions are
-        // tested against them directly.
+        // converted into that local space before the test.
         Vector3 vec = objActivity.m_Transform.localRotation * Vector3.forward * fDistance;
         GameObject goTemp = new GameObject();
         MeshFilter meshFilter = goTemp.AddComponent<MeshFilter>();
@@ -2095,6 +2096,7 @@ public class FightScene
         meshFilter.mesh = mesh;
 
         goTemp.transform.localEulerAngles = objActivity.transform.localEulerAngles;
+        goTemp.transform.position = objActivity.m_Transform.position + vec;
 
         // Each edge vector is paired with both of its end corners. A point lies inside when every
         // angle is at most 90 degrees, which is a half-plane test on all four sides.
@@ -2106,7 +2108,7 @@ public class FightScene
         for (int i = 0; i < listObj.Count; ++i)
         {
             FightBase objHero = listObj[i];
-            Vector3 t1 = objHero.transform.position;
+            Vector3 t1 = goTemp.transform.InverseTransformPoint(objHero.transform.position);
             if (Vector3.Angle(t1 - mesh.vertices[0], v1) <= 90
                 && Vector3.Angle(t1 - mesh.vertices[1], -v1) <= 90
                 && Vector3.Angle(t1 - mesh.vertices[0], -v2) <= 90
