@@ -56,6 +56,7 @@ public class FirstLoginHome : MonoBehaviour
     void OnCity(GameObject go)
     {
         AudioHelper.GetInst().PlayEffect(19);
+        m_CityID = int.Parse(go.name);
         m_LightFrame.transform.SetParent(go.transform);
         m_LightFrame.transform.localPosition = m_LightFramePos;
         m_LightFrame.transform.localScale = Vector3.one;
@@ -112,6 +113,7 @@ public class FirstLoginHome : MonoBehaviour
         for (; iCount < m_DirectCitys.Length; iCount++)
         {
             bgObj = (GameObject)Instantiate(m_BtnPrefab);
+            bgObj.name = m_DirectCitys[iCount].ToString();
             bgObj.transform.localScale = Vector3.one;
         }
         iCount = 0;
@@ -129,6 +131,7 @@ public class FirstLoginHome : MonoBehaviour
         for (; iCount < m_SpicalCitys.Length; iCount++)
         {
             bgObj = (GameObject)Instantiate(m_BtnPrefab);
+            bgObj.name = m_SpicalCitys[iCount].ToString();
             bgObj.transform.localScale = Vector3.one;
         }
     }
