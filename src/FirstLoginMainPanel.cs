@@ -312,6 +312,10 @@ public class FirstLoginMainPanel : MonoBehaviour
 
             if (CheckFilter() == false) return;
 
+            m_Xing = string.Empty;
+            m_Ming = m_Name;
+            m_Zi = string.Empty;
+
             ArrayList data = new ArrayList();
             data.Add(RoleData.m_iRoleId);
             data.Add(m_Name);
