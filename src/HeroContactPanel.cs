@@ -93,9 +93,9 @@ public class HeroContactPanel : MonoBehaviour
 
     private ChoiceItem CostomInstantate()
     {
-        // The clone is not parented here, so the local position and scale set next are relative to
-        // its own root.
-        var obj = Instantiate(Specimen) as GameObject;
+        // The clone is parented to the list panel, so the local position and scale set next are
+        // relative to it.
+        var obj = Instantiate(Specimen, ListPanel.transform, false) as GameObject;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
         ChoiceItem ci = obj.GetComponent<ChoiceItem>();
@@ -125,7 +125,7 @@ public class HeroContactPanel : MonoBehaviour
         // pooled item.
         for (int i = 0; i < GoList.Count; i++)
         {
-            GoList[i].gameObject.SetActive(true);
+            GoList[i].gameObject.SetActive(false);
         }
     }
 
