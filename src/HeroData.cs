@@ -353,8 +353,8 @@ public class HeroData : MonoBehaviour
     /// </summary>
     private static HeroInfo GetLocalData(int Id, bool isNew = true)
     {
-        // This runs before LoadConfigData, so HeroCommon must already be loaded when this is first
-        // called.
+        // LoadConfigData runs first, so HeroCommon is loaded before the row lookup.
+        LoadConfigData();
         ConfigRow Row = HeroCommon.GetRow(Id.ToString());
         if (Row == null)
         {
@@ -924,7 +924,7 @@ public class HeroData : MonoBehaviour
                         {
                             if (Lock.OnClickCheckLock((int)BtnOrder.HERO_RELATIONSHIP) > 0)
                             {
-                                return false;
+                                return true;
                             }
                             return false;
                         }
