@@ -56,6 +56,7 @@ public class HeroFetterPanel : MonoBehaviour
             m_type = value;
             // Every assignment rebuilds the list, even when the value is unchanged.
             RefreshData();  // 刷新数据
+            TypeCtrl();
         }
     }
     private void Awake()
