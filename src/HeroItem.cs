@@ -507,7 +507,7 @@ public class HeroItem : MonoBehaviour {
     {
         Button btn = Mask.GetComponent<Button>();
         // Listeners are added without clearing first, so each call adds another handler and one
-        // tap fires it that many times. NotGetLinkClick behaves the same way.
+        // tap fires it that many times.
         btn.onClick.AddListener(DoAddMaskClick);
     }
 
@@ -527,6 +527,7 @@ public class HeroItem : MonoBehaviour {
         if (RightHeroItem.GetInst().LinkBtn.gameObject.activeSelf)
         {
             Button btn = RightHeroItem.GetInst().LinkBtn.GetComponent<Button>();
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(DoNotGetLinkClick);
         }
     }
