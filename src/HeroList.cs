@@ -54,7 +54,7 @@ public class HeroList : MonoBehaviour {
             heroList[j].gameObject.SetActive(true);
             RectTransform rect = heroList[j].gameObject.GetComponent<RectTransform>();
             rect.anchorMin = new Vector2(0.5f, 0.5f);
-            rect.anchorMax = new Vector2(0.5f, 0.05f);
+            rect.anchorMax = new Vector2(0.5f, 0.5f);
         }
     }
 
