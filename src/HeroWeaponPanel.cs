@@ -446,7 +446,7 @@ public class HeroWeaponPanel : MonoBehaviour
         // keys read below must fall in that range.
         var iter = ValueFilter(new string[] { a.ToString(), d.ToString(), h.ToString(), f.ToString(), r.ToString(),
          w.ToString(), p.ToString(), s.ToString() }).GetEnumerator();
-        // aftNum ends as the number of positive gains minus one, which is the index into strs;
+        // aftNum ends as the number of positive gains minus one, which, kept within 0 to 4, is the index into strs;
         // five entries are always read from the iterator below.
         if (a > 0) aftNum++;
         if (d > 0) aftNum++;
@@ -481,7 +481,7 @@ public class HeroWeaponPanel : MonoBehaviour
         int PreForceVal = int.Parse(HeroListPanel.GetInst().characterPanel.AtkVal);
         int AftForceVal = HeroChoice.CalcFightingCapacity(info, 1);
         SingleVal = string.Format
-            (strs[aftNum], string.Format("{0}+{1}", TitList[startStr], StarV), string.Format("{0}+{1}"
+            (strs[Mathf.Clamp(aftNum, 0, 4)], string.Format("{0}+{1}", TitList[startStr], StarV), string.Format("{0}+{1}"
             , TitList[startStr1], StarV1), string.Format("{0}+{1}", TitList[twStr], TwV), string.Format("{0}+{1}", TitList[thStr], ThV),
             string.Format("{0}+{1}", TitList[frStr], FrV));
         int refVal = (AftForceVal - PreForceVal);
