@@ -194,7 +194,7 @@ class HeroWeaponUpStarPanel : MonoBehaviour
                     {
                         LackReminder(clickType);
                     }
-                    StarUpFuction(clickType, sumCount);
+                    StarUpFuction(clickType, (sumCount == 0 && !isClick) ? 1 : sumCount);
                     yield return new WaitForSeconds(0.01f);
                     StopCoroutine("AddProcess");
                     m_bIsDown = false;
