@@ -267,8 +267,11 @@ public class ItemService : IService
         {
             if (ItemData.IsHaveInServer(nItemId) && nItemNum != ItemData.GetItemInfo(nItemId).iHaveNum)    //当前表里有该装备，而服务器返回该装备不存在则删除该装备
             {
-                DeleteItemInfo(data);
-                return;
+                ItemData.isRefresh = true;
+                ItemInfo item = ItemData.GetItemInfo(nItemId);
+                item.iHaveNum = 0;
+                ItemData.SatisfySingle(item);
+                ItemData.ChangeRedState();
             }
         }
         else
