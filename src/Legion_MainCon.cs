@@ -64,9 +64,9 @@ class LegionTaskItem : MonoBehaviour
             else
             {
                 m_SpeedTxt.gameObject.SetActive(false);
+                m_FunBtn.gameObject.SetActive(true);
                 m_FunBtnTxt.text = ConfigData.GetStaticText("60200");//副本任务已完成
-                // Completed quests get a guide effect on the button; the button's active state is
-                // left as it was, so it shows only if it was already active.
+                // Completed quests get a guide effect on the button, and the button is always shown.
                 SCR_GuideUIEffect.ShowGuide(m_FunBtn.gameObject,true,false,GuideType.eGT_Box);
             }
             m_AwardData = new AwardData(cfgRow.GetValue("AwardID"), false);
