@@ -254,8 +254,8 @@ public class LoadingScene : MonoBehaviour
             _async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(_sceneName, UnityEngine.SceneManagement.LoadSceneMode.Additive);
             LoginPanel.GetInst().gameObject.SetActive(false);
 
-            // This runs in the same frame the additive load starts, before the new scene has
-            // finished loading.
+            // This waits for the additive load to finish before the new scene is made active.
+            yield return _async;
             UnityEngine.SceneManagement.SceneManager.SetActiveScene(UnityEngine.SceneManagement.SceneManager.GetSceneByName(_sceneName));
         }
         else
@@ -264,6 +264,7 @@ public class LoadingScene : MonoBehaviour
             ms_sLastsceneName = _sceneName;
             _async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(_sceneName, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 
+            yield return _async;
             UnityEngine.SceneManagement.SceneManager.SetActiveScene(UnityEngine.SceneManagement.SceneManager.GetSceneByName(_sceneName));
             for (int i = ms_lstSceneName.Count - 1; i >= 0; i--)
             {
