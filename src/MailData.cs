@@ -64,9 +64,13 @@ public class MailData{
 		}
 		else
 		{
-			// Unknown items are keyed by raw id, which can clash with quality keys, and Add then
-			// throws.
-			m_ItemDic.Add(itemID, new KeyValuePair<int, int>(itemID, itemNum));
+			// Unknown items are keyed by raw id, bumped past any key already taken.
+			int key = itemID;
+			while (m_ItemDic.ContainsKey(key))
+			{
+				key++;
+			}
+			m_ItemDic.Add(key, new KeyValuePair<int, int>(itemID, itemNum));
 		}
 		m_IsHaveAttach = true;
 	}
