@@ -62,7 +62,7 @@ namespace MessageSDK
 		public static void addTag(string tags)
 		{
             Debug.Log("start to add tag");
-			callSdkApi("addTag");
+			callSdkApi("addTag", tags);
 		}
     }
 }
