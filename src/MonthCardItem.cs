@@ -186,6 +186,7 @@ public class MonthCardItem : MonoBehaviour
             // later ticks land on whole hours; afterwards CountDown waits a full hour per step.
             m_Hour = Mathf.CeilToInt((float)awardSpace.TotalHours);
             m_Sec = Mathf.CeilToInt((float)awardSpace.TotalSeconds) - awardSpace.Hours * 60 * 60;
+            StopCoroutine("CountDown");
             StartCoroutine("CountDown");
         }
         // The item is hidden when payment is off, even after it has been set up.
