@@ -40,8 +40,8 @@ public class PVPRecordPanel : MonoBehaviour
 
         m_WList.Clear();
 
-        // Records are keyed by their time so the dictionary sorts them oldest first; two records
-        // with the same time make Add throw.
+        // Records are keyed by their time so the dictionary sorts them oldest first; records
+        // with the same time are kept in arrival order.
         SortedDictionary<System.DateTime, ArrayList> sortedRecords = new SortedDictionary<System.DateTime, ArrayList>();
 
         int Len = data.readInt();
@@ -66,6 +66,8 @@ public class PVPRecordPanel : MonoBehaviour
             System.DateTime _time = System.DateTime.ParseExact(TimeStr, TimeManager.TimeFormatStr, null);
 
             arr.Add(data.readInt());//是否查看过
+            while (sortedRecords.ContainsKey(_time))
+                _time = _time.AddTicks(1);
             sortedRecords.Add(_time, arr);
         }
 
