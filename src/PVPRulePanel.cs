@@ -131,7 +131,7 @@ public class PVPRulePanel : MonoBehaviour
                 NewsItem.Init(i + 1);
 
 
-                ruleItemObj.transform.parent = m_SV.transform;
+                ruleItemObj.transform.parent = m_SV.content;
                 ruleItemObj.transform.localScale = Vector3.one;
             }
 
