@@ -43,6 +43,8 @@ public class PanelStackManager {
                 if (theTrans.Equals(trans))//移除重复项
                 {
                     _transList[i].localPosition = _zPosList[i];
+                    if (theCam)
+                        theCam.gameObject.SetActive(true);
                     _transList.RemoveAt(i);
                     _zPosList.RemoveAt(i);
                     _camList.RemoveAt(i);
