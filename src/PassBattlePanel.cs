@@ -720,7 +720,7 @@ public class PassBattlePanel : MonoBehaviour
 
         if (m_iLimitCount == -1)
 		{
-			ShowCountCon(false, true);
+			ShowCountCon(false, false);
 			_tenBtnLbl.text = string.Format(ConfigData.GetStaticText("30038"),m_CountStr[10]);
             m_WarCount = 10;
             m_PassHaveCount = 1;

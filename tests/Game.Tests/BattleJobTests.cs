@@ -47,6 +47,8 @@ namespace Game.Tests
                 Assert.Contains(help + "RecomList/m_HeroInfoItem(Clone)/m_RecInfo \"Strikes from the back row\"", screen);
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "RecomList/m_HeroInfoItem\\(Clone\\)/m_Mask"));
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "BattlePanel\\(Clone\\)/BattleHelpPanel\n"));
+                // stages 101 and 102 have no attempt limit (City_Common LimitCount -1): no button sells attempts
+                Assert.DoesNotContain("BattlePanel(Clone)/m_AddBtn", screen);
                 // the lineup panel lists the player's heroes; an empty lineup is refused in plain words
                 Assert.Contains("HeroChoicePanel(Clone)/Content/_goItemPrefab(Clone)/Name \"Wei Tong\"", screen);
                 Assert.Contains("m_MsgTxt \"Put at least one hero in the first four places of the lineup to fight.\"", screen);
