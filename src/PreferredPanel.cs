@@ -123,6 +123,7 @@ public class PreferredPanel : MonoBehaviour {
                 // The shop row reuses a BagItem, so it overwrites the name, count, icon and frame
                 // left by any earlier item in that slot.
                 bagitem.f_textNameLb.text = ConfigData.GetStaticText("40195");//去商城购买
+                EventTriggerListener.Get(bagitem.gameObject).onPress = null;
                 bagitem.HaveNum = 0;
                 bagitem.icon.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite("A_Qd_006");
                 bagitem.background1.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite(ItemData.QualityColor(5));
