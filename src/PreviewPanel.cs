@@ -68,7 +68,7 @@ public class PreviewPanel : MonoBehaviour {
                     Items = URList.Append();
                     break;
                 default:
-                    break;
+                    continue;
             }
 
             PreviewHeroItem itemscript = Items.GetComponent<PreviewHeroItem>();
