@@ -240,7 +240,8 @@ public class PropertyNote : MonoBehaviour
         CharData charData = _fight.m_CharData;
         SkillParam fp = charData.m_SkillParam;
         // fight is set only for Heroes. The Control, Force, Charm, Wisdom and Polity cases read
-        // through it, so they need a Hero. Any property not listed returns 0.
+        // through it; Control, Charm and Polity give 0 without a Hero, and Force and Wisdom need
+        // one. Any property not listed returns 0.
         FightBase fight = null;
         if (charData.m_enumType == Enum_EntityType.Hero)
         {
@@ -260,7 +261,7 @@ public class PropertyNote : MonoBehaviour
                 break;
             case SkillEnum.Property.ControlRatio:
                 {
-                    getValue = fight.m_CharData.m_fControl * fVal;
+                    getValue = fight == null ? 0 : fight.m_CharData.m_fControl * fVal;
                 }
                 break;
             case SkillEnum.Property.ForceRatio:
@@ -270,7 +271,7 @@ public class PropertyNote : MonoBehaviour
                 break;
             case SkillEnum.Property.CharmRatio:
                 {
-                    getValue = fight.m_HeroFightData.m_fCharm * fVal;
+                    getValue = fight == null ? 0 : fight.m_HeroFightData.m_fCharm * fVal;
                 }
                 break;
             case SkillEnum.Property.WisdomRatio:
@@ -280,7 +281,7 @@ public class PropertyNote : MonoBehaviour
                 break;
             case SkillEnum.Property.PolityRatio:
                 {
-                    getValue = fight.m_HeroFightData.m_fPolity * fVal;
+                    getValue = fight == null ? 0 : fight.m_HeroFightData.m_fPolity * fVal;
                 }
                 break;
         }
