@@ -452,7 +452,7 @@ public class QuestPanel : MonoBehaviour
         m_QuestList.Clear();
         m_TimeQuestList.Clear();
         m_RemindQuestId = 0;
-        m_QuestSVState = true;
+        m_QuestSVState = GetInst() == null || GetInst().m_TopQuestItem.gameObject.activeSelf;
         UpdateAllQuests(data);
     }
 
