@@ -357,12 +357,12 @@ public class RankPanel : MonoBehaviour
             if (listCfgItem[iChoose].GasParam < 4)
             {
                 item.ShowInfo(listInfos[i].Index, listInfos[i].iPlayerID, listInfos[i].sName, listInfos[i].iLevel, listInfos[i].iOther,
-                    listInfos[i].iTitle, listInfos[i].iTitle, cfgInfo.Content, i, bIsShow);
+                    listInfos[i].iPhoto, listInfos[i].iTitle, cfgInfo.Content, i, bIsShow);
             }
             else if (listCfgItem[iChoose].GasParam < 6)
             {
                 item.ShowInfo(listPVP[i].m_Rank, listPVP[i].m_ID, listPVP[i].m_Name, listPVP[i].m_Lv, listPVP[i].m_Attack,
-                    listPVP[i].m_TitleID, 0, cfgInfo.Content, i, bIsShow);
+                    listPVP[i].m_HeadIcon, 0, cfgInfo.Content, i, bIsShow);
             }
             else
             {
