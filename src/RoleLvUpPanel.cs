@@ -88,7 +88,7 @@ public class RoleLvUpPanel : MonoBehaviour
 		else
 		{
 			m_ReLockTxt.gameObject.SetActive(true);
-			m_ReLockTxt.text = string.Format("{0}{1}", ConfigData.GetStaticText("30057"), 19);
+			m_ReLockTxt.text = string.Format("{0}{1}", ConfigData.GetStaticText("30057"), int.Parse(m_NewLvInfoCfg.GetValue("Unlock")));
 			m_InfoCon.transform.localPosition = new Vector3(0, -6.5f, 0);
 		}
 		
