@@ -286,9 +286,8 @@ public class RoleResData
                 // the raw enum value.
                 if ((int)type >= 1000)
                 {
-                    // Dictionary.Add throws if the same key was already set, so a second update
-                    // for the same explore id fails instead of overwriting.
-                    RoleData.m_ExploreLimitCount.Add((int)type, count);
+                    // A second update for the same explore id overwrites the stored value.
+                    RoleData.m_ExploreLimitCount[(int)type] = count;
                 }
                 break;
         }
