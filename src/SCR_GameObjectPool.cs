@@ -111,6 +111,7 @@ public class SCR_GameObjectPool : MonoBehaviour
             o = objs[0] as UnityEngine.Object;
             objs.Remove(o);
             (o as GameObject).SetActive(true);
+            m_lstObj.Add(o);
 
         }
         else
@@ -169,6 +170,7 @@ public class SCR_GameObjectPool : MonoBehaviour
             o = objs[0] as UnityEngine.Object;
             objs.Remove(o);
             (o as GameObject).SetActive(true);
+            m_lstObj.Add(o);
 
             // The callback runs synchronously on this path, so Callback must be non-null despite
             // its default.
@@ -255,11 +257,11 @@ public class SCR_GameObjectPool : MonoBehaviour
     /// </summary>
     public void ReturnByName(string sName)
     {
-        if (pool.ContainsKey(sName))
+        for (int i = m_lstObj.Count - 1; i >= 0; i--)
         {
-            for (int i = pool[sName].Count - 1; i >= 0; i--)
+            if (m_lstObj[i] != null && m_lstObj[i].name == sName)
             {
-                ReturnGo(pool[sName][i] as GameObject);
+                ReturnGo(m_lstObj[i] as GameObject);
             }
         }
     }
@@ -305,8 +307,13 @@ public class SCR_GameObjectPool : MonoBehaviour
             if (fDestroyTime != 0)
             {
 
-                // During the delay the object stays active and listed in m_lstObj.
+                // During the delay the object stays active and listed in m_lstObj; one returned
+                // meanwhile (ReturnByName, ReturnAll) is not pooled a second time.
                 yield return new WaitForSeconds(fDestroyTime);
+                if (pool.ContainsKey(key) && pool[key].Contains(o))
+                {
+                    yield break;
+                }
             }
             if (pool.ContainsKey(key))
             {
