@@ -38,7 +38,7 @@ internal class SCR_GuideTextBubbles:MonoBehaviour
         //是否暂停游戏
         string sIsPause = ms_GuideTextBubblesCfg.GetValue(iTaldId.ToString(), "IsPause");
         bool IsPause = sIsPause == "1" ? true : false;
-        if (IsPause)
+        if (IsPause && content != string.Empty)
         {
             //暂停游戏
             CSTimeScaleMgr.f_instance.IsPauseTime(true);
@@ -50,10 +50,10 @@ internal class SCR_GuideTextBubbles:MonoBehaviour
         Obj._Text.text = string.Empty;
         Obj.m_lstText.Clear();
         
-        // With empty text, the game may still be paused and the bubble stays out of the close
-        // list, so neither the timer nor CloseAllBubbles returns it to the pool.
+        // With empty text, the game is not paused and the bubble goes straight back to the pool.
         if (content == string.Empty)
         {
+            SCR_GameObjectPool.f_pUIGuideDialoguePool.ReturnGo(NewObj, 0);
             return;
         }
 
