@@ -79,8 +79,8 @@ public class SCR_HundredAwardPanel : MonoBehaviour
         m_dicRecruitInfo.Clear();
         // Merges the draws into one entry each. Heroes and items are keyed by iListID, and draws
         // with neither are keyed by the iItemId of their replacement entry. The first record found
-        // becomes the entry, and later copies add their iNum to it in place. Two draws of the same
-        // hero with iNum 1 each leave that record at iNum 2.
+        // becomes the entry (a copy of a replacement entry), and later copies add their iNum to it
+        // in place. Two draws of the same hero with iNum 1 each leave that record at iNum 2.
         RecruitInfo ri;
         List<RecruitInfo> nlist = ZoneData.GetSortData(ZoneData.SortType.Id, -1);
         for (int i = 0; i < nlist.Count; i++)
@@ -119,7 +119,7 @@ public class SCR_HundredAwardPanel : MonoBehaviour
                 RecruitInfo nri = FindReplaceItemInfo(ri.iItemId);
                 if (!m_dicRecruitInfo.ContainsKey(nri.iItemId))
                 {
-                    m_dicRecruitInfo.Add(nri.iItemId, nri);
+                    m_dicRecruitInfo.Add(nri.iItemId, new RecruitInfo { iItemId = nri.iItemId, iNum = nri.iNum, iType = nri.iType, nItemInfo = nri.nItemInfo, nHeroInfo = nri.nHeroInfo });
                 }
                 else
                 {
