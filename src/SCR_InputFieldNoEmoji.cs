@@ -43,6 +43,7 @@ public class SCR_InputFieldNoEmoji : MonoBehaviour
         {
             _InputFie.text = m_sBackUpString;
             m_bIsFinishingEditing = false;
+            return;
         }
         m_sBackUpString = value;
     }
