@@ -107,17 +107,17 @@ public class SCR_ListMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
     }
     
     /// <summary>
-    /// Wraps an x position into the range [-width, count*spacing - width] by whole loop lengths, so
+    /// Wraps an x position into the range [-count*spacing/2, count*spacing/2] by whole loop lengths, so
     /// dragged items re-enter from the other side.
     /// </summary>
     private float TransPos(float pos)
     {
-		if(pos > m_lstItem.Count * m_fPos + -m_fWidth)
+		if(pos > m_lstItem.Count * m_fPos / 2)
 		{
 			pos -= m_lstItem.Count * m_fPos;
 			return TransPos(pos);
 		}
-		else if(pos < -m_fWidth)
+		else if(pos < -m_lstItem.Count * m_fPos / 2)
 		{
 			pos += m_lstItem.Count * m_fPos;
 			return TransPos(pos);	
@@ -130,6 +130,7 @@ public class SCR_ListMgr : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 	
 	public void OnBeginDrag(PointerEventData eventData)
 	{  
+		m_bIsEndDrag = false;
         SetDraggedPosition(eventData);
 		m_bIsBeginDrag = false;
 		m_fBeginTime = Time.time;		  
