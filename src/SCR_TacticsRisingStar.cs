@@ -643,7 +643,7 @@ public class SCR_TacticsRisingStar : MonoBehaviour
             StarEf.gameObject.SetActive(true);
             // The star strip shows five icons, so stars above 5 wrap around. For example, star 7
             // lands on the 2nd icon.
-            int starNumber = Info.iTacticsStar <= 5 ? Info.iTacticsStar : Info.iTacticsStar - 5;
+            int starNumber = itemInfo.iTacticsStar <= 5 ? itemInfo.iTacticsStar : itemInfo.iTacticsStar - 5;
             if (postItem.Stars.Length >=starNumber)
             {
                 StarEf.transform.localPosition = postItem.Stars[starNumber-1].transform.localPosition;
