@@ -585,6 +585,7 @@ public class SceneBase : MonoBehaviour
             {
                 ms_uMineHeroIndex++;
                 CharacterInMap.ResetNeedArray(Enum_EntitySide.Enemy);
+                m_uMineHeroDeadNum = 0;
             }
         }
         else
