@@ -41,8 +41,8 @@ public class SceneBtn : MonoBehaviour
 		// The animator starts on sub-state 1; ShowTip reads this same "Sub" integer back.
 		m_SceneBtn.SetInteger("Sub", 1);
 
-        // The object starts hidden so it only appears once Start has checked lock 1.
-        this.gameObject.SetActive(false);
+        // The object is shown only while lock 1 reports a value above zero; Start checks it again.
+        this.gameObject.SetActive(Lock.CheckLock(1, this.gameObject) > 0);
 	}
 	
 	// Use this for initialization
