@@ -44,7 +44,7 @@ public class SceneCamera : MonoBehaviour
     }
     void Update()
     {
-        // Following only runs once _bFinish is set; nothing shown here sets it.
+        // Following only runs once _bFinish is set by SetCamereFollow.
         if (_bFinish)
         {
             MoveCamera();
@@ -66,6 +66,7 @@ public class SceneCamera : MonoBehaviour
     {
         m_tTarget = Player;
         m_bSkillFollow = bSkillFollow;
+        _bFinish = true;
        enabled = true;
 
     }
