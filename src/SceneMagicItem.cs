@@ -27,6 +27,7 @@ public class SceneMagicItem : MonoBehaviour
 		cColor = cPic;
 		sSkillKeyName = sKeyName;
 		spritePic.sprite = GameLogic.Load.CSLoadAtlas.f_instance.LoadSprite (sPicName);
+		CancelInvoke ("GetTime");
 		InvokeRepeating ("GetTime", 0.1f, 1f);
 
 		ShowOrNot (true);
