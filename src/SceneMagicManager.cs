@@ -111,8 +111,8 @@ public class SceneMagicManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// After fSec seconds undoes the rage growth a scene skill added; the stored value is negated,
-    /// not removed.
+    /// After fSec seconds undoes the rage growth a scene skill added; the stored value is
+    /// removed.
     /// </summary>
     IEnumerator ClearOthers(SkillParam param, Property eScene, float fSec, int iSkillID) {
         yield return new WaitForSeconds(fSec);
@@ -122,7 +122,7 @@ public class SceneMagicManager : MonoBehaviour {
                 int iType = param.ContainsProperty(iSkillID, Property.MainSkillMultiple);
                 if (iType != -1) {
                     SkillEffectCalc.PropertyInfo sceneInfo = param.m_dicProperty[iSkillID][iType];
-                    param.m_dicProperty[iSkillID][iType] = new SkillEffectCalc.PropertyInfo(sceneInfo.eName, sceneInfo.fVal * -1);
+                    param.m_dicProperty[iSkillID].RemoveAt(iType);
                     param.m_fMainSkillMultiple -= sceneInfo.fVal;
                 }
             }
@@ -166,13 +166,13 @@ public class SceneMagicManager : MonoBehaviour {
             eScene = Property.MainSkillMultiple;
         }
 
-        // Recasting a skill replaces its record, but the growth added earlier stays summed, so
-        // only the newest value is undone later.
+        // Recasting a skill appends to its record, so the growth of every cast stays recorded
+        // and each one is undone later.
         if (!tempParam.m_dicProperty.ContainsKey(skillInfo.id)) {
             tempParam.m_dicProperty.Add(skillInfo.id, listProInfo);
         }
         else {
-            tempParam.m_dicProperty[skillInfo.id] = listProInfo;
+            tempParam.m_dicProperty[skillInfo.id].AddRange(listProInfo);
         }
 
         if (skillInfo.SaveType == CalcType.CastBeDel) {
