@@ -248,8 +248,8 @@ public class ShopPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks funds before asking for a refresh. The refresh-limit message is shown without
-    /// returning, so the currency checks below still run.
+    /// Checks funds before asking for a refresh. When the refresh limit is reached, the limit
+    /// message is shown and the currency checks are skipped.
     /// </summary>
     public void HandleRefreshBtn(GameObject go)
     {
@@ -265,6 +265,7 @@ public class ShopPanel : MonoBehaviour
         {
             str = ConfigData.GetStaticText("60026");
             MsgBoxPanel.GetInst().ShowInfo(str, null, 1);
+            return;
         }
 
         if (iMoneyType == 1 && RoleResData.GetCount(ResType.COIN) < iMoneyCount)
