@@ -327,9 +327,8 @@ public class SkillDataManager
             return null;
         bool bIsRobotLevel = SceneInit.GetInst().BEnemyIsRobot();
         bool bMine = charData.m_enumSide == Enum_EntitySide.Mine ? true : false;
-        // && binds tighter than ||, so when ms_bChangeHero is set the own-hero lookup is taken
-        // whatever the side. Otherwise own heroes use it only outside battle show.
-        HeroInfo heroInfo = bMine && SceneBase.m_bBattleShow == false || SceneBase.ms_bChangeHero ? HeroData.GetHeroInfo(charData.m_iCharID, true) : bIsRobotLevel ? HeroData.GetLocalHeroInfo(charData.m_iCharID, true) : SceneInit.GetInst().GetEnemyByID(charData.m_iCharID);
+        // Own heroes use the own-hero lookup outside battle show or while ms_bChangeHero is set.
+        HeroInfo heroInfo = bMine && (SceneBase.m_bBattleShow == false || SceneBase.ms_bChangeHero) ? HeroData.GetHeroInfo(charData.m_iCharID, true) : bIsRobotLevel ? HeroData.GetLocalHeroInfo(charData.m_iCharID, true) : SceneInit.GetInst().GetEnemyByID(charData.m_iCharID);
         return GetSkillBaseInfoByHero(heroInfo);
     }
 
