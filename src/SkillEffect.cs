@@ -48,7 +48,7 @@ public class SkillEffect : MonoBehaviour {
                 {
                     dicTime.Remove(sName);
 					dicLong.Remove(sName);
-                    if (dicEffect.ContainsKey(sName))
+                    if (dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
                     {
                         RemoveEffect(sName);
                     }
@@ -61,9 +61,8 @@ public class SkillEffect : MonoBehaviour {
 
         if (iTotalTimes > 0)
         {
-            // Elapsed time goes up in 0.1 steps with the same rounding. iTotalTimes is the integer
-            // part of the longest duration, so a 2.7 second effect stops the timer at 2.0 while
-            // its entry still has time left; a later Add or Remove restarts it.
+            // Elapsed time goes up in 0.1 steps with the same rounding. iTotalTimes is the longest
+            // duration rounded up, so the timer stops only after every timed entry has counted down.
             iCurTimes = (int)(iCurTimes * 10 + 1) * 1f / 10F;
             if (iCurTimes >= iTotalTimes)
             {
@@ -89,9 +88,8 @@ public class SkillEffect : MonoBehaviour {
 
         if (max>0)
         {
-            // Truncates the longest duration, so a longest duration under 1 gives 0 and the timer
-            // never cancels itself.
-            iTotalTimes = (int)max;
+            // Rounds the longest duration up to a whole second, so the timer outlasts every entry.
+            iTotalTimes = Mathf.Ceil(max);
             iCurTimes = 0;
             InvokeRepeating("TimerTick", 0.1F, 0.1F);
         }
@@ -146,6 +144,10 @@ public class SkillEffect : MonoBehaviour {
 		// With no explicit key, this builds the same "skillname_sonid" key that AddSkillEffect
 		// uses for timed effects.
 		string sName = sKeyName==string.Empty?string.Format("{0}_{1}",dbMgr.SkillName(info.SkillId),info.SonSkillID):sKeyName;
+		if(sName == _sName)
+		{
+			CancelInvoke("AddEffectDelay");
+		}
 		if(dicTime.ContainsKey(sName))
 		{
 			// Cancels the timer before removing the entry, then restarts it from the new longest
@@ -156,7 +158,7 @@ public class SkillEffect : MonoBehaviour {
 			StartToShow();
 		}
 
-		if(dicEffect.ContainsKey(sName))
+		if(dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
 		{
 			RemoveEffect(sName);
 		}
@@ -177,7 +179,7 @@ public class SkillEffect : MonoBehaviour {
             // Matches the "0{id}{effectId}" key format from AddSkillEffect, choosing
             // BeAttackEffect2 the same way for non-player characters.
             string _sEffectName = string.Format("0{0}{1}", lst[i].id, _iEffectID);
-            if (dicEffect.ContainsKey(_sEffectName))
+            if (dicEffect.ContainsKey(_sEffectName) || dicMaterial.ContainsKey(_sEffectName))
             {
                 RemoveEffect(_sEffectName);
             }
@@ -193,6 +195,7 @@ public class SkillEffect : MonoBehaviour {
         dicLong.Clear();
 
         List<string> lstKey = new List<string>(dicEffect.Keys);
+        lstKey.AddRange(dicMaterial.Keys);
         for (int i = 0; i < lstKey.Count; i++)
         {
             string sName = lstKey[i];
@@ -225,7 +228,7 @@ public class SkillEffect : MonoBehaviour {
 			{
                 dicTime.Remove(sName);
 				dicLong.Remove(sName);
-				if(dicEffect.ContainsKey(sName))
+				if(dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
 				{
 					RemoveEffect(sName);
 				}
