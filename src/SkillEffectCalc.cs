@@ -60,6 +60,8 @@ public class SkillEffectCalc
         // substituted before it runs.
         if (iAim == false)
         {
+            sExpress = sExpress.Replace("Charm", fCharm.ToString());//魅力
+            sExpress = sExpress.Replace("Control", fStandardControl.ToString());//统驭
             sExpress = sExpress.Replace("B", iSkillLevel.ToString());//技能等级
             sExpress = sExpress.Replace("A", fStandardWisdom.ToString());//智力
             sExpress = sExpress.Replace("C", fAttack.ToString());//攻击
@@ -70,15 +72,14 @@ public class SkillEffectCalc
             sExpress = sExpress.Replace("F", fStandardForce.ToString());//武力
             sExpress = sExpress.Replace("L", iHeroLevel.ToString());//等级
             sExpress = sExpress.Replace("Polity", fPolity.ToString());//政治
-            sExpress = sExpress.Replace("Charm", fCharm.ToString());//魅力
-
-            sExpress = sExpress.Replace("Control", fStandardControl.ToString());//统驭
             sExpress = sExpress.Replace("Morale", fCurPower.ToString());//士气
         }
         else
         {
             sExpress = sExpress.Replace("Aim_B", iSkillLevel.ToString());
             sExpress = sExpress.Replace("Aim_A", fStandardWisdom.ToString());
+            sExpress = sExpress.Replace("Aim_Charm", fCharm.ToString());
+            sExpress = sExpress.Replace("Aim_Control", fStandardControl.ToString());//统驭
             sExpress = sExpress.Replace("Aim_C", fAttack.ToString());
 
             sExpress = sExpress.Replace("Aim_D", fHp.ToString());
@@ -86,9 +87,6 @@ public class SkillEffectCalc
             sExpress = sExpress.Replace("Aim_F", fStandardForce.ToString());
             sExpress = sExpress.Replace("Aim_L", iHeroLevel.ToString());
             sExpress = sExpress.Replace("Aim_Polity", fPolity.ToString());
-            sExpress = sExpress.Replace("Aim_Charm", fCharm.ToString());
-
-            sExpress = sExpress.Replace("Aim_Control", fStandardControl.ToString());//统驭
             sExpress = sExpress.Replace("Aim_Morale", fCurPower.ToString());//士气
         }
 
@@ -148,7 +146,7 @@ public class SkillEffectCalc
     private float GetPropertySum(HeroBattleData FightcharData, CharData chardata)
     {
         float sum = 0;
-        sum = FightcharData.m_fCharm + chardata.m_fForce + chardata.m_fControl + chardata.m_fControl + chardata.m_fWisdom;
+        sum = chardata.m_fForce + chardata.m_fControl + chardata.m_fWisdom;
         // A negative sum is reported as 0.
         if (sum < 0)
             return 0;
@@ -455,7 +453,7 @@ public class SkillEffectCalc
             for (int i = 0; i < lst.Count; i++)
             {
                 float fVal = DirectHurt(fReboundVal, objAim, lst[i], bSkillF);
-                fightScene.UpdateHP(objAim, objActivity, SkillEnum.SkillType.Hurt, fVal * -1, 1);
+                fightScene.UpdateHP(objAim, lst[i], SkillEnum.SkillType.Hurt, fVal * -1, 1);
             }
         }
     }
@@ -612,7 +610,7 @@ public class SkillEffectCalc
 
             // fHurt adds up negative HP changes, so the follow-up buffs receive the total damage
             // as a positive number.
-            AfterHurt(bMain, skillInfo, fHurt * -1, objActivity, iCountEffectCalc, iTotalSoldierDie);
+            AfterHurt(bMain, skillInfo, fHurt * -1, objActivity, iTotalSoldierDie, iCountEffectCalc);
         }
     }
 
@@ -815,7 +813,7 @@ public class SkillEffectCalc
         sExpress = sExpress.Replace("C", C.ToString());
         sExpress = sExpress.Replace("D", D.ToString());
         sExpress = sExpress.Replace("R", R.ToString());
-        sExpress = sExpress.Replace("F", R.ToString());
+        sExpress = sExpress.Replace("F", F.ToString());
         sExpress = sExpress.Replace("L", L.ToString());
         sExpress = sExpress.Replace("X", fightScene.GetParamByLevel(L).ToString());
 
