@@ -148,7 +148,10 @@ public class SkillManager : MonoBehaviour
             SkillUITips.GetInst().ShowTips(baseInfo);
         }
         //每次释放技能时加上1
-        objActivity.m_iEffectPointNum += 1;
+        if (objActivity != null)
+        {
+            objActivity.m_iEffectPointNum += 1;
+        }
 
         //处理技能
         for (int i = 1; i <= info.Count; i++)
@@ -568,7 +571,7 @@ public class SkillManager : MonoBehaviour
                     HandleSonSkill(skillInfos,objActivity, listObj[i], info, bMain, proInfo.eName, proInfo.fVal);
                 }
                 listObj[i].m_SkillEffect.AddSkillEffect(info, null, 0);
-                FightScene.GetInst().UpdateProperty(info.SkillId, listObj[i], null, objActivity, false, true, proInfo.eName, proInfo.fVal, skillInfos[i]);
+                FightScene.GetInst().UpdateProperty(info.SkillId, listObj[i], null, objActivity, false, true, proInfo.eName, proInfo.fVal, info);
             }
         }
         #endregion
@@ -596,7 +599,7 @@ public class SkillManager : MonoBehaviour
                         }
                     }
                     objActivity.m_SkillEffect.AddSkillEffect(mainSkill, skillInfos[i], 0);
-                    FightScene.GetInst().UpdateProperty(skillInfos[i].SkillId, objActivity, null, objAim, false, true, eName, fProperty, skillInfos[i]);
+                    FightScene.GetInst().UpdateProperty(skillInfos[i].SkillId, objActivity, null, objAim, false, true, eName, fadd, skillInfos[i]);
                 }
                 else
                 {
