@@ -91,6 +91,9 @@ public class SpecialSkill : MonoBehaviour {
         if (!dicSkillInfo.ContainsKey(eSpecial)) {
             dicSkillInfo.Add(eSpecial, skillInfo);
         }
+        else {
+            dicSkillInfo[eSpecial] = skillInfo;
+        }
 
         // A duel shows its skill effect only on the caster itself (same id and side); other effect
         // kinds always show it.
