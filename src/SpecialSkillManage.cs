@@ -207,16 +207,18 @@ public class SpecialSkillManage : MonoBehaviour
                 int icount = listenemyOrHero.Count;
                 // The nth debuffed hero (or soldier) maps to the nth opposite-side unit of the
                 // same kind, clamped to the last one; e.g. with 2 enemy heroes, the 1st, 2nd and
-                // 3rd debuffed heroes map to indices 0, 1, 1. An empty opposite list gives index
-                // -1 and throws.
-                ab = listenemyOrHero[iHero >= icount ? icount - 1 : iHero - 1];
+                // 3rd debuffed heroes map to indices 0, 1, 1. An empty opposite list leaves ab
+                // null, so the unit's debuffs are removed without being passed on.
+                if (icount > 0)
+                    ab = listenemyOrHero[iHero >= icount ? icount - 1 : iHero - 1];
             }
             else
             {
                 isoldier++;
                 List<FightBase> listenemyOrsoldier = FightScene.GetInst().GetGameObjectBySide(oppositeSide, SkillEnum.AIM.Soldier);
                 int icount = listenemyOrsoldier.Count;
-                ab = listenemyOrsoldier[isoldier >= icount ? icount - 1 : isoldier - 1];
+                if (icount > 0)
+                    ab = listenemyOrsoldier[isoldier >= icount ? icount - 1 : isoldier - 1];
             }
 
             objAim.m_ChangeProperty.ReboundProperty(bMain, ab, SkillEnum.SkillType.Debuff);
