@@ -107,6 +107,7 @@ public class StateBase : MonoBehaviour {
         }
 
         _Avoid = new GameObject("Avoid").transform;
+        _targetObjTrans = new GameObject("ClickTarget").transform;
 
         m_fBulletAllCD = float.Parse(ConfigData.GetValue("InitValues_Common", "BULLET_AVOID_CD", "Value"));
         m_fShellAllCD = float.Parse(ConfigData.GetValue("InitValues_Common", "SHELL_AVOID_CD", "Value"));
@@ -757,13 +758,15 @@ public class StateBase : MonoBehaviour {
                 //在加上，方便在战术时，纠正兼容性的同时又不太会影响之后的动作
                 if (_charData.m_enumSide == Enum_EntitySide.Mine && iSubState == 10) {
 
-                    // For our side, SubState 10 is rerolled until a different death animation
-                    // comes up. If every entry in sStateName maps to SubState 10, this loop never
-                    // ends. If GetStateName returns empty (audit edition), nothing changes and the
-                    // loop also never ends.
-                    while (iSubState == 10) {
+                    // For our side, each entry of sStateName is tried once, from a random start,
+                    // until a death animation other than SubState 10 comes up. If every entry maps
+                    // to SubState 10, the last one tried is kept.
+                    string[] arrDie = sStateName.Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
+                    int iDieStart = Random.Range(0, arrDie.Length);
+                    int iDieTry = 0;
+                    while (iSubState == 10 && iDieTry < arrDie.Length) {
                         //我方一直随机出不带炸死动作的数据
-                        sDieState = GetStateName(sStateName);
+                        sDieState = arrDie[(iDieStart + iDieTry++) % arrDie.Length];
                         //有数据
                         if (!string.IsNullOrEmpty(sDieState)) {
                             //取得配置表数据
@@ -1437,7 +1440,9 @@ public class StateBase : MonoBehaviour {
         if (Physics.Raycast(cameraRay, out info, 1000) && info.collider.gameObject.CompareTag("Ground")) {
             _fTimeCopy = m_fTime;
             _targetObjTrans.transform.position = info.point;
-            _targetObjPar.Play();
+            if (_targetObjPar != null) {
+                _targetObjPar.Play();
+            }
             _scrCharacterMove.SetMoveFinalTarget(_targetObjTrans);
             Move(0.4f, false, false);
         }
@@ -1710,9 +1715,9 @@ public class StateBase : MonoBehaviour {
             MoveToPoint(vecAvoidPos);
 
         }
-        // This returns false even after a dodge has started. The caller therefore carries on to
-        // CheckNeedMoveToCaptain, and m_bAvoiding is what stops a second move.
-        return false;
+        // This returns true once a dodge has started, so the caller stops for this frame and the
+        // Avoiding state is kept.
+        return m_bAvoiding;
     }
 
     /// <summary>
