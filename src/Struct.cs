@@ -67,9 +67,10 @@ public class TowerService : IService
                 }
                 int iTowerId = data.readInt();
                 TowerInfo TowerInfo = ZoneData.GetTowerInfo(iTowerId);
+                int iAwardState = data.readInt();
                 if (TowerInfo != null)
                 {
-                    TowerInfo.iAwardState = data.readInt();
+                    TowerInfo.iAwardState = iAwardState;
                 }
                 RoleService.UpdateRoleInfo(data);
 
@@ -277,11 +278,13 @@ public class TowerService : IService
     {
         int heroid = data.readInt();
         HeroInfo hero = HeroData.GetHeroInfo(heroid);
+        int resHp = (int)data.readInt();
+        int power = (int)data.readInt();
+        int soliderNum = data.readInt();
         if (hero != null)
         {
-            hero.fTowerResHp = (int)data.readInt();
-            hero.fTowerPower = (int)data.readInt();
-            int soliderNum = data.readInt();
+            hero.fTowerResHp = resHp;
+            hero.fTowerPower = power;
             // The panel count moves by the opposite of the change. For example, 100 soldiers
             // dropping to 80 gives a between of -20, so SoldierCount rises by 20.
             int between = soliderNum - hero.iSoliderNum;
