@@ -134,8 +134,10 @@ public class TriggerManager : MonoBehaviour
     public void init()
     {
         // Clears the state from the previous battle before loading the triggers. The trigger
-        // tables are not cleared here, so calling init again adds the same skills a second time.
+        // tables are emptied too, so calling init again loads each skill only once.
         StopAll();
+        dicMineTrigger.Clear();
+        dicEnemyTrigger.Clear();
         List<int> MineHeroId = SceneInit.GetInst().GetMineHerosIds(SceneBase.ms_uMineHeroIndex);
         List<int> EnemyHeroId = SceneInit.GetInst().GetEnemyHerosIds(SceneBase.ms_uEnemyHeroIndex);
         SetData(MineHeroId, dicMineTrigger, true);
@@ -1111,19 +1113,19 @@ public class TriggerManager : MonoBehaviour
     }
     void CardHandleBoold(int iCharID, Enum_EntitySide eHurtSide, Dictionary<int, List<SkillBaseInfo>> dicSkillBaseInfo, Enum_EntitySide eSide, bool bAim = false)
     {
-        float fBloodPercent = CSArmyMgr.GetCardHpPercentByID(iCharID, eSide);
+        float fBloodPercent = CSArmyMgr.GetCardHpPercentByID(iCharID, eHurtSide);
         HandleBoold(iCharID, eHurtSide, fBloodPercent, dicSkillBaseInfo, eSide, bAim);
     }
 
     void AllCardHandleBoold(int iCharID, Enum_EntitySide eHurtSide, Dictionary<int, List<SkillBaseInfo>> dicSkillBaseInfo, Enum_EntitySide eSide, bool bAim = false)
     {
-        float fBloodPercent = CSArmyMgr.GetAllCardHpPercent(eSide);
+        float fBloodPercent = CSArmyMgr.GetAllCardHpPercent(eHurtSide);
         HandleBoold(iCharID, eHurtSide, fBloodPercent, dicSkillBaseInfo, eSide, bAim);
     }
 
     void ArmyTypeCardHandleBoold(int iCharID, Enum_EntitySide eHurtSide,Enum_ArmyType eArmyType, Dictionary<int, List<SkillBaseInfo>> dicSkillBaseInfo, Enum_EntitySide eSide, bool bAim = false)
     {
-        float fBloodPercent = CSArmyMgr.GetCardHpPercentByArmyType(eArmyType,eSide);
+        float fBloodPercent = CSArmyMgr.GetCardHpPercentByArmyType(eArmyType,eHurtSide);
         HandleBoold(iCharID, eHurtSide, fBloodPercent, dicSkillBaseInfo, eSide, bAim);
     }
 
@@ -1192,9 +1194,8 @@ public class TriggerManager : MonoBehaviour
                 SkillBaseInfo tempInfo = tempList[j];
                 Dictionary<int, SkillInfo> skill = dbMgr.GetInstByID(tempInfo.ID);
                 SkillInfo skillInfo = skill[1];
-                // This passes true for the enemy side, while every other lookup passes true for
-                // the mine side.
-                TriggerInfo triggerInfo = dbMgr.GetTriggerInfoByID(skillInfo.TriggerTimeID, skillInfo.SkillId, hero.m_CharData.m_enumSide == Enum_EntitySide.Enemy);
+                // This passes true for the mine side, like every other lookup.
+                TriggerInfo triggerInfo = dbMgr.GetTriggerInfoByID(skillInfo.TriggerTimeID, skillInfo.SkillId, hero.m_CharData.m_enumSide == Enum_EntitySide.Mine);
                 if (triggerInfo.uTriggerCount > 0 && bTriggerRandom(triggerInfo))
                 {
                     triggerInfo.uTriggerCount--;
@@ -1331,7 +1332,7 @@ public class TriggerManager : MonoBehaviour
         }
         // Stops the born-delay clock once the largest configured delay has been checked, so later
         // calls do not keep counting.
-        if (iHeroBornMaxDelay == iBornDelaySec)
+        if (iHeroBornMaxDelay == iBornDelaySec && (eSide == Enum_EntitySide.Enemy || !dicEnemyTrigger.ContainsKey(SkillEnum.Trigger.EnemyHeroBornDelay)))
         {
             iBornDelaySec = -1;
         }
