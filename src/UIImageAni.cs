@@ -22,11 +22,13 @@ public class UIImageAni : MonoBehaviour
     {
         m_startIndex = start;
         m_endIndex = end;
+        m_curIndex = start - 1;
         m_play = true;
     }
 
     void Start()
     {
+        m_image = GetComponent<Image>();
         if (m_auto)
         {
             Play(0, m_spriteList.Count - 1);
@@ -48,10 +50,10 @@ public class UIImageAni : MonoBehaviour
                 m_delta = scale > 0 ? m_delta - scale : 0;
                 m_curIndex++;
                 //超过最大数
-                if (m_curIndex >= m_spriteList.Count)
+                if (m_curIndex > m_endIndex || m_curIndex >= m_spriteList.Count)
                 {
-                    m_curIndex = 0;
-                    // With m_loop false, play stops after wrapping, so the image ends on the first
+                    m_curIndex = m_startIndex;
+                    // With m_loop false, play stops after wrapping, so the image ends on the start
                     // sprite.
                     m_play = m_loop;
                 }
