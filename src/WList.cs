@@ -29,7 +29,8 @@ public class WList : MonoBehaviour
     {
         _transform = this.transform;
         _hidePos = new Vector3(0, 0, -20000);
-        myTrans = scrollViewPanelObj.transform;
+        if (scrollViewPanelObj != null)
+            myTrans = scrollViewPanelObj.transform;
         _transform.localPosition = new Vector3(_transform.localPosition.x, _transform.localPosition.y, -20000);
     }
 
