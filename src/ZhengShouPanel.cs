@@ -441,20 +441,11 @@ public class ZhengShouPanel : MonoBehaviour
 		}
 		else if (m_RefreshCount >= m_MaxRefreshCount && m_CD <= 0)
 		{
-			if (m_BuyCount < ConfigData.GetValue("Rebuy_Common").m_Data.Count)
-			{
-				m_OKBtn.interactable = true;
-				m_ResNumLb.text = GetRefreshCost();
-				m_RefreshCostLb.gameObject.SetActive(true);
-				m_RefreshCountLb.gameObject.SetActive(false);
-			}
-			else
-			{
-				m_OKBtn.interactable = false;
-				m_RefreshCountLb.text = ConfigData.GetStaticText("61007");
-				m_RefreshCostLb.gameObject.SetActive(false);
-				m_RefreshCountLb.gameObject.SetActive(true);
-			}
+			m_OKBtn.interactable = true;
+			m_TimeLb.gameObject.SetActive(false);
+			m_RefreshCostLb.gameObject.SetActive(false);
+			m_RefreshCountLb.gameObject.SetActive(true);
+			m_RefreshCountLb.text = string.Format(ConfigData.GetStaticText("61005"), 1);
 		}
 		else
 		{
