@@ -483,7 +483,8 @@ public class ZoneData : MonoBehaviour
                     tmp.Add(m_ZoneWarArr[i]);
 
                 }
-                else if (kvp.Value.GetValue("PrePassId") == m_ZoneWarArr[i].iMapID.ToString() && m_ZoneWarArr[i].iStar > 0)
+                else if (kvp.Value.GetValue("PrePassId") == m_ZoneWarArr[i].iMapID.ToString() && m_ZoneWarArr[i].iStar > 0
+                    && !m_ZoneWarArr.Exists(w => w.iMapID.ToString() == kvp.Key))
                 {
 
                     ZoneWarInfo info = new ZoneWarInfo();
