@@ -121,16 +121,16 @@ public class EightFigureService : IService
 
                     //获得道具信息
                     count = data.readInt();
-                    // The loop is 1-based. Item i is taken from the list only once AddItemInfo has
-                    // appended an entry for it. If an entry was not appended, the later indices no
-                    // longer line up with the items read.
+                    // The entry just appended is the last one in the list. The count check skips
+                    // the award when AddItemInfo did not append anything.
                     for (i = 1; i <= count; i++)
                     {
+                        int prevCount = list.Count;
                         ItemService.AddItemInfo(data, list);
 
-                        if (i < (list.Count + 1))
+                        if (list.Count > prevCount)
                         {
-                            item = list[i - 1];
+                            item = list[list.Count - 1];
 
                             if (item != null)
                             {
