@@ -868,8 +868,8 @@ public class RoleService : IService
     }
 
     /// <summary>
-    /// The source list of each capital is replaced, and the pass flag can only be set here, never
-    /// cleared.
+    /// The source and star lists of each capital are replaced, and the pass flag can only be set
+    /// here, never cleared.
     /// </summary>
     private void ResetCapitalData(ByteBuffer data)
     {
@@ -883,6 +883,7 @@ public class RoleService : IService
             int nPass = 0;
             CapitalInfo item = ZoneData.SetCapitalInfo(iZoneID);
             item.iSourceIDArr = new System.Collections.Generic.List<int>();
+            item.iStarArr.Clear();
             sourceCount = data.readInt();
             for (int j = 0; j < sourceCount; j++)
             {
