@@ -56,9 +56,7 @@ public class SCR_HeroList : MonoBehaviour
                 _HeroList[i].gameObject.SetActive(true);
                 RectTransform rectTransform = _HeroList[i].GetComponent<RectTransform>();
                 rectTransform.anchorMin = new Vector2(0.5f, 0.5f);
-                // anchorMax.y is 0.05 while anchorMin.y is 0.5, so the anchor range is inverted on
-                // y.
-                rectTransform.anchorMax = new Vector2(0.5f, 0.05f);
+                rectTransform.anchorMax = new Vector2(0.5f, 0.5f);
             }
         }
     }
