@@ -74,6 +74,9 @@ public class ApplicationEntry : MonoBehaviour
         DontDestroyOnLoad(this);
         Application.runInBackground = false;
         inst = this;
+        // The tables, the server and the formulas write numbers with a dot, so they are read and
+        // written in the invariant culture whatever the device's locale.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
         string[] arrResult = Version.text.Split('|');
         bundleVersion = arrResult[0];
