@@ -298,7 +298,7 @@ public class DetailRect : MonoBehaviour
             ChaperInfo info = BattleData.GetChaperInfo(int.Parse(acquireInfo.sAcquire), (int)Enum_ChaperType.EliteType);
             // Rounds the stage id down to its thousand, e.g. 12034 becomes 12000; that block's
             // config row gives the normal stage that unlocks it.
-            int needStageId =(int)Mathf.FloorToInt(int.Parse(acquireInfo.sAcquire)*1f/1000f)*1000;
+            int needStageId =Mathf.FloorToInt(int.Parse(acquireInfo.sAcquire)*1f/1000f)*1000;
             int dibiao = int.Parse(ConfigData.GetValue("State_Common", needStageId.ToString(), "EliteChaperConditions"));
             ChaperInfo diBiao = BattleData.GetChaperInfo(dibiao, (int)Enum_ChaperType.GeneralType);
             bool stage= Lock.CheckLockState((int)SystemID.LockStageEliteAuto) <= 0;

@@ -278,8 +278,8 @@ public class TowerService : IService
     {
         int heroid = data.readInt();
         HeroInfo hero = HeroData.GetHeroInfo(heroid);
-        int resHp = (int)data.readInt();
-        int power = (int)data.readInt();
+        int resHp = data.readInt();
+        int power = data.readInt();
         int soliderNum = data.readInt();
         if (hero != null)
         {
