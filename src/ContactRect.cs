@@ -183,16 +183,24 @@ public class ContactRect : MonoBehaviour
 
     void SetData()
     {
+        SetMainHero(HeroBasicPanel.ClickedOne.Info);
+
+        HeroBasicPanel.ClickedOne.GovPostCtrl();
+    }
+
+    /// <summary>
+    /// Makes info the main hero and shows its bonds.
+    /// </summary>
+    void SetMainHero(HeroInfo info)
+    {
         // True only when switching to a different hero. MatchHeroInfo then selects the first slot
         // instead of keeping the old selection.
-        m_bChangeOnePos = mainItem.Info == null ? false : mainItem.Info.iListID == HeroBasicPanel.ClickedOne.Info.iListID ? false : true;
+        m_bChangeOnePos = mainItem.Info == null ? false : mainItem.Info.iListID == info.iListID ? false : true;
 
-        mainItem.Info = HeroBasicPanel.ClickedOne.Info;
+        mainItem.Info = info;
         MatchHeroInfo();
         SetDefaultFetter();
         RefreshRightPart();
-
-        HeroBasicPanel.ClickedOne.GovPostCtrl();
     }
     
     void SetDefaultFetter()
@@ -283,12 +291,8 @@ public class ContactRect : MonoBehaviour
         // Only a hero with level above 0 can become the main hero.
         if (choiceItem.Info.iLevel > 0)//放入等级大于0的英雄
         {
-            m_bChangeOnePos = mainItem.Info == null ? false : mainItem.Info.iListID == choiceItem.Info.iListID ? false : true;
-            mainItem.Info = choiceItem.Info;
             TipSwitch(false);
-            MatchHeroInfo();
-            SetDefaultFetter();
-            RefreshRightPart();
+            SetMainHero(choiceItem.Info);
         }
     }
 
