@@ -170,17 +170,7 @@ namespace Assets.Code.UI.Instance
         // Whether a listed unit of the given side has the given army type.
         private static bool HasLivingArmyType(bool bMine, Enum_ArmyType type)
         {
-            List<FightBase> heroes = bMine ? CharacterInMap.m_listHeroFightMine : CharacterInMap.m_listHeroFightEnemy;
-            List<FightBase> officials = bMine ? CharacterInMap.m_listOfficialFightMine : CharacterInMap.m_listOfficialFightEnemy;
-            for (int index = 0; index < heroes.Count; ++index)
-            {
-                if (heroes[index].m_CharData.m_enumArmyType == type) return true;
-            }
-            for (int index = 0; index < officials.Count; ++index)
-            {
-                if (officials[index].m_CharData.m_enumArmyType == type) return true;
-            }
-            return false;
+            return CharacterInMap.GetCharacterFight(bMine ? Enum_EntitySide.Mine : Enum_EntitySide.Enemy, true).Exists(x => x.m_CharData.m_enumArmyType == type);
         }
 
         // 初始化士兵禁用技能
