@@ -292,6 +292,12 @@ public class SCR_GameObjectPool : MonoBehaviour
         // The pool key is the object's current name, so a renamed object is pooled under its new
         // name.
         string key = o.name;
+        if (fDestroyTime != 0)
+        {
+
+            // During the delay the object stays active and listed in m_lstObj.
+            yield return new WaitForSeconds(fDestroyTime);
+        }
         if (pool.ContainsKey(key))
         {
             ArrayList objs = pool[key];
@@ -300,21 +306,10 @@ public class SCR_GameObjectPool : MonoBehaviour
                 IsInPool = true;
             }
         }
-        // An object already in the pool is ignored, so returning it twice has no effect.
+        // An object already in the pool, returned twice or returned meanwhile by ReturnByName or
+        // ReturnAll, is ignored, so it is never pooled a second time.
         if (!IsInPool)
         {
-
-            if (fDestroyTime != 0)
-            {
-
-                // During the delay the object stays active and listed in m_lstObj; one returned
-                // meanwhile (ReturnByName, ReturnAll) is not pooled a second time.
-                yield return new WaitForSeconds(fDestroyTime);
-                if (pool.ContainsKey(key) && pool[key].Contains(o))
-                {
-                    yield break;
-                }
-            }
             if (pool.ContainsKey(key))
             {
                 ArrayList objs = pool[key];
