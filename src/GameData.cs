@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Globalization;
 
 public class BatmanData : MonoBehaviour
 {
@@ -93,15 +92,15 @@ public class BatmanData : MonoBehaviour
 		info.sPrefabPath = row.GetValue("PrefabPath");
 		info.sName = row.GetValue("Name");
 		info.iHp = int.Parse(row.GetValue("Hp"));
-		info.fAttackRange = float.Parse(row.GetValue("AttackRange"), CultureInfo.InvariantCulture);
-		info.fViewRange = float.Parse(row.GetValue("ViewRange"), CultureInfo.InvariantCulture);
-		info.fRunSpeed = float.Parse(row.GetValue("RunSpeed"), CultureInfo.InvariantCulture);
-		info.fAttack = float.Parse(row.GetValue("Attack"), CultureInfo.InvariantCulture);
-		info.fDefence = float.Parse(row.GetValue("Defence"), CultureInfo.InvariantCulture);
-		info.fCriticalRatio = float.Parse(row.GetValue("CriticalRatio"), CultureInfo.InvariantCulture);
-		info.fBlockRatio = float.Parse(row.GetValue("BlockRatio"), CultureInfo.InvariantCulture);
-		info.fBearDamageRatio = float.Parse(row.GetValue("BearDamageRatio"), CultureInfo.InvariantCulture);
-		info.fDamageRatio = float.Parse(row.GetValue("DamageRatio"), CultureInfo.InvariantCulture);
+		info.fAttackRange = float.Parse(row.GetValue("AttackRange"));
+		info.fViewRange = float.Parse(row.GetValue("ViewRange"));
+		info.fRunSpeed = float.Parse(row.GetValue("RunSpeed"));
+		info.fAttack = float.Parse(row.GetValue("Attack"));
+		info.fDefence = float.Parse(row.GetValue("Defence"));
+		info.fCriticalRatio = float.Parse(row.GetValue("CriticalRatio"));
+		info.fBlockRatio = float.Parse(row.GetValue("BlockRatio"));
+		info.fBearDamageRatio = float.Parse(row.GetValue("BearDamageRatio"));
+		info.fDamageRatio = float.Parse(row.GetValue("DamageRatio"));
 		info.sDescription = row.GetValue("Description");
 		info.sNotation = row.GetValue("Notation");
 

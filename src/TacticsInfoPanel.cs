@@ -63,6 +63,6 @@ public class TacticsInfoPanel : MonoBehaviour
 
         // Proportion is read as a fraction. Example: 0.15 is shown as 15%. A value that is not a
         // number makes float.Parse throw.
-        TactcsAddText.text = HeroData.HeroQuality.GetValue(heroInfo.iQuality.ToString(), "TacticsQuality") + ":  " + string.Format(ConfigData.GetStaticText("81058"), float.Parse(HeroData.HeroQuality.GetValue(heroInfo.iQuality.ToString(), "Proportion"), System.Globalization.CultureInfo.InvariantCulture) * 100 + "%");
+        TactcsAddText.text = HeroData.HeroQuality.GetValue(heroInfo.iQuality.ToString(), "TacticsQuality") + ":  " + string.Format(ConfigData.GetStaticText("81058"), float.Parse(HeroData.HeroQuality.GetValue(heroInfo.iQuality.ToString(), "Proportion")) * 100 + "%");
     }
 }
