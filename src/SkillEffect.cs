@@ -48,10 +48,7 @@ public class SkillEffect : MonoBehaviour {
                 {
                     dicTime.Remove(sName);
 					dicLong.Remove(sName);
-                    if (dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
-                    {
-                        RemoveEffect(sName);
-                    }
+                    RemoveEffect(sName);
                 }
             }
         }
@@ -158,10 +155,7 @@ public class SkillEffect : MonoBehaviour {
 			StartToShow();
 		}
 
-		if(dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
-		{
-			RemoveEffect(sName);
-		}
+		RemoveEffect(sName);
         var lst = SkillDataManager.GetInst().GetBuffSkill(info.KeyName);
 
         if (lst == null) return;
@@ -179,10 +173,7 @@ public class SkillEffect : MonoBehaviour {
             // Matches the "0{id}{effectId}" key format from AddSkillEffect, choosing
             // BeAttackEffect2 the same way for non-player characters.
             string _sEffectName = string.Format("0{0}{1}", lst[i].id, _iEffectID);
-            if (dicEffect.ContainsKey(_sEffectName) || dicMaterial.ContainsKey(_sEffectName))
-            {
-                RemoveEffect(_sEffectName);
-            }
+            RemoveEffect(_sEffectName);
         }
 	}
 
@@ -228,10 +219,7 @@ public class SkillEffect : MonoBehaviour {
 			{
                 dicTime.Remove(sName);
 				dicLong.Remove(sName);
-				if(dicEffect.ContainsKey(sName) || dicMaterial.ContainsKey(sName))
-				{
-					RemoveEffect(sName);
-				}
+				RemoveEffect(sName);
 			}
 		}
 		
