@@ -127,7 +127,7 @@ public class EightFigurePanel : MonoBehaviour
 		this.m_Text2.text = ConfigData.GetStaticText("40163");
 		this.m_Text3.text = ConfigData.GetStaticText("80061");
 		this.m_Text4.text = ConfigData.GetStaticText("80062");
-		this.m_Text5.text = ConfigData.GetStaticText("80062");
+		this.m_Text5.text = ConfigData.GetStaticText("80057");
 
 		this.MainPanel.sprite = CSLoadAtlas.f_instance.LoadSprite("BattleUI/quwangjidi");
 		this.m_WarBtn.gameObject.GetComponent<Image>().sprite = CSLoadAtlas.f_instance.LoadSprite("BattleUI/YZ_chuzhan");

@@ -131,7 +131,8 @@ namespace Game.Tests
                 // two heroes of the campaign's level (InitValues_Common EIGHT_HERO_LV_LIMIT) to its end; back on the
                 // panel its chest is claimed, which opens stage 2; one reset a day (VIPLevel_Common.EfReset), then none
                 string screen = PlayerRun.Run(null, PlayerRun.NewSaveFolder(), PlayerRun.Login
-                    + "tap _WarBtn\nwait 2\ntap _FarCampaignBtn\nwait 2\ntap m_FarPassItem(Clone)/m_ShowBtn#1\nwait 1\nscreen\n"
+                    + "tap _WarBtn\nwait 2\ntap _FarCampaignBtn\nwait 2\ntap m_FarPassItem(Clone)/m_ShowBtn#1\nwait 1\n"
+                    + "tap EightFigurePanel(Clone)/m_RuleBtn\nwait 1\nscreen\ntap m_DesCon/m_DesCloseBtn\nwait 1\n"
                     + "tap m_GroupCon/m_WarBtn\nwait 2\nscreen\ntap _goItemPrefab(Clone)#1\nwait 1\ntap _goItemPrefab(Clone)#2\nwait 1\n"
                     + "tap HeroChoicePanel(Clone)/WarBtn\nwait 30\nscreen\ntap m_BtnCon/m_WarBtn\nwait 4\n"
                     + "tap m_AwardBox(Clone)/m_GetBtn#1\nwait 2\nscreen\ntap PRE_GameAwardPanel(Clone)/m_ConfirmBtn\nwait 3\n"
@@ -142,6 +143,8 @@ namespace Game.Tests
                 Assert.Contains(Figure + "m_GroupCon/m_ArmyNameTxt \"Lone Scout\"", screens[0]);
                 Assert.Contains(Figure + "m_GroupCon/m_ArmyNumTxt \"(1/4)\"", screens[0]);
                 Assert.Contains(Figure + "ItemPos_0/m_ChoiceItem(Clone)/Name \"Han Shu\"", screens[0]);
+                // the rules: the HP strength has its own line, beside the attack strength's
+                Assert.Contains(Figure + "m_DesCon/m_Text5 \"HP strength starts at 0. Each cleared stage raises the HP of the next stage's enemy officers.\"", screens[0]);
                 Assert.Contains("_goItemPrefab(Clone)/ChoiceLimitLv \"Level too low for the campaign\"", screens[1]);
                 Assert.Contains("BattleCompletePanel(Clone)/m_CompleteCon/m_WinCon/MissionWin", screens[2]);
                 // the settle (22,1), raw past its "IIII", opens the stage's chest
