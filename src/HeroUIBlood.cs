@@ -370,10 +370,9 @@ public class SkillButton : MonoBehaviour
 
     public void AddHeroFight(FightBase fightHero)
     {
-        heroFight.Add(fightHero);
-
         if (fightHero)
         {
+            heroFight.Add(fightHero);
             fightHero.m_BloodProgress.InitUIBooldAndPower(BloodChange, ShieldChange, PowerChange);
             fightHero.uiEffectParent = this.transform;
             fightHero.firstSkillCallback = DesEffect;
