@@ -26,8 +26,7 @@ public class MinXinPanel : MonoBehaviour
     public static MinXinPanel   m_Inst;
     /// <summary>
     /// Per-zone record: [0] free refreshes used, [1] bought refreshes, [2] claims used, [3]
-    /// cooldown time, then pairs from [4] onward. AddData writes jia before awardId, yet the
-    /// readers at [4+2i] treat the first of each pair as the award.
+    /// cooldown time, then (award id, jia) pairs from [4] onward.
     /// </summary>
     private static Dictionary<int, ArrayList> m_Data    = new Dictionary<int, ArrayList>();
     /// <summary>
@@ -148,8 +147,8 @@ public class MinXinPanel : MonoBehaviour
             {
                 int jia                     = data.readInt();
                 int awardId                 = data.readInt();
-                temp.Add(jia);
                 temp.Add(awardId);
+                temp.Add(jia);
             }
 
             if (m_Data.ContainsKey(zoneId))
