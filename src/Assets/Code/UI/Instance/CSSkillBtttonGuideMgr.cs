@@ -268,15 +268,16 @@ namespace Assets.Code.UI.Instance
             List<FightBase> list_enemy_hero = CharacterInMap.m_listHeroFightEnemy;
             List<FightBase> list_mine_official = CharacterInMap.m_listOfficialFightMine;
             List<FightBase> list_enemy_official = CharacterInMap.m_listOfficialFightEnemy;
+            List<FightBase> list_side = CharacterInMap.GetCharacterFight(Side, true);
             if (Side == Enum_EntitySide.Mine)
             {
-                // The loop returns as soon as another hero of the same type and side is found. In
-                // that case no flags change and no buttons refresh, so only the last hero of a
-                // type clears it.
+                // The loop returns as soon as another hero or official of the same type and side
+                // is found. In that case no flags change and no buttons refresh, so only the last
+                // unit of a type clears it.
                 bool IsNextArmy = false;
-                for (int index = 0; index < list_mine_hero.Count; ++index)
+                for (int index = 0; index < list_side.Count; ++index)
                 {
-                    if (list_mine_hero[index].m_CharData.m_enumArmyType == ArmyType && fight != list_mine_hero[index])
+                    if (list_side[index].m_CharData.m_enumArmyType == ArmyType && fight != list_side[index])
                     {
                         IsNextArmy = true;
                         return;
@@ -322,9 +323,9 @@ namespace Assets.Code.UI.Instance
             else
             {
                 bool IsNextArmy = false;
-                for (int index = 0; index < list_enemy_hero.Count; ++index)
+                for (int index = 0; index < list_side.Count; ++index)
                 {
-                    if (list_enemy_hero[index].m_CharData.m_enumArmyType == ArmyType && fight != list_enemy_hero[index])
+                    if (list_side[index].m_CharData.m_enumArmyType == ArmyType && fight != list_side[index])
                     {
                         IsNextArmy = true;
                         return;
