@@ -60,7 +60,7 @@ public class BulletObject : MonoBehaviour
 
     IEnumerator BulletFly(FightBase objAim)
     {
-        if (objAim == null)
+        if (objAim == null || objAim.m_BoneInfo.BipSpine1 == null)
         {
             DesBullet();
             yield break;
@@ -78,17 +78,16 @@ public class BulletObject : MonoBehaviour
                 bFly = false;
                 break;
             }
-            Vector3 targetPos = objAim.m_BoneInfo.BipSpine1.position;
-            if (!bCalc)
-            {
-                _transform.LookAt(targetPos);
-            }
-
             if (objAim.m_BoneInfo.BipSpine1 == null)
             {
                 Debug.Log(objAim.name);
                 DesBullet();
                 break;
+            }
+            Vector3 targetPos = objAim.m_BoneInfo.BipSpine1.position;
+            if (!bCalc)
+            {
+                _transform.LookAt(targetPos);
             }
             float currentDist = Vector3.Distance(_transform.position, targetPos);
             // Arrival is within 0.1 units or farther than the launch distance, so a bullet that
