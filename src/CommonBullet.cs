@@ -74,9 +74,9 @@ public class CommonBullet : MonoBehaviour
 		this.m_iBulletOffset = int.Parse(value.GetValue("BulletOffset"));
 		this.m_bHeroBeHitEffectBinding = (!value.GetValue("HeroBeHitEffectBinding").Equals(string.Empty) && int.Parse(value.GetValue("HeroBeHitEffectBinding")) == 1);
 		this.m_bTankBeHitEffectBinding = (!value.GetValue("TankBeHitEffectBinding").Equals(string.Empty) && int.Parse(value.GetValue("TankBeHitEffectBinding")) == 1);
-		// The shared skill point is copied only when it is set. m_vecPosSkillBulletPos is not
-		// cleared here, so on a reused instance it keeps its previous value when the point is
-		// zero.
+		// The shared skill point is copied only when it is set, for skill bullets; otherwise
+		// the point of a reused instance is cleared.
+		this.m_vecPosSkillBulletPos = Vector3.zero;
 		if (this._objActivityFight.m_vecSkillBulletPos != Vector3.zero && bIsSkillBullet)
 		{
 			this.m_vecPosSkillBulletPos = this._objActivityFight.m_vecSkillBulletPos;
