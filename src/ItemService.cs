@@ -278,8 +278,12 @@ public class ItemService : IService
         {
             if (!ItemData.IsHaveInServer(nItemId) || (ItemData.IsHaveInServer(nItemId) && nItemNum != ItemData.GetItemInfo(nItemId).iHaveNum))    //当前表里没有该装备或数量不一致则添加该装备
             {
-                AddItemInfo(data, bCheckNum: true);
-                return;
+                ItemData.isRefresh = true;
+                ItemInfo item = ItemData.GetItemInfo(nItemId, true);
+                item.iHaveNum = nItemNum;
+                ItemData.SetData(item);
+                ItemData.SatisfySingle(item);
+                ItemData.ChangeRedState();
             }
         }
 
