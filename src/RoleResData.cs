@@ -364,8 +364,7 @@ public class RoleResData
     }
 
     /// <summary>
-    /// Overwrites a balance with an absolute value. Unlike AddCount, EXP still adds here rather
-    /// than assigning.
+    /// Overwrites a balance with an absolute value. EXP, as in AddCount, is the reputation balance.
     /// </summary>
     public static void SetCount(ResType type, int count)
     {
@@ -405,7 +404,7 @@ public class RoleResData
                 RoleData.ReputationNum = count;
                 break;
             case ResType.EXP:
-                RoleData.ReputationNum += count;
+                RoleData.ReputationNum = count;
                 break;
             case ResType.PVP_TOKEN:
                 RoleData.m_iPVPToken = count;
