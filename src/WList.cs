@@ -97,9 +97,12 @@ public class WList : MonoBehaviour
     // 归位
     private void SpringToPos()
     {
-        // x is the column and y is the row. Both restart on every layout pass.
+        // x is the column and y is the row. Both restart on every layout pass. The clipping area
+        // is the rect of the panel that holds the items.
         x = 0;
         y = 0;
+        ClippingW = ((RectTransform)myTrans).rect.width;
+        ClippingH = ((RectTransform)myTrans).rect.height;
         if (_Order)
         {
             for (int i = 0; i < myTrans.childCount; i++)
