@@ -269,8 +269,8 @@ public class ActivityPanel : MonoBehaviour {
 		m_Day.text = string.Format(ConfigData.GetStaticText("80341"),activityTypeInfo.sStartTime.ToString("yyyy'-'MM'-'dd"),activityTypeInfo.sEndTime.ToString("yyyy'-'MM'-'dd"));
         m_Day.gameObject.SetActive(DateTime.Compare(activityTypeInfo.sEndTime,DateTime.Today.AddYears(10))<0);
 			
-		// The default title graphic is shown only when the category has no title image of its own.
-		m_TitleImg.gameObject.SetActive(activityTypeInfo.sTitleImg == string.Empty || activityTypeInfo.sTitleImg == null); 
+		// The title image is shown only when the category has a title image of its own.
+		m_TitleImg.gameObject.SetActive(activityTypeInfo.sTitleImg != string.Empty && activityTypeInfo.sTitleImg != null); 
 		if(activityTypeInfo.sTitleImg != string.Empty && activityTypeInfo.sTitleImg != null)		
 		{
             m_TitleImg.sprite = CSLoadAtlas.f_instance.LoadSprite(activityTypeInfo.sTitleImg);
