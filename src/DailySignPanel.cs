@@ -428,11 +428,10 @@ public class DailySignPanel : MonoBehaviour
         m_AwardCon.SetActive(true);
         DailyItem item;
 
-        item = new DailyItem();
+        item = m_AddSignArr[iGiftIndex];
         m_AwardItem.gameObject.SetActive(item.m_ItemType <= (int)(SignType.ST_ItemEauipTypekEquip));
         m_AwardHeroItem.gameObject.SetActive(item.m_ItemType > (int)(SignType.ST_ItemEauipTypekEquip));
 
-        item = m_AddSignArr[iGiftIndex];
         switch (item.m_ItemType)
         {
             case (int)SignType.ST_Money:
