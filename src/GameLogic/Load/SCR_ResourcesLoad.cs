@@ -186,11 +186,12 @@ namespace GameLogic.Load{
             //获取当前要加载的资源
             UnityEngine.Object obj = null;
 
+            // A main bundle only listed remotely and not loaded yet leaves obj null.
             if (dicAlreadyLoadAsset.ContainsKey(sLoadFilePath))
             {
                 obj = dicAlreadyLoadAsset[keyMainAssetBundleKey];
             }
-            else
+            else if (m_dicRelyOnAsset.ContainsKey(keyMainAssetBundleKey))
             {
                 obj = m_dicRelyOnAsset[keyMainAssetBundleKey].mainAsset;
             }
